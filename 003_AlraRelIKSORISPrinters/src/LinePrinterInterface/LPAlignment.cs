@@ -1,0 +1,21 @@
+#region Using Directives
+
+
+#endregion Using Directives
+
+namespace AlraRel.IKSORIS.Printers.LinePrinterInterface
+{
+    /// <summary>
+    /// Horizontal alignment of a line on a line printer.
+    /// </summary>
+    public enum LPAlignment
+    {
+        /// <summary>
+        /// DEFAULT leaves alignment to the printer.
+        /// </summary>
+        DEFAULT,
+        LEFT,
+        CENTER,
+        RIGHT
+    }
+}

@@ -1,0 +1,23 @@
+using DevExpress.XtraEditors;
+
+namespace AlraRel.DevExpressTools.Forms.ScreenKeyboard
+{
+    public partial class OnScreenKey : SimpleButton
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected  override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+        }
+    }
+}
