@@ -1394,7 +1394,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             // A typed position list is queried only when at least one general position has that
             // type. Otherwise an empty collection is assigned, so the lazy getters never see null
             // again and never call LoadPozycje a second time.
-            if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.BILET).Count() > 0)
+            if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.Bilet).Count() > 0)
             {
                 PozycjeDokumentuBilety = DokumentPozycjaBilet.GetData(filterd);
             }
@@ -1403,7 +1403,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
                 PozycjeDokumentuBilety = new DokumentPozycjaBiletBaseCollection();
             }
 
-            if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.BILET_ABONAMENTOWY).Count() > 0)
+            if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.BiletAbonamentowy).Count() > 0)
             {
                 PozycjeDokumentuBiletyAbonamenty = DokumentPozycjaBiletAbonamentowy.GetData(filterd);
             }
@@ -1413,7 +1413,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             }
 
 
-            if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.BON).Count() > 0)
+            if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.Voucher).Count() > 0)
             {
                 PozycjeDokumentuBony = DokumentPozycjaBon.GetData(filterd);
             }
@@ -1422,7 +1422,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
                 PozycjeDokumentuBony = new DokumentPozycjaBonCollection();
             }
 
-            if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.PAKIET_VOUCHEROW).Count() > 0)
+            if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.PakietVoucherow).Count() > 0)
             {
                 PozycjeDokumentuPakietyVoucherow = DokumentPozycjaPakietVoucherow.GetData(filterd);
             }
@@ -1431,7 +1431,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
                 PozycjeDokumentuPakietyVoucherow = new DokumentPozycjaPakietVoucherowCollection();
             }
 
-            if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.KARNET).Count() > 0)
+            if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.Karnet).Count() > 0)
             {
                 PozycjeDokumentuKarnety = DokumentPozycjaKarnet.GetData(filterd);
             }
@@ -1440,7 +1440,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
                 PozycjeDokumentuKarnety = new DokumentPozycjaKarnetCollection();
             }
 
-            if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.TOWAR).Count() > 0)
+            if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.Towar).Count() > 0)
             {
                 PozycjeDokumentuTowary = DokumentPozycjaTowar.GetData(filterd);
             }
@@ -1449,7 +1449,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
                 PozycjeDokumentuTowary = new DokumentPozycjaTowarCollection();
             }
 
-            if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.ROZLICZENIE_MINUT).Count() > 0)
+            if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.Minuty).Count() > 0)
             {
                 PozycjeDokumentuRozliczenieMinut = DokumentPozycjaRozliczenieMinut.GetData(filterd);
             }
@@ -1458,7 +1458,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
                 PozycjeDokumentuRozliczenieMinut = new BindingList<DokumentPozycjaRozliczenieMinut>();
             }
 
-            if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.PARKING_PLATNOSC).Count() > 0)
+            if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.ParkingRozliczenie).Count() > 0)
             {
                 PozycjeDokumentuParkingRozliczenia = DokumentPozycjaParkingRozliczenie.GetData(filterd);
             }
@@ -2589,7 +2589,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
                     // Sold and returned vouchers, voucher packages, passes and top-ups are queried
                     // only when the document has a position of that type. Otherwise an empty
                     // collection is cached.
-                    if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.BON).Count() > 0)
+                    if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.Voucher).Count() > 0)
                     {
                         DBFilterData filter = new DBFilterData();
                         filter.Add("IdDokumentuSprzedane", Id);
@@ -2612,7 +2612,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             {
                 if (_BonyZwrocone == null)
                 {
-                    if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.BON).Count() > 0)
+                    if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.Voucher).Count() > 0)
                     {
                         DBFilterData filter = new DBFilterData();
                         filter.Add("IdDokumentuZwrocone", Id);
@@ -2653,7 +2653,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             {
                 if (_PakietyVoucherowSprzedane == null)
                 {
-                    if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.PAKIET_VOUCHEROW).Count() > 0)
+                    if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.PakietVoucherow).Count() > 0)
                     {
                         DBFilterData filter = new DBFilterData();
                         filter.Add("IdDokumentuSprzedane", Id);
@@ -2675,7 +2675,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             {
                 if (_PakietyVoucherowZwrocone == null)
                 {
-                    if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.PAKIET_VOUCHEROW).Count() > 0)
+                    if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.PakietVoucherow).Count() > 0)
                     {
                         DBFilterData filter = new DBFilterData();
                         filter.Add("IdDokumentuZwrocone", Id);
@@ -2712,7 +2712,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             {
                 if (_KarnetySprzedane == null)
                 {
-                    if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.KARNET).Count() > 0)
+                    if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.Karnet).Count() > 0)
                     {
                         DBFilterData filter = new DBFilterData();
                         filter.Add("IdDokumentuSprzedane", Id);
@@ -2734,7 +2734,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             {
                 if (_KarnetyZwrocone == null)
                 {
-                    if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.KARNET).Count() > 0)
+                    if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.Karnet).Count() > 0)
                     {
                         DBFilterData filter = new DBFilterData();
                         filter.Add("IdDokumentuZwrocone", Id);
@@ -2895,7 +2895,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             {
                 if (_ZasileniaSprzedane == null)
                 {
-                    if (PozycjeDokumentu.Where(p => p.Typ == DokumentPozycja.PozycjaTyp.ZASILENIE).Count() > 0)
+                    if (PozycjeDokumentu.Where(p => p.Typ == (int)TypPozycjiDokumentu.Zasilenie).Count() > 0)
                     {
                         DBFilterData filter = new DBFilterData();
                         filter.Add("IdDokumentuSprzedane", Id);

@@ -706,13 +706,13 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             {
                 switch (this.Typ)
                 {
-                    case (int)DokumentPozycjaTyp.Bilet: return "B";
-                    case (int)DokumentPozycjaTyp.Towar: return "T";
-                    case (int)DokumentPozycjaTyp.DokumentKorygujacy: return "DK";
-                    case (int)DokumentPozycjaTyp.Karnet: return "K";
+                    case (int)TypPozycjiDokumentu.Bilet: return "B";
+                    case (int)TypPozycjiDokumentu.Towar: return "T";
+                    case (int)TypPozycjiDokumentu.PozycjaDokumentuKasowego: return "DK";
+                    case (int)TypPozycjiDokumentu.Karnet: return "K";
                     // Both voucher line types print as "BV", so this text cannot tell them apart.
-                    case (int)DokumentPozycjaTyp.SerieBonow: return "BV";
-                    case (int)DokumentPozycjaTyp.BonSprzedazy: return "BV";
+                    case (int)TypPozycjiDokumentu.Voucher: return "BV";
+                    case (int)TypPozycjiDokumentu.PakietVoucherow: return "BV";
                     default: return "";
                 }
             }
@@ -748,9 +748,9 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             {
                 switch (this.Typ)
                 {
-                    case (int)DokumentPozycjaTyp.Bilet: return "BILET";
-                    case (int)DokumentPozycjaTyp.Towar: return "TOWAR";
-                    case (int)DokumentPozycjaTyp.Karnet: return "KARNET";
+                    case (int)TypPozycjiDokumentu.Bilet: return "BILET";
+                    case (int)TypPozycjiDokumentu.Towar: return "TOWAR";
+                    case (int)TypPozycjiDokumentu.Karnet: return "KARNET";
                     default: return "";
                 }
             }
@@ -773,11 +773,11 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
         {
             switch (this.Typ)
             {
-                case (int)DokumentPozycjaTyp.Bilet: return this.PozycjaCennika.Id;
-                case (int)DokumentPozycjaTyp.Towar: return this.Towar.Id;
-                case (int)DokumentPozycjaTyp.Karnet: return this.PozycjaCennika.Id;
-                case (int)DokumentPozycjaTyp.SerieBonow: return this.BonSeria.Id;
-                case (int)DokumentPozycjaTyp.BonSprzedazy: return this.BonSeria.Id;
+                case (int)TypPozycjiDokumentu.Bilet: return this.PozycjaCennika.Id;
+                case (int)TypPozycjiDokumentu.Towar: return this.Towar.Id;
+                case (int)TypPozycjiDokumentu.Karnet: return this.PozycjaCennika.Id;
+                case (int)TypPozycjiDokumentu.Voucher: return this.BonSeria.Id;
+                case (int)TypPozycjiDokumentu.PakietVoucherow: return this.BonSeria.Id;
                 default: return 0;
             }
         }
@@ -786,11 +786,11 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
         {
             switch (this.Typ)
             {
-                case (int)DokumentPozycjaTyp.Bilet: return this.PozycjaCennika.IdZewnetrzne;
-                case (int)DokumentPozycjaTyp.Towar: return this.Towar.IdZewnetrzne;
-                case (int)DokumentPozycjaTyp.Karnet: return this.PozycjaCennika.IdZewnetrzne;
-                case (int)DokumentPozycjaTyp.SerieBonow: return this.BonSeria.IdZewnetrzne;
-                case (int)DokumentPozycjaTyp.BonSprzedazy: return this.BonSeria.IdZewnetrzne;
+                case (int)TypPozycjiDokumentu.Bilet: return this.PozycjaCennika.IdZewnetrzne;
+                case (int)TypPozycjiDokumentu.Towar: return this.Towar.IdZewnetrzne;
+                case (int)TypPozycjiDokumentu.Karnet: return this.PozycjaCennika.IdZewnetrzne;
+                case (int)TypPozycjiDokumentu.Voucher: return this.BonSeria.IdZewnetrzne;
+                case (int)TypPozycjiDokumentu.PakietVoucherow: return this.BonSeria.IdZewnetrzne;
                 default: return "";
             }
         }
@@ -803,7 +803,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
         {
             switch (this.Typ)
             {
-                case (int)DokumentPozycjaTyp.Towar: return this.Towar.Kategoria.Nazwa;
+                case (int)TypPozycjiDokumentu.Towar: return this.Towar.Kategoria.Nazwa;
             }
             return "";
         }

@@ -165,7 +165,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             var result = new DokumentPozycjaPakietVoucherowCollection();
             foreach (var pozycja in this)
             {
-                var statusy = new List<int> { (int)StatusyPakietu.Sprzedany };
+                var statusy = new List<int> { (int)PAKIETVOUCHEROW_STATUS.SPRZEDANY };
                 if (statusy.Contains(pozycja.Pakiet.Status))
                 {
                     result.Add(pozycja);

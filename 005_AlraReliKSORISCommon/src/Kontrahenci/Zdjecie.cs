@@ -52,7 +52,7 @@ namespace AlraRel.iKSORIS.Common.Kontrahenci
                 // The insert is logged in the database as the "dodanie-zdjecia" action, performed
                 // by the logged-in employee.
                 builder.SetParamValue("id_akcji", DBHelper.ParseIntToDB(Akcja.GetByName("kontrahenci", "dodanie-zdjecia").Id));                
-                builder.SetParamValue("id_wykonawcy", DBHelper.ParseIntToDB(Kadry.Pracownik.Zalogowany.Id));                        
+                builder.SetParamValue("id_wykonawcy", DBHelper.ParseIntToDB(Pracownik.Zalogowany.Id));                        
                 // Kontrahent must be set before saving, because its Id is read here.
                 builder.SetParamValue("id_kontrahenta", DBHelper.ParseIntToDB(Kontrahent.Id));
                 builder.SetParamValue("id_kategorii_zdjec_kontrahenta", DBHelper.ParseIntToDB(IdKategoriiZdjec));                
@@ -88,7 +88,7 @@ namespace AlraRel.iKSORIS.Common.Kontrahenci
                 // Deletion is logged under the "edycja-zdjecia" action, not a separate delete
                 // action.
                 builder.SetParamValue("id_akcji", DBHelper.ParseIntToDB(Akcja.GetByName("kontrahenci", "edycja-zdjecia").Id));                
-                builder.SetParamValue("id_wykonawcy", DBHelper.ParseIntToDB(Kadry.Pracownik.Zalogowany.Id));                
+                builder.SetParamValue("id_wykonawcy", DBHelper.ParseIntToDB(Pracownik.Zalogowany.Id));                
                 builder.SetParamValue("id_zdjecia", DBHelper.ParseIntToDB(Id));
 
                 Dictionary<string, string> return_types = new Dictionary<string, string>();

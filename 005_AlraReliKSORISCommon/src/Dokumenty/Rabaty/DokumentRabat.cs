@@ -35,7 +35,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rabaty
 		{
 			get
 			{
-				return _Pozycje.Sum(p => (p.Typ == (int)DokumentPozycja.POZYCJA_TYP.TOWAR_MAGAZYNOWY ? p.Ilosc : 1));
+				return _Pozycje.Sum(p => (p.Typ == (int)TypPozycjiDokumentu.Towar ? p.Ilosc : 1));
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rabaty
 		{
 			get
 			{
-				return Pozycje.Sum(dp => (dp.Typ == (int)DokumentPozycja.POZYCJA_TYP.TOWAR_MAGAZYNOWY) ? dp.Ilosc * (dp.CenaBruttoPrzedRabatem - dp.CenaBrutto) : (dp.CenaBruttoPrzedRabatem - dp.CenaBrutto));
+				return Pozycje.Sum(dp => (dp.Typ == (int)TypPozycjiDokumentu.Towar) ? dp.Ilosc * (dp.CenaBruttoPrzedRabatem - dp.CenaBrutto) : (dp.CenaBruttoPrzedRabatem - dp.CenaBrutto));
 			}
 		}
 
@@ -212,16 +212,16 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rabaty
 					// which would make Ilosc and Wartosc throw.
 					switch(type)
 					{
-						case (int)DokumentPozycja.POZYCJA_TYP.BILET:
+						case (int)TypPozycjiDokumentu.Bilet:
 							dp = new DokumentPozycjaBilet(rw);
 							break;
-						case (int)DokumentPozycja.POZYCJA_TYP.TOWAR_MAGAZYNOWY:
+						case (int)TypPozycjiDokumentu.Towar:
 							dp = new DokumentPozycjaTowar(rw);
 							break;
-						case (int)DokumentPozycja.POZYCJA_TYP.KARNET:
+						case (int)TypPozycjiDokumentu.Karnet:
 							dp = new DokumentPozycjaKarnet(rw);
 							break;
-						case (int)DokumentPozycja.POZYCJA_TYP.BILET_ABONAMENTOWY:
+						case (int)TypPozycjiDokumentu.BiletAbonamentowy:
 							dp = new DokumentPozycjaBiletAbonamentowy(rw);
 							break;
 					}
