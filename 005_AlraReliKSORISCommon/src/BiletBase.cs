@@ -4,7 +4,6 @@ using AlraRel.iKSORIS.Common.Transpondery;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Wydruki;
 using AlraRel.IKSORIS.Printers;
-using AlraRel.iKSORIS.Common.GVivus;
 using System.Drawing;
 using AlraRel.iKSORIS.Common.Dokumenty;
 using System;

@@ -9,7 +9,6 @@ namespace AlraRel.iKSORIS.Common
     using AlraRel.IKSORIS.Printers;
     using AlraRel.Tools.Common;
     using System;
-    using AlraRel.iKSORIS.Common.GVivus;
 
     /// <summary>
     /// Ticket tied to a sale document, with its barcode text readable as properties.

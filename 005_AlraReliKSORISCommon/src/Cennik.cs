@@ -1,27 +1,15 @@
 using System;
 using System.Collections.Generic;
-using AlraRel.DevExpressTools.Common;
-using AlraRel.DevExpressTools.Common.EditorValues;
-using AlraRel.DevExpressTools.Common.Events;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.DictionaryTools;
 using AlraRel.iKSORIS.Common.Exceptions;
-using AlraRel.iKSORIS.Common.FieldCatalogTools;
-using AlraRel.iKSORIS.Common.Session;
 using AlraRel.iKSORIS.Common.Slowniki;
-using AlraRel.iKSORIS.Common.Tools;
 using System.Data;
 using AlraRel.DevExpressTools;
-using AlraRel.iKSORIS.Common.ServiceAndAdmin.AppActiveTokenDictionaryService;
-using AlraRel.iKSORIS.Common.Controls.InputForm;
 using DevExpress.XtraLayout;
-using AlraRel.DevExpressTools.ExtendedControls.GridControl.RepositoryItems;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraEditors;
-using AlraRel.DevExpressTools.Common.ValidationRules;
-using AlraRel.iKSORIS.Common.Session.Settings;
 using System.Diagnostics.Eventing.Reader;
 using DevExpress.XtraBars.Ribbon;
 

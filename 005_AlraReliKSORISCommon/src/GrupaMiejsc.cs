@@ -4,7 +4,6 @@ using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Database;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using AlraRel.iKSORIS.Common.plsql;
 using Npgsql;
 using AlraRel.iKSORIS.Common.PolaDodatkowe;
 using AlraRel.iKSORIS.Common.Slowniki;

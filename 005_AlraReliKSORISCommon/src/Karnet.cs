@@ -6,7 +6,6 @@ using AlraRel.iKSORIS.Common.Database;
 using System.Xml.Serialization;
 using AlraRel.iKSORIS.Common.Wydruki;
 
-using AlraRel.Tools.XML.Serialize;
 
 
 using AlraRel.iKSORIS.Common.Karnety;
@@ -760,7 +759,7 @@ namespace AlraRel.iKSORIS.Common
 
             Dictionary<string, string> returns = new Dictionary<string, string>();
             returns.Add("komunikat", "string");
-            IDBResult result = iDB.instance.Exec(sql, returns);
+            DBResultDictionary result = iDB.instance.Exec(sql, returns);
         }
 
         #endregion

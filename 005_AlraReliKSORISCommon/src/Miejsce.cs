@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using AlraRel.Tools.Common;
+using AlraRel.Tools.Svg;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.PolaDodatkowe;
 
@@ -111,5 +113,19 @@ namespace AlraRel.iKSORIS.Common
                 return new Miejsce(ds.Tables["Miejsca"].Rows[0]);
             return null;
         }
+    }
+
+    /// <summary>
+    /// Lista obiektów Miejsce
+    /// </summary>
+    public class MiejsceCollection : List<Miejsce>
+    {
+    }
+
+    /// <summary>
+    /// Elementy SVG miejsc wizualizacji
+    /// </summary>
+    public class MiejscaSVGCollection : List<SvgElement>
+    {
     }
 }

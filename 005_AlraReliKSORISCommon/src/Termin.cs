@@ -12,7 +12,6 @@ using AlraRel.iKSORIS.Common.OpenApi.Iksoris.Models;
 using AlraRel.iKSORIS.Common.KartyKlienta;
 using AlraRel.iKSORIS.Common.Rabaty;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.Cenniki;
 using AlraRel.iKSORIS.Common.Wydarzenia;
 
 namespace AlraRel.iKSORIS.Common
@@ -670,9 +669,9 @@ namespace AlraRel.iKSORIS.Common
                         builder.AppendJoin(" LEFT JOIN ( SELECT cpo_idcennika, TRUE as piu_rabaty_dostepne FROM t_rabaty INNER JOIN t_cennikipozycje ON rab_id =ANY(cpo_rabaty) WHERE :IdKategoriiKartyKlienta  =ANY(rab_idkategoriikartklienta) AND  rab_piu_idznizki =ANY(:IdRabatowKartyPIU) GROUP BY cpo_idcennika) as pozycje_rabaty_piu ON pozycje_rabaty_piu.cpo_idcennika = ter_idcennika ");
                         builder.SetParamValue("IdKategoriiKartyKlienta", DBHelper.ParseIdToDB((pair.Value as KartaKlienta).Kategoria.Id));
                         builder.SetParamValue("IdWejscKartyPIU", DBHelper.ParseIntArrayToDB(
-                            (pair.Value as KartaKlienta).PIU_Karta.Wejscia.Where(us => us.available > 0).Select(us => us.id).ToArray()));
+                            (pair.Value as KartaKlienta).PIU_Karta.entrances.Where(us => us.available > 0).Select(us => us.id).ToArray()));
                         builder.SetParamValue("IdRabatowKartyPIU", DBHelper.ParseIntArrayToDB(
-                            (pair.Value as KartaKlienta).PIU_Karta.Znizki.Where(us => us.available > 0).Select(us => us.id).ToArray()));
+                            (pair.Value as KartaKlienta).PIU_Karta.discounts.Where(us => us.available > 0).Select(us => us.id).ToArray()));
                         // One of the two joins above must match, or the date is dropped.
                         builder.AppendWhere(" pozycje_rabaty_piu.piu_rabaty_dostepne = TRUE OR pozycjepiu.piu_dostepne = TRUE ");
                         // A missing validity bound is passed as null, so COALESCE turns that side

@@ -1,4 +1,3 @@
-using AlraRel.iKSORIS.Common.Chargers;
 using AlraRel.Tools.Common;
 using System;
 using System.Collections.Generic;

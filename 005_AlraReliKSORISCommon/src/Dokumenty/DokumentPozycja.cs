@@ -4,14 +4,10 @@ using System.Linq;
 using System.Data;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.Cache;
 using AlraRel.Tools.Drukowanie;
 using System.Text.RegularExpressions;
 using AlraRel.iKSORIS.Common.Wydruki;
-using AlraRel.iKSORIS.Common.PrawaDostepu;
 using AlraRel.iKSORIS.Common.Rabaty;
-using AlraRel.iKSORIS.Common.Atrybuty;
-using AlraRel.Tools.Common.LogonModels;
 
 namespace AlraRel.iKSORIS.Common.Dokumenty
 {

@@ -1,4 +1,3 @@
-using Barcode;
 using DevExpress.XtraReports.UI;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common;

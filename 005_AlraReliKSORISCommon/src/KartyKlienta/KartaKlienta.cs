@@ -10,6 +10,7 @@ using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Exceptions;
 using AlraRel.iKSORIS.Common.PIU.KartyKlienta;
+using AlraRel.iKSORIS.Common.OpenApi.Iksoris.Models;
 using AlraRel.iKSORIS.Common.Slowniki;
 using AlraRel.iKSORIS.Common.Wydruki;
 using BarCode;
@@ -928,18 +929,18 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
             return false;
         }
 
-        public PiuKarta PIU_Karta { get; set; }
+        public ModelPiuCardGetResponse PIU_Karta { get; set; }
         /// <summary>
         /// Returns the stored card whose number and PIU category match, with piu_karta attached.
         /// When no card or more than one card matches, it builds a new unsaved card instead. That
         /// card gets the first status in Statusy and the first category tied to the PIU service and
         /// category. Nothing is written to the database here.
         /// </summary>
-        public static KartaKlienta PIU_Create(PiuUslugaKartKlienta usluga, PiuKarta piu_karta)
+        public static KartaKlienta PIU_Create(PiuUslugaKartKlienta usluga, ModelPiuCardGetResponse piu_karta)
         {
             var k = KartaKlienta.GetData(new DBFilterData() {
-                { "NumerSearch", piu_karta.Karta.number},
-                { "PIU_IdKategorii", piu_karta.Kategoria.id} });
+                { "NumerSearch", piu_karta.card.number},
+                { "PIU_IdKategorii", piu_karta.category.id} });
 
             if (k.Count == 1)
             {
@@ -951,7 +952,7 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
 
             var kkk = KartaKlientaKategoria.GetData(new DBFilterData() {
                 { "PIU_IdUslugi", usluga.Id},
-                { "PIU_IdKategorii", piu_karta.Kategoria.id} });
+                { "PIU_IdKategorii", piu_karta.category.id} });
 
             // With no category mapped to this PIU service and category, no card can be built, so
             // this throws.
@@ -963,8 +964,8 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
             {
                 Status = KartaKlientaStatus.Statusy[0],
                 Kategoria = kkk[0],
-                NumerZewnetrzny = piu_karta.Karta.number,
-                NumerSearch = piu_karta.Karta.number,
+                NumerZewnetrzny = piu_karta.card.number,
+                NumerSearch = piu_karta.card.number,
                 PIU_Karta = piu_karta
             };
         }

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.Users;
 
 namespace AlraRel.iKSORIS.Common.KartyKlienta
 {

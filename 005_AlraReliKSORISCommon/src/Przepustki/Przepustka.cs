@@ -1,6 +1,5 @@
 using AlraRel.IKSORIS.Printers;
 using AlraRel.Tools.Common;
-using AlraRel.IKSORIS.Common.Controls;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Exceptions;
 using AlraRel.iKSORIS.Common.Pracownicy;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Database;
-using static AlraRel.iKSORIS.Common.Database.DatabaseStructure;
 
 namespace AlraRel.iKSORIS.Common.Rezerwacje
 {

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using static AlraRel.iKSORIS.Common.Database.DatabaseStructure;
 
 namespace AlraRel.iKSORIS.Common.Rezerwacje
 {

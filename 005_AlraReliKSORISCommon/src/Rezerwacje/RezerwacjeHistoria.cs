@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using AlraRel.Tools.Common;
-using AlraRel.Tools.Common.Print;
 using AlraRel.iKSORIS.Common.Database;
-using static AlraRel.iKSORIS.Common.Database.DatabaseStructure;
 using System.ComponentModel;
 
 namespace AlraRel.iKSORIS.Common.Rezerwacje

@@ -1,10 +1,8 @@
 using AlraRel.Tools;
 using AlraRel.Tools.Common;
-using AlraRel.iKSORIS.Common.Cennik;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Dokumenty;
 using AlraRel.iKSORIS.Common.Exceptions;
-using AlraRel.iKSORIS.Common.Statystyki;
 using System.Data;
 
 

@@ -4,7 +4,6 @@ using System.Linq;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Dokumenty;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.Kasa;
 
 namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
 {

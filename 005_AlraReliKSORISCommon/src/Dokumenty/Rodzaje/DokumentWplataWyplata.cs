@@ -1,10 +1,6 @@
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.KontoBankowe;
-using AlraRel.iKSORIS.Common.KursyWalut;
 using AlraRel.iKSORIS.Common.PakietyVoucherow;
-using AlraRel.iKSORIS.Common.PunktInformacyjny;
-using AlraRel.iKSORIS.Common.Waluty;
 using System.Collections.Generic;
 using System.Data;
 

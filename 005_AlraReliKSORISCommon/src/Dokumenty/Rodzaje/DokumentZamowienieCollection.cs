@@ -3,8 +3,6 @@ using AlraRel.iKSORIS.Common.Database;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using AlraRel.iKSORIS.Common.Cards;
-using AlraRel.iKSORIS.Common.Indywidualizacja;
 using AlraRel.DevExpressTools;
 using System.Linq;
 
