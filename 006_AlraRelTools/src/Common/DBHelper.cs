@@ -592,6 +592,10 @@ namespace AlraRel.Tools.Common {
 		}
 		#endregion 
 
+		public static string ParseStringArrayToDB(object value) {
+			return ParseStringArrayToDB(value, NULL);
+		}
+
         #region public static string ParseStringToSearch(object value)
         public static string ParseStringToSearch(object value) {
             // The text is split on spaces and empty pieces are dropped, so "red  car" gives

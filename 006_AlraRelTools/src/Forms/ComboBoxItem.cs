@@ -164,6 +164,11 @@ namespace AlraRel.Tools.Forms
 			return itemCollection;
 		}
 
+		public static System.Collections.Generic.List<ComboBoxItem> GenerateFromCollection(IComboBoxItemFactory[] items)
+		{
+			return GenerateFromCollection(items, null);
+		}
+
 		/// <summary>
 		/// Metoda przeciążająca Equals dla tego obiektu.
 		/// </summary>
