@@ -15,6 +15,7 @@ namespace AlraRel.Tools.Svg
     {
         protected SvgShapeElement(XmlNode node) : base(node)
         {
+            Update();
         }
 
         /// <summary>
@@ -89,33 +90,12 @@ namespace AlraRel.Tools.Svg
     }
 
     /// <summary>
-    /// Element polygon: zamknięta łamana z atrybutu points.
-    /// </summary>
-    public class SvgPolygonElement : SvgShapeElement
-    {
-        public SvgPolygonElement(XmlNode node) : base(node)
-        {
-            Update();
-        }
-
-        protected override GraphicsPath CreatePath()
-        {
-            GraphicsPath path = new GraphicsPath();
-            PointF[] points = GetPoints();
-            if (points.Length > 1)
-                path.AddPolygon(points);
-            return path;
-        }
-    }
-
-    /// <summary>
     /// Element polyline: otwarta łamana z atrybutu points (wypełnienie jak dla figury domkniętej).
     /// </summary>
     public class SvgPolylineElement : SvgShapeElement
     {
         public SvgPolylineElement(XmlNode node) : base(node)
         {
-            Update();
         }
 
         protected override GraphicsPath CreatePath()
@@ -129,13 +109,29 @@ namespace AlraRel.Tools.Svg
     }
 
     /// <summary>
+    /// Element polygon: łamana z atrybutu points, domknięta.
+    /// </summary>
+    public class SvgPolygonElement : SvgPolylineElement
+    {
+        public SvgPolygonElement(XmlNode node) : base(node)
+        {
+        }
+
+        protected override GraphicsPath CreatePath()
+        {
+            GraphicsPath path = base.CreatePath();
+            path.CloseAllFigures();
+            return path;
+        }
+    }
+
+    /// <summary>
     /// Element line: odcinek x1,y1 – x2,y2, bez wnętrza, zawsze rysowany piórem.
     /// </summary>
     public class SvgLineElement : SvgShapeElement
     {
         public SvgLineElement(XmlNode node) : base(node)
         {
-            Update();
         }
 
         protected override bool Filled
@@ -158,7 +154,6 @@ namespace AlraRel.Tools.Svg
     {
         public SvgEllipse(XmlNode node) : base(node)
         {
-            Update();
         }
 
         protected override GraphicsPath CreatePath()
@@ -178,7 +173,6 @@ namespace AlraRel.Tools.Svg
     {
         public SvgCircle(XmlNode node) : base(node)
         {
-            Update();
         }
 
         protected override GraphicsPath CreatePath()
