@@ -29,14 +29,6 @@ namespace AlraRel.Tools.Collections
         private ListSortDirection _SortDirection;
         private PropertyDescriptor _SortProperty;
 
-        public SortableBindingList()
-        {
-        }
-
-        public SortableBindingList(IList<T> list) : base(list)
-        {
-        }
-
         protected override bool SupportsSortingCore
         {
             get { return true; }

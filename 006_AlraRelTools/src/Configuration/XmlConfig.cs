@@ -9,7 +9,7 @@ namespace AlraRel.Tools.Configuration
     /// </summary>
     public class XmlConfig
     {
-        public const string ROOT_NAME = "xml";
+        private const string ROOT_NAME = "xml";
 
         private XmlDocument _Document;
         private ConfigSetting _Settings;

@@ -9,7 +9,7 @@ namespace AlraRel.Tools.Svg
     /// </summary>
     public static class Converter
     {
-        public const float DPI = 90f;
+        private const float DPI = 90f;
 
         public static float ToGraphicsUnit(float value, GraphicsUnit from, GraphicsUnit to)
         {

@@ -68,11 +68,8 @@ namespace ComponentFactory.Krypton.Toolkit
             _Button = button;
         }
 
-        public PaletteState FixedState { get; private set; }
-
         internal void SetFixedState(PaletteState state)
         {
-            FixedState = state;
             _Button.FlatStyle = state == PaletteState.Pressed ? FlatStyle.Flat : FlatStyle.Standard;
         }
 
