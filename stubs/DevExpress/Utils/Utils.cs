@@ -113,4 +113,4 @@ namespace DevExpress.Utils.Win
     }
 }
 
-namespace DevExpress.Utils.Menu { }
+
