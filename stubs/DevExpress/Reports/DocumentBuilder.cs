@@ -97,7 +97,7 @@ namespace DevExpress.XtraReports.UI
 
         private int BandLines<T>() where T : Band
         {
-            T band = _report.Bands.OfType<T>().FirstOrDefault();
+            T band = _report.Bands.Items.OfType<T>().FirstOrDefault();
             return band == null || !band.Visible ? 0 : (int)Math.Ceiling(band.HeightF / LineUnits);
         }
 
@@ -145,10 +145,10 @@ namespace DevExpress.XtraReports.UI
                 List<int> all = Enumerable.Range(0, n).ToList();
                 Scope whole = new Scope { GroupRows = all, GroupKey = ctx };
 
-                List<GroupHeaderBand> headers = rep.Bands.OfType<GroupHeaderBand>().OrderByDescending(h => h.Level).ToList();
-                List<GroupFooterBand> footers = rep.Bands.OfType<GroupFooterBand>().ToList();
-                DetailBand detail = rep.Bands.OfType<DetailBand>().FirstOrDefault();
-                List<DetailReportBand> detailReports = rep.Bands.OfType<DetailReportBand>().OrderBy(d => d.Level).ToList();
+                List<GroupHeaderBand> headers = rep.Bands.Items.OfType<GroupHeaderBand>().OrderByDescending(h => h.Level).ToList();
+                List<GroupFooterBand> footers = rep.Bands.Items.OfType<GroupFooterBand>().ToList();
+                DetailBand detail = rep.Bands.Items.OfType<DetailBand>().FirstOrDefault();
+                List<DetailReportBand> detailReports = rep.Bands.Items.OfType<DetailReportBand>().OrderBy(d => d.Level).ToList();
 
                 // group keys: a group at depth k breaks when its own or an outer field changes
                 List<object[]> keys = new List<object[]>();
@@ -161,7 +161,7 @@ namespace DevExpress.XtraReports.UI
                 for (int k = 0, cnt = 0; k < headers.Count; k++) { cnt += headers[k].GroupFields.Count; depthEnd[k] = cnt; }
 
                 ctx.Index = 0;
-                PrintToBody(rep.Bands.OfType<ReportHeaderBand>().FirstOrDefault(), rep, whole);
+                PrintToBody(rep.Bands.Items.OfType<ReportHeaderBand>().FirstOrDefault(), rep, whole);
 
                 Scope[] groups = new Scope[headers.Count];
                 for (int i = 0; i < n; i++)
@@ -191,7 +191,7 @@ namespace DevExpress.XtraReports.UI
                     }
                 }
                 ctx.Index = n - 1;
-                PrintToBody(rep.Bands.OfType<ReportFooterBand>().FirstOrDefault(), rep, whole);
+                PrintToBody(rep.Bands.Items.OfType<ReportFooterBand>().FirstOrDefault(), rep, whole);
                 if (rep is DetailReportBand) rep.RaiseAfterPrint();
             }
             finally
@@ -223,8 +223,8 @@ namespace DevExpress.XtraReports.UI
             if (!string.IsNullOrWhiteSpace(rep.FilterString))
                 rows = rows.Where(r => ExpressionEvaluator.IsTrue(Evaluate(rep, r, rep.FilterString))).ToList();
 
-            List<GroupField> order = rep.Bands.OfType<GroupHeaderBand>().OrderByDescending(h => h.Level).SelectMany(h => h.GroupFields)
-                .Concat(rep.Bands.OfType<DetailBand>().SelectMany(d => d.SortFields))
+            List<GroupField> order = rep.Bands.Items.OfType<GroupHeaderBand>().OrderByDescending(h => h.Level).SelectMany(h => h.GroupFields)
+                .Concat(rep.Bands.Items.OfType<DetailBand>().SelectMany(d => d.SortFields))
                 .Where(f => f.SortOrder != XRColumnSortOrder.None).ToList();
             if (order.Count > 0)
             {
@@ -415,7 +415,7 @@ namespace DevExpress.XtraReports.UI
                 else
                     snap.PageNumbered = info.PageInfo != PageInfo.None;
             }
-            foreach (XRControl child in control.PrintChildren.ToList())
+            foreach (XRControl child in control.Controls.Items.ToList())
             {
                 Snap c = SnapOf(child, rep, scope, printed);
                 if (c != null) snap.Children.Add(c);
@@ -445,7 +445,7 @@ namespace DevExpress.XtraReports.UI
                 control.Text = Format(GetFieldValue(rep, rep.Context?.Current, binding.DataMember), binding.FormatString);
             else if (control.TextTemplate != null)
                 control.Text = ExpressionEvaluator.Merge(control.TextTemplate, (string name, out object value) => TryResolve(rep, rep.Context?.Current, name, out value));
-            foreach (XRControl child in control.PrintChildren)
+            foreach (XRControl child in control.Controls.Items)
                 Prepare(child, rep, scope);
         }
 
@@ -563,11 +563,11 @@ namespace DevExpress.XtraReports.UI
                     List<int> savedRows = _pageRows[_pageRows.Count - 1];
                     _pageRows[_pageRows.Count - 1] = rows;
                     ctx.Index = rows.Count > 0 ? rows[0] : -1;
-                    Snap top = PrintBand(_report.Bands.OfType<TopMarginBand>().FirstOrDefault(), _report, pageScope);
-                    Snap header = PrintBand(_report.Bands.OfType<PageHeaderBand>().FirstOrDefault(), _report, pageScope);
+                    Snap top = PrintBand(_report.Bands.Items.OfType<TopMarginBand>().FirstOrDefault(), _report, pageScope);
+                    Snap header = PrintBand(_report.Bands.Items.OfType<PageHeaderBand>().FirstOrDefault(), _report, pageScope);
                     ctx.Index = rows.Count > 0 ? rows[rows.Count - 1] : -1;
-                    Snap footer = PrintBand(_report.Bands.OfType<PageFooterBand>().FirstOrDefault(), _report, pageScope);
-                    Snap bottom = PrintBand(_report.Bands.OfType<BottomMarginBand>().FirstOrDefault(), _report, pageScope);
+                    Snap footer = PrintBand(_report.Bands.Items.OfType<PageFooterBand>().FirstOrDefault(), _report, pageScope);
+                    Snap bottom = PrintBand(_report.Bands.Items.OfType<BottomMarginBand>().FirstOrDefault(), _report, pageScope);
                     _pageRows[_pageRows.Count - 1] = savedRows;
 
                     Page page = new Page();
@@ -651,7 +651,7 @@ namespace DevExpress.XtraReports.UI
 
         private static List<string> RowLines(XRTable table, Snap row)
         {
-            List<XRTableCell> cells = ((XRTableRow)row.Control).Cells.ToList();
+            List<XRControl> cells = row.Control.Controls.Items.ToList();
             float fixedWidth = cells.Where(x => x.WidthF > 0).Sum(x => x.WidthF);
             int free = cells.Count(x => x.WidthF <= 0);
             List<List<string>> blocks = row.Children.Select(cell =>

@@ -18,7 +18,7 @@ namespace DevExpress.XtraPivotGrid
     public enum PivotGridValueType { Value, Total, GrandTotal, CustomTotal }
 }
 
-namespace DevExpress.XtraPivotGrid.Data { }
+namespace DevExpress.XtraPivotGrid.Data { internal class NamespaceMarker { } }
 
 namespace DevExpress.XtraReports.UI.PivotGrid
 {

@@ -33,15 +33,17 @@ namespace DevExpress.XtraReports.UI
         public SubBandCollection SubBands { get; }
     }
 
-    public class SubBandCollection : XRCollection<SubBand>
+    public class SubBandCollection : XRControlCollection
     {
         public SubBandCollection(XRControl owner) : base(owner) { }
+        public new SubBand this[int index] { get { return (SubBand)base[index]; } }
     }
 
-    public class BandCollection : XRCollection<Band>
+    public class BandCollection : XRControlCollection
     {
         public BandCollection(XRControl owner) : base(owner) { }
-        public T GetBandByType<T>() where T : Band { return this.OfType<T>().FirstOrDefault(); }
+        public new Band this[int index] { get { return (Band)base[index]; } }
+        public Band GetBandByType(Type bandType) { return Items.FirstOrDefault(b => bandType.IsInstanceOfType(b)) as Band; }
     }
 
     /// <summary>Printed under its parent band, each time that band prints.</summary>
@@ -98,12 +100,9 @@ namespace DevExpress.XtraReports.UI
     /// <summary>A band that prints its own bands over a data source (a report inside a report).</summary>
     public abstract class XtraReportBase : Band
     {
-        protected XtraReportBase()
-        {
-            Bands = new BandCollection(this);
-        }
-
-        public BandCollection Bands { get; }
+        /// <summary>The bands are the report's controls.</summary>
+        public BandCollection Bands { get { return (BandCollection)Controls; } }
+        protected override XRControlCollection CreateControls() { return new BandCollection(this); }
         public object DataSource { get; set; }
         public string DataMember { get; set; } = string.Empty;
         public string FilterString { get; set; } = string.Empty;
@@ -124,7 +123,6 @@ namespace DevExpress.XtraReports.UI
             object value = GetCurrentColumnValue(columnName);
             return value == null ? default(T) : (T)Convert.ChangeType(value, typeof(T));
         }
-        internal override IEnumerable<XRControl> PrintChildren { get { return Bands; } }
     }
 
     /// <summary>Prints its bands for each row of DataMember (e.g. "master.detail": the child rows of the current master row).</summary>
@@ -329,6 +327,6 @@ namespace DevExpress.XtraReports.Parameters
     }
 }
 
-namespace DevExpress.XtraReports { }
-namespace DevExpress.XtraReports.Expressions { }
-namespace DevExpress.XtraReports.UserDesigner { }
+namespace DevExpress.XtraReports { internal class NamespaceMarker { } }
+namespace DevExpress.XtraReports.Expressions { internal class NamespaceMarker { } }
+namespace DevExpress.XtraReports.UserDesigner { internal class NamespaceMarker { } }

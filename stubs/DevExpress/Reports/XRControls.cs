@@ -3,6 +3,7 @@
 // subreports) with their bindings, summaries, styles and formatting rules. Only the members the
 // project's report code calls. Report.cs turns them into text.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -24,27 +25,21 @@ namespace DevExpress.XtraReports.UI
     }
 
     /// <summary>Children of a report control; adding sets the child's parent.</summary>
-    public class XRCollection<T> : Collection<T> where T : XRControl
+    public class XRControlCollection : CollectionBase
     {
         private readonly XRControl _owner;
-        public XRCollection(XRControl owner) { _owner = owner; }
-        public void AddRange(T[] items) { foreach (T item in items) Add(item); }
-        public T this[string name] { get { return this.FirstOrDefault(c => c.Name == name); } }
-        protected override void InsertItem(int index, T item)
-        {
-            item.Parent = _owner;
-            base.InsertItem(index, item);
-        }
-        protected override void SetItem(int index, T item)
-        {
-            item.Parent = _owner;
-            base.SetItem(index, item);
-        }
-    }
-
-    public class XRControlCollection : XRCollection<XRControl>
-    {
-        public XRControlCollection(XRControl owner) : base(owner) { }
+        public XRControlCollection(XRControl owner) { _owner = owner; }
+        public XRControl this[int index] { get { return (XRControl)List[index]; } }
+        public XRControl this[string name] { get { return Items.FirstOrDefault(c => c.Name == name); } }
+        public int Add(XRControl control) { return List.Add(control); }
+        public void AddRange(XRControl[] controls) { foreach (XRControl c in controls) Add(c); }
+        public void Insert(int index, XRControl control) { List.Insert(index, control); }
+        public void Remove(XRControl control) { List.Remove(control); }
+        public bool Contains(XRControl control) { return List.Contains(control); }
+        public int IndexOf(XRControl control) { return List.IndexOf(control); }
+        internal IEnumerable<XRControl> Items { get { return InnerList.Cast<XRControl>(); } }
+        protected override void OnInsertComplete(int index, object value) { ((XRControl)value).Parent = _owner; }
+        protected override void OnSetComplete(int index, object oldValue, object newValue) { ((XRControl)newValue).Parent = _owner; }
     }
 
     public class XRControlStyles
@@ -75,7 +70,7 @@ namespace DevExpress.XtraReports.UI
 
         public XRControl()
         {
-            Controls = new XRControlCollection(this);
+            Controls = CreateControls();
             DataBindings = new XRBindingCollection();
             FormattingRules = new FormattingRuleCollection();
         }
@@ -121,6 +116,7 @@ namespace DevExpress.XtraReports.UI
         public float Dpi { get; set; } = 100f;
 
         public XRControlCollection Controls { get; }
+        protected virtual XRControlCollection CreateControls() { return new XRControlCollection(this); }
         public XRBindingCollection DataBindings { get; set; }
         public FormattingRuleCollection FormattingRules { get; }
         public XRControl Parent { get; internal set; }
@@ -158,13 +154,10 @@ namespace DevExpress.XtraReports.UI
             }
         }
 
-        /// <summary>Direct children in print order (tables give their rows, rows their cells).</summary>
-        internal virtual IEnumerable<XRControl> PrintChildren { get { return Controls; } }
-
         public XRControl FindControl(string name, bool ignoreCase)
         {
             StringComparison cmp = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
-            foreach (XRControl child in PrintChildren)
+            foreach (XRControl child in Controls)
             {
                 if (string.Equals(child.Name, name, cmp)) return child;
                 XRControl found = child.FindControl(name, ignoreCase);
@@ -214,34 +207,36 @@ namespace DevExpress.XtraReports.UI
         public XRTableRow Row { get { return Parent as XRTableRow; } }
     }
 
-    public class XRTableCellCollection : XRCollection<XRTableCell>
+    public class XRTableCellCollection : XRControlCollection
     {
         public XRTableCellCollection(XRControl owner) : base(owner) { }
+        public new XRTableCell this[int index] { get { return (XRTableCell)base[index]; } }
     }
 
+    /// <summary>A table row; its cells are its controls.</summary>
     public class XRTableRow : XRControl
     {
-        public XRTableRow() { Cells = new XRTableCellCollection(this); }
-        public XRTableCellCollection Cells { get; }
+        public XRTableCellCollection Cells { get { return (XRTableCellCollection)Controls; } }
+        protected override XRControlCollection CreateControls() { return new XRTableCellCollection(this); }
         public XRTable Table { get { return Parent as XRTable; } }
-        internal override IEnumerable<XRControl> PrintChildren { get { return Cells; } }
     }
 
-    public class XRTableRowCollection : XRCollection<XRTableRow>
+    public class XRTableRowCollection : XRControlCollection
     {
         public XRTableRowCollection(XRControl owner) : base(owner) { }
+        public new XRTableRow this[int index] { get { return (XRTableRow)base[index]; } }
     }
 
+    /// <summary>A table; its rows are its controls.</summary>
     public class XRTable : XRControl
     {
-        public XRTable() { Rows = new XRTableRowCollection(this); }
-        public XRTableRowCollection Rows { get; }
-        internal override IEnumerable<XRControl> PrintChildren { get { return Rows; } }
+        public XRTableRowCollection Rows { get { return (XRTableRowCollection)Controls; } }
+        protected override XRControlCollection CreateControls() { return new XRTableRowCollection(this); }
 
         /// <summary>A table is as high as its rows together.</summary>
         public override float HeightF
         {
-            get { return Rows.Count > 0 ? Rows.Sum(r => r.HeightF) : base.HeightF; }
+            get { return Rows.Count > 0 ? Rows.Items.Sum(r => r.HeightF) : base.HeightF; }
             set
             {
                 base.HeightF = value;
