@@ -60,6 +60,8 @@ namespace DevExpress.XtraReports.UI
         private readonly List<List<int>> _pageRows = new List<List<int>>();
         private int _used, _capacity;
         private List<object> _rootRows;
+        /// <summary>Printed headers of the open groups that repeat on every page, outer first.</summary>
+        private readonly Dictionary<GroupHeaderBand, Snap> _repeat = new Dictionary<GroupHeaderBand, Snap>();
         private readonly bool _paged;
 
         public DocumentBuilder(XtraReport report) : this(report, true) { }
@@ -173,7 +175,8 @@ namespace DevExpress.XtraReports.UI
                         int end = i;
                         while (end + 1 < n && Same(keys[i], keys[end + 1], depthEnd[k])) end++;
                         groups[k] = new Scope { GroupRows = Enumerable.Range(i, end - i + 1).ToList(), GroupKey = new object() };
-                        PrintToBody(headers[k], rep, groups[k]);
+                        Snap printed = PrintToBody(headers[k], rep, groups[k]);
+                        if (rep == _report && headers[k].RepeatEveryPage) _repeat[headers[k]] = printed;
                     }
                     Scope inner = headers.Count > 0 ? groups[headers.Count - 1] : whole;
                     if (detail != null)
@@ -188,6 +191,7 @@ namespace DevExpress.XtraReports.UI
                     {
                         if (i + 1 < n && Same(keys[i], keys[i + 1], depthEnd[k])) continue;
                         PrintToBody(footers.FirstOrDefault(f => f.Level == headers[k].Level), rep, groups[k]);
+                        _repeat.Remove(headers[k]);
                     }
                 }
                 ctx.Index = n - 1;
@@ -368,13 +372,14 @@ namespace DevExpress.XtraReports.UI
 
         #region Printing a band
 
-        private void PrintToBody(Band band, XtraReportBase rep, Scope scope)
+        private Snap PrintToBody(Band band, XtraReportBase rep, Scope scope)
         {
             Snap snap = PrintBand(band, rep, scope);
-            if (snap != null) AddToPages(snap);
-            if (band == null || snap == null) return;
+            if (snap == null) return null;
+            AddToPages(snap);
             foreach (SubBand sub in band.SubBands)
                 PrintToBody(sub, rep, scope);
+            return snap;
         }
 
         private Snap PrintBand(Band band, XtraReportBase rep, Scope scope)
@@ -525,6 +530,18 @@ namespace DevExpress.XtraReports.UI
             _used = 0;
         }
 
+        /// <summary>A new page starts with the headers of the open groups that repeat on every page.</summary>
+        private void NewPageWithRepeats()
+        {
+            NewPage();
+            foreach (Snap header in _repeat.OrderByDescending(r => r.Key.Level).Select(r => r.Value).Where(h => h != null))
+            {
+                int lines = Layout(header).Count;
+                _pages[_pages.Count - 1].Add(new Slice { Snap = header, Start = 0, Count = lines });
+                _used += lines;
+            }
+        }
+
         /// <summary>Puts a printed band on the pages; one longer than the free space goes on to the next page(s).</summary>
         private void AddToPages(Snap snap)
         {
@@ -535,11 +552,11 @@ namespace DevExpress.XtraReports.UI
                 _used += lines;
                 return;
             }
-            if (_used > 0 && _used + lines > _capacity && lines <= _capacity) NewPage();
+            if (_used > 0 && _used + lines > _capacity && lines <= _capacity) NewPageWithRepeats();
             int start = 0;
             while (start < lines)
             {
-                if (_used >= _capacity) NewPage();
+                if (_used >= _capacity) NewPageWithRepeats();
                 int count = Math.Min(lines - start, _capacity - _used);
                 _pages[_pages.Count - 1].Add(new Slice { Snap = snap, Start = start, Count = count });
                 _used += count;
