@@ -213,8 +213,12 @@ namespace DevExpress.XtraReports.UI
 
         private static object DataSourceOf(XtraReportBase rep)
         {
+            // a detail report takes its report's data; a report (or subreport) has its own
             for (XRControl c = rep; c != null; c = c.Parent)
+            {
                 if (c is XtraReportBase r && r.DataSource != null) return r.DataSource;
+                if (c is XtraReport) break;
+            }
             return null;
         }
 

@@ -97,8 +97,6 @@ namespace DevExpress.XtraReports.UI.PivotGrid
         public XRPivotGridField Field { get; internal set; }
         public int ListSourceRowIndex1 { get; internal set; }
         public int ListSourceRowIndex2 { get; internal set; }
-        public object Value1 { get; internal set; }
-        public object Value2 { get; internal set; }
         public int Result { get; set; }
         public bool Handled { get; set; }
         public object GetListSourceColumnValue(int rowIndex, string fieldName) { return _value(_rows[rowIndex], fieldName); }
@@ -247,7 +245,7 @@ namespace DevExpress.XtraReports.UI
             {
                 PivotGridCustomFieldSortEventArgs e = new PivotGridCustomFieldSortEventArgs(rows, ValueOf)
                 {
-                    Field = field, ListSourceRowIndex1 = row1, ListSourceRowIndex2 = row2, Value1 = v1, Value2 = v2
+
                 };
                 CustomFieldSort(this, e);
                 if (e.Handled) return e.Result;

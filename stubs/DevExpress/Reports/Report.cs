@@ -43,7 +43,6 @@ namespace DevExpress.XtraReports.UI
     {
         public BandCollection(XRControl owner) : base(owner) { }
         public new Band this[int index] { get { return (Band)base[index]; } }
-        public Band GetBandByType(Type bandType) { return Items.FirstOrDefault(b => bandType.IsInstanceOfType(b)) as Band; }
     }
 
     /// <summary>Printed under its parent band, each time that band prints.</summary>
@@ -118,11 +117,6 @@ namespace DevExpress.XtraReports.UI
             object value = Context == null ? null : DocumentBuilder.GetFieldValue(this, Context.Current, columnName);
             return value == DBNull.Value ? null : value;
         }
-        public T GetCurrentColumnValue<T>(string columnName)
-        {
-            object value = GetCurrentColumnValue(columnName);
-            return value == null ? default(T) : (T)Convert.ChangeType(value, typeof(T));
-        }
     }
 
     /// <summary>Prints its bands for each row of DataMember (e.g. "master.detail": the child rows of the current master row).</summary>
@@ -168,8 +162,8 @@ namespace DevExpress.XtraReports.UI
         public string Name { get; set; }
         public string Expression { get; set; } = string.Empty;
         public FieldType FieldType { get; set; }
-        public string DisplayName { get; set; }
         public event GetValueEventHandler GetValue;
+
         internal bool HasGetValue { get { return GetValue != null; } }
         internal object RaiseGetValue(XtraReportBase report, object row)
         {
@@ -199,7 +193,6 @@ namespace DevExpress.XtraReports.UI
         public string DisplayName { get; set; } = string.Empty;
         public string Version { get; set; }
         public bool ShowPrintStatusDialog { get; set; } = true;
-        public bool ShowPrintMarginsWarning { get; set; } = true;
         public ReportUnit ReportUnit { get; set; }
         public PaperKind PaperKind { get; set; } = PaperKind.Letter;
         public Margins Margins { get; set; } = new Margins(100, 100, 100, 100);
@@ -316,8 +309,6 @@ namespace DevExpress.XtraReports.Parameters
         public string Name { get; set; }
         public object Value { get; set; }
         public bool Visible { get; set; } = true;
-        public string Description { get; set; }
-        public Type Type { get; set; } = typeof(string);
     }
 
     public class ParameterCollection : Collection<Parameter>

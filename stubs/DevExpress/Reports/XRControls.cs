@@ -52,11 +52,8 @@ namespace DevExpress.XtraReports.UI
     public class StylePriority
     {
         public bool UseBackColor { get; set; } = true;
-        public bool UseBorderColor { get; set; } = true;
         public bool UseBorders { get; set; } = true;
-        public bool UseBorderWidth { get; set; } = true;
         public bool UseFont { get; set; } = true;
-        public bool UseForeColor { get; set; } = true;
         public bool UsePadding { get; set; } = true;
         public bool UseTextAlignment { get; set; } = true;
     }
@@ -81,19 +78,13 @@ namespace DevExpress.XtraReports.UI
         public float TopF { get; set; }
         public virtual float WidthF { get; set; } = 100;
         public virtual float HeightF { get { return _heightF; } set { _heightF = value; } }
-        public int Left { get { return (int)LeftF; } set { LeftF = value; } }
-        public int Top { get { return (int)TopF; } set { TopF = value; } }
         public int Width { get { return (int)WidthF; } set { WidthF = value; } }
         public int Height { get { return (int)HeightF; } set { HeightF = value; } }
-        public float BottomF { get { return TopF + HeightF; } }
-        public PointF LocationF { get { return new PointF(LeftF, TopF); } set { LeftF = value.X; TopF = value.Y; } }
-        public SizeF SizeF { get { return new SizeF(WidthF, HeightF); } set { WidthF = value.Width; HeightF = value.Height; } }
         public bool Visible { get; set; } = true;
         public Color BackColor { get; set; } = Color.Empty;
         public Color ForeColor { get; set; } = Color.Empty;
         public Color BorderColor { get; set; } = Color.Empty;
         public BorderSide Borders { get; set; }
-        public float BorderWidth { get; set; } = 1;
         public BorderDashStyle BorderDashStyle { get; set; }
         public Font Font
         {
@@ -105,7 +96,6 @@ namespace DevExpress.XtraReports.UI
         public bool CanGrow { get; set; } = true;
         public bool CanShrink { get; set; }
         public bool Multiline { get; set; }
-        public bool WordWrap { get; set; } = true;
         public bool KeepTogether { get; set; }
         public object Tag { get; set; }
         public string StyleName { get; set; }
@@ -247,13 +237,8 @@ namespace DevExpress.XtraReports.UI
 
     public class XRPanel : XRControl { }
 
-    public class XRLine : XRControl
-    {
-        public LineDirection LineDirection { get; set; }
-        public int LineWidth { get; set; } = 1;
-    }
+    public class XRLine : XRControl { }
 
-    public enum LineDirection { Horizontal, Vertical, Slant, BackSlant }
 
     public class XRPageInfo : XRLabel
     {
@@ -350,16 +335,11 @@ namespace DevExpress.XtraReports.UI
         public XRBinding this[string propertyName] { get { return this.FirstOrDefault(b => b.PropertyName == propertyName); } }
         public void Add(string propertyName, object dataSource, string dataMember) { Add(new XRBinding(propertyName, dataSource, dataMember)); }
         public void Add(string propertyName, object dataSource, string dataMember, string formatString) { Add(new XRBinding(propertyName, dataSource, dataMember, formatString)); }
-        public void AddRange(XRBinding[] bindings) { foreach (XRBinding b in bindings) Add(b); }
     }
 
     public class Formatting
     {
         public DefaultBoolean Visible { get; set; } = DefaultBoolean.Default;
-        public Color BackColor { get; set; } = Color.Empty;
-        public Color ForeColor { get; set; } = Color.Empty;
-        public Font Font { get; set; }
-        public BorderSide? Borders { get; set; }
     }
 
     /// <summary>When Condition holds for the current row, Formatting applies to the control.</summary>
@@ -404,7 +384,6 @@ namespace DevExpress.XtraReports.UI
         public SummaryFunc Func { get; set; } = SummaryFunc.Sum;
         public SummaryRunning Running { get; set; } = SummaryRunning.None;
         public string FormatString { get; set; } = string.Empty;
-        public bool IgnoreNullValues { get; set; }
         internal object Result;
         public object GetResult() { return Result; }
     }
