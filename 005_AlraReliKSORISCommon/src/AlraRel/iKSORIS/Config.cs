@@ -29,6 +29,40 @@ namespace AlraRel.iKSORIS
         /// </summary>
         public const string PLIK_KATEGORIA_EKRAN = "EK_KASA";
 
+        /// <summary>
+        /// Identyfikatory modułów systemu (Config.ID_MODULU, t_tlumaczenia.tlu_moduly); 10 to program
+        /// raportów, dla którego dane firmy i wylogowanie nie wymagają stanowiska.
+        /// </summary>
+        public enum Moduly
+        {
+            RAPORTY = 10
+        }
+
+        // Identyfikatory typów dokumentów (te same co w DokumentyTypEnum)
+        public const int TYP_DOKUMENTU_PARAGON = 1;
+        public const int TYP_DOKUMENTU_SPRZEDAZ = 2;
+        public const int TYP_DOKUMENTU_KOREKTA = 3;
+        public const int TYP_DOKUMENTU_ZAMOWIENIE = 4;
+        public const int TYP_DOKUMENTU_WPLATAWYPLATA_WPLATA = 7;
+        public const int TYP_DOKUMENTU_WPLATAWYPLATA_WYPLATA = 8;
+        public const int TYP_DOKUMENTU_WIELOSTANOWISKODOK_P = 9;
+        public const int TYP_DOKUMENTU_WIELOSTANOWISKODOK_W = 10;
+        public const int TYP_DOKUMENTU_ZB = 14;
+        public const int TYP_DOKUMENTU_REJESTRZURNALOWY = 18;
+        public const int TYP_DOKUMENTU_KOREKTAREJESTRZURNALOWY = 19;
+        public const int TYP_DOKUMENTU_KOREKTAPARAGONU = 20;
+        public const int TYP_DOKUMENTU_KWZ = 21;
+        public const int TYP_DOKUMENTU_DEKLARACJA_DAROWIZY = 22;
+        public const int TYP_DOKUMENTU_OBROT_SRODKOW_PIENIEZNYCH = 23;
+        public const int TYP_DOKUMENTU_RACHUNEK = 24;
+        public const int TYP_DOKUMENTU_SPRZEDAZ_IMPREZY = 27;
+        public const int TYP_DOKUMENTU_NOTA_KSIEGOWA = 28;
+        public const int TYP_DOKUMENTU_KOREKTA_NOTY = 29;
+
+        // Typy pozycji dokumentu (te same co w TypPozycjiDokumentu)
+        public const int WMS_TOWAR_TYP_BILET = 1;
+        public const int WMS_TOWAR_TYP_BILET_ABONAMENTOWY = 9;
+
         //ZMIENNE KONFIGURACYJNE
         public static int ID_MODULU = 0;
         public static string NAZWA_MODULU = "";

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace AlraRel.iKSORIS.Common
+{
+    /// <summary>
+    /// Lista pracowników zwracana przez Pracownik.GetData.
+    /// </summary>
+    public class PracownikCollection : List<Pracownik>
+    {
+    }
+}
