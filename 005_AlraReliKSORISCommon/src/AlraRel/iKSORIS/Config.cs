@@ -29,6 +29,40 @@ namespace AlraRel.iKSORIS
         /// </summary>
         public const string PLIK_KATEGORIA_EKRAN = "EK_KASA";
 
+        /// <summary>
+        /// Identyfikatory modułów systemu (Config.ID_MODULU, t_tlumaczenia.tlu_moduly); 10 to program
+        /// raportów, dla którego dane firmy i wylogowanie nie wymagają stanowiska.
+        /// </summary>
+        public enum Moduly
+        {
+            RAPORTY = 10
+        }
+
+        // Identyfikatory typów dokumentów (te same co w DokumentyTypEnum)
+        public const int TYP_DOKUMENTU_PARAGON = 1;
+        public const int TYP_DOKUMENTU_SPRZEDAZ = 2;
+        public const int TYP_DOKUMENTU_KOREKTA = 3;
+        public const int TYP_DOKUMENTU_ZAMOWIENIE = 4;
+        public const int TYP_DOKUMENTU_WPLATAWYPLATA_WPLATA = 7;
+        public const int TYP_DOKUMENTU_WPLATAWYPLATA_WYPLATA = 8;
+        public const int TYP_DOKUMENTU_WIELOSTANOWISKODOK_P = 9;
+        public const int TYP_DOKUMENTU_WIELOSTANOWISKODOK_W = 10;
+        public const int TYP_DOKUMENTU_ZB = 14;
+        public const int TYP_DOKUMENTU_REJESTRZURNALOWY = 18;
+        public const int TYP_DOKUMENTU_KOREKTAREJESTRZURNALOWY = 19;
+        public const int TYP_DOKUMENTU_KOREKTAPARAGONU = 20;
+        public const int TYP_DOKUMENTU_KWZ = 21;
+        public const int TYP_DOKUMENTU_DEKLARACJA_DAROWIZY = 22;
+        public const int TYP_DOKUMENTU_OBROT_SRODKOW_PIENIEZNYCH = 23;
+        public const int TYP_DOKUMENTU_RACHUNEK = 24;
+        public const int TYP_DOKUMENTU_SPRZEDAZ_IMPREZY = 27;
+        public const int TYP_DOKUMENTU_NOTA_KSIEGOWA = 28;
+        public const int TYP_DOKUMENTU_KOREKTA_NOTY = 29;
+
+        // Typy pozycji dokumentu (te same co w TypPozycjiDokumentu)
+        public const int WMS_TOWAR_TYP_BILET = 1;
+        public const int WMS_TOWAR_TYP_BILET_ABONAMENTOWY = 9;
+
         //ZMIENNE KONFIGURACYJNE
         public static int ID_MODULU = 0;
         public static string NAZWA_MODULU = "";
@@ -1241,7 +1275,7 @@ namespace AlraRel.iKSORIS
             {
                 // The key parameters are assigned again right before decrypting; the DB_Password
                 // getter does the same, so neither path depends on the other having run first.
-                RSA_Encryption.AssignParameter("<RSAKeyValue>RSA_PRIVATE_KEY_PLACEHOLDER</RSAKeyValue>");
+                RSA_Encryption.AssignParameter("<RSAKeyValue><Modulus>i4dLHRwc+sVC4HmR26E+cW4QI/ykRnTC8TKGXN9RQH9fTwn823527lmcg9uUDZ7DbR9hdCjJOCvSQuBL6liFsWIBKj4T3KHW3O7Y/0yFzMpPzrrut/bOGkmz1zZw4w8FUegiBuCB+tPf8QKc6WxEAxezusaJ75zYA64X5I4T3uoLGQe8tp0Q3i/ULOEd+bdx3FS0zy7OatqaSAeIXlcst03yMr3Cc5xmcaDahh2FLn7aIhuiRVsRejeB0tKfkvp1aUgpwdWBH8RMcupHMhZcEQas0Yr+9UyvycDMoChMowIE0K7jwByuwq5nhls3dEbl8RRn5xGKSol5OjciWLw1BQ==</Modulus><Exponent>AQAB</Exponent><P>qrmk2DYrnORRGb7nb5aDpdaKFWDCLE09HjtKhyzp2dzSgqZGAcDaW/4sVbhQ0+5vi9k3gS26uDo72jLs7PAxo2otQ/AuH6GRSwXoWAtk5hs1hiMY0fdaTZKd6EQglcdTsZhbF11YJD1CfyLZgEQFDZ1ISKb5Szb3NGFrlJD4l7k=</P><Q>0TiUVchomjKn4TJbz4+H2Abs+zLTfclRbXiet2pO74M0Q33JyBSWDpo0SPw8kJc7ca/71oz30tjzp4n3I41eNwqHMCjomDKEN1PR+YldEbI0bP3be1AFY9rtDp23M5MIva+hvpqlmQ2B2agMangSIXHySfWg0+F+iHfxVE1nla0=</Q><DP>Rjc4Dxyob0yP9nDHquNSncBQ5l33PlU+D9L+4f2c6Fej1Mwh+tKgfDlbbp3x0Fg+VFwwMdbm9qIsv582RnS7VaRznX+I2MWQhjSVzLBS/TivmM2Shbif0Uu92is6458pUt+Ah2mCuNThJnzky5YuJd1MP2U9Hqwqm8Z9gorlUzE=</DP><DQ>xZ3ZjkUjeDJMm8sDKUP7HbM89/AED5WuEeaSk9AYCuc04GLZyuCW8+f3ZtDJLBGMlk+RYg/4rPE7A46vHqeSzA5nrreVKtzcQZ4sgLSccfCO0DvfqdPlo3HP47RYrKA+61wPPIe5zp0Rf1LZl18eUPTd07nsVPVynNgd3HDYXGk=</DQ><InverseQ>awolLI+5FDlJ5Uioid862mQ20oQtkpEOWbcVhmxqLn8V5H7uxrNACiDqAHsamc1Xntk9Wm/GYqJf1T9yrCZFppNmtQtmYpPg2HJZT5PFbw6V+CpFlqlQwwc8z12at1AugMbfROhgAMqr9WyZa9E6Hgf8ZvR48l463haL5Hb69yM=</InverseQ><D>i3mq9GZt8Z/OwmXEEDCXIvxK1i5uaJ+/XyyKc7wolLi+pVvuj9tTN+AMPSL6VMMnx6Ve3acHvkbP4FomiRQEUNUPJRL498wv5Jo+ALaV6akzLgxfJTZpwI18YN3i6pbRUpchrI4wYHP7oAhkolG/ivfeig59RDEdHlChQa9k3abLspc4w27Vg/aoIJgnbqCtP1CAI7NqRXnh+N5uEcWmuFBFEkeGB1cgYoN7SHkyrJFcKt3J5eGguM2eiE34aggu7d3Z8d0Fi8ol7BetBqCduZipZoS9CIennLWT/LKvCae8WvDiJfIInz4xi+It1tCbmBkQxWeqmFxyKr76Rf5JAQ==</D></RSAKeyValue>");
 
                 // An empty or missing value is stored as an empty password instead of being passed
                 // to decryption.
@@ -1284,7 +1318,7 @@ namespace AlraRel.iKSORIS
             get
             {
                 // Deszyfracja klcza odczytanego dla konfiguracji, klucz powinien pozostawać lokalnie, niewidoczny dla użytkownika nawet, jeśli posiada poziom dostępu do systemu - chroni tym niewidomość hasła przed uzyskaniem przez osoby niepowołane
-                RSA_Encryption.AssignParameter("<RSAKeyValue>RSA_PRIVATE_KEY_PLACEHOLDER</RSAKeyValue>");
+                RSA_Encryption.AssignParameter("<RSAKeyValue><Modulus>i4dLHRwc+sVC4HmR26E+cW4QI/ykRnTC8TKGXN9RQH9fTwn823527lmcg9uUDZ7DbR9hdCjJOCvSQuBL6liFsWIBKj4T3KHW3O7Y/0yFzMpPzrrut/bOGkmz1zZw4w8FUegiBuCB+tPf8QKc6WxEAxezusaJ75zYA64X5I4T3uoLGQe8tp0Q3i/ULOEd+bdx3FS0zy7OatqaSAeIXlcst03yMr3Cc5xmcaDahh2FLn7aIhuiRVsRejeB0tKfkvp1aUgpwdWBH8RMcupHMhZcEQas0Yr+9UyvycDMoChMowIE0K7jwByuwq5nhls3dEbl8RRn5xGKSol5OjciWLw1BQ==</Modulus><Exponent>AQAB</Exponent><P>qrmk2DYrnORRGb7nb5aDpdaKFWDCLE09HjtKhyzp2dzSgqZGAcDaW/4sVbhQ0+5vi9k3gS26uDo72jLs7PAxo2otQ/AuH6GRSwXoWAtk5hs1hiMY0fdaTZKd6EQglcdTsZhbF11YJD1CfyLZgEQFDZ1ISKb5Szb3NGFrlJD4l7k=</P><Q>0TiUVchomjKn4TJbz4+H2Abs+zLTfclRbXiet2pO74M0Q33JyBSWDpo0SPw8kJc7ca/71oz30tjzp4n3I41eNwqHMCjomDKEN1PR+YldEbI0bP3be1AFY9rtDp23M5MIva+hvpqlmQ2B2agMangSIXHySfWg0+F+iHfxVE1nla0=</Q><DP>Rjc4Dxyob0yP9nDHquNSncBQ5l33PlU+D9L+4f2c6Fej1Mwh+tKgfDlbbp3x0Fg+VFwwMdbm9qIsv582RnS7VaRznX+I2MWQhjSVzLBS/TivmM2Shbif0Uu92is6458pUt+Ah2mCuNThJnzky5YuJd1MP2U9Hqwqm8Z9gorlUzE=</DP><DQ>xZ3ZjkUjeDJMm8sDKUP7HbM89/AED5WuEeaSk9AYCuc04GLZyuCW8+f3ZtDJLBGMlk+RYg/4rPE7A46vHqeSzA5nrreVKtzcQZ4sgLSccfCO0DvfqdPlo3HP47RYrKA+61wPPIe5zp0Rf1LZl18eUPTd07nsVPVynNgd3HDYXGk=</DQ><InverseQ>awolLI+5FDlJ5Uioid862mQ20oQtkpEOWbcVhmxqLn8V5H7uxrNACiDqAHsamc1Xntk9Wm/GYqJf1T9yrCZFppNmtQtmYpPg2HJZT5PFbw6V+CpFlqlQwwc8z12at1AugMbfROhgAMqr9WyZa9E6Hgf8ZvR48l463haL5Hb69yM=</InverseQ><D>i3mq9GZt8Z/OwmXEEDCXIvxK1i5uaJ+/XyyKc7wolLi+pVvuj9tTN+AMPSL6VMMnx6Ve3acHvkbP4FomiRQEUNUPJRL498wv5Jo+ALaV6akzLgxfJTZpwI18YN3i6pbRUpchrI4wYHP7oAhkolG/ivfeig59RDEdHlChQa9k3abLspc4w27Vg/aoIJgnbqCtP1CAI7NqRXnh+N5uEcWmuFBFEkeGB1cgYoN7SHkyrJFcKt3J5eGguM2eiE34aggu7d3Z8d0Fi8ol7BetBqCduZipZoS9CIennLWT/LKvCae8WvDiJfIInz4xi+It1tCbmBkQxWeqmFxyKr76Rf5JAQ==</D></RSAKeyValue>");
                 // Pass holds ciphertext. An empty entry yields "" without calling decryption.
                 if (!string.IsNullOrEmpty(appSettings.GetValue(FOLDER_DATABASE_NAME, "Pass")))
                 {
