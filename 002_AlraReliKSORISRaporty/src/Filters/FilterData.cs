@@ -8,8 +8,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraBars.Navigation;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki;
 using AlraRel.iKSORIS.Common.Raporty;
-using AlraRel.iKSORIS.CommonForms;
-using AlraRel.iKSORIS.Raporty.Filters.FilterHandlers;
 using AlraRel.DevExpressTools;
 namespace AlraRel.iKSORIS.Raporty.Filters
 {

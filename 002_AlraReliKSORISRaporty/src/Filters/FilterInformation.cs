@@ -2,7 +2,6 @@ using DevExpress.XtraPrinting;
 using AlraRel.iKSORIS.Raporty.Filters.Implementations;
 using System;
 using System.Windows.Forms;
-using CommonForms = AlraRel.iKSORIS.CommonForms;
 
 namespace AlraRel.iKSORIS.Raporty.Filters
 {

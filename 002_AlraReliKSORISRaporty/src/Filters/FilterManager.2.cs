@@ -3,15 +3,12 @@ using DevExpress.XtraGrid.Repository;
 using DevExpress.XtraGrid.Views.Card.ViewInfo;
 using DevExpress.XtraPivotGrid;
 using DevExpress.XtraReports.Parameters;
-using AlraRel.Raporty;
 using AlraRel.Tools.Common;
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Common;
-using AlraRel.iKSORIS.CommonForms;
 using AlraRel.iKSORIS.Raporty.Filters.DataTypes;
 using AlraRel.iKSORIS.Raporty.Filters.Helpers;
 using AlraRel.iKSORIS.Raporty.Filters.Implementations;
-using AlraRel.iKSORIS.Raporty.Forms.Settings;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -180,14 +177,14 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "termin",
                 GroupDisplayName = "{termin}".Translate("Termin"),
                 DisplayName = "{slowniki}".Translate("Słowniki"),
-                Kartoteka = KARTOTEKA_ENUM.TER
+                Kartoteka = KARTOTEKA_ENUM.TERMINY
             }));
             StandardFiltersInformation.Add("terminy_checkboxes", new FilterInformation(FILTER_TYPE.TAG_CHECKBOXES, new AdditionalFieldsBooleanFilterSettings()
             {
                 Group = "termin",
                 GroupDisplayName = "{termin}".Translate("Termin"),
                 DisplayName = "{pola_logiczne}".Translate("Pola logiczne"),
-                Kartoteka = KARTOTEKA_ENUM.TER,
+                Kartoteka = KARTOTEKA_ENUM.TERMINY,
                 FieldName = "ter_poladodatkowe",
             }));
             #endregion
@@ -223,7 +220,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "wydarzenie",
                 GroupDisplayName = "{wydarzenie}".Translate("Wydarzenie"),
                 DisplayName = "{pola_logiczne}".Translate("Pola logiczne"),
-                Kartoteka = KARTOTEKA_ENUM.WYD,
+                Kartoteka = KARTOTEKA_ENUM.WYDARZENIA,
                 FieldName = "wyd_poladodatkowe",
             }));
 
@@ -284,7 +281,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "lokalizacja",
                 GroupDisplayName = "{lokalizacja}".Translate("Lokalizacja"),
                 DisplayName = "Słowniki", // brak tłumaczeń miejscowników
-                Kartoteka = KARTOTEKA_ENUM.LOK
+                Kartoteka = KARTOTEKA_ENUM.LOKALIZACJE
             }));
             StandardFiltersInformation.Add("obiekty", new FilterInformation(FILTER_TYPE.MULTISELECT, new MultiSelectFilterSettings()
             {
@@ -312,7 +309,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "grupawydarzen",
                 GroupDisplayName = "{grupawydarzen}".Translate("Grupa wydarzeń"),
                 DisplayName = "{slowniki}".Translate("Słowniki"),
-                Kartoteka = KARTOTEKA_ENUM.GRW
+                Kartoteka = KARTOTEKA_ENUM.GRUPY_WYDARZEN
             }));
             // The && operator is PostgreSQL array overlap: a row matches when any of its
             // organizers is among the selected ones, so $1 must be passed as an array.
@@ -359,7 +356,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "pozycjacennika",
                 GroupDisplayName = "{pozycja_cennika}".Translate("Pozycja cennika"),
                 DisplayName = "{pola_logiczne}".Translate("Pola logiczne"),
-                Kartoteka = KARTOTEKA_ENUM.CPO,
+                Kartoteka = KARTOTEKA_ENUM.POZYCJECENNIKA,
                 FieldName = "cpo_poladodatkowe",
             }));
 
@@ -368,7 +365,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                new SearchField() { DisplayName = "{nazwa}".Translate("Nazwa"), FieldName = "cpo_nazwa" },
                new SearchField() { DisplayName = "{nazwa_na_dokumencie}".Translate("Nazwa na dokumencie"), FieldName = "cpo_nazwanadokumencie" }
             };
-            pozycjaCennikaFields.AddRange(PolaDodatkoweHelper.generateTextSearchFields("cpo_poladodatkowe", KARTOTEKA_ENUM.CPO));
+            pozycjaCennikaFields.AddRange(PolaDodatkoweHelper.generateTextSearchFields("cpo_poladodatkowe", KARTOTEKA_ENUM.POZYCJECENNIKA));
             StandardFiltersInformation.Add("pozycjacennika_text_search", new FilterInformation(FILTER_TYPE.TEXT_SEARCH, new TextSearchFilterSettings()
             {
                 Group = "pozycjacennika",
@@ -381,7 +378,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "pozycjacennika",
                 GroupDisplayName = "{pozycja_cennika}".Translate("Pozycja cennika"),
                 DisplayName = "{slowniki}".Translate("Słowniki"),
-                Kartoteka = KARTOTEKA_ENUM.CPO
+                Kartoteka = KARTOTEKA_ENUM.POZYCJECENNIKA
             }));
             StandardFiltersInformation.Add("pozycjacennika_cennik", new FilterInformation(FILTER_TYPE.MULTISELECT, new MultiSelectFilterSettings()
             {
@@ -407,7 +404,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 new SearchField() { DisplayName = "Nazwa", FieldName = "cykl_pozycjacennika_cpo_nazwa" }, // brak tłumaczeń miejscowników
                 new SearchField() { DisplayName = "Nazwa na dokumencie", FieldName = "cykl_pozycjacennika_cpo_nazwanadokumencie" } // brak tłumaczeń miejscowników
             };
-            cyklPozycjaCennikaFields.AddRange(PolaDodatkoweHelper.generateTextSearchFields("cykl_pozycjacennika_cpo_poladodatkowe", KARTOTEKA_ENUM.CPO));
+            cyklPozycjaCennikaFields.AddRange(PolaDodatkoweHelper.generateTextSearchFields("cykl_pozycjacennika_cpo_poladodatkowe", KARTOTEKA_ENUM.POZYCJECENNIKA));
             StandardFiltersInformation.Add("cykl_pozycjacennika_text_search", new FilterInformation(FILTER_TYPE.TEXT_SEARCH, new TextSearchFilterSettings()
             {
                 Group = "cykl_pozycjacennika",
@@ -642,14 +639,14 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "rezerwacja",
                 GroupDisplayName = "{rezerwacja}".Translate("Rezerwacja"),
                 DisplayName = "{slowniki}".Translate("Słowniki"),
-                Kartoteka = KARTOTEKA_ENUM.REZ_REZERWACJA
+                Kartoteka = KARTOTEKA_ENUM.REZERWACJA
             }));
             StandardFiltersInformation.Add("rezerwacja_checkboxes", new FilterInformation(FILTER_TYPE.TAG_CHECKBOXES, new AdditionalFieldsBooleanFilterSettings()
             {
                 Group = "rezerwacja",
                 GroupDisplayName = "{rezerwacja}".Translate("Rezerwacja"),
                 DisplayName = "{pola_logiczne}".Translate("Pola logiczne"),
-                Kartoteka = KARTOTEKA_ENUM.REZ_REZERWACJA,
+                Kartoteka = KARTOTEKA_ENUM.REZERWACJA,
                 FieldName = "rez_poladodatkowe",
             }));
 
@@ -657,7 +654,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 {
                     new SearchField() { DisplayName = "{uwagi}".Translate("Uwagi"), FieldName = "rez_uwagi"},
                 };
-            rezerwacjaFields.AddRange(PolaDodatkoweHelper.generateTextSearchFields("rez_poladodatkowe", KARTOTEKA_ENUM.REZ_REZERWACJA));
+            rezerwacjaFields.AddRange(PolaDodatkoweHelper.generateTextSearchFields("rez_poladodatkowe", KARTOTEKA_ENUM.REZERWACJA));
             StandardFiltersInformation.Add("rezerwacja_text_search", new FilterInformation(FILTER_TYPE.TEXT_SEARCH, new TextSearchFilterSettings()
             {
                 Group = "rezerwacja",
@@ -863,14 +860,14 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "towar",
                 GroupDisplayName = "{towar}".Translate("Towar"),
                 DisplayName = "{slowniki}".Translate("Słowniki"),
-                Kartoteka = KARTOTEKA_ENUM.TOW
+                Kartoteka = KARTOTEKA_ENUM.TOWARY
             }));
 
             var towarFields = new List<SearchField>()
             {
                 new SearchField() { DisplayName = "{nazwa}".Translate("Nazwa"), FieldName = "tow_nazwa" }
             };
-            towarFields.AddRange(PolaDodatkoweHelper.generateTextSearchFields("tow_poladodatkowe", KARTOTEKA_ENUM.TOW));
+            towarFields.AddRange(PolaDodatkoweHelper.generateTextSearchFields("tow_poladodatkowe", KARTOTEKA_ENUM.TOWARY));
             StandardFiltersInformation.Add("towar_text_search", new FilterInformation(FILTER_TYPE.TEXT_SEARCH, new TextSearchFilterSettings()
             {
                 Group = "towar",
@@ -1126,7 +1123,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
             // This search list holds only the additional text fields, so it is empty when the
             // series has none defined.
             var seriaBonowFields = new List<SearchField>();
-            seriaBonowFields.AddRange(PolaDodatkoweHelper.generateTextSearchFields("bos_poladodatkowe", KARTOTEKA_ENUM.BONY_SERIE));
+            seriaBonowFields.AddRange(PolaDodatkoweHelper.generateTextSearchFields("bos_poladodatkowe", KARTOTEKA_ENUM.SERIEBONOW));
             StandardFiltersInformation.Add("seriabonow_text_search", new FilterInformation(FILTER_TYPE.TEXT_SEARCH, new TextSearchFilterSettings()
             {
                 Group = "vouchery",
@@ -1139,7 +1136,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "vouchery",
                 GroupDisplayName = "{vouchery}".Translate("Vouchery"),
                 DisplayName = "{seria___slowniki}".Translate("Seria - Słowniki"),
-                Kartoteka = KARTOTEKA_ENUM.BONY_SERIE
+                Kartoteka = KARTOTEKA_ENUM.SERIEBONOW
             }));
             StandardFiltersInformation.Add("vouchery_okreswaznosci", new FilterInformation(FILTER_TYPE.DATE_RANGE, new DateRangeFilterSettings()
             {

@@ -1,7 +1,6 @@
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Common;
 using AlraRel.iKSORIS.Common.Kontrahenci;
-using AlraRel.iKSORIS.Common.Sdi;
 using AlraRel.iKSORIS.Raporty.Filters.Implementations;
 using AlraRel.Tools.Common;
 using System.Collections.Generic;
@@ -95,7 +94,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "kartaklienta",
                 GroupDisplayName = "{karta_klienta}".Translate("Karta klienta"),
                 DisplayName = "{kategoria}".Translate("Kategoria"),
-                Data = KartyKlienta.KartaKlientaKategoria.GetData(new DBFilterData()).Cast<BaseObject>().ToList(),
+                Data = Common.KartyKlienta.KartaKlientaKategoria.GetData(new DBFilterData()).Cast<BaseObject>().ToList(),
                 SQL = "kkk_id=ANY($1)"
             }));
 
@@ -105,7 +104,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "kartaklienta",
                 GroupDisplayName = "{karta_klienta}".Translate("Karta klienta"),
                 DisplayName = "{status}".Translate("Status"),
-                Data = KartyKlienta.KartaKlientaStatus.GetData(new DBFilterData()).Cast<BaseObject>().ToList(),
+                Data = Common.KartyKlienta.KartaKlientaStatus.GetData(new DBFilterData()).Cast<BaseObject>().ToList(),
                 SQL = "kks_id=ANY($1)"
             }));
 
@@ -116,7 +115,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "kartaklienta",
                 GroupDisplayName = "{karta_klienta}".Translate("Karta klienta"),
                 DisplayName = "{pola_logiczne}".Translate("Pola logiczne"),
-                Kartoteka = KARTOTEKA_ENUM.KARTA_KLIENTA,
+                Kartoteka = KARTOTEKA_ENUM.KARTYKLIENTA,
                 FieldName = "kkl_poladodatkowe"
             }));
 
@@ -137,7 +136,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = "kartaklienta",
                 GroupDisplayName = "{karta_klienta}".Translate("Karta klienta"),
                 DisplayName = "slowniki".Translate("Słowniki"),
-                Kartoteka = KARTOTEKA_ENUM.KARTA_KLIENTA
+                Kartoteka = KARTOTEKA_ENUM.KARTYKLIENTA
             }));
 
             // The card number field goes first, so it heads the text field list, followed by the
@@ -151,7 +150,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
 
             // The text search fields for the extra fields are generated from the kkl_poladodatkowe
             // column for the customer card record type.
-            fields_info.AddRange(PolaDodatkoweHelper.generateTextSearchFields("kkl_poladodatkowe", KARTOTEKA_ENUM.KARTA_KLIENTA));
+            fields_info.AddRange(PolaDodatkoweHelper.generateTextSearchFields("kkl_poladodatkowe", KARTOTEKA_ENUM.KARTYKLIENTA));
 
             StandardFiltersInformation.Add("kartaklienta_text_search", new FilterInformation(FILTER_TYPE.TEXTSEARCHFILTER, new TextSearchFilterSettings()
             {
@@ -395,7 +394,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
             // Both branches produce the same key and SQL. Only the source of the selectable values
             // depends on the database version. Whichever branch runs, the stored kon_sposobdodania
             // values must match the ids in the list.
-            if (Database.WersjaBazy.CheckMinimumVersion(59, 4))
+            if (Common.Database.WersjaBazy.CheckMinimumVersion(59, 4))
             {
                 // Dla wersji bazy 59.4.0
                 StandardFiltersInformation.Add(field_prefix + "_sposobdodania", new FilterInformation(FILTER_TYPE.MULTISELECTFILTER, new MultiSelectFilterSettings()
@@ -467,7 +466,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                 Group = grupa,
                 GroupDisplayName = grupa_display_name,
                 DisplayName = "{slowniki}".Translate("Słowniki"),
-                Kartoteka = KARTOTEKA_ENUM.INFO_KONTRAHENT,
+                Kartoteka = KARTOTEKA_ENUM.KONTRAHENCI,
                 Prefix = tb_k + "."
             }));
 

@@ -163,7 +163,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                     Group = grupa,
                     GroupDisplayName = grupa_display_name,
                     DisplayName = "{typ}".Translate("Typ"),
-                    Data = Dokumenty.TypDokumentu.GetData(new DBFilterData()).Cast<BaseObject>().ToList(),
+                    Data = Common.Dokumenty.TypDokumentu.GetData(new DBFilterData()).Cast<BaseObject>().ToList(),
                     SQL = table_name + "dok_idtypudokumentu=ANY($1)"
                 }));
 
@@ -173,7 +173,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                     Group = grupa,
                     GroupDisplayName = grupa_display_name,
                     DisplayName = "{podtyp}".Translate("Podtyp"),
-                    Data = Dokumenty.PodtypDokumentu.GetData(new DBFilterData()).Cast<BaseObject>().ToList(),
+                    Data = Common.Dokumenty.PodtypDokumentu.GetData(new DBFilterData()).Cast<BaseObject>().ToList(),
                     SQL = table_name + "dok_idpodtypu=ANY($1)"
                 }));
 
@@ -183,7 +183,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                     Group = grupa,
                     GroupDisplayName = grupa_display_name,
                     DisplayName = "{forma_platnosci}".Translate("Forma płatności"),
-                    Data = Dokumenty.FormaPlatnosci.GetWszystkie().Cast<BaseObject>().ToList(),
+                    Data = Common.Dokumenty.FormaPlatnosci.GetWszystkie().Cast<BaseObject>().ToList(),
                     SQL = table_name + "dok_idformyplatnosci=ANY($1)"
                 }));
             

@@ -327,10 +327,10 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
 
                     // Extra fields come first, and the dictionary fields after them; on a key
                     // clash the extra field wins.
-                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "rez_poladodatkowe", KARTOTEKA_ENUM.RESERVATION_EDITOR)); //pola dodatkowe
+                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "rez_poladodatkowe", KARTOTEKA_ENUM.REZERWACJA)); //pola dodatkowe
                     // One field per dictionary attached to the reservation card. Each expects a
                     // join aliased "rezerwacja_slownik_<id>" in the query.
-                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.RESERVATION_EDITOR); }))
+                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.REZERWACJA); }))
                     {
                         PoleGrupowania pg = new PoleGrupowania();
                         pg.Pole = "slownik_" + s.Id;
@@ -475,8 +475,8 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
                     // Ticket lines and price-list items read the same price-list extra fields and
                     // the same "pozycjacennika_slownik_<id>" joins. They are kept apart only by
                     // their category key prefix.
-                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "cpo_poladodatkowe", KARTOTEKA_ENUM.PRICELIST)); //pola dodatkowe 
-                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.PRICELIST); }))
+                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "cpo_poladodatkowe", KARTOTEKA_ENUM.POZYCJECENNIKA)); //pola dodatkowe 
+                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.POZYCJECENNIKA); }))
                     {
                         PoleGrupowania pg = new PoleGrupowania();
                         pg.Pole = "slownik_" + s.Id;
@@ -527,8 +527,8 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
                         Kategoria = kategoria,
                         SQLSelect = "COALESCE(bgr_nazwa,'nieprzypisane' )"
                     });
-                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "cpo_poladodatkowe", KARTOTEKA_ENUM.PRICELIST));//pola dodatkowe 
-                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.PRICELIST); }))
+                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "cpo_poladodatkowe", KARTOTEKA_ENUM.POZYCJECENNIKA));//pola dodatkowe 
+                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.POZYCJECENNIKA); }))
                     {
                         PoleGrupowania pg = new PoleGrupowania();
                         pg.Pole = "slownik_" + s.Id;
@@ -610,8 +610,8 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
                         SQLSelectValue = "wyd_opis",
                         SQLGroupBy = "wyd_opis"
                     });
-                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "wydarzenie", TranslatorExtension.Translate("{wydarzenie}","Wydarzenie"), "wyd_poladodatkowe", KARTOTEKA_ENUM.WYDARZENIE));
-                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.WYDARZENIE); }))
+                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "wydarzenie", TranslatorExtension.Translate("{wydarzenie}","Wydarzenie"), "wyd_poladodatkowe", KARTOTEKA_ENUM.WYDARZENIA));
+                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.WYDARZENIA); }))
                     {
                         // Each event dictionary expects a join aliased "wydarzenie_slownik_<id>".
                         // Its label is "Wydarzenie" followed by the dictionary name.
@@ -625,13 +625,13 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
                         Kategoria = kategoria,
                         SQLSelect = "COALESCE(wyg_nazwa,'Brak' )"
                     });
-                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.WYDARZENIE_GRUPA); }))
+                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.GRUPY_WYDARZEN); }))
                     {
                         DodajPoleGrupowania(new PoleGrupowania() { Pole = "grupa_wydarzen_slownik_" + s.Id, PoleNazwa = TranslatorExtension.Translate("{grupa_wydarzen}", "Grupa wydarzeń") + " " + s.Nazwa, Kategoria = kategoria, SQLSelect = "grupa_wydarzen_slownik_" + s.Id + ".slw_wartosc" });
                     }
                     // These extra fields are added after the group dictionaries, so on a key clash
                     // the dictionary field registered first is kept.
-                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "grupa_wydarzen", TranslatorExtension.Translate("{grupa_wydarzen}","Grupa wydarzeń"), "wyg_poladodatkowe", KARTOTEKA_ENUM.WYDARZENIE_GRUPA)); //pola dodatkowe GRUPY 
+                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "grupa_wydarzen", TranslatorExtension.Translate("{grupa_wydarzen}","Grupa wydarzeń"), "wyg_poladodatkowe", KARTOTEKA_ENUM.GRUPY_WYDARZEN)); //pola dodatkowe GRUPY 
 
                     DodajPoleGrupowania(new PoleGrupowania() // organizator
                     {
@@ -656,11 +656,11 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
                         Kategoria = kategoria,
                         SQLSelect = "COALESCE(lok_nazwa,'Brak' )"
                     });
-                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.LOKALIZACJA); }))
+                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.LOKALIZACJE); }))
                     {
                         DodajPoleGrupowania(new PoleGrupowania() { Pole = "lokalizacja_slownik_" + s.Id, PoleNazwa = TranslatorExtension.Translate("{lokalizacja}", "Lokalizacja") + " " + s.Nazwa, Kategoria = kategoria, SQLSelect = "lokalizacja_slownik_" + s.Id + ".slw_wartosc" });
                     }
-                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "lokalizacja", TranslatorExtension.Translate("{lokalizacja}","Lokalizacja"), "lok_poladodatkowe", KARTOTEKA_ENUM.LOKALIZACJA)); //pola dodatkowe
+                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "lokalizacja", TranslatorExtension.Translate("{lokalizacja}","Lokalizacja"), "lok_poladodatkowe", KARTOTEKA_ENUM.LOKALIZACJE)); //pola dodatkowe
 
                     DodajPoleGrupowania(new PoleGrupowania() //temat_wydarzenia
                     {
@@ -684,8 +684,8 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
                         SQLSelect = "COALESCE(termin_jezyk.jez_nazwa,'Brak' )"
                     });
 
-                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "termin", TranslatorExtension.Translate("{termin}","Termin"), "ter_poladodatkowe", KARTOTEKA_ENUM.TERMIN)); //pola dodatkowe
-                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.TERMIN); }))
+                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "termin", TranslatorExtension.Translate("{termin}","Termin"), "ter_poladodatkowe", KARTOTEKA_ENUM.TERMINY)); //pola dodatkowe
+                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.TERMINY); }))
                     {
                         PoleGrupowania pg = new PoleGrupowania();
                         pg.Pole = "slownik_" + s.Id;
@@ -1010,7 +1010,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
                         SQLSelect = "(COALESCE(tow_idzewnetrzne,'')||' ( ' ||tow_nazwa|| ' )')"
                     });
 
-                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.INDEXMAT); }))
+                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.TOWARY); }))
                     {
                         PoleGrupowania pg = new PoleGrupowania();
                         pg.Pole = "slownik_" + s.Id;
@@ -1122,8 +1122,8 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
                     });
                     // Vouchers and voucher pools read the same definition extra fields and the
                     // same "seriabonow_slownik_<id>" joins, differing only in category.
-                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "definicja", TranslatorExtension.Translate("{definicja}","Definicja"), "bos_poladodatkowe", KARTOTEKA_ENUM.BON_COUPON_DEFINITION)); //pola dodatkowe z definicji
-                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.BON_COUPON_DEFINITION); }))
+                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "definicja", TranslatorExtension.Translate("{definicja}","Definicja"), "bos_poladodatkowe", KARTOTEKA_ENUM.SERIEBONOW)); //pola dodatkowe z definicji
+                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.SERIEBONOW); }))
                     {
                         PoleGrupowania pg = new PoleGrupowania();
                         pg.Pole = "slownik_" + s.Id;
@@ -1145,8 +1145,8 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
                         Kategoria = kategoria,
                         SQLSelect = "bos_nazwa"
                     });
-                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "definicja", TranslatorExtension.Translate("{definicja}","Definicja"), "bos_poladodatkowe", KARTOTEKA_ENUM.BON_COUPON_DEFINITION)); //pola dodatkowe z definicji
-                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.BON_COUPON_DEFINITION); }))
+                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "definicja", TranslatorExtension.Translate("{definicja}","Definicja"), "bos_poladodatkowe", KARTOTEKA_ENUM.SERIEBONOW)); //pola dodatkowe z definicji
+                    foreach (Slownik s in Slownik.Slowniki.Where((sl) => { return sl.Kartoteki.Contains((int)KARTOTEKA_ENUM.SERIEBONOW); }))
                     {
                         PoleGrupowania pg = new PoleGrupowania();
                         pg.Pole = "slownik_" + s.Id;
@@ -1205,7 +1205,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
 
                     // Extra fields here read the price-list item columns exposed by the cycle
                     // query under "cykl_pozycjacennika_" names.
-                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "pozycja_cennika", "Pozycja cennika", "cykl_pozycjacennika_cpo_poladodatkowe", KARTOTEKA_ENUM.PRICELIST)); //pola dodatkowe 
+                    DodajPolaGrupowania(PolaDodatkoweHelper.generatePolaGrupowania(kategoria, "pozycja_cennika", "Pozycja cennika", "cykl_pozycjacennika_cpo_poladodatkowe", KARTOTEKA_ENUM.POZYCJECENNIKA)); //pola dodatkowe 
                     #endregion
                 }
 

@@ -1,6 +1,5 @@
 using System;
 using AlraRel.DevExpressTools.Translations;
-using AlraRel.iKSORIS.Common.Models;
 
 namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
 {

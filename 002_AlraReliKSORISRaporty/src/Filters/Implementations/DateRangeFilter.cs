@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Newtonsoft.Json.Linq;
-using AlraRel.iKSORIS.Dictionaries.SettingsSystem.Domain.Models;
+using AlraRel.Tools.Forms;
 using AlraRel.iKSORIS.Raporty.Filters.DataTypes;
 using AlraRel.DevExpressTools.Translations;
 using Newtonsoft.Json;
@@ -34,8 +34,8 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
 
             Settings = new DateRangeFilterSettings();
 
-            this.devBindableComboBox1.DisplayMember = nameof(OptionItem.Nazwa);
-            this.devBindableComboBox1.ValueMember = nameof(OptionItem.IntValue);
+            this.devBindableComboBox1.DisplayMember = nameof(ComboBoxItem.Nazwa);
+            this.devBindableComboBox1.ValueMember = nameof(ComboBoxItem.IntValue);
             this.devBindableComboBox1.EmptyLabel = "{wybierz}".Translate("Wybierz");
         }
 

@@ -56,34 +56,34 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
                     case KARTOTEKA_ENUM.WYDARZENIA:
                         _FieldName = "wyd_wartoscislownikow";
                         break;
-                    case KARTOTEKA_ENUM.WYGINIECIA:
+                    case KARTOTEKA_ENUM.GRUPY_WYDARZEN:
                         _FieldName = "wyg_wartoscislownikow";
                         break;
                     case KARTOTEKA_ENUM.LOKALIZACJE:
                         _FieldName = "lok_wartoscislownikow";
                         break;
-                    case KARTOTEKA_ENUM.KODY_DROG_OGOLEM:
+                    case KARTOTEKA_ENUM.DEFINICJEKARNETOW:
                         _FieldName = "kdf_wartoscislownikow";
                         break;
-                    case KARTOTEKA_ENUM.KODY_KLUCZOWE:
+                    case KARTOTEKA_ENUM.KARTYKLIENTA:
                         _FieldName = "kkl_wartoscislownikow";
                         break;
-                    case KARTOTEKA_ENUM.PRZYCZYNY:
+                    case KARTOTEKA_ENUM.KATEGORIEPRZEPUSTEK:
                         _FieldName = "prk_wartoscislownikow";
                         break;
-                    case KARTOTEKA_ENUM.KODY_TECHNIKI_WEWNETRZNEJ:
+                    case KARTOTEKA_ENUM.KATEGORIETEMATOWWYDARZEN:
                         _FieldName = "ktw_wartoscislownikow";
                         break;
-                    case KARTOTEKA_ENUM.KONTRAKTY:
+                    case KARTOTEKA_ENUM.KONTRAHENCI:
                         _FieldName = "kon_wartoscislownikow";
                         break;
                     case KARTOTEKA_ENUM.OBIEKTY:
                         _FieldName = "obi_wartoscislownikow";
                         break;
-                    case KARTOTEKA_ENUM.RAPORTY_DZIENNE:
+                    case KARTOTEKA_ENUM.RABATY:
                         _FieldName = "rab_wartoscislownikow";
                         break;
-                    case KARTOTEKA_ENUM.TYPY_DROG_WEWNETRZNYCH:
+                    case KARTOTEKA_ENUM.TEMATYWYDARZEN:
                         _FieldName = "twd_wartoscislownikow";
                         break;
                     case KARTOTEKA_ENUM.TERMINY:
@@ -92,10 +92,10 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
                     case KARTOTEKA_ENUM.TOWARY:
                         _FieldName = "tow_wartoscislownikow";
                         break;
-                    case KARTOTEKA_ENUM.REZULTATY:
+                    case KARTOTEKA_ENUM.REZERWACJA:
                         _FieldName = "rez_wartoscislownikow";
                         break;
-                    case KARTOTEKA_ENUM.CENNIK_POZYCJE:
+                    case KARTOTEKA_ENUM.POZYCJECENNIKA:
                         _FieldName = "cpo_wartoscislownikow";
                         break;
                     default:

@@ -1,6 +1,5 @@
 using DevExpress.XtraEditors;
 using Newtonsoft.Json.Linq;
-using AlraRel.iKSORIS.Data.Models;
 using System;
 
 namespace AlraRel.iKSORIS.Raporty.Filters.Implementations

@@ -1,5 +1,4 @@
 using Newtonsoft.Json.Linq;
-using AlraRel.IKSORIS.Common;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -11,7 +10,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Raporty.Raporty;
-using AlraRel.IKSORIS.Common.DAL;
 using AlraRel.DevExpressTools.ComboBox;
 
 namespace AlraRel.iKSORIS.Raporty.Filters.Implementations

@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using AlraRel.iKSORIS.Raporty.Raporty;
-using AlraRel.iKSORIS.Raporty.Raporty.DataSetReports;
 using System.Collections.Generic;
 
 namespace AlraRel.iKSORIS.Raporty.Filters.Implementations

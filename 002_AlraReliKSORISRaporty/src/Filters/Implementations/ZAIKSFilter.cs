@@ -14,7 +14,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
         public ZAIKSFilter()
         {
             InitializeComponent();
-            this.Settings = new Data.Models.DateFilterSettings();
+            this.Settings = new DateFilterSettings();
 
             //Values
             tbProcentDlaZaiks.EditValue = 0m;
@@ -44,7 +44,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
         /// The JSON keys and the DB parameter names are the same strings. UpdateValuesJSON reads
         /// these JSON keys back, so a rename must be made in both places.
         /// </summary>
-        public override void GetFilterData(Data.Models.FilterData data)
+        public override void GetFilterData(FilterData data)
         {
             Newtonsoft.Json.Linq.JObject settings = new Newtonsoft.Json.Linq.JObject();
             settings.Add("NrInspektoratu", tbNumerInspektoratu.Text);

@@ -1,8 +1,8 @@
-using AlraRel.alviLio.Common;
-using AlraRel.alviLio.Raporty.GlobalForms;
+using AlraRel.iKSORIS.Common;
+using AlraRel.iKSORIS.Raporty.GlobalForms;
 using System;
 
-namespace AlraRel.alviLio.Raporty.Filters.Implementations
+namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
 {
     public partial class BaseObjectFilter : BaseFilter
     {

@@ -1,6 +1,6 @@
 using AlraRel.DevExpressTools.Translations;
 
-namespace AlraRel.alviLio.Raporty.Filters.Implementations
+namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
 {
     partial class ComboFilter
     {

@@ -1,10 +1,10 @@
-using AlraRel.alviLio.Common;
+using AlraRel.iKSORIS.Common;
 using AlraRel.DevExpressTools.Translations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace AlraRel.alviLio.Raporty.Filters.Implementations
+namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
 {
     public partial class ComboFilter : BaseFilter
     {

@@ -1,4 +1,4 @@
-namespace AlraRel.alviLio.Raporty.Filters.Implementations
+namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
 {
     partial class KontrahentZgodyFilter2
     {

@@ -1,9 +1,9 @@
-using AlraRel.alviLio.Common;
+using AlraRel.iKSORIS.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace AlraRel.alviLio.Raporty.Filters.Implementations
+namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
 {
     public partial class KontrahentZgodyFilter2 : BaseFilter
     {
