@@ -2,23 +2,22 @@ using DevExpress.XtraReports.UI;
 using DevExpress.XtraPrinting.Drawing;
 using DevExpress.XtraPrinting;
 using System.Drawing;
-using AlraRel.alviLio.Raporty.Filters;
+using AlraRel.iKSORIS.Raporty.Filters;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.Data;
-using AlraRel.alviLio.Raporty.Filters.Implementations;
-using AlraRel.alviLio.Raporty.Raporty.Wydruki.Base;
+using AlraRel.iKSORIS.Raporty.Filters.Implementations;
+using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
 using
 
-AlraRel.alviLio.Raporty.Raporty.Klasy;
-using AlraRel.alviLio.Common;
-using static AlraRel.alviLio.Raporty.Filters.Implementations.KolumnyFilterSettings.ListItem;
+AlraRel.iKSORIS.Raporty.Raporty.Klasy;
+using AlraRel.iKSORIS.Common;
 using DevExpress.XtraReports.Expressions;
 using AlraRel.DevExpressTools.Translations;
 
-namespace AlraRel.alviLio.Raporty.Raporty.Wydruki
+namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki
 {
     class Raport_GrupowanieXR : XR_BaseRaport
     {

@@ -1,8 +1,8 @@
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
-using AlraRel.alviLio.Common.Exceptions;
-using AlraRel.alviLio.Raporty.Raporty.Klasy;
-using AlraRel.alviLio.Raporty.Raporty.Wydruki.Base;
+using AlraRel.iKSORIS.Common.Exceptions;
+using AlraRel.iKSORIS.Raporty.Raporty.Klasy;
+using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -10,7 +10,7 @@ using System.Drawing.Printing;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace AlraRel.alviLio.Raporty.Raporty.Wydruki.Towary
+namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Towary
 {
   internal class Towary_WskaznikiXR : XR_BaseRaport
   {
@@ -273,9 +273,9 @@ namespace AlraRel.alviLio.Raporty.Raporty.Wydruki.Towary
       }
       catch (Exception ex)
       {
-        // Each handler wraps any failure in alviLioException, logs it and rethrows, so a single
+        // Each handler wraps any failure in iKsorisException, logs it and rethrows, so a single
         // bad cell stops rendering instead of printing a wrong value.
-        alviLioException exLogged = new alviLioException("Błąd w wyliczeniach", "SumCellprocentSrednia_BeforePrint", ex, null);
+        iKsorisException exLogged = new iKsorisException("Błąd w wyliczeniach", "SumCellprocentSrednia_BeforePrint", ex);
         exLogged.log();
         throw exLogged;
       }
@@ -300,7 +300,7 @@ namespace AlraRel.alviLio.Raporty.Raporty.Wydruki.Towary
       }
       catch (Exception ex)
       {
-        alviLioException exLogged = new alviLioException("Błąd w wyliczeniach", "SumCellkoszykSrednia_BeforePrint", ex, null);
+        iKsorisException exLogged = new iKsorisException("Błąd w wyliczeniach", "SumCellkoszykSrednia_BeforePrint", ex);
         exLogged.log();
         throw exLogged;
       }
@@ -325,7 +325,7 @@ namespace AlraRel.alviLio.Raporty.Raporty.Wydruki.Towary
       }
       catch (Exception ex)
       {
-        alviLioException exLogged = new alviLioException("Błąd w wyliczeniach", "SumCellsredniaSrednia_BeforePrint", ex, null);
+        iKsorisException exLogged = new iKsorisException("Błąd w wyliczeniach", "SumCellsredniaSrednia_BeforePrint", ex);
         exLogged.log();
         throw exLogged;
       }
@@ -353,7 +353,7 @@ namespace AlraRel.alviLio.Raporty.Raporty.Wydruki.Towary
       }
       catch (Exception ex)
       {
-        alviLioException exLogged = new alviLioException("Błąd w wyliczeniach", "cellprocentSrednia_BeforePrint", ex, null);
+        iKsorisException exLogged = new iKsorisException("Błąd w wyliczeniach", "cellprocentSrednia_BeforePrint", ex);
         exLogged.log();
         throw exLogged;
       }
@@ -378,7 +378,7 @@ namespace AlraRel.alviLio.Raporty.Raporty.Wydruki.Towary
       }
       catch (Exception ex)
       {
-        alviLioException exLogged = new alviLioException("Błąd w wyliczeniach", "cellkoszykSrednia_BeforePrint", ex, null);
+        iKsorisException exLogged = new iKsorisException("Błąd w wyliczeniach", "cellkoszykSrednia_BeforePrint", ex);
         exLogged.log();
         throw exLogged;
       }
@@ -403,7 +403,7 @@ namespace AlraRel.alviLio.Raporty.Raporty.Wydruki.Towary
       }
       catch (Exception ex)
       {
-        alviLioException exLogged = new alviLioException("Błąd w wyliczeniach", "cellsredniaSrednia_BeforePrint", ex, null);
+        iKsorisException exLogged = new iKsorisException("Błąd w wyliczeniach", "cellsredniaSrednia_BeforePrint", ex);
         exLogged.log();
         throw exLogged;
       }

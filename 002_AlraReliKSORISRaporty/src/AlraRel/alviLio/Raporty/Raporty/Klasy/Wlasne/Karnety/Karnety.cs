@@ -2,15 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using AlraRel.DevExpressTools.Translations;
-using AlraRel.alviLio.Common.Database;
-using AlraRel.alviLio.Common.Setup;
-using AlraRel.alviLio.Common.Slowniki;
-using AlraRel.alviLio.Raporty.Filters;
-using AlraRel.alviLio.Raporty.Raporty.Grupownie;
-using AlraRel.alviLio.Raporty.Wykresy;
+using AlraRel.iKSORIS.Common.Database;
+using AlraRel.iKSORIS.Common.Slowniki;
+using AlraRel.iKSORIS.Raporty.Filters;
+using AlraRel.iKSORIS.Raporty.Wykresy;
 using AlraRel.Tools.Common;
 
-namespace AlraRel.alviLio.Raporty.Raporty.Klasy.Wlasne.Karnety
+namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Karnety
 {
     /// <summary>
     /// Pass report: counts rows of t_karnety per chosen grouping.

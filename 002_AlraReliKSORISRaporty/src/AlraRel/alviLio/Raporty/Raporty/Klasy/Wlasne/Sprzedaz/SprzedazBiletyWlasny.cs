@@ -3,16 +3,16 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using DevExpress.XtraReports.UI;
-using AlraRel.alviLio.Common;
-using AlraRel.alviLio.Common.Database;
-using AlraRel.alviLio.Common.Dokumenty;
-using AlraRel.alviLio.Common.Exceptions;
-using AlraRel.alviLio.Raporty.Filters;
-using AlraRel.alviLio.Raporty.Filters.DataTypes;
-using AlraRel.alviLio.Raporty.Filters.Implementations;
+using AlraRel.iKSORIS.Common;
+using AlraRel.iKSORIS.Common.Database;
+using AlraRel.iKSORIS.Common.Dokumenty;
+using AlraRel.iKSORIS.Common.Exceptions;
+using AlraRel.iKSORIS.Raporty.Filters;
+using AlraRel.iKSORIS.Raporty.Filters.DataTypes;
+using AlraRel.iKSORIS.Raporty.Filters.Implementations;
 using AlraRel.Tools.Common;
 
-namespace AlraRel.alviLio.Raporty.Raporty.Klasy.Wlasne.Sprzedaz
+namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Sprzedaz
 {
 
     public class SprzedazBiletyWlasny : SprzedazWlasny
@@ -104,7 +104,7 @@ namespace AlraRel.alviLio.Raporty.Raporty.Klasy.Wlasne.Sprzedaz
                 // instead.
                 var polagr = filtr.DBParams.GetStringListToObject("pola_grupowania");
                 if (!polagr.Contains("pozycja_dokumentu_bilet_grupa_biletow") && !polagr.Contains("pozycja_dokumentu_bilet_grupa_biletow_z_cena")) {
-                    throw new alviLioException("Obliczenia wg cen z grupy biletów wymagają pola grupowania Grupa biletów", null);
+                    throw new iKsorisException("Obliczenia wg cen z grupy biletów wymagają pola grupowania Grupa biletów");
                 }
                 cena_body = " COALESCE(cpb_wartosc,"+ cena_body+")";
             }

@@ -1,0 +1,79 @@
+using AlraRel.DevExpressTools.Translations;
+using AlraRel.iKSORIS.Common;
+using AlraRel.iKSORIS.Common.Exceptions;
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace AlraRel.iKSORIS.CommonForms.Pracownicy
+{
+    /// <summary>
+    /// Zmiana hasła zalogowanego pracownika (Pracownik.ZmienHaslo).
+    /// </summary>
+    public class ZmianaHaslaForm : Form
+    {
+        private readonly TextBox tbStareHaslo = new TextBox();
+        private readonly TextBox tbNoweHaslo = new TextBox();
+        private readonly TextBox tbPowtorzHaslo = new TextBox();
+        private readonly Button btnZmien = new Button();
+        private readonly Button btnAnuluj = new Button();
+
+        public ZmianaHaslaForm()
+        {
+            Text = "{zmiana_hasla}".Translate("Zmiana hasła");
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterParent;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            ClientSize = new Size(380, 160);
+
+            int y = 12;
+            DodajPole("{stare_haslo}".Translate("Stare hasło"), tbStareHaslo, ref y);
+            DodajPole("{nowe_haslo}".Translate("Nowe hasło"), tbNoweHaslo, ref y);
+            DodajPole("{powtorz_haslo}".Translate("Powtórz hasło"), tbPowtorzHaslo, ref y);
+
+            btnZmien.Text = "{zmien}".Translate("Zmień");
+            btnZmien.Location = new Point(200, 120);
+            btnZmien.Click += BtnZmien_Click;
+            Controls.Add(btnZmien);
+
+            btnAnuluj.Text = "{anuluj}".Translate("Anuluj");
+            btnAnuluj.Location = new Point(290, 120);
+            btnAnuluj.DialogResult = DialogResult.Cancel;
+            Controls.Add(btnAnuluj);
+
+            AcceptButton = btnZmien;
+            CancelButton = btnAnuluj;
+        }
+
+        private void DodajPole(string etykieta, TextBox pole, ref int y)
+        {
+            Controls.Add(new Label { Text = etykieta, Location = new Point(12, y + 3), AutoSize = true });
+            pole.Location = new Point(140, y);
+            pole.Width = 228;
+            pole.UseSystemPasswordChar = true;
+            Controls.Add(pole);
+            y += 32;
+        }
+
+        private void BtnZmien_Click(object sender, EventArgs e)
+        {
+            if (tbNoweHaslo.Text != tbPowtorzHaslo.Text)
+            {
+                MessageBox.Show(this, "{hasla_nie_sa_zgodne}".Translate("Hasła nie są zgodne"), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            try
+            {
+                Pracownik.Zalogowany.ZmienHaslo(tbStareHaslo.Text, tbNoweHaslo.Text);
+                MessageBox.Show(this, "{haslo_zostalo_zmienione}".Translate("Hasło zostało zmienione"), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                DialogResult = DialogResult.OK;
+            }
+            catch (iKsorisException exc)
+            {
+                exc.log();
+                exc.Show(this);
+            }
+        }
+    }
+}

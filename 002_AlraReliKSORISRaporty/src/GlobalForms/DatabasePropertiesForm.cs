@@ -1,0 +1,95 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace AlraRel.iKSORIS.Raporty.GlobalForms
+{
+    /// <summary>
+    /// Ustawienia połączenia z bazą danych, pokazywane po nieudanym połączeniu.
+    /// OK zapisuje je w pliku ustawień (Config.DB_*), skąd bierze je następna próba połączenia.
+    /// </summary>
+    public class DatabasePropertiesForm : Form
+    {
+        private readonly TextBox tbSerwer = new TextBox();
+        private readonly TextBox tbPort = new TextBox();
+        private readonly TextBox tbBaza = new TextBox();
+        private readonly TextBox tbLogin = new TextBox();
+        private readonly TextBox tbHaslo = new TextBox();
+        private readonly CheckBox cbSSL = new CheckBox();
+        private readonly Button btnOK = new Button();
+        private readonly Button btnAnuluj = new Button();
+
+        public DatabasePropertiesForm(string message)
+        {
+            Text = "Ustawienia bazy danych";
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterParent;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            ClientSize = new Size(400, 300);
+
+            Controls.Add(new Label { Text = message, Location = new Point(12, 10), Size = new Size(376, 45), ForeColor = Color.DarkRed });
+
+            int y = 62;
+            DodajPole("Serwer", tbSerwer, ref y);
+            DodajPole("Port", tbPort, ref y);
+            DodajPole("Baza danych", tbBaza, ref y);
+            DodajPole("Użytkownik", tbLogin, ref y);
+            DodajPole("Hasło", tbHaslo, ref y);
+            tbHaslo.UseSystemPasswordChar = true;
+
+            cbSSL.Text = "SSL";
+            cbSSL.Location = new Point(120, y);
+            cbSSL.AutoSize = true;
+            Controls.Add(cbSSL);
+
+            tbSerwer.Text = Config.DB_Server;
+            tbPort.Text = string.IsNullOrEmpty(Config.DB_Port) ? "5432" : Config.DB_Port;
+            tbBaza.Text = Config.DB_Database;
+            tbLogin.Text = Config.DB_Login;
+            cbSSL.Checked = Config.DB_SSL;
+            try
+            {
+                tbHaslo.Text = Config.DB_Password;
+            }
+            catch (Exception)
+            {
+                // zapisane hasło nieczytelne - do podania od nowa
+                tbHaslo.Text = string.Empty;
+            }
+
+            btnOK.Text = "OK";
+            btnOK.Location = new Point(220, 262);
+            btnOK.Click += BtnOK_Click;
+            Controls.Add(btnOK);
+
+            btnAnuluj.Text = "Anuluj";
+            btnAnuluj.Location = new Point(310, 262);
+            btnAnuluj.DialogResult = DialogResult.Cancel;
+            Controls.Add(btnAnuluj);
+
+            AcceptButton = btnOK;
+            CancelButton = btnAnuluj;
+        }
+
+        private void DodajPole(string etykieta, TextBox pole, ref int y)
+        {
+            Controls.Add(new Label { Text = etykieta, Location = new Point(12, y + 3), AutoSize = true });
+            pole.Location = new Point(120, y);
+            pole.Width = 268;
+            Controls.Add(pole);
+            y += 30;
+        }
+
+        private void BtnOK_Click(object sender, EventArgs e)
+        {
+            Config.DB_Server = tbSerwer.Text.Trim();
+            Config.DB_Port = tbPort.Text.Trim();
+            Config.DB_Database = tbBaza.Text.Trim();
+            Config.DB_Login = tbLogin.Text.Trim();
+            Config.DB_Password = tbHaslo.Text;
+            Config.DB_SSL = cbSSL.Checked;
+            DialogResult = DialogResult.OK;
+        }
+    }
+}
