@@ -128,16 +128,16 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
         {
             try
             {
-                AlraRel.iKSORIS.Raporty.Config.DB_COMMANDTIMEOUT = 240;
+                AlraRel.iKSORIS.Raporty.ConfigRaporty.DB_COMMANDTIMEOUT = 240;
                 
                 iDB.instance.connect();
 
-                AlraRel.iKSORIS.Raporty.Config.DB_Server = iDB.instance.Serwer;
-                AlraRel.iKSORIS.Raporty.Config.DB_Login = iDB.instance.User;
-                AlraRel.iKSORIS.Raporty.Config.DB_Password = iDB.instance.Pass;
-                AlraRel.iKSORIS.Raporty.Config.DB_Database = iDB.instance.Database;
-                AlraRel.iKSORIS.Raporty.Config.DB_Port = iDB.instance.Port;
-                AlraRel.iKSORIS.Raporty.Config.DB_SSL = iDB.instance.Ssl;
+                AlraRel.iKSORIS.Raporty.ConfigRaporty.DB_Server = iDB.instance.Serwer;
+                AlraRel.iKSORIS.Raporty.ConfigRaporty.DB_Login = iDB.instance.User;
+                AlraRel.iKSORIS.Raporty.ConfigRaporty.DB_Password = iDB.instance.Pass;
+                AlraRel.iKSORIS.Raporty.ConfigRaporty.DB_Database = iDB.instance.Database;
+                AlraRel.iKSORIS.Raporty.ConfigRaporty.DB_Port = iDB.instance.Port;
+                AlraRel.iKSORIS.Raporty.ConfigRaporty.DB_SSL = iDB.instance.Ssl;
 
                 return true;
             }

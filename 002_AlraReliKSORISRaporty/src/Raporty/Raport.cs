@@ -235,6 +235,9 @@ namespace AlraRel.iKSORIS.Raporty.Raporty
                 landscape = filtr.WydrukParams.GetIntValue("orientacja") == 0;
             }
 
+            // dokładność, pola grupowania i sortowanie z filtrów (nie wszystkie klasy robią to same)
+            klasa.PrepareSettings(filtr);
+
             XtraReport raport;
             if (klasa is IKlasaRaportuOwnGenerate)
             {
@@ -282,6 +285,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty
         {
             var klasa = GetKlasa();
             klasa.WykresSprawdzWarunkiPoczatkowe(filtr);
+            klasa.PrepareSettings(filtr);
             DataSet ds = klasa.wykonajZapytanie(filtr);
             return new Wykres
             {

@@ -211,26 +211,26 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
 
             // With no document-type filter every section loads. Otherwise only sections whose type
             // is in the selected list load, and the rest stay unset.
-            if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)TypDokumentu.PARAGON))
+            if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)DokumentyTypEnum.PARAGON))
                 rap.Paragony = getParagony(dbfilters);
-            if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)TypDokumentu.FAKTURA))
+            if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)DokumentyTypEnum.FAKTURA_VAT))
                 rap.Faktury = getFaktury(dbfilters);
             // Free issues load only when internal documents are selected and, if payment forms are
             // filtered, BEZPLATNE is among them.
-            if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)TypDokumentu.DOKUMENT_WEWNETRZNY))
+            if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)DokumentyTypEnum.WYDANIE_BIL_BEZPL))
             {
-                if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_formyplatnosci)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_formyplatnosci)).Contains((int)TypFormaPlatnosci.BEZPLATNE))
+                if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_formyplatnosci)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_formyplatnosci)).Contains((int)DokumentyFormaPlatnosciEnum.BEZPLATNE))
                     rap.Bezplatne = getBezplatne(dbfilters);
             }
-            if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)TypDokumentu.RV_KWOTOWY))
+            if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)DokumentyTypEnum.RV))
                 rap.RV = getVouchery(dbfilters);
-            if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)TypDokumentu.WZ))
+            if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)DokumentyTypEnum.WZ))
                 rap.WZ = getWZ(dbfilters);
             // Debit notes are queried only when the database is at version 75.12 or later. Below
             // that, rap.Noty stays unset.
             if (WersjaBazy.CheckMinimumVersion(75, 12))
             {
-                if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)TypDokumentu.NOTA_OBCIAZAJACA))
+                if (!dbfilters.DBParams.ContainsKey(nameof(OpcjeFiltrow.dokument_typy)) || dbfilters.DBParams.GetIntegerListToObject(nameof(OpcjeFiltrow.dokument_typy)).Contains((int)DokumentyTypEnum.NOTA_KSIEGOWA))
                     rap.Noty = getNoty(dbfilters);
             }
             // All section DataSets and sort fields must be set before generation.
