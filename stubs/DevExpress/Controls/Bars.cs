@@ -399,6 +399,18 @@ namespace DevExpress.XtraBars
     }
 }
 
-namespace DevExpress.XtraBars.Docking2010 { }
-namespace DevExpress.XtraBars.Helpers { }
-namespace DevExpress.XtraBars.Ribbon { }
+namespace DevExpress.XtraBars.Docking2010
+{
+    /// <summary>The project imports this namespace but uses nothing from it.</summary>
+    public static class NamespaceMarker { }
+}
+namespace DevExpress.XtraBars.Helpers
+{
+    /// <summary>The project imports this namespace but uses nothing from it.</summary>
+    public static class NamespaceMarker { }
+}
+namespace DevExpress.XtraBars.Ribbon
+{
+    /// <summary>The project imports this namespace but uses nothing from it.</summary>
+    public static class NamespaceMarker { }
+}

@@ -674,6 +674,74 @@ namespace DevExpress.XtraEditors
         public PopupBaseForm GetPopupEditForm() => (PopupBaseForm)((IPopupControl)this).PopupWindow;
     }
 
+    /// <summary>A drop-down of check boxes over Properties.DataSource rows; EditValue is the list of checked values.</summary>
+    public class CheckedComboBoxEdit : PopupBaseEdit
+    {
+        protected override RepositoryItem CreateProperties() => new RepositoryItemCheckedComboBoxEdit();
+        public new RepositoryItemCheckedComboBoxEdit Properties => (RepositoryItemCheckedComboBoxEdit)base.Properties;
+
+        public CheckedComboBoxEdit() { maskBox.ReadOnly = true; }
+
+        /// <summary>Any list set is kept as a list of objects.</summary>
+        public override object EditValue
+        {
+            get { return base.EditValue; }
+            set { base.EditValue = value is IEnumerable e && !(value is string) && !(value is List<object>) ? e.Cast<object>().ToList() : value; }
+        }
+
+        internal List<object> CheckedValues => (EditValue as IEnumerable)?.Cast<object>().ToList() ?? new List<object>();
+
+        public void RefreshEditValue() { ShowValue(); }
+
+        protected override void UpdateDisplay()
+        {
+            var names = Properties.Rows().Where(r => CheckedValues.Any(v => Equals(v, Properties.GetMember(r, Properties.ValueMember))))
+                .Select(r => Convert.ToString(Properties.GetMember(r, Properties.DisplayMember))).ToList();
+            maskBox.Text = names.Count == 0 ? Properties.NullText : string.Join(Properties.SeparatorChar + " ", names);
+        }
+
+        internal override void ApplyProperties() { base.ApplyProperties(); if (maskBox != null) { maskBox.ReadOnly = true; ShowValue(); } }
+
+        protected override PopupBaseForm CreatePopupForm() => new PopupCheckedForm(this);
+
+        class PopupCheckedForm : PopupBaseForm
+        {
+            readonly CheckedListBox list = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
+            bool filling;
+
+            public PopupCheckedForm(CheckedComboBoxEdit edit) : base(edit)
+            {
+                Controls.Add(list);
+                list.ItemCheck += (s, e) =>
+                {
+                    if (filling) return;
+                    var p = edit.Properties;
+                    var rows = p.Rows().ToList();
+                    var values = new List<object>();
+                    for (int i = 0; i < rows.Count; i++)
+                    {
+                        bool on = i == e.Index ? e.NewValue == CheckState.Checked : list.GetItemChecked(i);
+                        if (on) values.Add(p.GetMember(rows[i], p.ValueMember));
+                    }
+                    edit.EditValue = values;
+                };
+                Deactivate += (s, e) => edit.ClosePopup();
+            }
+
+            internal override void FillPopup()
+            {
+                var edit = (CheckedComboBoxEdit)OwnerEdit;
+                var p = edit.Properties;
+                filling = true;
+                list.Items.Clear();
+                foreach (var r in p.Rows())
+                    list.Items.Add(Convert.ToString(p.GetMember(r, p.DisplayMember)), edit.CheckedValues.Any(v => Equals(v, p.GetMember(r, p.ValueMember))));
+                filling = false;
+                Height = Math.Min(Math.Max(list.Items.Count, 1), 10) * list.ItemHeight + 8;
+            }
+        }
+    }
+
     public class ListBoxControl : ListBox
     {
         public AppearanceObject Appearance { get; } = new AppearanceObject();

@@ -747,11 +747,43 @@ namespace DevExpress.Utils.Menu
     }
 }
 
-namespace DevExpress.Data.Filtering { }
-namespace DevExpress.XtraGrid.Design { }
-namespace DevExpress.XtraGrid.Filter { }
-namespace DevExpress.XtraGrid.Repository { }
-namespace DevExpress.XtraGrid.Utils { }
-namespace DevExpress.XtraGrid.Views.Card.ViewInfo { }
-namespace DevExpress.XtraGrid.Views.Layout { }
-namespace DevExpress.XtraEditors.Filtering.Templates { }
+namespace DevExpress.Data.Filtering
+{
+    /// <summary>The project imports this namespace but uses nothing from it.</summary>
+    public static class NamespaceMarker { }
+}
+namespace DevExpress.XtraGrid.Design
+{
+    /// <summary>The project imports this namespace but uses nothing from it.</summary>
+    public static class NamespaceMarker { }
+}
+namespace DevExpress.XtraGrid.Filter
+{
+    /// <summary>The project imports this namespace but uses nothing from it.</summary>
+    public static class NamespaceMarker { }
+}
+namespace DevExpress.XtraGrid.Repository
+{
+    /// <summary>The project imports this namespace but uses nothing from it.</summary>
+    public static class NamespaceMarker { }
+}
+namespace DevExpress.XtraGrid.Utils
+{
+    /// <summary>The project imports this namespace but uses nothing from it.</summary>
+    public static class NamespaceMarker { }
+}
+namespace DevExpress.XtraGrid.Views.Card.ViewInfo
+{
+    /// <summary>The project imports this namespace but uses nothing from it.</summary>
+    public static class NamespaceMarker { }
+}
+namespace DevExpress.XtraGrid.Views.Layout
+{
+    /// <summary>The project imports this namespace but uses nothing from it.</summary>
+    public static class NamespaceMarker { }
+}
+namespace DevExpress.XtraEditors.Filtering.Templates
+{
+    /// <summary>The project imports this namespace but uses nothing from it.</summary>
+    public static class NamespaceMarker { }
+}

@@ -154,8 +154,10 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItem : Component, ISupportInitialize
     {
         bool readOnly;
+        DefaultBoolean allowNullInput = DefaultBoolean.Default;
         internal BaseEdit OwnerEdit;
 
+        public DefaultBoolean AllowNullInput { get { return allowNullInput; } set { allowNullInput = value; OnPropertiesChanged(); } }
         public string Name { get; set; }
         public bool AutoHeight { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
@@ -295,6 +297,14 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemGridLookUpEdit : RepositoryItemGridLookUpEditBase { }
     public class RepositoryItemSearchLookUpEdit : RepositoryItemGridLookUpEditBase { }
 
+    public class RepositoryItemCheckedComboBoxEdit : RepositoryItemLookUpEditBase
+    {
+        public EditValueTypeCollection EditValueType { get; set; }
+        public bool SelectAllItemVisible { get; set; } = true;
+        public bool ShowButtons { get; set; } = true;
+        public char SeparatorChar { get; set; } = ',';
+    }
+
     public class RepositoryItemComboBox : RepositoryItemPopupBase
     {
         public RepositoryItemComboBox() { Items.Changed = OnPropertiesChanged; }
@@ -309,9 +319,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemDateEdit : RepositoryItemPopupBase
     {
-        DefaultBoolean allowNullInput = DefaultBoolean.Default;
-
-        public DefaultBoolean AllowNullInput { get { return allowNullInput; } set { allowNullInput = value; OnPropertiesChanged(); } }
         public DefaultBoolean CalendarTimeEditing { get; set; }
         public RepositoryItemTimeEdit CalendarTimeProperties { get; } = new RepositoryItemTimeEdit();
         public override string EditorTypeName => "DateEdit";

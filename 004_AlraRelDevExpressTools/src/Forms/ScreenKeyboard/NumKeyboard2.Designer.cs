@@ -137,7 +137,7 @@ namespace AlraRel.DevExpressTools.Forms.ScreenKeyboard
             this.right.AllowFocus = false;
             this.right.Appearance.Font = new System.Drawing.Font("Tahoma", 16F);
             this.right.Appearance.Options.UseFont = true;
-            this.right.ImageOptions.Image = global::AlraRel.DevExpressTools.Forms.ScreenKeyboard.Ikony.Go_right;
+            this.right.ImageOptions.Image = global::AlraRel.DevExpressTools.Ikony.Go_right;
             this.right.ImageOptions.Location = DevExpress.XtraEditors.ImageLocation.MiddleCenter;
             this.right.Key = "{RIGHT}";
             this.right.Location = new System.Drawing.Point(161, 160);
@@ -190,7 +190,7 @@ namespace AlraRel.DevExpressTools.Forms.ScreenKeyboard
             this.down.AllowFocus = false;
             this.down.Appearance.Font = new System.Drawing.Font("Tahoma", 16F);
             this.down.Appearance.Options.UseFont = true;
-            this.down.ImageOptions.Image = global::AlraRel.DevExpressTools.Forms.ScreenKeyboard.Ikony.Go_down;
+            this.down.ImageOptions.Image = global::AlraRel.DevExpressTools.Ikony.Go_down;
             this.down.ImageOptions.Location = DevExpress.XtraEditors.ImageLocation.MiddleCenter;
             this.down.Key = "{DOWN}";
             this.down.Location = new System.Drawing.Point(97, 160);
@@ -204,7 +204,7 @@ namespace AlraRel.DevExpressTools.Forms.ScreenKeyboard
             this.left.AllowFocus = false;
             this.left.Appearance.Font = new System.Drawing.Font("Tahoma", 16F);
             this.left.Appearance.Options.UseFont = true;
-            this.left.ImageOptions.Image = global::AlraRel.DevExpressTools.Forms.ScreenKeyboard.Ikony.Go_left;
+            this.left.ImageOptions.Image = global::AlraRel.DevExpressTools.Ikony.Go_left;
             this.left.ImageOptions.Location = DevExpress.XtraEditors.ImageLocation.MiddleCenter;
             this.left.Key = "{LEFT}";
             this.left.Location = new System.Drawing.Point(44, 160);
@@ -231,7 +231,7 @@ namespace AlraRel.DevExpressTools.Forms.ScreenKeyboard
             this.backspace.AllowFocus = false;
             this.backspace.Appearance.Font = new System.Drawing.Font("Tahoma", 10F);
             this.backspace.Appearance.Options.UseFont = true;
-            this.backspace.ImageOptions.Image = global::AlraRel.DevExpressTools.Forms.ScreenKeyboard.Ikony.BackSpace2;
+            this.backspace.ImageOptions.Image = global::AlraRel.DevExpressTools.Ikony.BackSpace2;
             this.backspace.ImageOptions.Location = DevExpress.XtraEditors.ImageLocation.TopCenter;
             this.backspace.Key = "{BACKSPACE}";
             this.backspace.Location = new System.Drawing.Point(2, 160);
@@ -246,7 +246,7 @@ namespace AlraRel.DevExpressTools.Forms.ScreenKeyboard
             this.up.AllowFocus = false;
             this.up.Appearance.Font = new System.Drawing.Font("Tahoma", 16F);
             this.up.Appearance.Options.UseFont = true;
-            this.up.ImageOptions.Image = global::AlraRel.DevExpressTools.Forms.ScreenKeyboard.Ikony.Go_up;
+            this.up.ImageOptions.Image = global::AlraRel.DevExpressTools.Ikony.Go_up;
             this.up.ImageOptions.ImageToTextIndent = 0;
             this.up.ImageOptions.Location = DevExpress.XtraEditors.ImageLocation.MiddleCenter;
             this.up.Key = "{UP}";
