@@ -50,7 +50,8 @@ namespace DevExpress.XtraReports.UI
             public object GroupKey;
         }
 
-        private class Slice { public Snap Snap; public int Start, Count; }
+        /// <summary>The part of a printed band on one page; the band's last part takes any lines PrintOnPage added.</summary>
+        private class Slice { public Snap Snap; public int Start, Count; public bool Last = true; }
 
         private readonly XtraReport _report;
         private readonly Dictionary<XRLabel, SummaryState> _states = new Dictionary<XRLabel, SummaryState>();
@@ -562,7 +563,7 @@ namespace DevExpress.XtraReports.UI
             {
                 if (_used >= _capacity) NewPageWithRepeats();
                 int count = Math.Min(lines - start, _capacity - _used);
-                _pages[_pages.Count - 1].Add(new Slice { Snap = snap, Start = start, Count = count });
+                _pages[_pages.Count - 1].Add(new Slice { Snap = snap, Start = start, Count = count, Last = start + count >= lines });
                 _used += count;
                 start += count;
             }
@@ -598,7 +599,7 @@ namespace DevExpress.XtraReports.UI
                     foreach (Slice slice in _pages[p])
                     {
                         List<string> lines = pageDone.Add(slice.Snap) ? PageLayout(slice.Snap, p, pageCount) : Layout(slice.Snap);
-                        page.Lines.AddRange(lines.Skip(slice.Start).Take(slice == _pages[p].Last() && slice.Start + slice.Count >= lines.Count ? int.MaxValue : slice.Count));
+                        page.Lines.AddRange(lines.Skip(slice.Start).Take(slice.Last ? int.MaxValue : slice.Count));
                     }
                     foreach (Snap s in new[] { footer, bottom })
                         if (s != null) page.Lines.AddRange(PageLayout(s, p, pageCount));

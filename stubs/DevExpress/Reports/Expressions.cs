@@ -209,10 +209,10 @@ namespace DevExpress.XtraReports.UI
             return _s.Substring(start, _p - start);
         }
 
+        /// <summary>A name the data does not hold reads as null.</summary>
         private object Resolve(string name)
         {
-            if (!_resolve(name, out object value))
-                throw new FormatException("Unknown field '" + name + "' in expression: " + _s);
+            _resolve(name, out object value);
             return value == DBNull.Value ? null : value;
         }
 
