@@ -277,6 +277,14 @@ namespace DevExpress.XtraReports.UI
                 if (pd != null) return pd.GetValue(parentRow) as IEnumerable ?? new object[0];
             }
             if (source is IEnumerable items && !(source is string)) return items;
+            if (parts.Length > 0)
+            {
+                // a single object's list property, e.g. DataMember "Pozycje"
+                object list = source;
+                foreach (string part in parts)
+                    list = list == null ? null : TypeDescriptor.GetProperties(list).Find(part, true)?.GetValue(list);
+                return list as IEnumerable ?? new object[0];
+            }
             return new[] { source };
         }
 
