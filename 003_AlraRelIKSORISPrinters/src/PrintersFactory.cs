@@ -33,7 +33,7 @@ namespace AlraRel.IKSORIS.Printers
                 case 16: printer = new BocaBiTicketPrinter(); break;
                 case 17: printer = new Custom();
                     printer.CodePage = 437; break;
-                case 18: printer = new BOCA.BocaTicketPrinterETH(); break;
+                case 18: printer = new TicketPrinters.BOCA.BocaTicketPrinterETH(); break;
                 default: throw new TicketPrinterDriverNotFoundException(driver);
             }
             // Driver is assigned only after construction, so printer constructors cannot rely on

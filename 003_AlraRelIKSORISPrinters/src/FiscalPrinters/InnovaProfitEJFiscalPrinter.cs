@@ -1,4 +1,3 @@
-using AlraRel.IKSORIS.Printers.FiscalPrintersException;
 using AlraRel.IKSORIS.Printers.FiscalPrintersInterfaces;
 using AlraRel.IKSORIS.Printers.FiscalPrintersModels;
 using System;
@@ -68,7 +67,7 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
         /// 2 - premia kwotowa
         /// 3 - zniżka procentowa(default)
         /// 4 - premia procentowa</param>
-        protected int ZawierdzenieTransakcji2(int rabatProc, string numerSystemowy, string kodKreskowy, int idRodzajuRabatu, string kasa, string kasjer, decimal wplata, decimal total, decimal rabat, IFormaPlatnosci formaPlatnosci, List<Wplata> wplaty)
+        protected int ZawierdzenieTransakcji2(int rabatProc, string numerSystemowy, string kodKreskowy, int idRodzajuRabatu, string kasa, string kasjer, decimal wplataKwota, decimal total, decimal rabat, IFormaPlatnosci formaPlatnosci, List<Wplata> wplaty)
         {
             string parameters = "";
             int errorCode = 0;
@@ -375,7 +374,7 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
 
         #endregion
 
-        public event FiscalPrintersException.FiscalPrinterWarningArg.FiscalPrinterWarningEventDelegate FiscalPrinterWarningEvent;
+        public event FiscalPrinterWarningArg.FiscalPrinterWarningEventDelegate FiscalPrinterWarningEvent;
 
         public string Symbol
         {
@@ -991,14 +990,14 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
             
             if(this.FiscalPrinterLogEvent!=null)
             {
-                 var logArg=new FiscalPrintersException.FiscalPrinterLogArg();
+                 var logArg=new FiscalPrinterLogArg();
                 logArg.Driver="Protokół Innova";
                 logArg.Polecenie=message;
                 this.FiscalPrinterLogEvent(this,logArg);
             }
         }
 
-        public event FiscalPrintersException.FiscalPrinterLogArg.FiscalPrinterLogEventDelegate FiscalPrinterLogEvent;
+        public event FiscalPrinterLogArg.FiscalPrinterLogEventDelegate FiscalPrinterLogEvent;
     }
     #endregion
     #region wersja

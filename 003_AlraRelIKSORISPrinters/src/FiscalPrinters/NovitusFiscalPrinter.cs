@@ -741,7 +741,7 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
         /// paper/battery warning is tolerated at each step; the first other error is returned at
         /// once.
         /// </summary>
-        protected int ZawierdzenieTransakcji2(string numerSystemowy, string kodKreskowy, string kasa, string kasjer, decimal wplata, decimal total, int idRodzajuRabatu, decimal rabatProc, decimal rabatKwota, IFormaPlatnosci formaPlatnosci, List<Wplata> wplaty)
+        protected int ZawierdzenieTransakcji2(string numerSystemowy, string kodKreskowy, string kasa, string kasjer, decimal wplataKwota, decimal total, int idRodzajuRabatu, decimal rabatProc, decimal rabatKwota, IFormaPlatnosci formaPlatnosci, List<Wplata> wplaty)
         {
             string param = "";
 

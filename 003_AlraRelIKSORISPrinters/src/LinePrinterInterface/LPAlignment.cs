@@ -16,6 +16,7 @@ namespace AlraRel.IKSORIS.Printers.LinePrinterInterface
         DEFAULT,
         LEFT,
         CENTER,
-        RIGHT
+        RIGHT,
+        Left = LEFT, Center = CENTER, Right = RIGHT, LPLeft = LEFT, LPCenter = CENTER, LPRight = RIGHT
     }
 }

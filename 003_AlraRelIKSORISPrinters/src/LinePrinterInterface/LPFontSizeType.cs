@@ -12,6 +12,7 @@ namespace AlraRel.IKSORIS.Printers.LinePrinterInterface
     {
         REGULAR, // normal
         LARGE, // duzy
-        SMALL // mały
+        SMALL, // mały
+        Normal = REGULAR, Standard = REGULAR, SingleWidthSingleHeight = REGULAR, DoubleWidth = LARGE, DoubleHigh = LARGE, XDoubleHigh = LARGE
     }
 }

@@ -13,6 +13,7 @@ namespace AlraRel.IKSORIS.Printers.LinePrinterInterface
         TEXT,
         EMPTY,
         BARCODE,
-        QR
+        QR,
+        Barcode = BARCODE, QrCode = QR
     }
 }

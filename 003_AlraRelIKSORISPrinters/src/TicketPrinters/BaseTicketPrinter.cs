@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using AlraRel.Tools.Common;
 using System.Printing;
-using AlraRel.IKSORIS.Printers.TicketPrinters.Tasks;
 using System;
 
 namespace AlraRel.IKSORIS.Printers.TicketPrinters

@@ -6,7 +6,6 @@ using AlraRel.Tools.Common;
 using PaymentTerminalDesktop.Operatorzy.FirstData.TransactionResult;
 using PaymentTerminalDesktop.Models;
 using AlraRel.IKSORIS.Printers.FiscalPrintersInterfaces;
-using zsc.fiscprn;
 using System.Threading;
 using AlraRel.IKSORIS.Printers.LinePrinterInterface;
 using AlraRel.IKSORIS.Printers.TicketPrinters.Sanei;

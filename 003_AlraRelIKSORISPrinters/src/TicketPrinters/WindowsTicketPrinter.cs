@@ -485,24 +485,24 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                                     // pixels.
                                     int w = Barcode2Width * b.EncodedValue.Length;
 
-                                    System.Drawing.Image img = BarcodeLib.Barcode.DoEncode(BarcodeLib.TYPE.CODE128, barcode2tresc, false, System.Drawing.Color.Black, System.Drawing.Color.White, w, (int)Barcode2Height);
+                                    System.Drawing.Image imgBarcode = BarcodeLib.Barcode.DoEncode(BarcodeLib.TYPE.CODE128, barcode2tresc, false, System.Drawing.Color.Black, System.Drawing.Color.White, w, (int)Barcode2Height);
                                     // Only 90, 180 and 270 rotate the image; any other angle draws
                                     // it unrotated.
                                     switch (Barcode2Rotacja)
                                     {
                                         case 90:
-                                            img.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
+                                            imgBarcode.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
                                             break;
                                         case 180:
-                                            img.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
+                                            imgBarcode.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
                                             break;
                                         case 270:
-                                            img.RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
+                                            imgBarcode.RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
                                             break;
                                     }
                                     // Encoding errors are swallowed so one bad barcode does not
                                     // stop the rest of the page.
-                                    graph.DrawImage(img, new System.Drawing.Point(0, 0));
+                                    graph.DrawImage(imgBarcode, new System.Drawing.Point(0, 0));
                                 }
                                 catch
                                 {

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 
-namespace AlraRel.ALVILIO.Printers.LinePrinterInterface
+namespace AlraRel.IKSORIS.Printers.LinePrinterInterface
 {
     /// <summary>
     /// One printed line: a list of parts plus line-level formatting that each part inherits when it

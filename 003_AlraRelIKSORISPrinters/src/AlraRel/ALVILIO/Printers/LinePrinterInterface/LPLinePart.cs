@@ -1,4 +1,4 @@
-namespace AlraRel.ALVILIO.Printers.LinePrinterInterface
+namespace AlraRel.IKSORIS.Printers.LinePrinterInterface
 {
     /// <summary>
     /// A run of text within a line; each unset setting resolves part, then line, then document.
