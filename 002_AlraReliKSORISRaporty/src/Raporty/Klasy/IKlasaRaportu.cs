@@ -25,23 +25,6 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy
     }
 
     /// <summary>
-    /// Sposób wyliczania netto/VAT (wartości filtra sposob_wyliczania_nettovat).
-    /// </summary>
-    public enum FILTER_SPOSOB_WYLICZANIA_NETTOVAT
-    {
-        SUMUJ_Z_POZYCJI = 1,
-        WYLICZAJ = 2
-    }
-
-    /// <summary>
-    /// Wartości filtra form płatności (t_dokumentyformyplatnosci) o znaczeniu dla raportów.
-    /// </summary>
-    public enum FILTER_VALUE_FORMAPLATNOSCI
-    {
-        RABAT = 9
-    }
-
-    /// <summary>
     /// Nazwy standardowych filtrów (klucze FilterManager.StandardFiltersInformation).
     /// </summary>
     public enum OpcjeFiltrow

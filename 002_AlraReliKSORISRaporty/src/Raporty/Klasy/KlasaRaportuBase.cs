@@ -1,5 +1,4 @@
 using AlraRel.iKSORIS.Common.Exceptions;
-using AlraRel.iKSORIS.Common.Tools;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Filters.DataTypes;
 using AlraRel.iKSORIS.Raporty.Wykresy;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Options.Basic;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
 using DevExpress.XtraReports.UI;

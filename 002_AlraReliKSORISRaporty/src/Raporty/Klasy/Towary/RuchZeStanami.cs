@@ -2,13 +2,11 @@ using DevExpress.XtraReports.UI;
 using AlraRel.Tools.Common;
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.CommonForms.Common;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using static AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base.KlasaRaportuBase;
 
 namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
 {

@@ -4,7 +4,6 @@ using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
-using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Custom;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,6 +1,5 @@
 using AlraRel.iKSORIS.Common.Towary;
 using AlraRel.iKSORIS.Raporty.Filters;
-using AlraRel.iKSORIS.Raporty.Filters.Implementations.Dictionary;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
 using DevExpress.XtraReports.UI;
 using AlraRel.Tools.Common;

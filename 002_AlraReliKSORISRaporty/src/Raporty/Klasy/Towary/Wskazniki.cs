@@ -5,7 +5,6 @@ using AlraRel.iKSORIS.Common;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Dokumenty;
 using AlraRel.iKSORIS.Common.Exceptions;
-using AlraRel.iKSORIS.Common.Translations;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Filters.Implementations;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Towary;

@@ -7,7 +7,6 @@ using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Common;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Kontrahenci;
-using AlraRel.iKSORIS.Common.WartosciDomyslne;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
 using System;

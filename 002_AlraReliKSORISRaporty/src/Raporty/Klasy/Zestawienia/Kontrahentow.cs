@@ -4,7 +4,6 @@ using AlraRel.Tools.Common;
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Raporty.Filters;
-using AlraRel.iKSORIS.Raporty.Klasy.Filter;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Kontrahenci;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Filters.Implementations;
-using AlraRel.iKSORIS.Raporty.Kolumny;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using AlraRel.iKSORIS.Common;
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Raporty.Klasy;
-using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Settings;
 using AlraRel.iKSORIS.Common.Database;
 using Newtonsoft.Json;
 

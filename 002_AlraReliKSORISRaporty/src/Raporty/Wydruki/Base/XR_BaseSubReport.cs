@@ -1,7 +1,6 @@
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using System.Dynamic;
-using System.Linq.Dynamic;
 using System.Drawing.Printing;
 using AlraRel.iKSORIS.Common.Exceptions;
 

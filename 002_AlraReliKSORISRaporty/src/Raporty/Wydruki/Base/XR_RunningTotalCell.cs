@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing.Printing;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using AlraRel.iKSORIS.Common.Exceptions;

@@ -1,27 +1,19 @@
 using Newtonsoft.Json;
 
-using AlraRel.DevExpressTools.PivotGrid;
 
 using AlraRel.iKSORIS.Common;
-using AlraRel.iKSORIS.Common.Bilety;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Dokumenty;
 using AlraRel.iKSORIS.Common.Exceptions;
-using AlraRel.iKSORIS.Common.Gieldy;
 
-using AlraRel.iKSORIS.Common.Imprezy;
-using AlraRel.iKSORIS.Common.Miejsca;
 using AlraRel.iKSORIS.Common.Pracownicy;
 using AlraRel.iKSORIS.Common.Rezerwacje;
-using AlraRel.iKSORIS.Common.TypyEventu;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Filters.DataTypes;
 using AlraRel.iKSORIS.Raporty.Filters.Implementations;
 using AlraRel.iKSORIS.Raporty.Raporty;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
-using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Standard;
 using AlraRel.iKSORIS.Raporty.Wykresy;
-using AlraRel.iKSORIS.Raporty.Filters.Implementations.TreeGrid;
 
 using AlraRel.Tools.Common;
 

@@ -1,4 +1,3 @@
-using iKSORIS.Common.Raport.Implementations;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Raporty.Filters;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Linq;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common;
 using AlraRel.iKSORIS.Common.Dokumenty;
-using AlraRel.iKSORIS.Common.Parametry;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Filters.Implementations;
 

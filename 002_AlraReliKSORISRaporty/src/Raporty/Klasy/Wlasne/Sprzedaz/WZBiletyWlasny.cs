@@ -1,4 +1,3 @@
-using iKSORIS.Common.Raport.Implementations;
 using DevExpress.XtraPivotGrid;
 using AlraRel.Tools.Common;
 using AlraRel.DevExpressTools.Translations;

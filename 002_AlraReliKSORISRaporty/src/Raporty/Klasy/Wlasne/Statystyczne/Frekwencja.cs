@@ -1,7 +1,6 @@
 using DevExpress.XtraPivotGrid;
 using DevExpress.XtraReports.UI;
 using AlraRel.iKSORIS.Raporty.Filters;
-using AlraRel.iKSORIS.Raporty.Helpers;
 using AlraRel.iKSORIS.Raporty.Wykresy;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Exceptions;

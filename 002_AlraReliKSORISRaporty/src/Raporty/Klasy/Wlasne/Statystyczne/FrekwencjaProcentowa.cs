@@ -5,7 +5,6 @@ using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Filters.DataTypes;
 using AlraRel.iKSORIS.Raporty.Filters.Implementations;
-using AlraRel.iKSORIS.Raporty.Settings;
 using AlraRel.DevExpressTools.Translations;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using DevExpress.XtraReports.UI;
 using AlraRel.Tools.Common;
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.Utils.Data;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System.Data;
 using System.Linq;
 using DevExpress.XtraReports.UI;
-using AlraRel.iKSORIS.Raporty.Raporty.Klasy.Kina.Dystrybutorzy;
+using static AlraRel.iKSORIS.Raporty.Raporty.Klasy.Kina.Dystrybutorzy;
 
 namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
 {

@@ -1,6 +1,5 @@
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
-using AlraRel.DevExpressTools.Extensions.DataSources;
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Raporty.Raporty.Klasy;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;

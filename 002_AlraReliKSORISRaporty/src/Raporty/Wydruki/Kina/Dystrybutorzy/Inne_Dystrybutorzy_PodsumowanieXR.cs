@@ -1,4 +1,3 @@
-using AlraRel.iKSORIS.Raporty.Raporty.Param;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
 using System.Collections.Generic;
 using System.Drawing;
