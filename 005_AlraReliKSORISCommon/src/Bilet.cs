@@ -156,25 +156,25 @@ namespace AlraRel.iKSORIS.Common
                 // statuses, so the two switches should be kept in step.
                 switch (Status)
                 {
-                    case (short)Status_Enum.Zarezerwowany:
+                    case (short)BILET_STATUS.ZAREZERWOWANY:
                         return "Zarezerwowany";
-                    case (short)Status_Enum.Sprzedany:
+                    case (short)BILET_STATUS.SPRZEDANY:
                         return "Sprzedany";
-                    case (short)Status_Enum.Sprawdzony:
+                    case (short)BILET_STATUS.SPRAWDZONY:
                         return "Sprawdzony";
-                    case (short)Status_Enum.ZwroconyDoKasy:
+                    case (short)BILET_STATUS.ZWROCONY_DO_KASY:
                         return "Zwrócony do kasy";
-                    case (short)Status_Enum.ZwroconyDoRezerwacji:
+                    case (short)BILET_STATUS.ZWROCONY_DO_REZERWACJI:
                         return "Zwrócony do rezerwacji";
-                    case (short)Status_Enum.Niewykupiony:
+                    case (short)BILET_STATUS.NIEWYKUPIONY:
                         return "Niewykupiony";
-                    case (short)Status_Enum.Zamowiony:
+                    case (short)BILET_STATUS.ZAMOWIONY:
                         return "Zamówiony";
-                    case (short)Status_Enum.Zablokowany:
+                    case (short)BILET_STATUS.ZABLOKOWANY:
                         return "Zablokowany";
-                    case (short)Status_Enum.Anulowany:
+                    case (short)BILET_STATUS.ANULOWANY:
                         return "Anulowany";
-                    case (short)Status_Enum.Rozliczony:
+                    case (short)BILET_STATUS.ROZLICZONY:
                         return "Rozliczony";
                     default:
                         return "";
@@ -192,25 +192,25 @@ namespace AlraRel.iKSORIS.Common
             {
                 switch (Status)
                 {
-                    case (short)Status_Enum.Zarezerwowany:
+                    case (short)BILET_STATUS.ZAREZERWOWANY:
                         return "ZY";
-                    case (short)Status_Enum.Sprzedany:
+                    case (short)BILET_STATUS.SPRZEDANY:
                         return "SA";
-                    case (short)Status_Enum.Sprawdzony:
+                    case (short)BILET_STATUS.SPRAWDZONY:
                         return "SO";
-                    case (short)Status_Enum.ZwroconyDoKasy:
+                    case (short)BILET_STATUS.ZWROCONY_DO_KASY:
                         return "ZK";
-                    case (short)Status_Enum.ZwroconyDoRezerwacji:
+                    case (short)BILET_STATUS.ZWROCONY_DO_REZERWACJI:
                         return "ZR";
-                    case (short)Status_Enum.Niewykupiony:
+                    case (short)BILET_STATUS.NIEWYKUPIONY:
                         return "NW";
-                    case (short)Status_Enum.Zamowiony:
+                    case (short)BILET_STATUS.ZAMOWIONY:
                         return "ZO";
-                    case (short)Status_Enum.Zablokowany:
+                    case (short)BILET_STATUS.ZABLOKOWANY:
                         return "ZB";
-                    case (short)Status_Enum.Anulowany:
+                    case (short)BILET_STATUS.ANULOWANY:
                         return "AN";
-                    case (short)Status_Enum.Rozliczony:
+                    case (short)BILET_STATUS.ROZLICZONY:
                         return "RO";
                     default:
                         return "";

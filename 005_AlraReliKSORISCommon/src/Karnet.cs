@@ -15,7 +15,6 @@ using AlraRel.iKSORIS.Common.Transpondery;
 using System.Linq;
 using AlraRel.iKSORIS.Common.Kontrahenci;
 using AlraRel.IKSORIS.Printers;
-using AlraRel.IKSORIS.Printers.InnovaSpecial;
 using System.Drawing;
 
 namespace AlraRel.iKSORIS.Common

@@ -32,7 +32,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             filter.AddValue("IdDostepnosci", Dostepnosc.Aktualna.Id);
             filter.AddValue("GrupyMiejsc", "");
             filter.AddValue("IdCennika", Bilet.Termin.IdCennika);
-            filter.AddValue("Typ", (int)PozycjaCennika.TYP_POZYCJI.INNA); //nie przellewamy pominięcia ani miejsca na godziny, bo te nie wystepują dla tego typu dokumentu, a nowa wartość może być wybrana z pozostałych
+            filter.AddValue("Typ", (int)POZYCJA_CENNIKA_TYP.BILET); //nie przellewamy pominięcia ani miejsca na godziny, bo te nie wystepują dla tego typu dokumentu, a nowa wartość może być wybrana z pozostałych
 
             // Keeps entries that are not deleted, are available, cover the ticket's seat group and
             // differ from the current entry, so the ticket cannot be exchanged for its own price,

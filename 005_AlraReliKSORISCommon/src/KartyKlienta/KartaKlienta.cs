@@ -162,7 +162,7 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
                         }
                         catch (Exception ex)
                         {
-                            iKsorisException e = new iKsorisException("Błąd parsowania sald karty", ex.Message, ex, null);
+                            iKsorisException e = new iKsorisException("Błąd parsowania sald karty", ex.Message, ex);
                             e.log();
                             _Salda = new List<SaldoKategoria>();
                         }
@@ -709,7 +709,7 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
             }
             catch (TicketPrinterException ex)
             {
-                iKsorisException e = new iKsorisException(ex.Message, ex.DeveloperMessage, ex, null);
+                iKsorisException e = new iKsorisException(ex.Message, ex.DeveloperMessage, ex);
                 throw e;
             }
         }
@@ -958,7 +958,7 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
             // this throws.
             if (kkk.Count == 0)
             {
-                throw new iKsorisException("Nie znaleziono kategorii kart", "Nie znaleziono kategorii kart IdUslugiPiu:" + usluga.Id.ToString(), null);
+                throw new iKsorisException("Nie znaleziono kategorii kart", "Nie znaleziono kategorii kart IdUslugiPiu:" + usluga.Id.ToString());
             }
             return new KartaKlienta()
             {

@@ -95,7 +95,7 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
 
             DBQueryBuilder query = GetQuery(filter);
 
-            DataSet ds = iDB.instance.Query(query.GetQuery(), "Statusy").Result;
+            DataSet ds = (DataSet)iDB.instance.Query(query.GetQuery(), "Statusy").Result;
 
             if (ds.Tables.Contains("Statusy"))
             {

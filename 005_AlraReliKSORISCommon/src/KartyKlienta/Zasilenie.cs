@@ -148,7 +148,7 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
             }
 
             // Synchronous wait on the query; an empty or missing table gives an empty list.
-            DataSet ds = iDB.instance.Query(query.GetQuery(), "Zasilenia").Result;
+            DataSet ds = (DataSet)iDB.instance.Query(query.GetQuery(), "Zasilenia").Result;
 
             if (ds.Tables.Contains("Zasilenia"))
             {

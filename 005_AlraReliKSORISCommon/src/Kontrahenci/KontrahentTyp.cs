@@ -85,7 +85,7 @@ namespace AlraRel.iKSORIS.Common.Kontrahenci
 
             // Blocks on the async query with .Result, so a database failure surfaces here wrapped
             // in an AggregateException.
-            DataSet ds = iDB.instance.Query(q, "KontrahenciTypy").Result;
+            DataSet ds = (DataSet)iDB.instance.Query(q, "KontrahenciTypy").Result;
 
             if (ds.Tables.Contains("KontrahenciTypy"))
             {

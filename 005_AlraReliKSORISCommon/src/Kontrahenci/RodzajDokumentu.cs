@@ -74,7 +74,7 @@ namespace AlraRel.iKSORIS.Common.Kontrahenci
 
             string q = query.GetQuery();
 
-            DataSet ds = iDB.instance.Query(q, "RodzajeDokumentow").Result;
+            DataSet ds = (DataSet)iDB.instance.Query(q, "RodzajeDokumentow").Result;
 
             // A missing result table yields an empty list, not null.
             if (ds.Tables.Contains("RodzajeDokumentow"))

@@ -124,7 +124,7 @@ namespace AlraRel.iKSORIS.Common.Rabaty
 				}
 			}
 
-			DataSet ds = Database.iDB.instance.Query(qb.GetQuery(), "Kody").Result;
+			DataSet ds = (DataSet)Database.iDB.instance.Query(qb.GetQuery(), "Kody").Result;
 			// If the result has no "Kody" table, an empty collection is returned rather than null.
 			if (ds.Tables.Contains("Kody"))
 			{
@@ -365,7 +365,7 @@ namespace AlraRel.iKSORIS.Common.Rabaty
 				}
 			}
 
-			DataSet ds = Database.iDB.instance.Query(qb.GetQuery(), "Kody").Result;
+			DataSet ds = (DataSet)Database.iDB.instance.Query(qb.GetQuery(), "Kody").Result;
 			if (ds.Tables.Contains("Kody"))
 			{
 				foreach (DataRow row in ds.Tables["Kody"].Rows)

@@ -92,7 +92,7 @@ namespace AlraRel.iKSORIS.Common.Rabaty
 
 			System.Console.WriteLine(qb.GetQuery());
 
-			DataSet ds = Database.iDB.instance.Query(qb.GetQuery(), "RabatyPartie").Result;
+			DataSet ds = (DataSet)Database.iDB.instance.Query(qb.GetQuery(), "RabatyPartie").Result;
 			if (ds.Tables.Contains("RabatyPartie"))
 			{
 				foreach (DataRow row in ds.Tables["RabatyPartie"].Rows)

@@ -1208,7 +1208,7 @@ namespace AlraRel.iKSORIS.Common.Rezerwacje
             {
                 // Printer exceptions are rewrapped so callers only need to handle
                 // iKsorisException; the original is kept as the inner exception.
-                throw new iKsorisException(eex.Message, eex.DeveloperMessage, eex, null);
+                throw new iKsorisException(eex.Message, eex.DeveloperMessage, eex);
             }
         }
         public bool CzyMoznaSprzedac()

@@ -29,7 +29,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.FakturyZParagonu
             // binding order.
             List<string> itemsSK = new List<string>();
             foreach (DokumentPozycjaNumerFaktury dp in (from DokumentPozycjaNumerFaktury dp in this
-                                                        where dp.Typ == (int)DokumentPozycjaNumerFaktury.TypeEnum.Bilet
+                                                        where dp.Typ == (int)TypPozycjiDokumentu.Bilet
                                                         select dp))
             {
                 // Each element is the item's own row literal for a ticket. This method only joins
@@ -52,7 +52,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.FakturyZParagonu
 
             List<string> itemsSK = new List<string>();
             foreach (DokumentPozycjaNumerFaktury dp in (from DokumentPozycjaNumerFaktury dp in this
-                                                        where dp.Typ == (int)DokumentPozycjaNumerFaktury.TypeEnum.BiletAbonamentowy
+                                                        where dp.Typ == (int)TypPozycjiDokumentu.BiletAbonamentowy
                                                         select dp))
             {
                 // Subscription tickets use their own literal builder but share the common array
@@ -71,7 +71,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.FakturyZParagonu
 
             List<string> itemsSK = new List<string>();
             foreach (DokumentPozycjaNumerFaktury dp in (from DokumentPozycjaNumerFaktury dp in this
-                                                        where dp.Typ == (int)DokumentPozycjaNumerFaktury.TypeEnum.Karnet
+                                                        where dp.Typ == (int)TypPozycjiDokumentu.Karnet
                                                         select dp))
             {
                 itemsSK.Add(dp.GetDatabaseStringKarnet());
@@ -88,7 +88,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.FakturyZParagonu
 
             List<string> itemsSK = new List<string>();
             foreach (DokumentPozycjaNumerFaktury dp in (from DokumentPozycjaNumerFaktury dp in this
-                                                        where dp.Typ == (int)DokumentPozycjaNumerFaktury.TypeEnum.Bon
+                                                        where dp.Typ == (int)TypPozycjiDokumentu.Voucher
                                                         select dp))
             {
                 itemsSK.Add(dp.GetDatabaseStringBon());
@@ -105,7 +105,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.FakturyZParagonu
 
             List<string> itemsSK = new List<string>();
             foreach (DokumentPozycjaNumerFaktury dp in (from DokumentPozycjaNumerFaktury dp in this
-                                                        where dp.Typ == (int)DokumentPozycjaNumerFaktury.TypeEnum.Towar
+                                                        where dp.Typ == (int)TypPozycjiDokumentu.Towar
                                                         select dp))
             {
                 itemsSK.Add(dp.GetDatabaseStringTowar());
@@ -122,10 +122,10 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.FakturyZParagonu
 
             List<string> itemsSK = new List<string>();
             foreach (DokumentPozycjaNumerFaktury dp in (from DokumentPozycjaNumerFaktury dp in this
-                                                        where dp.Typ == (int)DokumentPozycjaNumerFaktury.TypeEnum.Package
+                                                        where dp.Typ == (int)TypPozycjiDokumentu.PakietVoucherow
                                                         select dp))
             {
-                // Voucher packages are selected by TypeEnum.Package.
+                // Voucher packages are selected by TypPozycjiDokumentu.PakietVoucherow.
                 itemsSK.Add(dp.GetDatabaseStringPakietVoucherow());
             }
             StringBuilder sb = new StringBuilder();

@@ -59,7 +59,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
         {
             // Mutates the caller's filter by forcing the delivery-note type. The type check below
             // drops any row mapped to another class.
-            filter.AddValue("IdTypuDokumentu", (int)ETypDokumentu.DowodWydania);
+            filter.AddValue("IdTypuDokumentu", (int)DokumentyTypEnum.DOWOD_WYDANIA);
             DokumentyCollection zbiorDokumentow = Dokument.GetData(filter);
             DokumentDowodWydaniaCollection zbiorDowodyWydania = new DokumentDowodWydaniaCollection();
             foreach (Dokument dokument in zbiorDokumentow)

@@ -114,7 +114,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
             qb.SetParamValue("IdAkcji", DBHelper.ParseIdToDB(Akcja.GetByName("dokumenty", "realizacja-dowodow-wydania").Id));
             qb.SetParamValue("IdWykonawcy", DBHelper.ParseIdToDB(Pracownik.Zalogowany.Id));
             qb.SetParamValue("IdStanowiska", DBHelper.ParseIdToDB(Stanowisko.Aktualne.Id));
-            qb.SetParamValue("IdKasy", DBHelper.ParseIdToDB(AlraRel.iKSORIS.Common.Kasa.Kasa.Otwarta.Id));
+            qb.SetParamValue("IdKasy", DBHelper.ParseIdToDB(AlraRel.iKSORIS.Common.Kasa.Otwarta.Id));
 
             qb.SetParamValue("IdFormyPlatnosci", DBHelper.ParseIdToDB(idFormyPlatnosci));
             qb.SetParamValue("IdDanychNabywcy", DBHelper.ParseIdToDB(idDanychNabywcy));

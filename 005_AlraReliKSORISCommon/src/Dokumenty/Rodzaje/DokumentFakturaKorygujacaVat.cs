@@ -35,7 +35,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
                     }
                     else
                     {
-                        throw new iKsorisException("Niepoprawny typ dokumentu jako podstawa korekty faktury", String.Format("GetFakturaOryginalna() : Id korekty:{0}, Id ojca:{1}, Id typu:{2}", this.Id, this.IdOstatniegoDokumentuSprzedazy, faktura.IdTypuDokumentu), null);
+                        throw new iKsorisException("Niepoprawny typ dokumentu jako podstawa korekty faktury", String.Format("GetFakturaOryginalna() : Id korekty:{0}, Id ojca:{1}, Id typu:{2}", this.Id, this.IdOstatniegoDokumentuSprzedazy, faktura.IdTypuDokumentu));
                     }
                 }
                 return _FakturaOryginalna;
@@ -71,7 +71,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
                 // Ends the recursion at PanstwowaFakturaSprzedazyVat. Otherwise the predecessor
                 // must be a correction invoice. Example: 123.00, then -23.00, then +10.00, gives
                 // 110.00.
-                if (DokumentPoprzedni.IdTypuDokumentu == (int)AlraRel.iKSORIS.Common.Dokumenty.ETypDokumentu.PanstwowaFakturaSprzedazyVat)
+                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentyTypEnum.FAKTURA_VAT)
                     return DokumentPoprzedni.WartoscBrutto + WartoscBrutto;
                 else
                     return ((DokumentFakturaKorygujacaVat)DokumentPoprzedni).KorektaWartoscBrutto + WartoscBrutto;
@@ -86,7 +86,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
         {
             get
             {
-                if (DokumentPoprzedni.IdTypuDokumentu == (int)AlraRel.iKSORIS.Common.Dokumenty.ETypDokumentu.PanstwowaFakturaSprzedazyVat)
+                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentyTypEnum.FAKTURA_VAT)
                     return DokumentPoprzedni.WartoscNetto + WartoscNetto;
                 else
                     return ((DokumentFakturaKorygujacaVat)DokumentPoprzedni).KorektaWartoscNetto + WartoscNetto;
@@ -101,7 +101,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
         {
             get
             {
-                if (DokumentPoprzedni.IdTypuDokumentu == (int)AlraRel.iKSORIS.Common.Dokumenty.ETypDokumentu.PanstwowaFakturaSprzedazyVat)
+                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentyTypEnum.FAKTURA_VAT)
                     return DokumentPoprzedni.WartoscVat + WartoscVat;
                 else
                     return ((DokumentFakturaKorygujacaVat)DokumentPoprzedni).KorektaWartoscVat + WartoscVat;

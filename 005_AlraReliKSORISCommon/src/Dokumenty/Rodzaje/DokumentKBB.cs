@@ -30,7 +30,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
                     }
                     else
                     {
-                        throw new iKsorisException("Niepoprawny typ dokumentu jako podstawa KBB", String.Format("GetFakturaOryginalna() : Id korekty:{0}, Id ojca:{1}, Id typu:{2}", this.Id, this.IdOstatniegoDokumentuSprzedazy, WBBOryginal.IdTypuDokumentu), null);
+                        throw new iKsorisException("Niepoprawny typ dokumentu jako podstawa KBB", String.Format("GetFakturaOryginalna() : Id korekty:{0}, Id ojca:{1}, Id typu:{2}", this.Id, this.IdOstatniegoDokumentuSprzedazy, WBBOryginal.IdTypuDokumentu));
                     }
                 }
                 return _WBBOryginalne;

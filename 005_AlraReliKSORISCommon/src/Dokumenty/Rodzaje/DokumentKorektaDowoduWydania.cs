@@ -34,7 +34,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
                     }
                     else
                     {
-                        throw new iKsorisException("Niepoprawny typ dokumentu jako podstawa korekty Dowodu Wydania", String.Format("GetFakturaOryginalna() : Id korekty:{0}, Id ojca:{1}, Id typu:{2}", Id, IdOstatniegoDokumentuSprzedazy, paragon.IdTypuDokumentu), null);
+                        throw new iKsorisException("Niepoprawny typ dokumentu jako podstawa korekty Dowodu Wydania", String.Format("GetFakturaOryginalna() : Id korekty:{0}, Id ojca:{1}, Id typu:{2}", Id, IdOstatniegoDokumentuSprzedazy, paragon.IdTypuDokumentu));
                     }
                 }
                 return _KorygowanyDowodWydania;

@@ -86,7 +86,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
             {
                 // Walks back through the chain of corrections to the note. Each level adds its own
                 // signed delta. Example: a note of 100, a correction of -20 and then -5 gives 75.
-                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentTypy.NotaKsiegowa)
+                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentyTypEnum.NOTA_KSIEGOWA)
                 {
                     return DokumentPoprzedni.WartoscBrutto + WartoscBrutto;
                 }
@@ -105,7 +105,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
         {
             get
             {
-                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentTypy.NotaKsiegowa)
+                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentyTypEnum.NOTA_KSIEGOWA)
                 {
                     return DokumentPoprzedni.WartoscNetto + WartoscNetto;
                 }
@@ -122,7 +122,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
         {
             get
             {
-                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentTypy.NotaKsiegowa)
+                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentyTypEnum.NOTA_KSIEGOWA)
                 {
                     return DokumentPoprzedni.WartoscVat + WartoscVat;
                 }

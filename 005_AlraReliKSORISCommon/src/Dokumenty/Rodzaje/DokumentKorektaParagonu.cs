@@ -34,7 +34,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
                     }
                     else
                     {
-                        throw new iKsorisException("Niepoprawny typ dokumentu jako podstawa korekty paragonu", String.Format("GetParagonOryginalny() : Id korekty:{0}, Id ojca:{1}, Id typu:{2}", Id, IdOstatniegoDokumentuSprzedazy, paragon.IdTypuDokumentu), null);
+                        throw new iKsorisException("Niepoprawny typ dokumentu jako podstawa korekty paragonu", String.Format("GetParagonOryginalny() : Id korekty:{0}, Id ojca:{1}, Id typu:{2}", Id, IdOstatniegoDokumentuSprzedazy, paragon.IdTypuDokumentu));
                     }
                 }
                 return _ParagonOryginalny;
@@ -69,7 +69,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
                 // Stops at the original receipt. Otherwise the predecessor must itself be a
                 // DokumentKorektaParagonu or the cast throws. Example: 50.00 plus a correction of
                 // -10.00 gives 40.00.
-                if (DokumentPoprzedni.IdTypuDokumentu == (int)ETypDokumentu.PodatkowyDowodSprzedazyParagon)
+                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentyTypEnum.PARAGON)
                     return DokumentPoprzedni.WartoscBrutto + WartoscBrutto;
                 else
                     return ((DokumentKorektaParagonu)DokumentPoprzedni).KorektaWartoscBrutto + WartoscBrutto;
@@ -84,7 +84,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
         {
             get
             {
-                if (DokumentPoprzedni.IdTypuDokumentu == (int)ETypDokumentu.PodatkowyDowodSprzedazyParagon)
+                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentyTypEnum.PARAGON)
                     return DokumentPoprzedni.WartoscNetto + WartoscNetto;
                 else
                     return ((DokumentKorektaParagonu)DokumentPoprzedni).KorektaWartoscNetto + WartoscNetto;
@@ -99,7 +99,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
         {
             get
             {
-                if (DokumentPoprzedni.IdTypuDokumentu == (int)ETypDokumentu.PodatkowyDowodSprzedazyParagon)
+                if (DokumentPoprzedni.IdTypuDokumentu == (int)DokumentyTypEnum.PARAGON)
                     return DokumentPoprzedni.WartoscVat + WartoscVat;
                 else
                     return ((DokumentKorektaParagonu)DokumentPoprzedni).KorektaWartoscVat + WartoscVat;
