@@ -619,7 +619,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             return GetBoolVal("/wzorzec/sekcja[@name='" + sekcjaName + "']/pozycja[@name='" + pozycjaName + "']/widoczna", defaultValue);
         }
 
-        public bool GetBoolAttr(string sekcjaName, string pozycjaName, string attrName, bool defaultValue)
+        public bool GetBoolAttr(string sekcjaName, string pozycjaName, string attrName, bool defaultValue = false)
         {
             string path = "/wzorzec/sekcja[@name='" + sekcjaName + "']/pozycja[@name='" + pozycjaName + "']";
             XmlNode pozycjaNode = Wzorzec.SelectSingleNode(path);
@@ -731,7 +731,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
         }
 
         
-        public string GetValueDlaPozycji(string sekcjaName, string pozycjaName, string elementName, string defaultValue)
+        public string GetValueDlaPozycji(string sekcjaName, string pozycjaName, string elementName, string defaultValue = "")
         {
             return GetStringVal("/wzorzec/sekcja[@name='" + sekcjaName + "']/pozycja[@name='" + pozycjaName + "']/" + elementName, defaultValue);
         }
@@ -756,7 +756,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             return GetStringChild(node, "tresc", defaultValue);
         }
 
-        public static string GetFormat(XmlNode node, string defaultValue)
+        public static string GetFormat(XmlNode node, string defaultValue = "")
         {
             return GetStringChild(node, "format", defaultValue);
         }
