@@ -9,9 +9,10 @@ namespace PaymentTerminalDesktop.Models.TransactionResults
 
 namespace PaymentTerminalDesktop.PaymentGatewayFactory
 {
+    /// <summary>Terminal operators; ids from 100 up (lower ids are PaymentMethod values).</summary>
     public enum PaymentOperator
     {
-        FirstData,
+        FirstData = 100,
         FiservGov,
         eService,
         PEP,
@@ -21,5 +22,47 @@ namespace PaymentTerminalDesktop.PaymentGatewayFactory
         Eservice = eService,
         Pep = PEP,
         Worldline = WorldLine
+    }
+}
+
+namespace PaymentTerminalDesktop.PaymentGatewayFactory
+{
+    /// <summary>Payment methods of the terminal, each served by one operator.</summary>
+    public enum PaymentMethod
+    {
+        FirstData = 1,
+        FiservGov,
+        eService,
+        PEP,
+        WorldLine,
+        Montonet
+    }
+
+    public static class PaymentMethodExtensions
+    {
+        public static PaymentOperator ToOperator(this PaymentMethod method)
+        {
+            return (PaymentOperator)System.Enum.Parse(typeof(PaymentOperator), method.ToString());
+        }
+    }
+}
+
+namespace PaymentTerminalDesktop.Models.ReportResult
+{
+    public enum REPORT_RESULT_STATUS
+    {
+        Ok,
+        Blad
+    }
+
+    /// <summary>Document printer numbers of the application (1 = A4).</summary>
+    public static class PrinterDocumentType
+    {
+        public const int A4 = 1;
+    }
+
+    public class TerminalReportPrintout
+    {
+        public PaymentGatewayFactory.PaymentOperator Operator { get; set; }
     }
 }

@@ -5,6 +5,11 @@ namespace PaymentTerminalDesktop.Operatorzy.FirstData.TransactionResult
 {
     public class TransactionPrintoutFirstData : Models.TransactionResults.TransactionPrintout
     {
+        public TransactionPrintoutFirstData()
+        {
+            Operator = PaymentGatewayFactory.PaymentOperator.FirstData;
+        }
+
         public TransactionType TransactionType { get; set; }
         public bool Odmowa { get; set; }
         public string TekstOdmowy { get; set; }

@@ -9,14 +9,15 @@ namespace AlraRel.IKSORIS.Printers
     /// </summary>
     public class MazoviaEncoding : Encoding
     {
-        public static readonly MazoviaEncoding Mazovia = new MazoviaEncoding();
-
         private static readonly Dictionary<int, char> PolskieZnaki = new Dictionary<int, char>
         {
             { 0x86, 'ą' }, { 0x8D, 'ć' }, { 0x8F, 'Ą' }, { 0x90, 'Ę' }, { 0x91, 'ę' }, { 0x92, 'ł' },
             { 0x95, 'Ć' }, { 0x98, 'Ś' }, { 0x9C, 'Ł' }, { 0x9E, 'ś' }, { 0xA0, 'Ź' }, { 0xA1, 'Ż' },
             { 0xA2, 'ó' }, { 0xA3, 'Ó' }, { 0xA4, 'ń' }, { 0xA5, 'Ń' }, { 0xA6, 'ź' }, { 0xA7, 'ż' }
         };
+
+        // Declared after PolskieZnaki: static fields are initialised in order.
+        public static readonly MazoviaEncoding Mazovia = new MazoviaEncoding();
 
         private readonly char[] toChar = new char[256];
         private readonly Dictionary<char, byte> toByte = new Dictionary<char, byte>();
