@@ -7,42 +7,43 @@ namespace PaymentTerminalDesktop.Models.TransactionResults
     }
 }
 
-namespace PaymentTerminalDesktop.PaymentGatewayFactory
+namespace PaymentTerminalDesktop
 {
-    /// <summary>Terminal operators; ids from 100 up (lower ids are PaymentMethod values).</summary>
-    public enum PaymentOperator
+    /// <summary>Operators and payment methods of the payment gateway.</summary>
+    public static class PaymentGatewayFactory
     {
-        FirstData = 100,
-        FiservGov,
-        eService,
-        PEP,
-        WorldLine,
-        Montonet,
-        EService = eService,
-        Eservice = eService,
-        Pep = PEP,
-        Worldline = WorldLine
-    }
-}
+        /// <summary>Terminal operators; ids from 100 up (lower ids are PaymentMethod values).</summary>
+        public enum PaymentOperator
+        {
+            FirstData = 100,
+            FiservGov,
+            eService,
+            PEP,
+            WorldLine,
+            Montonet,
+            EService = eService,
+            Eservice = eService,
+            Pep = PEP,
+            Worldline = WorldLine
+        }
 
-namespace PaymentTerminalDesktop.PaymentGatewayFactory
-{
-    /// <summary>Payment methods of the terminal, each served by one operator.</summary>
-    public enum PaymentMethod
-    {
-        FirstData = 1,
-        FiservGov,
-        eService,
-        PEP,
-        WorldLine,
-        Montonet
+        /// <summary>Payment methods of the terminal, each served by one operator.</summary>
+        public enum PaymentMethod
+        {
+            FirstData = 1,
+            FiservGov,
+            eService,
+            PEP,
+            WorldLine,
+            Montonet
+        }
     }
 
     public static class PaymentMethodExtensions
     {
-        public static PaymentOperator ToOperator(this PaymentMethod method)
+        public static PaymentGatewayFactory.PaymentOperator ToOperator(this PaymentGatewayFactory.PaymentMethod method)
         {
-            return (PaymentOperator)System.Enum.Parse(typeof(PaymentOperator), method.ToString());
+            return (PaymentGatewayFactory.PaymentOperator)System.Enum.Parse(typeof(PaymentGatewayFactory.PaymentOperator), method.ToString());
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the payment-terminal library: eService printouts, given by the terminal as lines.
 using System.Collections.Generic;
 using PaymentTerminalDesktop.Operatorzy.eService.Printout;
-using PaymentTerminalDesktop.PaymentGatewayFactory;
+using static PaymentTerminalDesktop.PaymentGatewayFactory;
 
 namespace PaymentTerminalDesktop.Operatorzy.eService.Printout
 {

@@ -1,6 +1,6 @@
 // Stand-in for the payment-terminal library: the FirstData terminal report.
 using System.Collections.Generic;
-using PaymentTerminalDesktop.PaymentGatewayFactory;
+using static PaymentTerminalDesktop.PaymentGatewayFactory;
 
 namespace PaymentTerminalDesktop.Operatorzy.FirstData.ReportResult
 {

@@ -1,7 +1,7 @@
 // Stand-in for the payment-terminal library: PEP transaction printouts and the day-end report.
 using System.Collections.Generic;
 using PaymentTerminalDesktop.Models;
-using PaymentTerminalDesktop.PaymentGatewayFactory;
+using static PaymentTerminalDesktop.PaymentGatewayFactory;
 
 namespace PaymentTerminalDesktop.Operatorzy.Pep
 {
@@ -60,6 +60,7 @@ namespace PaymentTerminalDesktop.Operatorzy.Pep.TransactionResult
         public string DCCCurrencyConversionFee { get; set; }
         public string Data { get; set; }
         public string Godzina { get; set; }
+        public string DataGodzina { get; set; }
     }
 }
 

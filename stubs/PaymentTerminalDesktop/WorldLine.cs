@@ -1,5 +1,5 @@
 // Stand-in for the payment-terminal library: the WorldLine terminal report (receipt text).
-using PaymentTerminalDesktop.PaymentGatewayFactory;
+using static PaymentTerminalDesktop.PaymentGatewayFactory;
 
 namespace PaymentTerminalDesktop.Operatorzy.WorldLine.ReportResult
 {
