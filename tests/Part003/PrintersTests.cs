@@ -80,6 +80,15 @@ namespace Tests.Part003
     public class PrinterHelpersTests
     {
         [Theory]
+        [InlineData(0, new byte[] { 0xB9, 0xBF, 0xA3 })]
+        [InlineData(1, new byte[] { 0xB1, 0xBF, 0xA3 })]
+        [InlineData(2, new byte[] { 0x86, 0xA7, 0x9C })]
+        public void Code_page_choice_encodes_polish_letters(int id, byte[] expected)
+        {
+            Assert.Equal(expected, StronaKodowa.GetEncoding(id).GetBytes("ążŁ"));
+        }
+
+        [Theory]
         [InlineData("abc", 6, " abc  ")]
         [InlineData("abcd", 6, " abcd ")]
         [InlineData("abcdefg", 6, "abcdefg")]
