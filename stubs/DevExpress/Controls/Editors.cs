@@ -746,7 +746,7 @@ namespace DevExpress.XtraEditors
     {
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public int ItemCount => Items.Count;
-        public bool ShowToolTipForTrimmedText { get; set; }
+        public DefaultBoolean ShowToolTipForTrimmedText { get; set; }
         public void MakeItemVisible(int index) { if (index >= 0 && index < Items.Count) TopIndex = index; }
 
         public BaseListBoxViewInfo GetViewInfo()
@@ -907,16 +907,16 @@ namespace DevExpress.XtraEditors.ViewInfo
         public int ItemHeight { get; set; }
     }
 
-    public class EditorButtonObjectInfoArgs { }
-
-    public class EditorButtonViewInfoCollection : List<EditorButtonObjectInfoArgs>
+    public class EditorButtonObjectInfoArgs
     {
         public DevExpress.Utils.Drawing.ObjectState State { get; set; }
     }
 
     public class ButtonEditViewInfo
     {
-        public EditorButtonViewInfoCollection RightButtons { get; } = new EditorButtonViewInfoCollection();
+        public ButtonEditViewInfo() : this(1) { }
+        public ButtonEditViewInfo(int buttons) { for (int i = 0; i < buttons; i++) RightButtons.Add(new EditorButtonObjectInfoArgs()); }
+        public List<EditorButtonObjectInfoArgs> RightButtons { get; } = new List<EditorButtonObjectInfoArgs>();
     }
 
     public class DateEditViewInfo : ButtonEditViewInfo { }

@@ -126,7 +126,7 @@ namespace DevExpress.XtraGrid.Columns
     public class OptionsColumn
     {
         public bool AllowEdit { get; set; } = true;
-        public bool AllowSort { get; set; } = true;
+        public DefaultBoolean AllowSort { get; set; }
         public bool FixedWidth { get; set; }
         public bool ReadOnly { get; set; }
     }
@@ -509,7 +509,7 @@ namespace DevExpress.XtraGrid.Views.Base
         void GridHeaderClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             var c = Grid.Columns[e.ColumnIndex].Tag as GridColumn;
-            if (c == null || !c.OptionsColumn.AllowSort || !Columns.Contains(c)) return;
+            if (c == null || c.OptionsColumn.AllowSort == DefaultBoolean.False || !Columns.Contains(c)) return;
             var order = c.SortOrder == ColumnSortOrder.Ascending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending;
             foreach (var other in Columns) other.SortOrder = ColumnSortOrder.None;
             SortInfo.Clear();
@@ -590,9 +590,9 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class GridOptionsBehavior
     {
-        public bool AllowAddRows { get; set; }
-        public bool AllowDeleteRows { get; set; }
-        public bool AllowFixedGroups { get; set; }
+        public DefaultBoolean AllowAddRows { get; set; }
+        public DefaultBoolean AllowDeleteRows { get; set; }
+        public DefaultBoolean AllowFixedGroups { get; set; }
         public bool Editable { get; set; } = true;
     }
 
@@ -678,6 +678,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (c == null) return;
             var info = new GridCellInfo { ViewInfo = c.ColumnEdit is RepositoryItemButtonEdit ? new DevExpress.XtraEditors.ViewInfo.ButtonEditViewInfo() : null };
             CustomDrawCell(this, new RowCellCustomDrawEventArgs(info, c, e.RowIndex));
+            var buttons = (info.ViewInfo as DevExpress.XtraEditors.ViewInfo.ButtonEditViewInfo)?.RightButtons;
+            if (buttons != null && buttons.Count > 0 && buttons[0].State == DevExpress.Utils.Drawing.ObjectState.Disabled) e.CellStyle.ForeColor = SystemColors.GrayText;
         }
 
         void GridPaint(object sender, PaintEventArgs e)

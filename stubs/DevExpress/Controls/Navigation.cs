@@ -147,6 +147,7 @@ namespace DevExpress.XtraNavBar
     public class NavBarItem : Component
     {
         public string Caption { get; set; }
+        public object Tag { get; set; }
         public event NavBarLinkEventHandler LinkClicked;
         internal void RaiseLinkClicked(NavBarItemLink link) { LinkClicked?.Invoke(this, new NavBarLinkEventArgs(link)); }
     }
