@@ -32,7 +32,7 @@ namespace DevExpress.XtraGrid
 
     public class ViewCollection : List<BaseView>
     {
-        public void AddRange(BaseView[] views) { base.AddRange(views); }
+        public void AddRange(BaseView[] views) { foreach (var v in views) if (!Contains(v)) Add(v); }
     }
 
     public class GridControl : UserControl, ISupportInitialize
@@ -138,7 +138,8 @@ namespace DevExpress.XtraGrid.Columns
 
         public string Name { get; set; }
         public string FieldName { get; set; } = "";
-        public string Caption { get; set; }
+        string caption;
+        public string Caption { get { return caption; } set { caption = value; View?.ColumnsChanged(); } }
         public int Width { get; set; } = 75;
         public int MinWidth { get; set; }
         public int MaxWidth { get; set; }
