@@ -213,6 +213,7 @@ namespace DevExpress.XtraEditors
             buttonPanel.Controls.Clear();
             foreach (EditorButton b in Properties.Buttons)
             {
+                if (NativeDropDown && (b.Kind == ButtonPredefines.Combo || b.Kind == ButtonPredefines.DropDown)) continue;
                 var button = b;
                 var c = new Button { Width = 20, Height = 20, Margin = Padding.Empty, FlatStyle = FlatStyle.Flat, Visible = b.Visible, Enabled = b.Enabled, Image = b.Image, Text = b.Image == null ? ButtonText(b) : "" };
                 c.Click += (s, e) => OnClickButton(button);
@@ -221,6 +222,9 @@ namespace DevExpress.XtraEditors
             }
         }
 
+        /// <summary>True where the hosted WinForms control has its own drop-down button.</summary>
+        internal virtual bool NativeDropDown => false;
+
         static string ButtonText(EditorButton b)
         {
             if (!string.IsNullOrEmpty(b.Caption)) return b.Caption;
@@ -228,7 +232,7 @@ namespace DevExpress.XtraEditors
             {
                 case ButtonPredefines.Combo: case ButtonPredefines.DropDown: return "▼";
                 case ButtonPredefines.Delete: case ButtonPredefines.Clear: return "×";
-                case ButtonPredefines.Ellipsis: return "…";
+                case ButtonPredefines.Ellipsis: return "...";
                 default: return "";
             }
         }
@@ -340,6 +344,7 @@ namespace DevExpress.XtraEditors
         }
 
         protected override RepositoryItem CreateProperties() => new RepositoryItemLookUpEdit();
+        internal override bool NativeDropDown => true;
         public new RepositoryItemLookUpEdit Properties => (RepositoryItemLookUpEdit)base.Properties;
 
         protected override void OnMouseWheel(MouseEventArgs e) { base.OnMouseWheel(e); }
@@ -387,6 +392,7 @@ namespace DevExpress.XtraEditors
         }
 
         protected override RepositoryItem CreateProperties() => new RepositoryItemComboBox();
+        internal override bool NativeDropDown => true;
         public new RepositoryItemComboBox Properties => (RepositoryItemComboBox)base.Properties;
 
         public event EventHandler SelectedIndexChanged;
@@ -423,6 +429,7 @@ namespace DevExpress.XtraEditors
 
         protected override void UpdateDisplay()
         {
+            base.UpdateDisplay();
             if (list == null) return;
             int i = Properties.Items.IndexOf(EditValue);
             list.SelectedIndex = i;
@@ -442,6 +449,7 @@ namespace DevExpress.XtraEditors
         }
 
         protected override RepositoryItem CreateProperties() => new RepositoryItemDateEdit();
+        internal override bool NativeDropDown => true;
         public new RepositoryItemDateEdit Properties => (RepositoryItemDateEdit)base.Properties;
 
         public override object EditValue { get { return base.EditValue; } set { base.EditValue = value; } }
@@ -463,6 +471,7 @@ namespace DevExpress.XtraEditors
 
         protected override void UpdateDisplay()
         {
+            base.UpdateDisplay();
             if (picker == null) return;
             if (EditValue is DateTime d && d >= picker.MinDate && d <= picker.MaxDate) picker.Value = d;
         }
@@ -486,6 +495,7 @@ namespace DevExpress.XtraEditors
 
         protected override void UpdateDisplay()
         {
+            base.UpdateDisplay();
             if (picker == null) return;
             if (EditValue is DateTime d && d >= picker.MinDate && d <= picker.MaxDate) picker.Value = d;
             else if (EditValue is TimeSpan t) picker.Value = DateTime.Today + t;
@@ -521,6 +531,7 @@ namespace DevExpress.XtraEditors
 
         protected override void UpdateDisplay()
         {
+            base.UpdateDisplay();
             if (spin == null) return;
             var v = Value;
             spin.Value = Math.Max(spin.Minimum, Math.Min(spin.Maximum, v));

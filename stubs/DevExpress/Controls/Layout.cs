@@ -249,10 +249,10 @@ namespace DevExpress.XtraLayout
         internal override void Arrange(Rectangle r)
         {
             bounds = r;
+            Caption.Visible = ShowsCaption && IsVisible;
             if (ShowsCaption)
             {
                 Caption.Text = Text;
-                Caption.Visible = IsVisible;
                 Caption.Font = new Font(Caption.Font, FontStyle.Bold);
                 Caption.Bounds = new Rectangle(r.X + 2, r.Y + 2, Math.Max(r.Width - 4, 1), 18);
             }
