@@ -349,8 +349,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public object GetRowCellValue(int rowHandle, string fieldName) => GetValue(GetRow(rowHandle), fieldName);
         public void MoveFirst() { FocusedRowHandle = 0; }
 
-        public int[] GetSelectedRows() => Grid == null ? new int[0] : Grid.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
-        public int SelectedRowsCount => Grid?.SelectedRows.Count ?? 0;
+        public virtual int[] GetSelectedRows() => Grid == null ? new int[0] : Grid.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
+        public int SelectedRowsCount => GetSelectedRows().Length;
 
         public virtual GridViewInfo GetViewInfo() => new GridViewInfo(this);
 
@@ -467,7 +467,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 ApplyOptions(grid);
                 if (grid.Columns.Count == 0) return;
                 foreach (var row in shown)
-                    grid.Rows.Add(grid.Columns.Cast<DataGridViewColumn>().Select(gc => GetValue(row, ((GridColumn)gc.Tag).FieldName)).ToArray());
+                    grid.Rows.Add(grid.Columns.Cast<DataGridViewColumn>().Select(gc => gc.Tag is GridColumn col ? GetValue(row, col.FieldName) : CellOfExtraColumn(row)).ToArray());
                 grid.ClearSelection();
                 if (grid.Rows.Count > 0 && grid.CurrentRow != null) grid.CurrentRow.Selected = true;
             }
@@ -476,6 +476,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         internal virtual void ApplyOptions(DataGridView grid) { }
+        internal virtual object CellOfExtraColumn(object row) => null;
 
         static DataGridViewContentAlignment Align(HorzAlignment a) =>
             a == HorzAlignment.Far ? DataGridViewContentAlignment.MiddleRight : a == HorzAlignment.Center ? DataGridViewContentAlignment.MiddleCenter : DataGridViewContentAlignment.MiddleLeft;
@@ -581,8 +582,11 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class GridOptionsSelection
     {
-        public bool MultiSelect { get; set; }
-        public GridMultiSelectMode MultiSelectMode { get; set; }
+        bool multiSelect;
+        GridMultiSelectMode multiSelectMode;
+        internal Action Changed;
+        public bool MultiSelect { get { return multiSelect; } set { multiSelect = value; Changed?.Invoke(); } }
+        public GridMultiSelectMode MultiSelectMode { get { return multiSelectMode; } set { multiSelectMode = value; Changed?.Invoke(); } }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
         public int CheckBoxSelectorColumnWidth { get; set; }
         public bool ResetSelectionClickOutsideCheckboxSelector { get; set; }
@@ -639,6 +643,20 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event PopupMenuShowingEventHandler PopupMenuShowing;
         public event EventHandler EndGrouping;
 
+        readonly HashSet<object> ticked = new HashSet<object>();
+        const string SelectorName = "__selector";
+
+        bool CheckBoxSelect => OptionsSelection.MultiSelect && OptionsSelection.MultiSelectMode == GridMultiSelectMode.CheckBoxRowSelect;
+
+        /// <summary>In check-box selection the selected rows are the ticked ones.</summary>
+        public override int[] GetSelectedRows()
+        {
+            if (!CheckBoxSelect) return base.GetSelectedRows();
+            return Enumerable.Range(0, shown.Count).Where(i => ticked.Contains(shown[i])).ToArray();
+        }
+
+        internal override object CellOfExtraColumn(object row) => ticked.Contains(row);
+
         public bool IsGroupRow(int rowHandle) => false;
         public object GetGroupRowValue(int rowHandle, GridColumn column) => null;
         public void ExpandAllGroups() { }
@@ -660,11 +678,17 @@ namespace DevExpress.XtraGrid.Views.Grid
             Grid.Paint += GridPaint;
             Grid.CellMouseClick -= GridCellMouseClick;
             Grid.CellMouseClick += GridCellMouseClick;
+            Grid.CellContentClick -= GridSelectorClick;
+            Grid.CellContentClick += GridSelectorClick;
+            OptionsSelection.Changed = RefreshData;
             EndGrouping?.Invoke(this, EventArgs.Empty);
         }
 
         internal override void ApplyOptions(DataGridView grid)
         {
+            if (CheckBoxSelect)
+                grid.Columns.Insert(0, new DataGridViewCheckBoxColumn { Name = SelectorName, HeaderText = "", Width = Math.Max(OptionsSelection.CheckBoxSelectorColumnWidth, 20) });
+            else ticked.Clear();
             grid.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
             grid.MultiSelect = OptionsSelection.MultiSelect;
             grid.AllowUserToAddRows = false;
@@ -681,6 +705,14 @@ namespace DevExpress.XtraGrid.Views.Grid
             CustomDrawCell(this, new RowCellCustomDrawEventArgs(info, c, e.RowIndex));
             var buttons = (info.ViewInfo as DevExpress.XtraEditors.ViewInfo.ButtonEditViewInfo)?.RightButtons;
             if (buttons != null && buttons.Count > 0 && buttons[0].State == DevExpress.Utils.Drawing.ObjectState.Disabled) e.CellStyle.ForeColor = SystemColors.GrayText;
+        }
+
+        void GridSelectorClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.RowIndex >= shown.Count || Grid.Columns[e.ColumnIndex].Name != SelectorName) return;
+            var row = shown[e.RowIndex];
+            if (!ticked.Remove(row)) ticked.Add(row);
+            Grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = ticked.Contains(row);
         }
 
         void GridPaint(object sender, PaintEventArgs e)
