@@ -13,20 +13,9 @@ namespace AlraRel.DevExpressTools.Grid
     public class SingleOrNoSelectionBindableGridView : GridView, ISelectableGridView
     {
         public SingleOrNoSelectionBindableGridView() : this(null) { }
-
-        public SingleOrNoSelectionBindableGridView(GridControl grid) : base(grid)
-        {
-            FocusedRowChanged += (s, e) => SelectedItemChanged?.Invoke(this, new SelectedItemChangedEventArgs { Item = SelectedItem });
-        }
-
+        public SingleOrNoSelectionBindableGridView(GridControl grid) : base(grid) { SingleSelection.Attach(this, e => SelectedItemChanged?.Invoke(this, e)); }
         public event EventHandler<SelectedItemChangedEventArgs> SelectedItemChanged;
-
-        public object SelectedItem
-        {
-            get { return SingleSelection.Get(this); }
-            set { SingleSelection.Set(this, value); }
-        }
-
+        public object SelectedItem { get { return SingleSelection.Get(this); } set { SingleSelection.Set(this, value); } }
         public object SelectedDetail { get; set; }
     }
 
@@ -36,25 +25,22 @@ namespace AlraRel.DevExpressTools.Grid
     public class SingleOrNoSelectionBindableBandedGridView : BandedGridView, ISelectableGridView
     {
         public SingleOrNoSelectionBindableBandedGridView() : this(null) { }
-
-        public SingleOrNoSelectionBindableBandedGridView(GridControl grid) : base(grid)
-        {
-            FocusedRowChanged += (s, e) => SelectedItemChanged?.Invoke(this, new SelectedItemChangedEventArgs { Item = SelectedItem });
-        }
-
+        public SingleOrNoSelectionBindableBandedGridView(GridControl grid) : base(grid) { SingleSelection.Attach(this, e => SelectedItemChanged?.Invoke(this, e)); }
         public event EventHandler<SelectedItemChangedEventArgs> SelectedItemChanged;
-
-        public object SelectedItem
-        {
-            get { return SingleSelection.Get(this); }
-            set { SingleSelection.Set(this, value); }
-        }
-
+        public object SelectedItem { get { return SingleSelection.Get(this); } set { SingleSelection.Set(this, value); } }
         public object SelectedDetail { get; set; }
     }
 
     static class SingleSelection
     {
+        /// <summary>
+        /// Każda zmiana fokusu zgłasza nowy SelectedItem.
+        /// </summary>
+        public static void Attach(ColumnView view, Action<SelectedItemChangedEventArgs> raise)
+        {
+            view.FocusedRowChanged += (s, e) => raise(new SelectedItemChangedEventArgs { Item = Get(view) });
+        }
+
         public static object Get(ColumnView view)
         {
             return view.RowCount == 0 ? null : view.GetFocusedRow();
