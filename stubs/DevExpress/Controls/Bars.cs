@@ -287,8 +287,11 @@ namespace DevExpress.XtraBars
 
     public class PopupControl : Component { }
 
-    public class PopupMenu : PopupControl, ILinkContainer
+    public class PopupMenu : PopupControl, ILinkContainer, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
+
         internal readonly ContextMenuStrip Strip = new ContextMenuStrip();
         bool dirty = true;
 
@@ -344,8 +347,11 @@ namespace DevExpress.XtraBars
         public new void Add(BarDockControl c) { base.Add(c); c.Manager = Owner; Owner.Place(); }
     }
 
-    public class BarManager : Component
+    public class BarManager : Component, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { Place(); }
+
         Control form;
 
         public BarManager() { Items.Owner = this; DockControls.Owner = this; }

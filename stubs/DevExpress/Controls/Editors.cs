@@ -753,8 +753,11 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public class ListBoxControl : ListBox
+    public class ListBoxControl : ListBox, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
+
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public int ItemCount => Items.Count;
         public DefaultBoolean ShowToolTipForTrimmedText { get; set; }

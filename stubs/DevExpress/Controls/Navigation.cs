@@ -209,8 +209,11 @@ namespace DevExpress.XtraTab
         public string Tooltip { get { return ToolTipText; } set { ToolTipText = value; } }
     }
 
-    public class XtraTabControl : TabControl
+    public class XtraTabControl : TabControl, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
+
         DefaultBoolean showTabHeader = DefaultBoolean.Default;
 
         public XtraTabPage SelectedTabPage { get { return SelectedTab as XtraTabPage; } set { SelectedTab = value; } }
