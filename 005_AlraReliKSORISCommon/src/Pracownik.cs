@@ -130,7 +130,7 @@ namespace AlraRel.iKSORIS.Common
                 base.Nazwa = value;
             }
         }
-        private Dictionary<string, Dictionary<string, int>> _Uprawnienia = new Dictionary<string, Dictionary<string, int>>();
+        private Dictionary<string, Dictionary<string, int>> _Uprawnienia;
 
         public Pracownik()
         {
@@ -393,6 +393,7 @@ namespace AlraRel.iKSORIS.Common
         }
         public void LoadUprawnienia()
         {
+            _Uprawnienia = new Dictionary<string, Dictionary<string, int>>();
 
              DBQueryBuilder qb = new DBQueryBuilder();
             qb.AppendSelect(" akc_modul,\r\n" +

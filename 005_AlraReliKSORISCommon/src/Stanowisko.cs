@@ -2,7 +2,6 @@ using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Exceptions;
 using AlraRel.iKSORIS.Common.Kontrola;
 using AlraRel.iKSORIS.Common.Stanowiska;
-using AlraRel.DevExpressTools.WithDB;
 using AlraRel.Tools.Common;
 using AlraRel.Tools.Forms;
 using System;

@@ -161,7 +161,7 @@ namespace AlraRel.iKSORIS.Common.Database
             }
             // Reached only when the last Open returns without throwing yet leaves the connection
             // not Open.
-            throw new iKsorisException("Nie można otworzyć połaczenia z bazą danych", "Nie można otworzyć połaczenia z bazą danych", null);
+            throw new iKsorisException("Nie można otworzyć połaczenia z bazą danych", "Nie można otworzyć połaczenia z bazą danych", (iKsorisException.ExeptionTranslationInfo)null);
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.Tools;
 using System;
 using System.Collections.Generic;
 using System.Data;

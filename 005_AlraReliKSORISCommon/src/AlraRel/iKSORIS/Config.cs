@@ -7,7 +7,6 @@ using AlraRel.iKSORIS.Common.Exceptions;
 using System.Security;
 using AlraRel.Tools.Security;
 using System.Reflection;
-using AlraRel.iKSORIS.Common.SystemIntegration;
 using System.Windows.Forms;
 using AlraRel.Tools.Configuration;
 
