@@ -2,18 +2,10 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using AlraRel.Tools.Common;
 using AlraRel.Tools.Forms;
-using AlraRel.iKSORIS.Common.Abonamenty;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.ObslugaWyjatkow;
 using AlraRel.iKSORIS.Common.PakietyVoucherow;
 using AlraRel.iKSORIS.Common.Parking;
-using AlraRel.iKSORIS.Common.PaymentTerminal;
-using AlraRel.iKSORIS.Common.Reports.Bilety;
-using AlraRel.iKSORIS.Common.Reports.ElementyPozycjiWKasie;
-using AlraRel.iKSORIS.Common.Tools.Kody2DDokumentu;
 using AlraRel.iKSORIS.Common.Towary;
-using AlraRel.iKSORIS.Common.Uslugi;
-using AlraRel.iKSORIS.Common.ZdarzeniePlatne;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -165,7 +157,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
             var result = new DokumentPozycjaPakietVoucherowCollection();
             foreach (var pozycja in this)
             {
-                var statusy = new List<int> { (int)StatusyPakietu.Sprzedany };
+                var statusy = new List<int> { (int)PAKIETVOUCHEROW_STATUS.SPRZEDANY };
                 if (statusy.Contains(pozycja.Pakiet.Status))
                 {
                     result.Add(pozycja);
