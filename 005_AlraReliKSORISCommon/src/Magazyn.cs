@@ -65,7 +65,7 @@ namespace AlraRel.iKSORIS.Common
             var retVal = Magazyny.FirstOrDefault(m => m.Id == idMagazynu);
 
             if (retVal == null)
-                throw new iKsorisException("Nie znaleziono magazynu", "Nie znaleziono magazynu o id:" + idMagazynu, null);
+                throw new iKsorisException("Nie znaleziono magazynu", "Nie znaleziono magazynu o id:" + idMagazynu, (iKsorisException.ExeptionTranslationInfo)null);
 
             return retVal;
         }

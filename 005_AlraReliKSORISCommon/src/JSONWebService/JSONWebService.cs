@@ -1,9 +1,5 @@
 using Newtonsoft.Json.Linq;
-using AlraRel.iKSORIS.Common.ApiModel.InfoModel;
-using AlraRel.iKSORIS.Common.Data;
 using AlraRel.iKSORIS.Common.Exceptions;
-using AlraRel.iKSORIS.Common.Model;
-using AlraRel.iKSORIS.Common.Printing;
 using AlraRel.Tools;
 using System;
 using System.Data;

@@ -1,11 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using AlraRel.iKSORIS.Common.ApiModel;
-using AlraRel.iKSORIS.Common.ApiModel.InfoModel;
-using AlraRel.iKSORIS.Common.Data;
 using AlraRel.iKSORIS.Common.Exceptions;
-using AlraRel.iKSORIS.Common.Model;
-using AlraRel.iKSORIS.Common.Printing;
 using System;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;

@@ -9,7 +9,6 @@ using AlraRel.iKSORIS.Common.PolaDodatkowe;
 using AlraRel.iKSORIS.Common.Wydruki.DateTimeFormat2;
 using AlraRel.iKSORIS.Common.Pliki;
 using AlraRel.Tools.Common;
-using AlraRel.Tools.Extension;
 
 namespace AlraRel.iKSORIS.Common.Wydruki
 {

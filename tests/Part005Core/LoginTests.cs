@@ -1,0 +1,59 @@
+using AlraRel.iKSORIS.Common;
+using AlraRel.iKSORIS.Common.Exceptions;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Database")]
+    public class LoginTests
+    {
+        [Fact]
+        public void AcceptedLoginLoadsEmployeeAndRights()
+        {
+            using (var db = new TestDatabase())
+            {
+                db.Connect();
+                Pracownik p = Pracownik.LoginUser("admin", "admin", null);
+
+                Assert.Same(Pracownik.Zalogowany, p);
+                Assert.True(Pracownik.Zalogowany.IsZalogowany);
+                Assert.Equal("admin", Pracownik.Zalogowany.Login);
+                Assert.True(Pracownik.Zalogowany.Autoryzacja.Typ.PolitykaHasel);
+                Assert.True(Pracownik.Zalogowany.HasUprawnienie("opcje", "zmiana-hasla"));
+                Assert.False(Pracownik.Zalogowany.HasUprawnienie("opcje", "brak"));
+                Assert.Equal(1L, db.Scalar("SELECT count(*) FROM t_logi WHERE log_opis LIKE 'Logowanie%'"));
+            }
+        }
+
+        [Theory]
+        [InlineData("admin", "zle")]
+        [InlineData("nikt", "admin")]
+        public void WrongPasswordOrLoginIsRefused(string login, string haslo)
+        {
+            using (var db = new TestDatabase())
+            {
+                db.Connect();
+                var e = Assert.Throws<iKsorisException>(() => Pracownik.LoginUser(login, haslo, null));
+
+                Assert.Equal("Błędny login lub hasło", e.UserMessage);
+                Assert.False(Pracownik.Zalogowany.IsZalogowany);
+                Assert.Equal(0L, db.Scalar("SELECT count(*) FROM t_logi"));
+            }
+        }
+
+        [Fact]
+        public void LogoutEndsTheSession()
+        {
+            using (var db = new TestDatabase())
+            {
+                db.Connect();
+                Pracownik.LoginUser("admin", "admin", null);
+
+                Pracownik.Zalogowany.Logout();
+
+                Assert.False(Pracownik.Zalogowany.IsZalogowany);
+                Assert.Equal(1L, db.Scalar("SELECT count(*) FROM t_logi WHERE log_opis LIKE 'Wylogowanie%' AND log_idpracownika = 1"));
+            }
+        }
+    }
+}
