@@ -1,4 +1,5 @@
 using AlraRel.iKSORIS.Common.Exceptions;
+using DevExpress.XtraEditors;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -9,15 +10,15 @@ namespace AlraRel.iKSORIS.Common
     /// Panel logowania pracownika: login, hasło i przycisk "Zaloguj". Po przyjęciu logowania przez
     /// Pracownik.LoginUser zgłasza OnLoginEvent; gdy logowanie jest odrzucone, pokazuje powód pod polami.
     /// </summary>
-    public class LoginPanel2 : UserControl
+    public class LoginPanel2 : XtraUserControl
     {
         public delegate void OnLoginDelegate();
         public event OnLoginDelegate OnLoginEvent;
 
-        private TextBox textLogin;
-        private TextBox textHaslo;
-        private Button buttonZaloguj;
-        private Label labelKomunikat;
+        private TextEdit textLogin;
+        private TextEdit textHaslo;
+        private SimpleButton buttonZaloguj;
+        private LabelControl labelKomunikat;
 
         /// <summary>
         /// Przycisk logowania - właściwy AcceptButton formularza, na którym leży panel.
@@ -35,15 +36,16 @@ namespace AlraRel.iKSORIS.Common
             srodek.AutoSize = true;
             srodek.Anchor = AnchorStyles.None;
 
-            textLogin = new TextBox() { Name = "textLogin", Width = 200 };
-            textHaslo = new TextBox() { Name = "textHaslo", Width = 200, UseSystemPasswordChar = true };
-            buttonZaloguj = new Button() { Name = "buttonZaloguj", Text = "Zaloguj", AutoSize = true, Anchor = AnchorStyles.Right };
-            labelKomunikat = new Label() { Name = "labelKomunikat", AutoSize = true, ForeColor = Color.Red };
+            textLogin = new TextEdit() { Name = "textLogin", Width = 200 };
+            textHaslo = new TextEdit() { Name = "textHaslo", Width = 200 };
+            textHaslo.MaskBox.UseSystemPasswordChar = true;
+            buttonZaloguj = new SimpleButton() { Name = "buttonZaloguj", Text = "Zaloguj", AutoSize = true, Anchor = AnchorStyles.Right };
+            labelKomunikat = new LabelControl() { Name = "labelKomunikat", ForeColor = Color.Red };
             buttonZaloguj.Click += new EventHandler(buttonZaloguj_Click);
 
-            srodek.Controls.Add(new Label() { Text = "Login", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 0);
+            srodek.Controls.Add(new LabelControl() { Text = "Login", Anchor = AnchorStyles.Left }, 0, 0);
             srodek.Controls.Add(textLogin, 1, 0);
-            srodek.Controls.Add(new Label() { Text = "Hasło", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 1);
+            srodek.Controls.Add(new LabelControl() { Text = "Hasło", Anchor = AnchorStyles.Left }, 0, 1);
             srodek.Controls.Add(textHaslo, 1, 1);
             srodek.Controls.Add(buttonZaloguj, 1, 2);
             srodek.Controls.Add(labelKomunikat, 0, 3);
@@ -93,7 +95,7 @@ namespace AlraRel.iKSORIS.Common
         /// </summary>
         private bool OstrzezenieLogowania(string komunikat)
         {
-            return MessageBox.Show(this, komunikat, "Logowanie", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes;
+            return XtraMessageBox.Show(this, komunikat, "Logowanie", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes;
         }
     }
 }
