@@ -7,7 +7,6 @@ using AlraRel.iKSORIS.Common;
 using DevExpress.XtraEditors;
 using DevExpress.XtraBars.Navigation;
 using AlraRel.iKSORIS.Raporty.Raporty.Wydruki;
-using AlraRel.iKSORIS.Common.Raporty;
 using AlraRel.DevExpressTools;
 namespace AlraRel.iKSORIS.Raporty.Filters
 {

@@ -5,8 +5,6 @@ using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Common;
 using AlraRel.iKSORIS.Common.Kontrahenci;
 using AlraRel.iKSORIS.Common.Slowniki;
-using AlraRel.iKSORIS.Common.Universal;
-using AlraRel.iKSORIS.Common.Universal.Sql;
 using AlraRel.iKSORIS.Raporty.Filters.Helpers;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using AlraRel.iKSORIS.Common.Raporty;
 using AlraRel.iKSORIS.Common.Slowniki;
 using System;
 

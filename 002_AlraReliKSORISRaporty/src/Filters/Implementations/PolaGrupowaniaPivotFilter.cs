@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Newtonsoft.Json.Linq;
-using AlraRel.iKSORIS.CommonForms;
 using AlraRel.iKSORIS.Raporty.Filters.DataTypes;
 
 namespace AlraRel.iKSORIS.Raporty.Filters.Implementations

@@ -1,6 +1,5 @@
 using AlraRel.iKSORIS.Common;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.Raporty;
 using AlraRel.iKSORIS.Raporty.Filters.DataTypes;
 using System.Collections.Generic;
 using System.Windows.Forms;
