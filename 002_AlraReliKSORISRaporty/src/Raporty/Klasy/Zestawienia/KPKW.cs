@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using static AlraRel.DevExpressTools.ItemControls.BaseLookUpEdit;
 using static AlraRel.DevExpressTools.Translations.TranslatorExtension;
 using static AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base.XR_BaseRaport;
 using static System.Windows.Forms.DialogResult;
