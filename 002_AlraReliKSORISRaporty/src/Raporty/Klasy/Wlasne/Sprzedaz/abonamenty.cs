@@ -2,7 +2,6 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Sprzedaz
 {
     using AlraRel.iKSORIS.Common;
     using AlraRel.iKSORIS.Raporty.Filters;
-    using AlraRel.iKSORIS.Raporty.Filters.Base;
     using AlraRel.iKSORIS.Raporty.Filters.Implementations;
     using AlraRel.iKSORIS.Raporty.Wykresy;
     using AlraRel.Tools.Common;

@@ -6,7 +6,6 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Statystyczne
   using AlraRel.iKSORIS.Common.Database;
   using AlraRel.iKSORIS.Common.Exceptions;
   using AlraRel.iKSORIS.Raporty.Filters;
-  using AlraRel.iKSORIS.Raporty.Filters.Base;
   using AlraRel.iKSORIS.Raporty.Filters.DataTypes;
   using AlraRel.iKSORIS.Raporty.Raporty.Klasy;
   using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
@@ -16,7 +15,6 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Statystyczne
   using System.Collections.Generic;
   using System.Data;
   using System.Linq;
-  using System.Linq.Dynamic;
 
   /// <summary>
   /// Counts entries and exits recorded at control points for tickets, grouped by the fields the

@@ -7,7 +7,6 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Statystyczne
   using AlraRel.iKSORIS.Common.Database;
   using AlraRel.iKSORIS.Common.Exceptions;
   using AlraRel.iKSORIS.Raporty.Filters;
-  using AlraRel.iKSORIS.Raporty.Filters.Base;
   using AlraRel.iKSORIS.Raporty.Filters.DataTypes;
   using AlraRel.iKSORIS.Raporty.Raporty.Klasy;
   using AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Base;
@@ -17,7 +16,6 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Statystyczne
   using System.Collections.Generic;
   using System.Data;
   using System.Linq;
-  using System.Linq.Dynamic;
 
   /// <summary>
   /// Same entry and exit counts as for tickets, but for passes: control records are joined to
