@@ -313,3 +313,108 @@ BEGIN
     komunikat := '';
 END;
 $$ LANGUAGE plpgsql;
+
+-- reports
+CREATE TABLE t_raportygrupy (
+    rag_id serial PRIMARY KEY,
+    rag_nazwa varchar(200) NOT NULL,
+    rag_opis text,
+    rag_opishtml text,
+    rag_kolejnosc integer NOT NULL DEFAULT 0,
+    rag_aktywna boolean NOT NULL DEFAULT true
+);
+
+-- rap_klasa: report class (KlasaRaportuBase subclass, full name or name relative to AlraRel.iKSORIS.Raporty.Raporty.Klasy.)
+-- rap_wydruk: printout class (XR_BaseRaport subclass, name relative to AlraRel.iKSORIS.Raporty.Raporty.Wydruki. or unique class name)
+CREATE TABLE t_raporty (
+    rap_id serial PRIMARY KEY,
+    rap_idgrupy integer NOT NULL REFERENCES t_raportygrupy(rag_id),
+    rap_idakcji integer REFERENCES t_akcje(akc_id),
+    rap_nazwa varchar(200) NOT NULL,
+    rap_opis text,
+    rap_opishtml text,
+    rap_klasa varchar(300) NOT NULL,
+    rap_wydruk varchar(300),
+    rap_domyslnefiltry text[],
+    rap_kolejnosc integer NOT NULL DEFAULT 0,
+    rap_aktywny boolean NOT NULL DEFAULT true
+);
+
+-- last filters switched on, per report and employee
+CREATE TABLE t_raportyfiltry (
+    raf_id serial PRIMARY KEY,
+    raf_idraportu integer NOT NULL REFERENCES t_raporty(rap_id),
+    raf_idpracownika integer NOT NULL,
+    raf_wlaczonefiltry text[],
+    UNIQUE (raf_idraportu, raf_idpracownika)
+);
+
+CREATE TABLE t_raportyszablony (
+    ras_id serial PRIMARY KEY,
+    ras_idraportu integer NOT NULL REFERENCES t_raporty(rap_id),
+    ras_idpracownika integer NOT NULL,
+    ras_nazwa varchar(200) NOT NULL,
+    ras_uwagi text,
+    ras_publiczny boolean NOT NULL DEFAULT false,
+    ras_ustawieniafiltrow text,
+    ras_wlaczonefiltry text[],
+    ras_datausuniecia timestamp
+);
+
+CREATE FUNCTION fr_raporty_filtryzapisz(p_idraportu integer, p_idpracownika integer, p_filtry text[],
+    OUT status integer, OUT komunikat varchar, OUT id integer) AS $$
+BEGIN
+    INSERT INTO t_raportyfiltry (raf_idraportu, raf_idpracownika, raf_wlaczonefiltry)
+    VALUES (p_idraportu, p_idpracownika, p_filtry)
+    ON CONFLICT (raf_idraportu, raf_idpracownika) DO UPDATE SET raf_wlaczonefiltry = EXCLUDED.raf_wlaczonefiltry
+    RETURNING raf_id INTO id;
+    status := 0; komunikat := '';
+END; $$ LANGUAGE plpgsql;
+
+CREATE FUNCTION fr_raporty_domyslnefiltryzapisz(p_idraportu integer, p_filtry text[],
+    OUT status integer, OUT komunikat varchar) AS $$
+BEGIN
+    UPDATE t_raporty SET rap_domyslnefiltry = p_filtry WHERE rap_id = p_idraportu;
+    IF NOT FOUND THEN
+        status := 2; komunikat := 'Nie znaleziono raportu';
+        RETURN;
+    END IF;
+    status := 0; komunikat := '';
+END; $$ LANGUAGE plpgsql;
+
+CREATE FUNCTION fr_raporty_szablony_dodaj(p_idraportu integer, p_idpracownika integer, p_nazwa varchar, p_uwagi text,
+    p_publiczny boolean, p_ustawieniafiltrow text, p_wlaczonefiltry text[],
+    OUT status integer, OUT komunikat varchar, OUT id integer) AS $$
+BEGIN
+    INSERT INTO t_raportyszablony (ras_idraportu, ras_idpracownika, ras_nazwa, ras_uwagi, ras_publiczny, ras_ustawieniafiltrow, ras_wlaczonefiltry)
+    VALUES (p_idraportu, p_idpracownika, p_nazwa, p_uwagi, COALESCE(p_publiczny, false), p_ustawieniafiltrow, p_wlaczonefiltry)
+    RETURNING ras_id INTO id;
+    status := 0; komunikat := '';
+END; $$ LANGUAGE plpgsql;
+
+-- only the owner edits or deletes a template
+CREATE FUNCTION fr_raporty_szablony_edytuj(p_id integer, p_idpracownika integer, p_nazwa varchar, p_uwagi text,
+    p_publiczny boolean, p_ustawieniafiltrow text, p_wlaczonefiltry text[],
+    OUT status integer, OUT komunikat varchar) AS $$
+BEGIN
+    UPDATE t_raportyszablony SET ras_nazwa = p_nazwa, ras_uwagi = p_uwagi, ras_publiczny = COALESCE(p_publiczny, false),
+        ras_ustawieniafiltrow = p_ustawieniafiltrow, ras_wlaczonefiltry = p_wlaczonefiltry
+    WHERE ras_id = p_id AND ras_idpracownika = p_idpracownika AND ras_datausuniecia IS NULL;
+    IF NOT FOUND THEN
+        status := 2; komunikat := 'Nie znaleziono szablonu';
+        RETURN;
+    END IF;
+    status := 0; komunikat := '';
+END; $$ LANGUAGE plpgsql;
+
+CREATE FUNCTION fr_raporty_szablony_usun(p_id integer, p_idpracownika integer,
+    OUT status integer, OUT komunikat varchar) AS $$
+BEGIN
+    UPDATE t_raportyszablony SET ras_datausuniecia = now()
+    WHERE ras_id = p_id AND ras_idpracownika = p_idpracownika AND ras_datausuniecia IS NULL;
+    IF NOT FOUND THEN
+        status := 2; komunikat := 'Nie znaleziono szablonu';
+        RETURN;
+    END IF;
+    status := 0; komunikat := '';
+END; $$ LANGUAGE plpgsql;
