@@ -11,14 +11,14 @@ using DevExpress.Utils.Menu;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.Parameters;
 using DevExpress.XtraReports.UI;
-using AlraRel.alviLio.Common;
-using AlraRel.alviLio.Common.Messages;
-using AlraRel.alviLio.Common.Database;
-using AlraRel.alviLio.Common.XtraReports;
+using AlraRel.iKSORIS;
+using AlraRel.iKSORIS.Common;
+using AlraRel.iKSORIS.Common.Database;
+using AlraRel.iKSORIS.Common.XtraReports;
 using System.Drawing.Drawing2D;
 using DevExpress.XtraPrinting.Drawing;
 
-namespace AlraRel.alviLio.Common.Raporty
+namespace AlraRel.iKSORIS.Common.Raporty
 {
    /// <summary>
    /// Shared base for printed reports. It builds the top margin with the report name, the user and
