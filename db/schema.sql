@@ -418,3 +418,61 @@ BEGIN
     END IF;
     status := 0; komunikat := '';
 END; $$ LANGUAGE plpgsql;
+
+-- domain: t_kraje
+-- Countries (contractor addresses); kra_domyslny first in lists, only kra_aktywny by default.
+CREATE TABLE t_kraje (
+    kra_id serial PRIMARY KEY,
+    kra_nazwa varchar NOT NULL,
+    kra_idzewnetrzne varchar,
+    kra_maskakodupocztowego varchar,
+    kra_nip_regex varchar[],
+    kra_aktywny boolean NOT NULL DEFAULT true,
+    kra_domyslny boolean NOT NULL DEFAULT false
+);
+
+-- domain: t_kontrahenci
+-- Contractors; kon_iddanych points at the current row of t_kontrahencidane, kon_typ holds the
+-- contractor types (5 organiser, 8 participant), kon_rodzaj 1 person, 2 company.
+CREATE TABLE t_kontrahenci (
+    kon_id serial PRIMARY KEY,
+    kon_iddanych integer,
+    kon_symbol varchar,
+    kon_idzewnetrzne varchar,
+    kon_typ integer[] NOT NULL DEFAULT '{}',
+    kon_rodzaj integer NOT NULL DEFAULT 0,
+    kon_idkategorii integer,
+    kon_email varchar,
+    kon_telefon varchar,
+    kon_telefonkomorkowy varchar,
+    kon_edokumenty boolean NOT NULL DEFAULT false,
+    kon_sposobdodania integer,
+    kon_idjezykakontaktu integer,
+    kon_usuniety boolean NOT NULL DEFAULT false,
+    kon_datautworzenia timestamp NOT NULL DEFAULT now(),
+    kon_datamodyfikacji timestamp
+);
+
+-- domain: t_kontrahencidane
+-- Versions of a contractor's data (documents keep the id of the version they were issued with);
+-- kod_k* is the correspondence address, used when kod_adreskorespondencyjny.
+CREATE TABLE t_kontrahencidane (
+    kod_id serial PRIMARY KEY,
+    kod_idkontrahenta integer REFERENCES t_kontrahenci (kon_id),
+    kod_nazwa varchar,
+    kod_imie varchar,
+    kod_nazwisko varchar,
+    kod_pesel varchar,
+    kod_nip varchar,
+    kod_numerdokumentu varchar,
+    kod_adres varchar,
+    kod_kod varchar,
+    kod_miejscowosc varchar,
+    kod_idkraju integer REFERENCES t_kraje (kra_id),
+    kod_adreskorespondencyjny boolean NOT NULL DEFAULT false,
+    kod_knazwa varchar,
+    kod_kadres varchar,
+    kod_kkod varchar,
+    kod_kmiejscowosc varchar,
+    kod_kidkraju integer REFERENCES t_kraje (kra_id)
+);
