@@ -19,6 +19,7 @@ namespace AlraRel.iKSORIS.Common
         private TextEdit textHaslo;
         private SimpleButton buttonZaloguj;
         private LabelControl labelKomunikat;
+        private PanelControl srodek;
 
         /// <summary>
         /// Przycisk logowania - właściwy AcceptButton formularza, na którym leży panel.
@@ -30,30 +31,30 @@ namespace AlraRel.iKSORIS.Common
 
         public LoginPanel2()
         {
-            TableLayoutPanel srodek = new TableLayoutPanel();
-            srodek.ColumnCount = 2;
-            srodek.RowCount = 4;
-            srodek.AutoSize = true;
-            srodek.Anchor = AnchorStyles.None;
-
-            textLogin = new TextEdit() { Name = "textLogin", Width = 200 };
-            textHaslo = new TextEdit() { Name = "textHaslo", Width = 200 };
+            textLogin = new TextEdit() { Name = "textLogin", Location = new Point(60, 10), Width = 200 };
+            textHaslo = new TextEdit() { Name = "textHaslo", Location = new Point(60, 40), Width = 200 };
             textHaslo.MaskBox.UseSystemPasswordChar = true;
-            buttonZaloguj = new SimpleButton() { Name = "buttonZaloguj", Text = "Zaloguj", AutoSize = true, Anchor = AnchorStyles.Right };
-            labelKomunikat = new LabelControl() { Name = "labelKomunikat", ForeColor = Color.Red };
+            buttonZaloguj = new SimpleButton() { Name = "buttonZaloguj", Text = "Zaloguj", Location = new Point(160, 70), Width = 100 };
+            labelKomunikat = new LabelControl() { Name = "labelKomunikat", Location = new Point(0, 105), ForeColor = Color.Red };
             buttonZaloguj.Click += new EventHandler(buttonZaloguj_Click);
 
-            srodek.Controls.Add(new LabelControl() { Text = "Login", Anchor = AnchorStyles.Left }, 0, 0);
-            srodek.Controls.Add(textLogin, 1, 0);
-            srodek.Controls.Add(new LabelControl() { Text = "Hasło", Anchor = AnchorStyles.Left }, 0, 1);
-            srodek.Controls.Add(textHaslo, 1, 1);
-            srodek.Controls.Add(buttonZaloguj, 1, 2);
-            srodek.Controls.Add(labelKomunikat, 0, 3);
-            srodek.SetColumnSpan(labelKomunikat, 2);
+            srodek = new PanelControl() { Size = new Size(270, 130) };
+            srodek.Controls.Add(new LabelControl() { Text = "Login", Location = new Point(0, 13) });
+            srodek.Controls.Add(textLogin);
+            srodek.Controls.Add(new LabelControl() { Text = "Hasło", Location = new Point(0, 43) });
+            srodek.Controls.Add(textHaslo);
+            srodek.Controls.Add(buttonZaloguj);
+            srodek.Controls.Add(labelKomunikat);
+            Controls.Add(srodek);
+        }
 
-            TableLayoutPanel tlo = new TableLayoutPanel() { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 1 };
-            tlo.Controls.Add(srodek, 0, 0);
-            Controls.Add(tlo);
+        /// <summary>
+        /// Pola logowania stoją na środku panelu.
+        /// </summary>
+        protected override void OnLayout(LayoutEventArgs e)
+        {
+            base.OnLayout(e);
+            srodek.Location = new Point(Math.Max(0, (Width - srodek.Width) / 2), Math.Max(0, (Height - srodek.Height) / 2));
         }
 
         private void buttonZaloguj_Click(object sender, EventArgs e)
