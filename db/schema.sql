@@ -281,6 +281,30 @@ BEGIN
 END;
 $$ LANGUAGE plpgsql;
 
+-- Sign-in already checked outside (LDAP, Microsoft account): the active employee with that login is
+-- logged in without a password.
+CREATE FUNCTION f_pracownicy_zaloguj_bezautoryzacji(id_akcji integer, login varchar,
+    autentykacja_zewnetrzna_identyfikator varchar, id_stanowiska integer, id_modulu integer,
+    wymus_logowanie boolean, OUT status integer, OUT komunikat varchar, OUT id integer) AS $$
+DECLARE
+    p t_pracownicy%ROWTYPE;
+BEGIN
+    id := 0;
+    SELECT * INTO p FROM t_pracownicy WHERE pra_login = f_pracownicy_zaloguj_bezautoryzacji.login AND pra_aktywny = 1;
+    IF NOT FOUND THEN
+        status := 1;
+        komunikat := 'Brak aktywnego pracownika o tym loginie';
+        RETURN;
+    END IF;
+    INSERT INTO t_logi (log_idpracownika, log_idakcji, log_opis)
+        VALUES (p.pra_id, id_akcji, 'Logowanie zewnętrzne, moduł ' || coalesce(id_modulu::text, '')
+            || coalesce(', identyfikator ' || autentykacja_zewnetrzna_identyfikator, ''));
+    status := 0;
+    komunikat := '';
+    id := p.pra_id;
+END;
+$$ LANGUAGE plpgsql;
+
 -- Logs the logout (module and workstation are given by every module but the reports program).
 CREATE FUNCTION f_pracownicy_wyloguj(id_akcji integer, id_pracownika integer,
     id_modulu integer DEFAULT NULL, id_stanowiska integer DEFAULT NULL,

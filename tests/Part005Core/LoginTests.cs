@@ -55,5 +55,34 @@ namespace Tests
                 Assert.Equal(1L, db.Scalar("SELECT count(*) FROM t_logi WHERE log_opis LIKE 'Wylogowanie%' AND log_idpracownika = 1"));
             }
         }
+
+        [Fact]
+        public void PasswordChangeNeedsTheCurrentPassword()
+        {
+            using (var db = new TestDatabase())
+            {
+                db.Connect();
+                Pracownik.LoginUser("admin", "admin", null);
+
+                var e = Assert.Throws<iKsorisException>(() => Pracownik.Zalogowany.ZmienHaslo("zle", "Nowe1"));
+                Assert.Equal("Błędne dotychczasowe hasło", e.UserMessage);
+                Pracownik.Zalogowany.ZmienHaslo("admin", "Nowe1");
+                Pracownik.Zalogowany.Logout();
+
+                Assert.Throws<iKsorisException>(() => Pracownik.LoginUser("admin", "admin", null));
+                Assert.True(Pracownik.LoginUser("admin", "Nowe1", null).IsZalogowany);
+            }
+        }
+
+        [Fact]
+        public void ExternalSignInLogsInTheEmployeeByLogin()
+        {
+            using (var db = new TestDatabase())
+            {
+                db.Connect();
+                Assert.True(Pracownik.LoginUserExternal("admin", "id-konta", null).IsZalogowany);
+                Assert.Throws<iKsorisException>(() => Pracownik.LoginUserExternal("nikt", "id-konta", null));
+            }
+        }
     }
 }
