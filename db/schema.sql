@@ -253,55 +253,43 @@ BEGIN
 END;
 $$ LANGUAGE plpgsql;
 
--- Local sign-in: checks login and password hash of an active employee and logs the login.
-CREATE FUNCTION f_pracownicy_zaloguj(id_akcji integer, login varchar, haslo varchar,
-    id_stanowiska integer, id_modulu integer, wymus_logowanie boolean,
-    OUT status integer, OUT komunikat varchar, OUT id integer) AS $$
-DECLARE
-    p t_pracownicy%ROWTYPE;
-BEGIN
-    id := 0;
-    SELECT * INTO p FROM t_pracownicy WHERE pra_login = f_pracownicy_zaloguj.login;
-    IF NOT FOUND OR p.pra_haslo IS NULL OR p.pra_haslo <> f_pracownicy_zaloguj.haslo THEN
-        status := 1;
-        komunikat := 'Błędny login lub hasło';
-        RETURN;
-    END IF;
-    IF p.pra_aktywny <> 1 THEN
-        status := 1;
-        komunikat := 'Konto pracownika jest nieaktywne';
-        RETURN;
-    END IF;
-    INSERT INTO t_logi (log_idpracownika, log_idakcji, log_opis)
-        VALUES (p.pra_id, id_akcji, 'Logowanie, moduł ' || coalesce(id_modulu::text, '')
-            || coalesce(', stanowisko ' || id_stanowiska::text, ''));
-    status := 0;
-    komunikat := '';
-    id := p.pra_id;
-END;
-$$ LANGUAGE plpgsql;
-
--- Sign-in already checked outside (LDAP, Microsoft account): the active employee with that login is
--- logged in without a password.
+-- Sign-in of the active employee with that login, without a password: used as is after an outside
+-- check (LDAP, Microsoft account) and by the local sign-in after its password check. Logs the login.
 CREATE FUNCTION f_pracownicy_zaloguj_bezautoryzacji(id_akcji integer, login varchar,
     autentykacja_zewnetrzna_identyfikator varchar, id_stanowiska integer, id_modulu integer,
     wymus_logowanie boolean, OUT status integer, OUT komunikat varchar, OUT id integer) AS $$
-DECLARE
-    p t_pracownicy%ROWTYPE;
 BEGIN
-    id := 0;
-    SELECT * INTO p FROM t_pracownicy WHERE pra_login = f_pracownicy_zaloguj_bezautoryzacji.login AND pra_aktywny = 1;
-    IF NOT FOUND THEN
+    SELECT pra_id INTO id FROM t_pracownicy
+        WHERE pra_login = f_pracownicy_zaloguj_bezautoryzacji.login AND pra_aktywny = 1;
+    IF id IS NULL THEN
+        id := 0;
         status := 1;
         komunikat := 'Brak aktywnego pracownika o tym loginie';
         RETURN;
     END IF;
     INSERT INTO t_logi (log_idpracownika, log_idakcji, log_opis)
-        VALUES (p.pra_id, id_akcji, 'Logowanie zewnętrzne, moduł ' || coalesce(id_modulu::text, '')
+        VALUES (id, id_akcji, 'Logowanie, moduł ' || coalesce(id_modulu::text, '')
+            || coalesce(', stanowisko ' || id_stanowiska::text, '')
             || coalesce(', identyfikator ' || autentykacja_zewnetrzna_identyfikator, ''));
     status := 0;
     komunikat := '';
-    id := p.pra_id;
+END;
+$$ LANGUAGE plpgsql;
+
+-- Local sign-in: the password hash must match, then as above.
+CREATE FUNCTION f_pracownicy_zaloguj(id_akcji integer, login varchar, haslo varchar,
+    id_stanowiska integer, id_modulu integer, wymus_logowanie boolean,
+    OUT status integer, OUT komunikat varchar, OUT id integer) AS $$
+BEGIN
+    IF NOT EXISTS (SELECT 1 FROM t_pracownicy WHERE pra_login = f_pracownicy_zaloguj.login
+            AND pra_haslo = f_pracownicy_zaloguj.haslo) THEN
+        id := 0;
+        status := 1;
+        komunikat := 'Błędny login lub hasło';
+        RETURN;
+    END IF;
+    SELECT z.status, z.komunikat, z.id INTO status, komunikat, id
+        FROM f_pracownicy_zaloguj_bezautoryzacji(id_akcji, login, NULL, id_stanowiska, id_modulu, wymus_logowanie) z;
 END;
 $$ LANGUAGE plpgsql;
 
