@@ -230,8 +230,8 @@ namespace DevExpress.XtraEditors
             if (!string.IsNullOrEmpty(b.Caption)) return b.Caption;
             switch (b.Kind)
             {
-                case ButtonPredefines.Combo: case ButtonPredefines.DropDown: return "▼";
-                case ButtonPredefines.Delete: case ButtonPredefines.Clear: return "×";
+                case ButtonPredefines.Combo: case ButtonPredefines.DropDown: return "v";
+                case ButtonPredefines.Delete: case ButtonPredefines.Clear: return "x";
                 case ButtonPredefines.Ellipsis: return "...";
                 default: return "";
             }
@@ -805,18 +805,15 @@ namespace DevExpress.XtraEditors.Popup
 
     public class PopupGridLookUpEditForm : PopupBaseForm
     {
-        readonly DevExpress.XtraGrid.GridControl grid = new DevExpress.XtraGrid.GridControl { Dock = DockStyle.Fill };
-
         public PopupGridLookUpEditForm(GridLookUpEditBase ownerEdit) : base(ownerEdit) { }
 
         public new GridLookUpEditBase OwnerEdit => (GridLookUpEditBase)base.OwnerEdit;
 
         internal override void FillPopup()
         {
+            var grid = OwnerEdit.Properties.PopupGrid;
             if (grid.Parent == null)
             {
-                var view = OwnerEdit.Properties.PopupView;
-                if (view != null) grid.MainView = view;
                 Host(grid);
                 grid.Grid.CellDoubleClick += (s, e) =>
                 {
@@ -825,7 +822,7 @@ namespace DevExpress.XtraEditors.Popup
                     OwnerEdit.ClosePopup();
                 };
             }
-            grid.DataSource = OwnerEdit.Properties.DataSource;
+            OwnerEdit.Properties.PopupView.RefreshData();
         }
 
         internal virtual void Host(Control grid) { Controls.Add(grid); }

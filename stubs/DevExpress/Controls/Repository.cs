@@ -243,7 +243,8 @@ namespace DevExpress.XtraEditors.Repository
         object dataSource;
         string displayMember, valueMember;
 
-        public object DataSource { get { return dataSource; } set { dataSource = value; OnPropertiesChanged(); } }
+        public object DataSource { get { return dataSource; } set { dataSource = value; OnDataSourceChanged(); OnPropertiesChanged(); } }
+        internal virtual void OnDataSourceChanged() { }
         public string DisplayMember { get { return displayMember; } set { displayMember = value; OnPropertiesChanged(); } }
         public string ValueMember { get { return valueMember; } set { valueMember = value; OnPropertiesChanged(); } }
         public int DropDownRows { get; set; } = 7;
@@ -286,9 +287,14 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemGridLookUpEditBase : RepositoryItemLookUpEditBase
     {
-        DevExpress.XtraGrid.Views.Base.ColumnView popupView = new DevExpress.XtraGrid.Views.Grid.GridView();
+        /// <summary>The grid of the drop-down; it shows DataSource through PopupView.</summary>
+        internal readonly DevExpress.XtraGrid.GridControl PopupGrid = new DevExpress.XtraGrid.GridControl { Dock = DockStyle.Fill };
 
-        public DevExpress.XtraGrid.Views.Base.ColumnView PopupView { get { return popupView; } set { popupView = value; } }
+        public RepositoryItemGridLookUpEditBase() { PopupView = new DevExpress.XtraGrid.Views.Grid.GridView(); }
+
+        public DevExpress.XtraGrid.Views.Base.ColumnView PopupView { get { return (DevExpress.XtraGrid.Views.Base.ColumnView)PopupGrid.MainView; } set { PopupGrid.MainView = value; } }
+
+        internal override void OnDataSourceChanged() { PopupGrid.DataSource = DataSource; }
         public GridLookUpSearchMode SearchMode { get; set; }
         public bool ShowClearButton { get; set; }
         public bool ResetTextEditStyleToStandardInFilterControl { get; set; }
