@@ -183,7 +183,6 @@ namespace DevExpress.XtraBars
         internal ILinkContainer Container => Owner?.Container;
         public BarItem Item { get; }
         public bool BeginGroup { get { return beginGroup; } set { beginGroup = value; Container?.Rebuild(); } }
-        public string Caption => Item.Caption;
 
         public void Dispose()
         {

@@ -491,8 +491,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateProperties() => new RepositoryItemTimeEdit();
         public new RepositoryItemTimeEdit Properties => (RepositoryItemTimeEdit)base.Properties;
 
-        public DateTime Time { get { return EditValue is DateTime d ? d : DateTime.MinValue; } set { EditValue = value; } }
-
         protected override void UpdateDisplay()
         {
             base.UpdateDisplay();
@@ -601,11 +599,7 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateProperties() => new RepositoryItemRadioGroup();
         public new RepositoryItemRadioGroup Properties => (RepositoryItemRadioGroup)base.Properties;
 
-        public int SelectedIndex
-        {
-            get { return Properties.Items.FindIndex(i => Equals(i.Value, EditValue)); }
-            set { EditValue = value >= 0 && value < Properties.Items.Count ? Properties.Items[value].Value : null; }
-        }
+        int SelectedIndex => Properties.Items.FindIndex(i => Equals(i.Value, EditValue));
 
         internal override void ApplyProperties()
         {

@@ -167,7 +167,7 @@ namespace DevExpress.XtraGrid.Columns
             set { visibleIndex = value; visible = value >= 0; }
         }
 
-        public string GetCaption() => Caption ?? FieldName;
+        internal string GetCaption() => Caption ?? FieldName;
     }
 
     public class GridColumnCollection : Collection<GridColumn>
@@ -176,11 +176,6 @@ namespace DevExpress.XtraGrid.Columns
         internal GridColumnCollection(ColumnView view) { this.view = view; }
 
         public GridColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName);
-        public GridColumn ColumnByName(string name) => this.FirstOrDefault(c => c.Name == name);
-        public GridColumn ColumnByFieldName(string fieldName) => this[fieldName];
-
-        public GridColumn AddField(string fieldName) { var c = new GridColumn { FieldName = fieldName, Name = "col" + fieldName }; Add(c); return c; }
-        public GridColumn AddVisible(string fieldName, string caption) { var c = AddField(fieldName); c.Caption = caption; c.Visible = true; return c; }
         public void AddRange(GridColumn[] columns) { foreach (var c in columns) Add(c); }
 
         protected override void InsertItem(int index, GridColumn item) { item.View = view; base.InsertItem(index, item); view.ColumnsChanged(); }
@@ -346,7 +341,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public int GetRowHandle(int listSourceIndex) => listSourceIndex >= 0 && listSourceIndex < source.Count ? shown.IndexOf(source[listSourceIndex]) : int.MinValue;
         public int GetVisibleRowHandle(int rowVisibleIndex) => rowVisibleIndex;
         public object GetListSourceRowCellValue(int listSourceRow, string fieldName) => listSourceRow >= 0 && listSourceRow < source.Count ? GetValue(source[listSourceRow], fieldName) : null;
-        public object GetRowCellValue(int rowHandle, string fieldName) => GetValue(GetRow(rowHandle), fieldName);
         public void MoveFirst() { FocusedRowHandle = 0; }
 
         public virtual int[] GetSelectedRows() => Grid == null ? new int[0] : Grid.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
@@ -559,7 +553,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridMenuType MenuType { get; }
         public GridViewMenu Menu { get; }
         public Point Point { get; }
-        public bool Allow { get; set; } = true;
     }
 
     public class GridViewAppearances
@@ -567,7 +560,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject Row { get; } = new AppearanceObject();
         public AppearanceObject HeaderPanel { get; } = new AppearanceObject();
         public AppearanceObject GroupRow { get; } = new AppearanceObject();
-        public AppearanceObject FocusedRow { get; } = new AppearanceObject();
     }
 
     public class GridOptionsView
@@ -598,7 +590,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public DefaultBoolean AllowAddRows { get; set; }
         public DefaultBoolean AllowDeleteRows { get; set; }
         public DefaultBoolean AllowFixedGroups { get; set; }
-        public bool Editable { get; set; } = true;
     }
 
     public class GridOptionsCustomization

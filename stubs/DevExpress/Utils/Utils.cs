@@ -10,7 +10,6 @@ namespace DevExpress.Utils
 {
     public enum DefaultBoolean { True, False, Default }
     public enum HorzAlignment { Default, Near, Center, Far }
-    public enum VertAlignment { Default, Top, Center, Bottom }
     public enum FormatType { None, Numeric, DateTime, Custom }
     public enum ToolTipAnchor { Default, Object, Cursor }
 
@@ -39,7 +38,6 @@ namespace DevExpress.Utils
     public class TextOptions
     {
         public HorzAlignment HAlignment { get; set; }
-        public VertAlignment VAlignment { get; set; }
     }
 
     /// <summary>Holds the look set on a control or element; a control forwards it where WinForms has the same property.</summary>
@@ -65,7 +63,6 @@ namespace DevExpress.Utils
     {
         public KeyShortcut(Keys key) { Key = key; }
         public Keys Key { get; }
-        public static readonly KeyShortcut Empty = new KeyShortcut(Keys.None);
     }
 
     public class ToolTipItemCollection : List<object> { }
