@@ -466,6 +466,7 @@ namespace DevExpress.XtraEditors
             if (picker == null) return;
             var mask = Properties.Mask.EditMask;
             if (!string.IsNullOrEmpty(mask)) { picker.Format = DateTimePickerFormat.Custom; picker.CustomFormat = mask; }
+            else picker.Format = DateTimePickerFormat.Short;
             picker.Enabled = !Properties.ReadOnly;
         }
 
@@ -473,7 +474,10 @@ namespace DevExpress.XtraEditors
         {
             base.UpdateDisplay();
             if (picker == null) return;
+            ApplyProperties();
             if (EditValue is DateTime d && d >= picker.MinDate && d <= picker.MaxDate) picker.Value = d;
+            // No date: the picker shows an empty box.
+            else if (EditValue == null || EditValue == DBNull.Value) { picker.Format = DateTimePickerFormat.Custom; picker.CustomFormat = " "; }
         }
     }
 
