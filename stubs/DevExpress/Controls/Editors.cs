@@ -230,8 +230,8 @@ namespace DevExpress.XtraEditors
             if (!string.IsNullOrEmpty(b.Caption)) return b.Caption;
             switch (b.Kind)
             {
-                case ButtonPredefines.Combo: case ButtonPredefines.DropDown: return "▼";
-                case ButtonPredefines.Delete: case ButtonPredefines.Clear: return "×";
+                case ButtonPredefines.Combo: case ButtonPredefines.DropDown: return "v";
+                case ButtonPredefines.Delete: case ButtonPredefines.Clear: return "x";
                 case ButtonPredefines.Ellipsis: return "...";
                 default: return "";
             }
@@ -466,6 +466,7 @@ namespace DevExpress.XtraEditors
             if (picker == null) return;
             var mask = Properties.Mask.EditMask;
             if (!string.IsNullOrEmpty(mask)) { picker.Format = DateTimePickerFormat.Custom; picker.CustomFormat = mask; }
+            else picker.Format = DateTimePickerFormat.Short;
             picker.Enabled = !Properties.ReadOnly;
         }
 
@@ -473,7 +474,10 @@ namespace DevExpress.XtraEditors
         {
             base.UpdateDisplay();
             if (picker == null) return;
+            ApplyProperties();
             if (EditValue is DateTime d && d >= picker.MinDate && d <= picker.MaxDate) picker.Value = d;
+            // No date: the picker shows an empty box.
+            else if (EditValue == null || EditValue == DBNull.Value) { picker.Format = DateTimePickerFormat.Custom; picker.CustomFormat = " "; }
         }
     }
 
@@ -490,8 +494,6 @@ namespace DevExpress.XtraEditors
 
         protected override RepositoryItem CreateProperties() => new RepositoryItemTimeEdit();
         public new RepositoryItemTimeEdit Properties => (RepositoryItemTimeEdit)base.Properties;
-
-        public DateTime Time { get { return EditValue is DateTime d ? d : DateTime.MinValue; } set { EditValue = value; } }
 
         protected override void UpdateDisplay()
         {
@@ -601,11 +603,7 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateProperties() => new RepositoryItemRadioGroup();
         public new RepositoryItemRadioGroup Properties => (RepositoryItemRadioGroup)base.Properties;
 
-        public int SelectedIndex
-        {
-            get { return Properties.Items.FindIndex(i => Equals(i.Value, EditValue)); }
-            set { EditValue = value >= 0 && value < Properties.Items.Count ? Properties.Items[value].Value : null; }
-        }
+        int SelectedIndex => Properties.Items.FindIndex(i => Equals(i.Value, EditValue));
 
         internal override void ApplyProperties()
         {
@@ -805,18 +803,15 @@ namespace DevExpress.XtraEditors.Popup
 
     public class PopupGridLookUpEditForm : PopupBaseForm
     {
-        readonly DevExpress.XtraGrid.GridControl grid = new DevExpress.XtraGrid.GridControl { Dock = DockStyle.Fill };
-
         public PopupGridLookUpEditForm(GridLookUpEditBase ownerEdit) : base(ownerEdit) { }
 
         public new GridLookUpEditBase OwnerEdit => (GridLookUpEditBase)base.OwnerEdit;
 
         internal override void FillPopup()
         {
+            var grid = OwnerEdit.Properties.PopupGrid;
             if (grid.Parent == null)
             {
-                var view = OwnerEdit.Properties.PopupView;
-                if (view != null) grid.MainView = view;
                 Host(grid);
                 grid.Grid.CellDoubleClick += (s, e) =>
                 {
@@ -825,7 +820,7 @@ namespace DevExpress.XtraEditors.Popup
                     OwnerEdit.ClosePopup();
                 };
             }
-            grid.DataSource = OwnerEdit.Properties.DataSource;
+            OwnerEdit.Properties.PopupView.RefreshData();
         }
 
         internal virtual void Host(Control grid) { Controls.Add(grid); }
