@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Windows.Forms;
 using AlraRel.DevExpressTools.ComboBox;
 using Xunit;
 
@@ -55,6 +56,22 @@ namespace Tests.Part004
             combo.SelectedValue = 123;
             Assert.Null(combo.SelectedValue);
             Assert.Equal(-1, combo.SelectedIndex);
+        }
+
+        class WheelProbe : DevBindableComboBox
+        {
+            public void Wheel(int delta) { OnMouseWheel(new MouseEventArgs(MouseButtons.None, 0, 0, 0, delta)); }
+        }
+
+        [Theory]
+        [InlineData(true, 7)]
+        [InlineData(false, 0)]
+        public void The_mouse_wheel_moves_the_selection_only_when_scrolling_is_enabled(bool scrollEnabled, int expected)
+        {
+            var combo = new WheelProbe { DisplayMember = "Nazwa", ValueMember = "Id", ScrollEnabled = scrollEnabled };
+            combo.DataSource = Miasta();
+            combo.Wheel(-120);
+            Assert.Equal(expected, combo.SelectedValue);
         }
 
         [Fact]

@@ -333,7 +333,7 @@ namespace DevExpress.XtraEditors
 
         public LookUpEdit()
         {
-            list = Host(new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList });
+            list = Host(new WheelComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Wheel = OnMouseWheel });
             maskBox.Visible = false;
             list.SelectedIndexChanged += (s, e) =>
             {
@@ -347,7 +347,25 @@ namespace DevExpress.XtraEditors
         internal override bool NativeDropDown => true;
         public new RepositoryItemLookUpEdit Properties => (RepositoryItemLookUpEdit)base.Properties;
 
-        protected override void OnMouseWheel(MouseEventArgs e) { base.OnMouseWheel(e); }
+        /// <summary>The wheel over the list moves the selection by one row.</summary>
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            if (Properties.ReadOnly || list.Items.Count == 0 || e.Delta == 0) return;
+            list.SelectedIndex = Math.Max(0, Math.Min(list.Items.Count - 1, list.SelectedIndex + (e.Delta > 0 ? -1 : 1)));
+        }
+
+        /// <summary>Hands the wheel to the editor, so a subclass decides whether it scrolls.</summary>
+        class WheelComboBox : ComboBox
+        {
+            internal Action<MouseEventArgs> Wheel;
+
+            protected override void OnMouseWheel(MouseEventArgs e)
+            {
+                if (e is HandledMouseEventArgs h) h.Handled = true;
+                Wheel(e);
+            }
+        }
 
         internal override void ApplyProperties()
         {
