@@ -6,8 +6,6 @@ using DevExpress.XtraReports.UI;
 using AlraRel.DevExpressTools.Grid;
 using AlraRel.Tools;
 using AlraRel.Tools.Validators;
-using AlraRel.iKSORIS.Common.Interfaces;
-using AlraRel.iKSORIS.Common.Interfaces.FormTools;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using DevExpress.XtraLayout;
 using DevExpress.XtraEditors;
-using AlraRel.iKSORIS.Common.Authorization;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.DXErrorProvider;
 using System.ComponentModel.DataAnnotations;

@@ -1,5 +1,4 @@
 using AlraRel.iKSORIS.Common.Grid;
-using AlraRel.iKSORIS.Common.Model;
 using System;
 using System.Collections.Generic;
 using System.Data;

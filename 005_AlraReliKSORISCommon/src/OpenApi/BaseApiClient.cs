@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using static AlraRel.iKSORIS.Common.ServerTools;
 
 namespace AlraRel.iKSORIS.Common.OpenApi
 {

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.CustomControls;
 using AlraRel.iKSORIS.Common.Exceptions;
 
 namespace AlraRel.iKSORIS.Common.Raporty

@@ -4,14 +4,11 @@ using System.Linq;
 using System.Data;
 using DevExpress.XtraReports.UI;
 using AlraRel.iKSORIS.Common.Database;
-using AlraRel.iKSORIS.Common.Raporty.CloudInvoicePublic;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.XtraReports;
 using AlraRel.iKSORIS.Common.Resources;
 using AlraRel.iKSORIS.Common.Rezerwacje;
 using DevExpress.XtraPrinting;
-using static AlraRel.iKSORIS.Common.Database.DatabaseStructure;
-using AlraRel.iKSORIS.Common.Translation;
 
 namespace AlraRel.iKSORIS.Common.Raporty
 {

@@ -1,4 +1,3 @@
-using AlraRel.iKSORIS.Common.Chargers.Elements;
 using AlraRel.iKSORIS.Common.Raporty;
 using AlraRel.iKSORIS.Common.XtraReports;
 using AlraRel.iKSORIS.Common.Cykle;
@@ -7,7 +6,6 @@ using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using AlraRel.Tools.Common;
 using Newtonsoft.Json;
-using AlraRel.iKSORIS.Common.PlatformaAPI.Modele;
 using AlraRel.iKSORIS.Common.Resources;
 using AlraRel.iKSORIS.Common.Transpondery;
 using System;

@@ -1,14 +1,9 @@
 using RestSharp;
-using AlraRel.iKSORIS.Common.Account;
-using AlraRel.iKSORIS.Common.Application;
-using AlraRel.iKSORIS.Common.ePłatności;
 using AlraRel.iKSORIS.Common.Exceptions;
 using AlraRel.iKSORIS.Common.Kontrahenci;
 using AlraRel.iKSORIS.Common.OpenApi.Iksoris.Auth;
 using AlraRel.iKSORIS.Common.OpenApi.Iksoris.Models;
 using AlraRel.iKSORIS.Common.PIU.KartyKlienta;
-using AlraRel.iKSORIS.Common.PKP.API.Model;
-using AlraRel.iKSORIS.Common.Print;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -5,7 +5,7 @@ using PaymentTerminalDesktop.Operatorzy.eService.ReportResult;
 using PaymentTerminalDesktop.Operatorzy.FirstData.ReportResult;
 using PaymentTerminalDesktop.Operatorzy.Pep.ReportResult;
 using PaymentTerminalDesktop.Operatorzy.WorldLine.ReportResult;
-using PaymentTerminalDesktop.PaymentGatewayFactory;
+using PaymentTerminalDesktop;
 
 namespace AlraRel.iKSORIS.Common.Transakcje.Operatorzy
 {
@@ -35,27 +35,27 @@ namespace AlraRel.iKSORIS.Common.Transakcje.Operatorzy
     {
         public RaportWysylkiFirstData() { }
         public RaportWysylkiFirstData(DataRow row) : base(row) { }
-        public override PaymentOperator Operator => PaymentOperator.FirstData;
+        public override PaymentGatewayFactory.PaymentOperator Operator => PaymentGatewayFactory.PaymentOperator.FirstData;
     }
 
     public class RaportWysylkiEservice : RaportWysylkiOperatora<TerminalReportPrintoutEservice>
     {
         public RaportWysylkiEservice() { }
         public RaportWysylkiEservice(DataRow row) : base(row) { }
-        public override PaymentOperator Operator => PaymentOperator.Eservice;
+        public override PaymentGatewayFactory.PaymentOperator Operator => PaymentGatewayFactory.PaymentOperator.Eservice;
     }
 
     public class RaportWysylkiPep : RaportWysylkiOperatora<TerminalReportPrintoutPep>
     {
         public RaportWysylkiPep() { }
         public RaportWysylkiPep(DataRow row) : base(row) { }
-        public override PaymentOperator Operator => PaymentOperator.PEP;
+        public override PaymentGatewayFactory.PaymentOperator Operator => PaymentGatewayFactory.PaymentOperator.PEP;
     }
 
     public class RaportWysylkiWorldLine : RaportWysylkiOperatora<TerminalReportPrintoutWorldLine>
     {
         public RaportWysylkiWorldLine() { }
         public RaportWysylkiWorldLine(DataRow row) : base(row) { }
-        public override PaymentOperator Operator => PaymentOperator.WorldLine;
+        public override PaymentGatewayFactory.PaymentOperator Operator => PaymentGatewayFactory.PaymentOperator.WorldLine;
     }
 }

@@ -3,7 +3,7 @@ using PaymentTerminalDesktop.Models.TransactionResults;
 using PaymentTerminalDesktop.Operatorzy.eService.TransactionResult;
 using PaymentTerminalDesktop.Operatorzy.FirstData.TransactionResult;
 using PaymentTerminalDesktop.Operatorzy.Pep.TransactionResult;
-using PaymentTerminalDesktop.PaymentGatewayFactory;
+using PaymentTerminalDesktop;
 
 namespace AlraRel.iKSORIS.Common.Transakcje.Operatorzy
 {
@@ -13,7 +13,7 @@ namespace AlraRel.iKSORIS.Common.Transakcje.Operatorzy
     /// </summary>
     public class Transakcja
     {
-        public PaymentOperator Operator { get; set; }
+        public PaymentGatewayFactory.PaymentOperator Operator { get; set; }
         public string KodBledu { get; set; }
         public string TransactionPrintoutRaw { get; set; }
     }

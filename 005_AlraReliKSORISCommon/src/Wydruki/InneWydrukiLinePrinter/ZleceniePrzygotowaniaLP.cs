@@ -1,4 +1,3 @@
-using AlraRel.iKSORIS.Common.DbMpps;
 using AlraRel.IKSORIS.Printers.LinePrinterInterface;
 
 namespace AlraRel.iKSORIS.Common.Wydruki.InneWydrukiLinePrinter

@@ -1,4 +1,3 @@
-using AlraRel.IKSORIS.Printers.Configuration;
 using AlraRel.IKSORIS.Printers.LinePrinterInterface;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using AlraRel.IKSORIS.Printers.LinePrinter;
 using AlraRel.IKSORIS.Printers.LinePrinterInterface;
 using AlraRel.iKSORIS.Common.Dokumenty;
 using AlraRel.iKSORIS.Common.Dokumenty.Rodzaje;

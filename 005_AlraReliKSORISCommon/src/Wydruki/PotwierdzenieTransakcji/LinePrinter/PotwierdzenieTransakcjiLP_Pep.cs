@@ -1,5 +1,4 @@
 using PaymentTerminalDesktop.Models;
-using AlraRel.IKSORIS.Model.Printouts.Types;
 using AlraRel.IKSORIS.Printers.LinePrinterInterface;
 using PaymentTerminalDesktop.Operatorzy.Pep;
 using PaymentTerminalDesktop.Operatorzy.Pep.TransactionResult;

@@ -1,7 +1,6 @@
 using DevExpress.XtraReports.UI;
 using System;
 using System.Collections.Generic;
-using Tools;
 using AlraRel.iKSORIS.Common.Transakcje.Operatorzy;
 using PaymentTerminalDesktop.Operatorzy.Pep.TransactionResult;
 

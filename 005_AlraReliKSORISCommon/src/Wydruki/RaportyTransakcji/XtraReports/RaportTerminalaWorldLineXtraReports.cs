@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Tools;
 using AlraRel.iKSORIS.Common.Transakcje.Operatorzy;
 
 namespace AlraRel.iKSORIS.Common.Wydruki.RaportyTransakcji.XtraReports
