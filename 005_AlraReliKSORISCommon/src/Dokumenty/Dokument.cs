@@ -3173,5 +3173,39 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
         }
 
         #endregion
+
+        #region Typy dokumentów (identyfikatory jak w DokumentyTypEnum)
+
+        public const int ID_TYPU_DOKUMENTU_PARAGON = (int)DokumentyTypEnum.PARAGON;
+        public const int ID_TYPU_DOKUMENTU_FAKTURA_VAT = (int)DokumentyTypEnum.FAKTURA_VAT;
+        public const int ID_TYPU_DOKUMENTU_FAKTURA_KORYGUJACA = (int)DokumentyTypEnum.FAKTURA_KORYGJACA;
+        public const int ID_TYPU_DOKUMENTU_ZAMOWIENIE = (int)DokumentyTypEnum.ZAMOWIENIE;
+        public const int ID_TYPU_DOKUMENTU_WBB = (int)DokumentyTypEnum.WYDANIE_BIL_BEZPL;
+        public const int ID_TYPU_DOKUMENTU_KBB = (int)DokumentyTypEnum.KOREKTA_BIL_BAZPL;
+        public const int ID_TYPU_DOKUMENTU_WPLATA = (int)DokumentyTypEnum.WPLATA;
+        public const int ID_TYPU_DOKUMENTU_WYPLATA = (int)DokumentyTypEnum.WYPLATA;
+        public const int ID_TYPU_DOKUMENTU_PRZYJECIE_MAGAZYNOWE = (int)DokumentyTypEnum.PZ;
+        public const int ID_TYPU_DOKUMENTU_WYDANIE_ZEWNETRZNE_MAGAZYNOWE = (int)DokumentyTypEnum.WZ;
+        public const int ID_TYPU_DOKUMENTU_WYDANIE_WEWNETRZNE_MAGAZYNOWE = (int)DokumentyTypEnum.MM;
+        public const int ID_TYPU_DOKUMENTU_ZB = (int)DokumentyTypEnum.ZWROT_BEZPLATNYCH;
+        public const int ID_TYPU_DOKUMENTU_ROZCHOD = (int)DokumentyTypEnum.RW;
+        public const int ID_TYPU_DOKUMENTU_PRZYCHOD = (int)DokumentyTypEnum.PW;
+        public const int ID_TYPU_DOKUMENTU_FISKALNA_REZERWACJA_VOUCHERA = (int)DokumentyTypEnum.RV;
+        public const int ID_TYPU_DOKUMENTU_KRV = (int)DokumentyTypEnum.KRV;
+        public const int ID_TYPU_DOKUMENTU_KOREKTA_PARAGONU = (int)DokumentyTypEnum.KPA;
+        public const int ID_TYPU_DOKUMENTU_KWZ = (int)DokumentyTypEnum.KDW;
+        public const int ID_TYPU_DORKUMENTU_DEKLARACJA_WPLATY_DAROWIZNY = (int)DokumentyTypEnum.DD;
+        public const int ID_TYPU_OBROTOW_SRODKOW_PIENIEZNYCH = (int)DokumentyTypEnum.OSP;
+        public const int ID_TYPU_DOKUMENTU_RSPROMO_VOUCHERA = (int)DokumentyTypEnum.RSPV;
+        public const int ID_TYPU_DOKUMENTU_DOWOD_WYDANIA = (int)DokumentyTypEnum.DOWOD_WYDANIA;
+        public const int ID_TYPU_DOKUMENTU_NOTA_KSIEGOWA = (int)DokumentyTypEnum.NOTA_KSIEGOWA;
+        public const int ID_TYPU_DOKUMENTU_KOREKTA_NOTY_KSIEGOWEJ = (int)DokumentyTypEnum.KOREKTA_NOTY_KSIEGOWEJ;
+
+        /// <summary>
+        /// Typ korekty (dok_typkorekty) korekty danych faktury: aktualne wartości danych bez zmiany kwot
+        /// </summary>
+        public const int ID_TYP_KOREKTY_AKTUALNE_WRTOSCI = 2;
+
+        #endregion
     }
 }

@@ -115,7 +115,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
                 case Dokument.ID_TYPU_DOKUMENTU_PARAGON:
                     // A receipt without payment gets its own layout. Every other receipt is
                     // printed only when it has a value.
-                    if (dokument.IdPodtypuDokumentu == (int)Dokument.PodtypDokumentuEnum.PARAGON_BEZ_PLATNOSCI)
+                    if (dokument.IdPodtypuDokumentu == (int)DokumentyPodtypEnum.PARAGON_BEZPLATNY)
                     {
                         dokXR = new DokumentXR_ParagonBezplatny(dokument, wzorzec);
                     }
@@ -405,11 +405,11 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
             {
                 string opisDoPozycji = "";
                 string pattern = "";
-                if (pozycja.Typ == DokumentPozycja.POZYCJA_TYP_BILET)
+                if (pozycja.Typ == (int)TypPozycjiDokumentu.Bilet)
                 {
                     pattern = this.WzorzecDokumentu.GetValueDlaPozycji("pozycje", "pozycje_opisy", "wzorzec_bilet");
                 }
-                else if (pozycja.Typ == DokumentPozycja.POZYCJA_TYP_ABONAMENT)
+                else if (pozycja.Typ == (int)TypPozycjiDokumentu.BiletAbonamentowy)
                 {
                     pattern = this.WzorzecDokumentu.GetValueDlaPozycji("pozycje", "pozycje_opisy", "wzorzec_biletabonament");
                 }
