@@ -1,72 +1,69 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
-using System.Xml.Serialization;
 
 namespace AlraRel.iKSORIS.Common.PIU.BenefitKasa
 {
+    // Data classes of the "benefit-kasa" SOAP service (namespace iksoris.benefit.kasa) shared by the Old and New
+    // proxies and IPiuKasaService; the proxies only pass them through (arrays and casts of the call results).
+
     /// <summary>
-    /// Data of the benefit-kasa SOAP service (namespace iksoris.benefit.kasa), shared by the Old and
-    /// New proxies and by IPiuKasaService.
+    /// Wynik wywołania usługi
     /// </summary>
-    [Serializable]
-    [XmlType(Namespace = "iksoris.benefit.kasa")]
     public class Wynik
     {
     }
 
-    [Serializable]
-    [XmlType(Namespace = "iksoris.benefit.kasa")]
+    /// <summary>
+    /// Wynik sprawdzenia voucherów
+    /// </summary>
+    public class WynikData
+    {
+    }
+
+    /// <summary>
+    /// Wynik realizacji koszyka
+    /// </summary>
+    public class WynikRealizuj
+    {
+    }
+
+    /// <summary>
+    /// Voucher zwrócony przez sprawdzenie kodów
+    /// </summary>
     public class Voucher
     {
     }
 
-    [Serializable]
-    [XmlType(Namespace = "iksoris.benefit.kasa")]
+    /// <summary>
+    /// Kod vouchera do sprawdzenia
+    /// </summary>
     public class KodVoucher
     {
     }
 
-    [Serializable]
-    [XmlType(Namespace = "iksoris.benefit.kasa")]
+    /// <summary>
+    /// Miejsce nienumerowane do zablokowania dla terminu
+    /// </summary>
     public class MiejsceNienumerowane
     {
     }
 
-    [Serializable]
-    [XmlType(Namespace = "iksoris.benefit.kasa")]
+    /// <summary>
+    /// Miejsce z przypisanymi kodami voucherów (realizacja koszyka)
+    /// </summary>
     public class MiejsceZKodamiVoucherow
     {
     }
 
     /// <summary>
-    /// voucherSprawdz: the result and the vouchers found.
+    /// Zakończenie asynchronicznego wywołania usługi: wyniki wywołania (pierwszy - Wynik)
     /// </summary>
-    public class WynikData
+    public class BenefitKasaCompletedEventArgs : AsyncCompletedEventArgs
     {
-        public Wynik Wynik { get; set; }
-        public List<Voucher> Vouchery { get; set; }
-    }
+        private readonly object[] results;
 
-    /// <summary>
-    /// koszykZrealizuj: the result and the order's identifiers.
-    /// </summary>
-    public class WynikRealizuj
-    {
-        public Wynik Wynik { get; set; }
-        public string Identyfikator { get; set; }
-        public string IdentyfikatorZewnetrzny { get; set; }
-    }
-
-    /// <summary>
-    /// Completed call of a proxy method; the first result is the Wynik.
-    /// </summary>
-    public class WynikCompletedEventArgs : AsyncCompletedEventArgs
-    {
-        private object[] results;
-
-        internal WynikCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) :
-            base(exception, cancelled, userState)
+        public BenefitKasaCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
+            : base(exception, cancelled, userState)
         {
             this.results = results;
         }
@@ -81,33 +78,39 @@ namespace AlraRel.iKSORIS.Common.PIU.BenefitKasa
         }
     }
 
-    public class polaczenieTestCompletedEventArgs : WynikCompletedEventArgs
+    public class polaczenieTestCompletedEventArgs : BenefitKasaCompletedEventArgs
     {
-        internal polaczenieTestCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
+        public polaczenieTestCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
+            : base(results, exception, cancelled, userState) { }
     }
 
-    public class miejsceNumerowaneZablokujDlaTerminuCompletedEventArgs : WynikCompletedEventArgs
+    public class miejsceNumerowaneZablokujDlaTerminuCompletedEventArgs : BenefitKasaCompletedEventArgs
     {
-        internal miejsceNumerowaneZablokujDlaTerminuCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
+        public miejsceNumerowaneZablokujDlaTerminuCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
+            : base(results, exception, cancelled, userState) { }
     }
 
-    public class miejsceNienumerowaneZablokujDlaTerminuCompletedEventArgs : WynikCompletedEventArgs
+    public class miejsceNienumerowaneZablokujDlaTerminuCompletedEventArgs : BenefitKasaCompletedEventArgs
     {
-        internal miejsceNienumerowaneZablokujDlaTerminuCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
+        public miejsceNienumerowaneZablokujDlaTerminuCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
+            : base(results, exception, cancelled, userState) { }
     }
 
-    public class voucherSprawdzCompletedEventArgs : WynikCompletedEventArgs
+    public class voucherSprawdzCompletedEventArgs : BenefitKasaCompletedEventArgs
     {
-        internal voucherSprawdzCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
+        public voucherSprawdzCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
+            : base(results, exception, cancelled, userState) { }
     }
 
-    public class koszykZrealizujCompletedEventArgs : WynikCompletedEventArgs
+    public class koszykZrealizujCompletedEventArgs : BenefitKasaCompletedEventArgs
     {
-        internal koszykZrealizujCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
+        public koszykZrealizujCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
+            : base(results, exception, cancelled, userState) { }
     }
 
-    public class koszykWyczyscCompletedEventArgs : WynikCompletedEventArgs
+    public class koszykWyczyscCompletedEventArgs : BenefitKasaCompletedEventArgs
     {
-        internal koszykWyczyscCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
+        public koszykWyczyscCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
+            : base(results, exception, cancelled, userState) { }
     }
 }
