@@ -1,69 +1,72 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Xml.Serialization;
 
 namespace AlraRel.iKSORIS.Common.PIU.BenefitKasa
 {
-    // Data classes of the "benefit-kasa" SOAP service (namespace iksoris.benefit.kasa) shared by the Old and New
-    // proxies and IPiuKasaService; the proxies only pass them through (arrays and casts of the call results).
-
     /// <summary>
-    /// Wynik wywołania usługi
+    /// Data of the benefit-kasa SOAP service (namespace iksoris.benefit.kasa), shared by the Old and
+    /// New proxies and by IPiuKasaService.
     /// </summary>
+    [Serializable]
+    [XmlType(Namespace = "iksoris.benefit.kasa")]
     public class Wynik
     {
     }
 
-    /// <summary>
-    /// Wynik sprawdzenia voucherów
-    /// </summary>
-    public class WynikData
-    {
-    }
-
-    /// <summary>
-    /// Wynik realizacji koszyka
-    /// </summary>
-    public class WynikRealizuj
-    {
-    }
-
-    /// <summary>
-    /// Voucher zwrócony przez sprawdzenie kodów
-    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = "iksoris.benefit.kasa")]
     public class Voucher
     {
     }
 
-    /// <summary>
-    /// Kod vouchera do sprawdzenia
-    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = "iksoris.benefit.kasa")]
     public class KodVoucher
     {
     }
 
-    /// <summary>
-    /// Miejsce nienumerowane do zablokowania dla terminu
-    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = "iksoris.benefit.kasa")]
     public class MiejsceNienumerowane
     {
     }
 
-    /// <summary>
-    /// Miejsce z przypisanymi kodami voucherów (realizacja koszyka)
-    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = "iksoris.benefit.kasa")]
     public class MiejsceZKodamiVoucherow
     {
     }
 
     /// <summary>
-    /// Zakończenie asynchronicznego wywołania usługi: wyniki wywołania (pierwszy - Wynik)
+    /// voucherSprawdz: the result and the vouchers found.
     /// </summary>
-    public class BenefitKasaCompletedEventArgs : AsyncCompletedEventArgs
+    public class WynikData
     {
-        private readonly object[] results;
+        public Wynik Wynik { get; set; }
+        public List<Voucher> Vouchery { get; set; }
+    }
 
-        public BenefitKasaCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
-            : base(exception, cancelled, userState)
+    /// <summary>
+    /// koszykZrealizuj: the result and the order's identifiers.
+    /// </summary>
+    public class WynikRealizuj
+    {
+        public Wynik Wynik { get; set; }
+        public string Identyfikator { get; set; }
+        public string IdentyfikatorZewnetrzny { get; set; }
+    }
+
+    /// <summary>
+    /// Completed call of a proxy method; the first result is the Wynik.
+    /// </summary>
+    public class WynikCompletedEventArgs : AsyncCompletedEventArgs
+    {
+        private object[] results;
+
+        internal WynikCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) :
+            base(exception, cancelled, userState)
         {
             this.results = results;
         }
@@ -78,39 +81,33 @@ namespace AlraRel.iKSORIS.Common.PIU.BenefitKasa
         }
     }
 
-    public class polaczenieTestCompletedEventArgs : BenefitKasaCompletedEventArgs
+    public class polaczenieTestCompletedEventArgs : WynikCompletedEventArgs
     {
-        public polaczenieTestCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
-            : base(results, exception, cancelled, userState) { }
+        internal polaczenieTestCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
     }
 
-    public class miejsceNumerowaneZablokujDlaTerminuCompletedEventArgs : BenefitKasaCompletedEventArgs
+    public class miejsceNumerowaneZablokujDlaTerminuCompletedEventArgs : WynikCompletedEventArgs
     {
-        public miejsceNumerowaneZablokujDlaTerminuCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
-            : base(results, exception, cancelled, userState) { }
+        internal miejsceNumerowaneZablokujDlaTerminuCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
     }
 
-    public class miejsceNienumerowaneZablokujDlaTerminuCompletedEventArgs : BenefitKasaCompletedEventArgs
+    public class miejsceNienumerowaneZablokujDlaTerminuCompletedEventArgs : WynikCompletedEventArgs
     {
-        public miejsceNienumerowaneZablokujDlaTerminuCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
-            : base(results, exception, cancelled, userState) { }
+        internal miejsceNienumerowaneZablokujDlaTerminuCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
     }
 
-    public class voucherSprawdzCompletedEventArgs : BenefitKasaCompletedEventArgs
+    public class voucherSprawdzCompletedEventArgs : WynikCompletedEventArgs
     {
-        public voucherSprawdzCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
-            : base(results, exception, cancelled, userState) { }
+        internal voucherSprawdzCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
     }
 
-    public class koszykZrealizujCompletedEventArgs : BenefitKasaCompletedEventArgs
+    public class koszykZrealizujCompletedEventArgs : WynikCompletedEventArgs
     {
-        public koszykZrealizujCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
-            : base(results, exception, cancelled, userState) { }
+        internal koszykZrealizujCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
     }
 
-    public class koszykWyczyscCompletedEventArgs : BenefitKasaCompletedEventArgs
+    public class koszykWyczyscCompletedEventArgs : WynikCompletedEventArgs
     {
-        public koszykWyczyscCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
-            : base(results, exception, cancelled, userState) { }
+        internal koszykWyczyscCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(results, exception, cancelled, userState) { }
     }
 }
