@@ -68,7 +68,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Kasa
 
             string query = queryBuilder.GetQuery(false);
 
-            return iDB.instance.Query(query, "master").Result;
+            return (DataSet)iDB.instance.Query(query, "master").Result;
         }
     }
 }

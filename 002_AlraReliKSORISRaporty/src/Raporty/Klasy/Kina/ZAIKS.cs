@@ -117,11 +117,11 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Kina
             // key or any other value counts as false.
             if (parameters.DBParams.ContainsKey("dystrybutorzy_cena") && parameters.DBParams.GetInteger("dystrybutorzy_cena", 1) == 2)
             {
-                dBQueryBuilder.SetParamValue("LiczWgCenDystrybutora", DBHelper.ParseBoolToDB(val: true));
+                dBQueryBuilder.SetParamValue("LiczWgCenDystrybutora", DBHelper.ParseBoolToDB(value: true));
             }
             else
             {
-                dBQueryBuilder.SetParamValue("LiczWgCenDystrybutora", DBHelper.ParseBoolToDB(val: false));
+                dBQueryBuilder.SetParamValue("LiczWgCenDystrybutora", DBHelper.ParseBoolToDB(value: false));
             }
             string query = dBQueryBuilder.GetQuery();
             return (DataSet)iDB.instance.Query(query, "ZAIKS").Result;
@@ -189,11 +189,11 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Kina
             }
             if (parameters.DBParams.ContainsKey("dystrybutorzy_cena") && parameters.DBParams.GetInteger("dystrybutorzy_cena", 1) == 2)
             {
-                dBQueryBuilder.SetParamValue("LiczWgCenDystrybutora", DBHelper.ParseBoolToDB(val: true));
+                dBQueryBuilder.SetParamValue("LiczWgCenDystrybutora", DBHelper.ParseBoolToDB(value: true));
             }
             else
             {
-                dBQueryBuilder.SetParamValue("LiczWgCenDystrybutora", DBHelper.ParseBoolToDB(val: false));
+                dBQueryBuilder.SetParamValue("LiczWgCenDystrybutora", DBHelper.ParseBoolToDB(value: false));
             }
             string query = dBQueryBuilder.GetQuery();
             return (DataSet)iDB.instance.Query(query, "ZAIKS").Result;

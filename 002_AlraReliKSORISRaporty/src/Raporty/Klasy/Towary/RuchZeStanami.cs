@@ -531,7 +531,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
 
             // The query runs on the "master" connection and the call blocks on Result until the
             // DataSet arrives.
-            return iDB.instance.Query(q, "master").Result;
+            return (DataSet)iDB.instance.Query(q, "master").Result;
         }
         public DataSet wykonajZapytanieOld(FilterData filtr)
         {
@@ -664,7 +664,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
 
             var q = query.GetQuery(false);
 
-            return iDB.instance.Query(q, "master").Result;
+            return (DataSet)iDB.instance.Query(q, "master").Result;
         }
     }
 }

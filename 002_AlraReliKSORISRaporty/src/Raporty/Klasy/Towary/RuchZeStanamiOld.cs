@@ -293,7 +293,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             string sSql = querybuilder.GetQuery(false);
             
             // Blocks until the query completes and returns the whole result as one DataSet.
-            return Common.Database.iDB.instance.Query(sSql, "master").Result;            
+            return (DataSet)Common.Database.iDB.instance.Query(sSql, "master").Result;            
         }
 
         /// <summary>
@@ -437,7 +437,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
 
             string sSql = querybuilder.GetQuery(false);
 
-            return Common.Database.iDB.instance.Query(sSql, "master").Result;
+            return (DataSet)Common.Database.iDB.instance.Query(sSql, "master").Result;
         }
 
         

@@ -236,7 +236,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
                 query.AppendOrderBy(SortSQL);
             }
             dataquery = query.GetQuery(false);
-            return iDB.instance.Query(dataquery, "master").Result;
+            return (DataSet)iDB.instance.Query(dataquery, "master").Result;
         }
     }
 }

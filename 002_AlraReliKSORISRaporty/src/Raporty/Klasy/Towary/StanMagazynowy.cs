@@ -313,9 +313,9 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             // The table names detail and master are the names that wykonajZapytanie(FilterData)
             // looks up when merging and relating the two results.
             if (szczegoly)
-                return iDB.instance.Query(query, "detail").Result;
+                return (DataSet)iDB.instance.Query(query, "detail").Result;
 
-            return iDB.instance.Query(query, "master").Result;
+            return (DataSet)iDB.instance.Query(query, "master").Result;
         }
     }
 }

@@ -280,10 +280,10 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             {
                 // Detail and master results are named differently so that Merge in the public
                 // wykonajZapytanie produces two separate tables.
-                var ds2 = iDB.instance.Query(qs, "detail").Result;
+                var ds2 = (DataSet)iDB.instance.Query(qs, "detail").Result;
                 return ds2;
             }
-            var ds = iDB.instance.Query(qs, "master").Result;
+            var ds = (DataSet)iDB.instance.Query(qs, "master").Result;
             return ds;
         }
     }

@@ -88,7 +88,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             PrepareSettings(filtr);
 
             string dataquery = GetSQLQuery(filtr);
-            return iDB.instance.Query(dataquery, "master").Result;
+            return (DataSet)iDB.instance.Query(dataquery, "master").Result;
         }
 
         public string GetSQLQuery(FilterData filtr)

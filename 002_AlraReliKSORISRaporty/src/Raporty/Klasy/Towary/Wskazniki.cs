@@ -117,7 +117,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             query = qb.GetQuery(false);
 
             // The result table is named "master", which is the name the chart reads it back by.
-            return iDB.instance.Query(query, "master").Result;
+            return (DataSet)iDB.instance.Query(query, "master").Result;
         }
         #endregion
 

@@ -246,7 +246,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
 
             string querySQL = queryBuilder.GetQuery(false);
 
-			var data = iDB.instance.Query(querySQL, "master").Result;
+			var data = (DataSet)iDB.instance.Query(querySQL, "master").Result;
 			return data;
 		}
     }

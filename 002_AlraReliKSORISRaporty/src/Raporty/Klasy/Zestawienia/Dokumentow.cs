@@ -579,7 +579,7 @@ group by dop_iddokumentu) as vat");
             // The "master" connection is used. Only the first result set is returned as the
             // DataSet.
             String sqlQuery = query.GetQuery(false);
-            return iDB.instance.Query(sqlQuery, "master").Result;
+            return (DataSet)iDB.instance.Query(sqlQuery, "master").Result;
         }
     }
 }

@@ -164,7 +164,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
 
             var sql = banquest.GetQuery(false);
 
-            return iDB.instance.Query(sql, "master").Result;
+            return (DataSet)iDB.instance.Query(sql, "master").Result;
         }
     }
 }

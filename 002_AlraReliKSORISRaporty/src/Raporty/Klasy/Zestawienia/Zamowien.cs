@@ -285,7 +285,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
             string query = dbquery.GetQuery();
             // Blocks on the asynchronous query result. The value is cast to DataSet, so any other
             // result type comes back as null.
-            return Common.Database.iDB.instance.Query(query).Result as System.Data.DataSet;
+            return Common.Database.iDB.instance.Query(query, "master").Result as System.Data.DataSet;
         }
     }
 }

@@ -465,12 +465,12 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
 
                 // The table name "detail" is what the relation and the report's detail band look
                 // up.
-                return iDB.instance.Query(query, "detail").Result;
+                return (DataSet)iDB.instance.Query(query, "detail").Result;
             }
             else
             {
                 // The table name "master" is what the primary key and relation code look up.
-                return iDB.instance.Query(query, "master").Result;
+                return (DataSet)iDB.instance.Query(query, "master").Result;
             }
         }
     }

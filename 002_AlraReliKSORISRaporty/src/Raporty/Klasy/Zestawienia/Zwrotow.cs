@@ -110,7 +110,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
             query.AppendFrom(" fr_zwroty_paragony(:DataZwrotuOd,:DataZwrotuDo,:Pracownicy,:Stanowiska,:FormyPlatnosci,:TypyZwrotow) ");
             SetParams(query, parameters);
             var src = query.GetQuery();
-            return iDB.instance.Query(src, "ZwrotyParagony").Result;
+            return (DataSet)iDB.instance.Query(src, "ZwrotyParagony").Result;
         }
         private DataSet getFaktury(FilterData parameters)
         {
@@ -118,7 +118,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
             query.AppendFrom(" fr_zwroty_faktury(:DataZwrotuOd,:DataZwrotuDo,:Pracownicy,:Stanowiska,:FormyPlatnosci,:TypyZwrotow) ");
             SetParams(query, parameters);
             var src = query.GetQuery();
-            return iDB.instance.Query(src, "ZwrotyFaktury").Result;
+            return (DataSet)iDB.instance.Query(src, "ZwrotyFaktury").Result;
         }
         private DataSet getBezplatne(FilterData parameters)
         {
@@ -128,7 +128,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
             query.AppendFrom(" fr_zwroty_bezplatnych(:DataZwrotuOd,:DataZwrotuDo,:Pracownicy,:Stanowiska,:TypyZwrotow) ");
             SetParams(query, parameters);
             var src = query.GetQuery();
-            return iDB.instance.Query(src, "ZwrotyBezplatne").Result;
+            return (DataSet)iDB.instance.Query(src, "ZwrotyBezplatne").Result;
         }
         private DataSet getVouchery(FilterData parameters)
         {
@@ -136,7 +136,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
             query.AppendFrom(" fr_zwroty_rv(:DataZwrotuOd,:DataZwrotuDo,:Pracownicy,:Stanowiska,:TypyZwrotow) ");
             SetParams(query, parameters);
             var src = query.GetQuery();
-            return iDB.instance.Query(src, "ZwrotyRV").Result;
+            return (DataSet)iDB.instance.Query(src, "ZwrotyRV").Result;
         }
         private DataSet getWZ(FilterData parameters)
         {
@@ -144,7 +144,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
             query.AppendFrom(" fr_zwroty_wz(:DataZwrotuOd,:DataZwrotuDo,:Pracownicy,:Stanowiska,:TypyZwrotow) ");
             SetParams(query, parameters);
             var src = query.GetQuery();
-            return iDB.instance.Query(src, "ZwrotyWZ").Result;
+            return (DataSet)iDB.instance.Query(src, "ZwrotyWZ").Result;
         }
         private DataSet getNoty(FilterData parameters)
         {
@@ -152,7 +152,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
             query.AppendFrom(" fr_zwroty_noty(:DataZwrotuOd,:DataZwrotuDo,:Pracownicy,:Stanowiska,:FormyPlatnosci,:TypyZwrotow) ");
             SetParams(query, parameters);
             var src = query.GetQuery();
-            return iDB.instance.Query(src, "ZwrotyNoty").Result;
+            return (DataSet)iDB.instance.Query(src, "ZwrotyNoty").Result;
         }
         /// <summary>
         /// Reads the sort, maps it to the date field each section sorts by, loads the sections the

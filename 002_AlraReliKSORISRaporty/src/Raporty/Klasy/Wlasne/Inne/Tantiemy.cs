@@ -424,7 +424,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Inne
                 querybuilder.AppendSelect("COALESCE(wta_wartosc/100,0) * COALESCE(roznica_brutto,0) as tantiemy_brutto");
 
                 query = querybuilder.GetQuery();
-                return iDB.instance.Query(query, "detail").Result;
+                return (DataSet)iDB.instance.Query(query, "detail").Result;
 
 
             }
@@ -457,7 +457,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Inne
                 querybuilder.AppendSelect("ROUND(SUM(COALESCE(wta_wartosc/100,0) * COALESCE(roznica_brutto,0))," + DokladnoscObliczen + ") as tantiemy_brutto");
 
                 query = querybuilder.GetQuery();
-                return iDB.instance.Query(query, "master").Result;
+                return (DataSet)iDB.instance.Query(query, "master").Result;
 
             }
         }

@@ -143,7 +143,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Rezerwacje
 
             string q = qb.GetQuery(false);
             // The table is named "master" because the report binds to that name.
-            return iDB.instance.Query(q, "master").Result;
+            return (DataSet)iDB.instance.Query(q, "master").Result;
         }
     }
 }

@@ -256,7 +256,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Sprzedaz
         {
             PrepareSettings(filtr);
             string Query = GetSQLQuery(filtr);
-            iDBResult<object> idbres = iDB.instance.Query(Query, "master");
+            DBResult idbres = iDB.instance.Query(Query, "master");
             return (DataSet)idbres.Result;
         }
 

@@ -125,7 +125,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Statystyczne
       string sql = querybuilder.GetQuery(false);
 
       //Pobierz dane z bazy
-      var results = iDB.instance.Query(sql, "master").Result;
+      var results = (DataSet)iDB.instance.Query(sql, "master").Result;
       return results;
     }
 

@@ -224,7 +224,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
             db.AppendJoin($"INNER JOIN ({innerSelectBonySprzedaz}) as dokumentsprzedaz ON dokumentsprzedaz.id_bonu = bon_id");
             // Only database version 57.4 or later also checks returns of voucher packages. The
             // branches differ only in that UNION.
-            if (Database.WersjaBazy.CheckMinimumVersion(57, 4))
+            if (Common.Database.WersjaBazy.CheckMinimumVersion(57, 4))
                 db.AppendJoin(@"LEFT JOIN
                 (
 	                select distinct on (bon_id) bon_id as id_bonu,t_dokumenty.dok_id as id_dokumentu_zwrotu 
@@ -313,13 +313,13 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
             {
                 // The same SQL serves both modes; only the result name passed to Query differs.
                 // The public override always asks for the master result.
-                var detailresult = Database.iDB.instance.Query(query, "detail");
-                return detailresult.Result;
+                var detailresult = Common.Database.iDB.instance.Query(query, "detail");
+                return (DataSet)detailresult.Result;
             }
 
 
-            var masterresult = Database.iDB.instance.Query(query, "master");
-            return masterresult.Result;
+            var masterresult = Common.Database.iDB.instance.Query(query, "master");
+            return (DataSet)masterresult.Result;
         }
         public Niewykorzystane()
         {

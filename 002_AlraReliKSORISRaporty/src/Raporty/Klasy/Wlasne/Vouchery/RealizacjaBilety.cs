@@ -115,7 +115,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
                 qbpodzapytanie.AppendWhere("$$$" + key + "$$$");
             }
             //jeżeli baza jest dobrej wersji naliczamy voucherny dołączone do pkaietów vourcherow w szukanych terminach
-            if(Database.WersjaBazy.CheckMinimumVersion(57,4))
+            if(Common.Database.WersjaBazy.CheckMinimumVersion(57,4))
             {
                 DBQueryBuilder qbpodzapytaniepakiety = new DBQueryBuilder();
                 qbpodzapytaniepakiety.UseNewLine = true;
@@ -238,9 +238,9 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
             //Zwracanie danych
             if (szczegoly)
             {
-                return iDB.instance.Query(q, "detail").Result;
+                return (DataSet)iDB.instance.Query(q, "detail").Result;
             }
-            return iDB.instance.Query(q, "master").Result;
+            return (DataSet)iDB.instance.Query(q, "master").Result;
         }
     } 
 }

@@ -220,7 +220,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
             string query = querybuilder.GetQuery(false);
             // The result table is named detail or master by the flag, which the report uses to
             // bind the data.
-            return iDB.instance.Query(query, szczegoly ? "detail" : "master").Result;
+            return (DataSet)iDB.instance.Query(query, szczegoly ? "detail" : "master").Result;
         }
 
     }

@@ -196,7 +196,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki
                 }
                 else
                 {
-                    AddDataBindCellTotalRunning(summaryTableRow, kolumna.DataField, kolumna.Format, Style_SummaryData, kolumna.TextAlign, kolumna.Width, kolumna.Name, kolumna.SummaryFunc);
+                    AddDataBindCellTotalRunning(summaryTableRow, kolumna.DataField, kolumna.Format, Style_SummaryData, kolumna.TextAlign, kolumna.Width, kolumna.Name, kolumna.SummaryFunc, -1);
                 }
             }
             // The "SUMA" label cell absorbs the width left over by the summed columns.
