@@ -587,7 +587,7 @@ namespace AlraRel.iKSORIS.Raporty
             }
             catch (Exception exc)
             {
-                var iexc = new iKsorisException("Błąd podczas ładowania raportu", "Błąd podczas ładowania raportu", exc, null);
+                var iexc = new iKsorisException("Błąd podczas ładowania raportu", "Błąd podczas ładowania raportu", exc);
                 iexc.log();
                 iexc.Show(this);
             }
@@ -678,7 +678,7 @@ namespace AlraRel.iKSORIS.Raporty
             }
             catch (Exception exc)
             {
-                iKsorisException iexc = new iKsorisException("Błąd w oknie przeglądu dokumentów", "Błąd w oknie przeglądu dokumentów", exc, null);
+                iKsorisException iexc = new iKsorisException("Błąd w oknie przeglądu dokumentów", "Błąd w oknie przeglądu dokumentów", exc);
                 iexc.log();
                 iexc.Show(this);
             }

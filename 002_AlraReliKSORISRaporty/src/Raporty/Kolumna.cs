@@ -75,7 +75,6 @@ namespace AlraRel.iKSORIS.Raporty.Raporty
                         return XR_BaseRaport.MONEY_FORMAT;
                     case FieldType.Int16:
                     case FieldType.Int32:
-                    case FieldType.Int64:
                         return XR_BaseRaport.INTEGER_FORMAT;
                     default:
                         return string.Empty;
@@ -101,7 +100,6 @@ namespace AlraRel.iKSORIS.Raporty.Raporty
                     case FieldType.Float:
                     case FieldType.Int16:
                     case FieldType.Int32:
-                    case FieldType.Int64:
                         return TextAlignment.MiddleRight;
                     default:
                         return TextAlignment.MiddleLeft;

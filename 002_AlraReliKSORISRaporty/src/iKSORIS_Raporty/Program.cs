@@ -389,7 +389,7 @@ namespace iKSORIS_Raporty
             }
             catch (Exception e)
             {
-                iKsorisException ex = new iKsorisException("Błąd ładowania tłumaczeń", e.Message, e, null);
+                iKsorisException ex = new iKsorisException("Błąd ładowania tłumaczeń", e.Message, e);
                 ex.log();
                 throw ex;
             }

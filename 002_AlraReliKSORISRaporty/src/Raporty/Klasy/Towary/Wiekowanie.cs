@@ -127,9 +127,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             queryPartia.AppendSelect("partia.top_ilosc as ilosc");
             queryPartia.AppendFrom("t_towarymagazynypartie partia");
             queryPartia.AppendJoin("inner join t_towarymagazynypartie partia_pierwotna on partia.top_idpierwotnejpartii = partia_pierwotna.top_id");
-            queryPartia
-                .AppendJoin("inner join t_towary ON partia.top_idtowaru = tow_id")
-                .AppendJoin("inner join t_magazyny ON partia.top_idmagazynu = mag_id");
+            queryPartia.AppendJoin("inner join t_towary ON partia.top_idtowaru = tow_id");
+            queryPartia.AppendJoin("inner join t_magazyny ON partia.top_idmagazynu = mag_id");
             // Batch inflows up to and including the chosen day.
             queryPartia.AppendWhere("date(partia.top_datadokumentu) <= date(" + DBHelper.ParseDateToDB(data_magazyn) + ")");
 
@@ -141,11 +140,10 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             // rows that UNION would merge.
             queryRozchod.AppendSelect("-1 * tor_ilosc");
             queryRozchod.AppendFrom("t_towarymagazynyrozchody");
-            queryRozchod
-                .AppendJoin("inner join t_towarymagazynypartie partia ON partia.top_id = tor_idpartii")
-                .AppendJoin("inner join t_towarymagazynypartie partia_pierwotna ON partia.top_idpierwotnejpartii = partia_pierwotna.top_id")
-                .AppendJoin("inner join t_towary ON tor_idtowaru = tow_id")
-                .AppendJoin("inner join t_magazyny ON tor_idmagazynu = mag_id");
+            queryRozchod.AppendJoin("inner join t_towarymagazynypartie partia ON partia.top_id = tor_idpartii");
+            queryRozchod.AppendJoin("inner join t_towarymagazynypartie partia_pierwotna ON partia.top_idpierwotnejpartii = partia_pierwotna.top_id");
+            queryRozchod.AppendJoin("inner join t_towary ON tor_idtowaru = tow_id");
+            queryRozchod.AppendJoin("inner join t_magazyny ON tor_idmagazynu = mag_id");
 
             // An outflow counts only when both its batch and the outflow itself are dated on or
             // before the chosen day.
@@ -164,19 +162,16 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             // Value uses the net price of the joined batch, which is the original one.
             querySuma.AppendSelect("sum(pod.ilosc * top_cenanetto) as wartosc_netto");
             querySuma.AppendFrom(wyrazenie);
-            querySuma
-                .AppendJoin("INNER JOIN t_towarymagazynypartie ON pod.idpartii = top_id")
-                .AppendWhere("pod.ilosc <>0");
+            querySuma.AppendJoin("INNER JOIN t_towarymagazynypartie ON pod.idpartii = top_id");
+            querySuma.AppendWhere("pod.ilosc <>0");
             querySuma.AppendGroupBy("pod.idpartii, pod.idtowaru, pod.idmagazynu,top_id,top_datadokumentu,top_ilosc");
 
-            query
-                .AppendFrom("(" + querySuma.GetQuery(false) + ") pod2")
-                .AppendJoin("INNER JOIN t_towarymagazynypartie ON pod2.idpartii = t_towarymagazynypartie.top_id");
+            query.AppendFrom("(" + querySuma.GetQuery(false) + ") pod2");
+            query.AppendJoin("INNER JOIN t_towarymagazynypartie ON pod2.idpartii = t_towarymagazynypartie.top_id");
             AppendStandardJoin(query, "towar", JOIN_TYPE.INNER, "pod2.idtowaru = tow_id");
-            query
-                .AppendJoin("INNER JOIN t_magazyny ON pod2.idmagazynu = mag_id")
-                .AppendJoin("LEFT JOIN t_dokumenty ON t_towarymagazynypartie.top_iddokumentu = dok_id")
-                .AppendJoin("LEFT JOIN t_towarymagazynywiekowanie wiekowanie ON " +
+            query.AppendJoin("INNER JOIN t_magazyny ON pod2.idmagazynu = mag_id");
+            query.AppendJoin("LEFT JOIN t_dokumenty ON t_towarymagazynypartie.top_iddokumentu = dok_id");
+            query.AppendJoin("LEFT JOIN t_towarymagazynywiekowanie wiekowanie ON " +
                                        " tmw_aktywny = TRUE AND (date(" + DBHelper.ParseDateToDB(data_magazyn) + ")- date(pod2.top_datadokumentu))  BETWEEN tmw_dni_od AND tmw_dni_do");
 
             string filterTS = "";

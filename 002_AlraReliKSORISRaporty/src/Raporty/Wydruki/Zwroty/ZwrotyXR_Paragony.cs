@@ -34,7 +34,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Zwroty
                 TextAlignment = TextAlignment.MiddleCenter,
             };
             labelTytul.WidthF = this.PageUsableWidth;
-            labelTytul.TopF = GetCurrentTop(Band: this._ReportHeaderBand);
+            labelTytul.TopF = GetCurrentTop(band: this._ReportHeaderBand);
             labelTytul.HeightF = 30;
             _ReportHeaderBand.Controls.Add(labelTytul);
 
@@ -155,15 +155,15 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Zwroty
             // Alternate groups take the even-row style to separate neighbouring returns.
             groupHeaderBand.EvenStyleName = "Style_TableData_EvenRow";
 
-            AddDataBindCellCalculated(details_tableRow, string.Empty, FieldType.String, Style: Style_TableData, TextAlignment: TextAlignment.MiddleLeft, Width: szerokosci["oryginal"], ColumnName: "oryginal", GetValue: GetOryginalValue).Multiline = true;
-            AddDataBindCellCalculated(details_tableRow, string.Empty, FieldType.String, Style: Style_TableData, TextAlignment: TextAlignment.MiddleLeft, Width: szerokosci["zwrot"], ColumnName: "zwrot", GetValue: GetZwrotValue).Multiline = true;
-            AddDataBindCell(details_tableRow, "pracownik", string.Empty, Style: Style_TableData, TextAlignment: TextAlignment.MiddleRight, szerokosci["kasjer"]);
-            AddDataBindCell(details_tableRow, "stanowisko", string.Empty, Style: Style_TableData, TextAlignment: TextAlignment.MiddleRight, szerokosci["stanowisko"]);
-            AddDataBindCell(details_tableRow, "forma_platnosci_zwrotu", string.Empty, Style: Style_TableData, TextAlignment: TextAlignment.MiddleRight, szerokosci["formaplatnosci"]);
-            AddDataBindCell(details_tableRow, "wartosc", string.Empty, Style: Style_TableData, TextAlignment: TextAlignment.MiddleRight, szerokosci["wartosc"]);
-            AddDataBindCell(details_tableRow, "wartosc_netto", string.Empty, Style: Style_TableData, TextAlignment: TextAlignment.MiddleRight, szerokosci["wartosc_netto"]);
-            AddDataBindCell(details_tableRow, "wartosc_vat", string.Empty, Style: Style_TableData, TextAlignment: TextAlignment.MiddleRight, szerokosci["wartosc_vat"]);
-            AddDataBindCell(details_tableRow, "bilans", string.Empty, Style: Style_TableData, TextAlignment: TextAlignment.MiddleRight, szerokosci["bilans"]);
+            AddDataBindCellCalculated(details_tableRow, string.Empty, FieldType.String, format: string.Empty, styl: Style_TableData, alignment: TextAlignment.MiddleLeft, width: szerokosci["oryginal"], nazwa: "oryginal", getValueEvent: GetOryginalValue).Multiline = true;
+            AddDataBindCellCalculated(details_tableRow, string.Empty, FieldType.String, format: string.Empty, styl: Style_TableData, alignment: TextAlignment.MiddleLeft, width: szerokosci["zwrot"], nazwa: "zwrot", getValueEvent: GetZwrotValue).Multiline = true;
+            AddDataBindCell(details_tableRow, "pracownik", string.Empty, styl: Style_TableData, alignment: TextAlignment.MiddleRight, szerokosci["kasjer"]);
+            AddDataBindCell(details_tableRow, "stanowisko", string.Empty, styl: Style_TableData, alignment: TextAlignment.MiddleRight, szerokosci["stanowisko"]);
+            AddDataBindCell(details_tableRow, "forma_platnosci_zwrotu", string.Empty, styl: Style_TableData, alignment: TextAlignment.MiddleRight, szerokosci["formaplatnosci"]);
+            AddDataBindCell(details_tableRow, "wartosc", string.Empty, styl: Style_TableData, alignment: TextAlignment.MiddleRight, szerokosci["wartosc"]);
+            AddDataBindCell(details_tableRow, "wartosc_netto", string.Empty, styl: Style_TableData, alignment: TextAlignment.MiddleRight, szerokosci["wartosc_netto"]);
+            AddDataBindCell(details_tableRow, "wartosc_vat", string.Empty, styl: Style_TableData, alignment: TextAlignment.MiddleRight, szerokosci["wartosc_vat"]);
+            AddDataBindCell(details_tableRow, "bilans", string.Empty, styl: Style_TableData, alignment: TextAlignment.MiddleRight, szerokosci["bilans"]);
 
 
             details_tableRow.SetColumnFill("oryginal", 0);
@@ -181,7 +181,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Zwroty
             groupHeaderBand.EvenStyleName = "Style_TableData_EvenRow";
 
             // Width 0 plus column fill lets the comment take the whole row width.
-            AddDataBindCell(komentarz_tableRow, "komentarz", string.Empty, Style: Style_TableData, TextAlignment: TextAlignment.MiddleLeft, 0, ColumnName: "komentarz");
+            AddDataBindCell(komentarz_tableRow, "komentarz", string.Empty, styl: Style_TableData, alignment: TextAlignment.MiddleLeft, 0, nazwa: "komentarz");
 
 
             komentarz_tableRow.SetColumnFill("komentarz", 0);
@@ -211,13 +211,13 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Zwroty
 
             // Indents the item lines beneath their return row.
             AddWciecieCell(tableRow1, 1);
-            AddDataBindCell(tableRow1, "pozycja", string.Empty, Style: Style_TableData, TextAlignment: TextAlignment.MiddleLeft, 0, ColumnName: "pozycja");
+            AddDataBindCell(tableRow1, "pozycja", string.Empty, styl: Style_TableData, alignment: TextAlignment.MiddleLeft, 0, nazwa: "pozycja");
             // The quantity cells reuse sums of money-column widths, so the item row spans the same
             // width as the columns above: 70 + 60 = 130 for the original quantity.
-            AddDataBindCell(tableRow1, "ilosc_na_oryginale", "Na oryginale: " + ILOSC_FORMAT, Style: Style_TableData, TextAlignment: TextAlignment.MiddleRight
+            AddDataBindCell(tableRow1, "ilosc_na_oryginale", "Na oryginale: " + ILOSC_FORMAT, styl: Style_TableData, alignment: TextAlignment.MiddleRight
                , szerokosci["wartosc_netto"] + szerokosci["wartosc_vat"]);
             // 80 + 60 = 140 for the returned quantity.
-            AddDataBindCell(tableRow1, "ilosc_zwroconych", "Zwrócone: " + ILOSC_FORMAT, Style: Style_TableData, TextAlignment: TextAlignment.MiddleRight
+            AddDataBindCell(tableRow1, "ilosc_zwroconych", "Zwrócone: " + ILOSC_FORMAT, styl: Style_TableData, alignment: TextAlignment.MiddleRight
                 , szerokosci["bilans"] + szerokosci["wartosc_vat"]);
 
 
@@ -240,10 +240,10 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Zwroty
             AddDataCell(rozliczenie_tableRow, "{^suma}".Translate("SUMA"), Style_SummaryData, TextAlignment.MiddleRight, 0, "razem");
             // Sums run over the whole report; each return's values repeat on all its item rows, so
             // these totals count per data row, not per return.
-            AddDataBindCellTotalRunning(rozliczenie_tableRow, "wartosc", MONEY_FORMAT, Style_SummaryData, TextAlignment.MiddleRight, ColumnName: "wartosc_oryginalu", Summaryfunc: DevExpress.XtraReports.UI.SummaryFunc.Sum, TotalRunningIndex: 1, Width: szerokosci["wartosc"]);
-            AddDataBindCellTotalRunning(rozliczenie_tableRow, "wartosc_netto", MONEY_FORMAT, Style_SummaryData, TextAlignment.MiddleRight, ColumnName: "wartosc_netto_oryginalu", Summaryfunc: DevExpress.XtraReports.UI.SummaryFunc.Sum, TotalRunningIndex: 1, Width: szerokosci["wartosc_netto"]);
-            AddDataBindCellTotalRunning(rozliczenie_tableRow, "wartosc_vat", MONEY_FORMAT, Style_SummaryData, TextAlignment: TextAlignment.MiddleRight, ColumnName: "wartosc_vat_oryginalu", Summaryfunc: DevExpress.XtraReports.UI.SummaryFunc.Sum, TotalRunningIndex: 1, Width: szerokosci["wartosc_vat"]);
-            AddDataBindCellTotalRunning(rozliczenie_tableRow, "bilans", MONEY_FORMAT, Style_SummaryData, TextAlignment: TextAlignment.MiddleRight, ColumnName: "bilans", Summaryfunc: DevExpress.XtraReports.UI.SummaryFunc.Sum, TotalRunningIndex: 1, Width: szerokosci["bilans"]);
+            AddDataBindCellTotalRunning(rozliczenie_tableRow, "wartosc", MONEY_FORMAT, Style_SummaryData, TextAlignment.MiddleRight, nazwa: "wartosc_oryginalu", summaryFunc: DevExpress.XtraReports.UI.SummaryFunc.Sum, groupLevel: 1, width: szerokosci["wartosc"]);
+            AddDataBindCellTotalRunning(rozliczenie_tableRow, "wartosc_netto", MONEY_FORMAT, Style_SummaryData, TextAlignment.MiddleRight, nazwa: "wartosc_netto_oryginalu", summaryFunc: DevExpress.XtraReports.UI.SummaryFunc.Sum, groupLevel: 1, width: szerokosci["wartosc_netto"]);
+            AddDataBindCellTotalRunning(rozliczenie_tableRow, "wartosc_vat", MONEY_FORMAT, Style_SummaryData, alignment: TextAlignment.MiddleRight, nazwa: "wartosc_vat_oryginalu", summaryFunc: DevExpress.XtraReports.UI.SummaryFunc.Sum, groupLevel: 1, width: szerokosci["wartosc_vat"]);
+            AddDataBindCellTotalRunning(rozliczenie_tableRow, "bilans", MONEY_FORMAT, Style_SummaryData, alignment: TextAlignment.MiddleRight, nazwa: "bilans", summaryFunc: DevExpress.XtraReports.UI.SummaryFunc.Sum, groupLevel: 1, width: szerokosci["bilans"]);
             rozliczenie_tableRow.SetColumnFill("razem", 0);
 
             tableRozliczenie.EndInit();

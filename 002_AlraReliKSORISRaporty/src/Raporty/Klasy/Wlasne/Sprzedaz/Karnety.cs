@@ -164,9 +164,9 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Sprzedaz
             querybuilder.AppendJoin("LEFT JOIN t_rabaty ON rab_id = dop_idrabatu");
 
             AppendStandardJoin(querybuilder, "dokument", JOIN_TYPE.INNER, "dop_iddokumentu = dok_id");
-            AppendStandardJoin(querybuilder, "dokument_kontrahent");
-            AppendStandardJoin(querybuilder, "dokument_odbiorca");
-            AppendStandardJoin(querybuilder, "dokument_klient");
+            AppendStandardJoin(querybuilder, "dokument_kontrahent", JOIN_TYPE.LEFT);
+            AppendStandardJoin(querybuilder, "dokument_odbiorca", JOIN_TYPE.LEFT);
+            AppendStandardJoin(querybuilder, "dokument_klient", JOIN_TYPE.LEFT);
             // The price list position join is INNER, so only lines tied to a price list position
             // appear in the report.
             AppendStandardJoin(querybuilder, "pozycjacennika", JOIN_TYPE.INNER, "cpo_id = dop_idpozycjicennika");
