@@ -127,7 +127,7 @@ namespace AlraRel.iKSORIS.Common.Controls
         {
             // Only ERROR is shown in red; every other exception type falls through to the yellow
             // warning.
-            if (ex.Typ == ExceptionTyp.ERROR)
+            if (ex.Typ == iKsorisException.iKsorisExceptionType.ERROR)
                 ShowError(ex.UserMessage);
             else
                 ShowWarning(ex.UserMessage);

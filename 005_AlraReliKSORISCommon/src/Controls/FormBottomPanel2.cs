@@ -204,7 +204,7 @@ namespace AlraRel.iKSORIS.Common.Controls
             {
                 message = ex.TranslationInfo.UserMessageTranslated;
             }
-            if (ex.Typ == ExceptionTyp.Error)
+            if (ex.Typ == iKsorisException.iKsorisExceptionType.ERROR)
                 this.ShowError(message);
             else
                 this.ShowWarning(message);

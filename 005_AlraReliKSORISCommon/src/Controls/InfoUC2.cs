@@ -82,7 +82,7 @@ namespace AlraRel.iKSORIS.Common.Controls
         public void ShowException(iKsorisException ex)
         {
             // Any type other than Blad is shown as a yellow warning.
-            if (ex.Typ == iKsorisException.TypEnum.Blad)
+            if (ex.Typ == iKsorisException.iKsorisExceptionType.ERROR)
             {
                 ShowError(ex.UserMessage);
             }

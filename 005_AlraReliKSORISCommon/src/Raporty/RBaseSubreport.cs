@@ -116,7 +116,7 @@ namespace AlraRel.iKSORIS.Common.Raporty
             });
         }
 
-        public XRTableCell AddHeaderCell(XRTableRow row,string value, XRControlStyle styl,TextAlignment alignment,float width)
+        public XRTableCell AddHeaderCell(XRTableRow row,string value, XRControlStyle styl,TextAlignment alignment,float width = 0f)
         {
             XRTableCell cell = new XRTableCell();
             cell.Text = value;
@@ -140,7 +140,7 @@ namespace AlraRel.iKSORIS.Common.Raporty
         }
 
 
-        public XRTableCell AddDataCell(XRTableRow row,string value, XRControlStyle styl,TextAlignment alignment, float width)
+        public XRTableCell AddDataCell(XRTableRow row,string value, XRControlStyle styl,TextAlignment alignment, float width = 0f)
         {
             XRTableCell cell = new XRTableCell();
             // A null value leaves the cell text unset. The overload that takes a name assigns it
@@ -174,7 +174,7 @@ namespace AlraRel.iKSORIS.Common.Raporty
             return cell;
         }
 
-        public XRTableCell AddDataBindCell(XRTableRow row, string bindingField, string format, XRControlStyle styl, TextAlignment alignment, float width)
+        public XRTableCell AddDataBindCell(XRTableRow row, string bindingField, string format, XRControlStyle styl, TextAlignment alignment, float width = 0f)
         {
             XRTableCell cell = new XRTableCell();
             // Binds against whatever DataSource holds at this call. Assign the data source before
@@ -208,7 +208,7 @@ namespace AlraRel.iKSORIS.Common.Raporty
         /// binding and summary settings, and the cell copies the label's result in BeforePrint.
         /// </summary>
         public XRTableCell AddDataBindCellSummary(XRTableRow row, string bindingField, string format, XRControlStyle styl, TextAlignment alignment, float width, string nazwa,
-            SummaryRunning summaryRunning, SummaryFunc summaryFunc, string summaryFormat)
+            SummaryRunning summaryRunning, SummaryFunc summaryFunc, string summaryFormat = "")
         {
             XRTableCell cell = new XRTableCell();            
             cell.Styles.Style = styl;

@@ -6,6 +6,7 @@ using System.Linq;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Exceptions;
+using AlraRel.iKSORIS.Common.XtraReports;
 
 namespace AlraRel.iKSORIS.Common.Raporty
 {

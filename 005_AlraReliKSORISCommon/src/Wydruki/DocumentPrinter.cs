@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DevExpress.XtraReports.UI;
 using AlraRel.iKSORIS.Common.Dokumenty;
+using AlraRel.iKSORIS.Common.Raporty;
 using AlraRel.iKSORIS.Common.Wydruki.Dokumenty;
 using AlraRel.iKSORIS.Common.Wydruki.DokumentyLinePrinter;
 using AlraRel.IKSORIS.Printers;

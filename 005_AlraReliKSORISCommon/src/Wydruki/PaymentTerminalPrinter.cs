@@ -1,4 +1,4 @@
-using PaymentTerminalDesktop.PaymentGatewayFactory;
+using static PaymentTerminalDesktop.PaymentGatewayFactory;
 using AlraRel.iKSORIS.Common.Wydruki.PotwierdzenieTransakcji.LinePrinter;
 using AlraRel.iKSORIS.Common.Wydruki.RaportyTransakcji.LinePrinter;
 using AlraRel.iKSORIS.Common.Transakcje;

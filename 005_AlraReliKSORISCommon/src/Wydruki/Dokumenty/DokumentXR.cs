@@ -112,10 +112,10 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
             DokumentXR dokXR = null;
             switch (dokument.IdTypuDokumentu)
             {
-                case Dokument.ID_TYPU_DOKUMENTU_PARAGON:
+                case (int)DokumentyTypEnum.PARAGON:
                     // A receipt without payment gets its own layout. Every other receipt is
                     // printed only when it has a value.
-                    if (dokument.IdPodtypuDokumentu == (int)Dokument.PodtypDokumentuEnum.PARAGON_BEZ_PLATNOSCI)
+                    if (dokument.IdPodtypuDokumentu == (int)DokumentyPodtypEnum.PARAGON_BEZPLATNY)
                     {
                         dokXR = new DokumentXR_ParagonBezplatny(dokument, wzorzec);
                     }
@@ -128,7 +128,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
                         dokXR = new DokumentXR_Paragon(dokument, wzorzec);
                     }
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_FAKTURA_VAT:
+                case (int)DokumentyTypEnum.FAKTURA_VAT:
                     // An invoice from a seller that is not a VAT payer prints as a plain bill, not
                     // a VAT invoice.
                     if (dokument.Sprzedawca.PlatnikVat)
@@ -140,11 +140,11 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
                         dokXR = new DokumentXR_Rachunek(dokument, wzorzec);
                     }
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_FAKTURA_KORYGUJACA:
+                case (int)DokumentyTypEnum.FAKTURA_KORYGJACA:
                     // A correction of type "current values" uses the data layout whatever the
                     // seller's VAT status. Only other corrections are split into VAT invoice
                     // correction and bill correction.
-                    if (dokument.TypKorekty == Dokument.ID_TYP_KOREKTY_AKTUALNE_WRTOSCI)
+                    if (dokument.TypKorekty == (int)Enums.TypKorektyFaktury.KorektaDanych)
                     {
                         dokXR = new DokumentXR_FakturaKorygujacaDane(dokument, wzorzec);
                     }
@@ -158,66 +158,66 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
                         dokXR = new DokumentXR_RachunekKorekta(dokument, wzorzec);
                     }
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_ZAMOWIENIE:
+                case (int)DokumentyTypEnum.ZAMOWIENIE:
                     dokXR = new DokumentXR_Zamowienie(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_WBB:
+                case (int)DokumentyTypEnum.WYDANIE_BIL_BEZPL:
                     dokXR = new DokumentXR_WBB(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_KBB:
+                case (int)DokumentyTypEnum.KOREKTA_BIL_BAZPL:
                     dokXR = new DokumentXR_KBB(dokument, wzorzec);
                     break;
                 // All warehouse issue, receipt, outflow and inflow types share one layout class.
-                case Dokument.ID_TYPU_DOKUMENTU_WYDANIE_ZEWNETRZNE_MAGAZYNOWE:
+                case (int)DokumentyTypEnum.WZ:
                     dokXR = new DokumentXR_Magazynowy(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_WYDANIE_WEWNETRZNE_MAGAZYNOWE:
+                case (int)DokumentyTypEnum.MM:
                     dokXR = new DokumentXR_Magazynowy(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_PRZYJECIE_MAGAZYNOWE:
+                case (int)DokumentyTypEnum.PZ:
                     dokXR = new DokumentXR_Magazynowy(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_ROZCHOD:
+                case (int)DokumentyTypEnum.RW:
                     dokXR = new DokumentXR_Magazynowy(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_PRZYCHOD:
+                case (int)DokumentyTypEnum.PW:
                     dokXR = new DokumentXR_Magazynowy(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_WPLATA:
-                case Dokument.ID_TYPU_DOKUMENTU_WYPLATA:
+                case (int)DokumentyTypEnum.WPLATA:
+                case (int)DokumentyTypEnum.WYPLATA:
                     dokXR = new DokumentXR_WplataWyplata(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_ZB:
+                case (int)DokumentyTypEnum.ZWROT_BEZPLATNYCH:
                     dokXR = new DokumentXR_ZB(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_FISKALNA_REZERWACJA_VOUCHERA:
+                case (int)DokumentyTypEnum.RV:
                     dokXR = new DokumentXR_RV(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_RSPROMO_VOUCHERA:
+                case (int)DokumentyTypEnum.RSPV:
                     dokXR = new DokumentXR_RSPV(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_KRV:
+                case (int)DokumentyTypEnum.KRV:
                     dokXR = new DokumentXR_KRV(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_KOREKTA_PARAGONU:
+                case (int)DokumentyTypEnum.KPA:
                     dokXR = new DokumentXR_KorektaParagonu(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_KWZ:
+                case (int)DokumentyTypEnum.KDW:
                     dokXR = new DokumentXR_KWZ(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DORKUMENTU_DEKLARACJA_WPLATY_DAROWIZNY:
+                case (int)DokumentyTypEnum.DD:
                     dokXR = new DokumentXR_DeklaracjaDarowizny(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_OBROTOW_SRODKOW_PIENIEZNYCH:
+                case (int)DokumentyTypEnum.OSP:
                     dokXR = new DokumentXR_ObrotSrodkowPienieznych(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_DOWOD_WYDANIA:
+                case (int)DokumentyTypEnum.DOWOD_WYDANIA:
                     dokXR = new DokumentXR_DowodWydania(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_NOTA_KSIEGOWA:
+                case (int)DokumentyTypEnum.NOTA_KSIEGOWA:
                     dokXR = new DokumentXR_NotaKsiegowa(dokument, wzorzec);
                     break;
-                case Dokument.ID_TYPU_DOKUMENTU_KOREKTA_NOTY_KSIEGOWEJ:
+                case (int)DokumentyTypEnum.KOREKTA_NOTY_KSIEGOWEJ:
                     dokXR = new DokumentXR_KorektaNoty(dokument, wzorzec);
                     break;
                 // Any type without its own class gets the base layout, built only from the
@@ -405,11 +405,11 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
             {
                 string opisDoPozycji = "";
                 string pattern = "";
-                if (pozycja.Typ == DokumentPozycja.POZYCJA_TYP_BILET)
+                if (pozycja.Typ == Config.WMS_TOWAR_TYP_BILET)
                 {
                     pattern = this.WzorzecDokumentu.GetValueDlaPozycji("pozycje", "pozycje_opisy", "wzorzec_bilet");
                 }
-                else if (pozycja.Typ == DokumentPozycja.POZYCJA_TYP_ABONAMENT)
+                else if (pozycja.Typ == Config.WMS_TOWAR_TYP_BILET_ABONAMENTOWY)
                 {
                     pattern = this.WzorzecDokumentu.GetValueDlaPozycji("pozycje", "pozycje_opisy", "wzorzec_biletabonament");
                 }
@@ -1579,7 +1579,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
                             string format = DokumentWzorzec.GetFormat(posNode);
                             if (string.IsNullOrEmpty(format))
                             {
-                                format = AlraRel.iKSORIS.Common.Config.DateFormatDokument;
+                                format = AlraRel.iKSORIS.Config.DateFormatDokument;
                             }
                             else
                             {
@@ -1621,13 +1621,13 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
             string etykiettaDoZaplaty;
             // Correction types get the refund label; all other types get the payment label. In
             // both cases the payment form's own label, when set, replaces the default.
-            if (Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_FAKTURA_KORYGUJACA
-                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KBB
-                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KOREKTA_PARAGONU
-                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KWZ
-                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KRV
-                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KWZ
-                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KOREKTA_NOTY_KSIEGOWEJ)
+            if (Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.FAKTURA_KORYGJACA
+                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KOREKTA_BIL_BAZPL
+                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KPA
+                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KDW
+                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KRV
+                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KDW
+                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KOREKTA_NOTY_KSIEGOWEJ)
             {
                 if (string.IsNullOrEmpty(Dokument.FormaPlatnosci.Dokument_Etykieta_DoZaplaty_Zwrot))
                 {

@@ -67,7 +67,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.DokumentyLinePrinter
             switch (dokument.IdTypuDokumentu)
             {
                 case Config.TYP_DOKUMENTU_PARAGON:
-                    if (dokument.IdPodtypuDokumentu == (int)Enums.PodtypDokumentu.Paragon_oddanie_biletu_zwolnionego_od_opłaty)
+                    if (dokument.IdPodtypuDokumentu == (int)DokumentyPodtypEnum.PARAGON_BEZPLATNY)
                         dok = new Rodzaje.DokumentLP_ParagonBezplatny(dokument, wzorzec);
                     else dok = new Rodzaje.DokumentLP_Paragon(dokument, wzorzec);
                     break;

@@ -47,7 +47,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.DokumentyLinePrinter.Rodzaje
                 // The cast to int truncates the quantity, so fractional amounts show as whole
                 // numbers unless the item type is RodzajUs.
                 string ilosc = ((int)poz.Ilosc).ToString();
-                if (poz.Typ == SC_TypPozycji.RodzajUs)
+                if (poz.Typ == (int)AlraRel.iKSORIS.Common.Dokumenty.TypPozycjiDokumentu.Towar)
                     ilosc = poz.Ilosc.ToString("n" + poz.Towar.Precyzja);
 
                 doc.AddSimpleLine(new LPLinePart[]

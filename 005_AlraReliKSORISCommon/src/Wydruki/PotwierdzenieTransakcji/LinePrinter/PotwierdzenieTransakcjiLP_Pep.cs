@@ -52,7 +52,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.PotwierdzenieTransakcji.LinePrinter
         /// A copy is always rendered as the customer version, whatever the caller chose for the
         /// original print.
         /// </summary>
-        protected override LPDocument CreateDocumentCopy(ILinePrinter printer)
+        protected LPDocument CreateDocumentCopy(ILinePrinter printer)
         {
 
             _CurrentPrinter = printer;

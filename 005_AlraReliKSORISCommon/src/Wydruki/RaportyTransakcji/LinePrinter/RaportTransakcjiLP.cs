@@ -5,7 +5,6 @@ using PaymentTerminalDesktop.Operatorzy.Pep.ReportResult;
 using System;
 using PaymentTerminalDesktop.Operatorzy.FirstData.ReportResult;
 using PaymentTerminalDesktop.Operatorzy.eService.ReportResult;
-using PaymentTerminalDesktop.Operatorzy.Montonet.ReportResult;
 using PaymentTerminalDesktop.Models.ReportResult;
 
 namespace AlraRel.iKSORIS.Common.Wydruki.RaportyTransakcji.LinePrinter
