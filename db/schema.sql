@@ -253,31 +253,43 @@ BEGIN
 END;
 $$ LANGUAGE plpgsql;
 
--- Local sign-in: checks login and password hash of an active employee and logs the login.
+-- Sign-in of the active employee with that login, without a password: used as is after an outside
+-- check (LDAP, Microsoft account) and by the local sign-in after its password check. Logs the login.
+CREATE FUNCTION f_pracownicy_zaloguj_bezautoryzacji(id_akcji integer, login varchar,
+    autentykacja_zewnetrzna_identyfikator varchar, id_stanowiska integer, id_modulu integer,
+    wymus_logowanie boolean, OUT status integer, OUT komunikat varchar, OUT id integer) AS $$
+BEGIN
+    SELECT pra_id INTO id FROM t_pracownicy
+        WHERE pra_login = f_pracownicy_zaloguj_bezautoryzacji.login AND pra_aktywny = 1;
+    IF id IS NULL THEN
+        id := 0;
+        status := 1;
+        komunikat := 'Brak aktywnego pracownika o tym loginie';
+        RETURN;
+    END IF;
+    INSERT INTO t_logi (log_idpracownika, log_idakcji, log_opis)
+        VALUES (id, id_akcji, 'Logowanie, moduł ' || coalesce(id_modulu::text, '')
+            || coalesce(', stanowisko ' || id_stanowiska::text, '')
+            || coalesce(', identyfikator ' || autentykacja_zewnetrzna_identyfikator, ''));
+    status := 0;
+    komunikat := '';
+END;
+$$ LANGUAGE plpgsql;
+
+-- Local sign-in: the password hash must match, then as above.
 CREATE FUNCTION f_pracownicy_zaloguj(id_akcji integer, login varchar, haslo varchar,
     id_stanowiska integer, id_modulu integer, wymus_logowanie boolean,
     OUT status integer, OUT komunikat varchar, OUT id integer) AS $$
-DECLARE
-    p t_pracownicy%ROWTYPE;
 BEGIN
-    id := 0;
-    SELECT * INTO p FROM t_pracownicy WHERE pra_login = f_pracownicy_zaloguj.login;
-    IF NOT FOUND OR p.pra_haslo IS NULL OR p.pra_haslo <> f_pracownicy_zaloguj.haslo THEN
+    IF NOT EXISTS (SELECT 1 FROM t_pracownicy WHERE pra_login = f_pracownicy_zaloguj.login
+            AND pra_haslo = f_pracownicy_zaloguj.haslo) THEN
+        id := 0;
         status := 1;
         komunikat := 'Błędny login lub hasło';
         RETURN;
     END IF;
-    IF p.pra_aktywny <> 1 THEN
-        status := 1;
-        komunikat := 'Konto pracownika jest nieaktywne';
-        RETURN;
-    END IF;
-    INSERT INTO t_logi (log_idpracownika, log_idakcji, log_opis)
-        VALUES (p.pra_id, id_akcji, 'Logowanie, moduł ' || coalesce(id_modulu::text, '')
-            || coalesce(', stanowisko ' || id_stanowiska::text, ''));
-    status := 0;
-    komunikat := '';
-    id := p.pra_id;
+    SELECT z.status, z.komunikat, z.id INTO status, komunikat, id
+        FROM f_pracownicy_zaloguj_bezautoryzacji(id_akcji, login, NULL, id_stanowiska, id_modulu, wymus_logowanie) z;
 END;
 $$ LANGUAGE plpgsql;
 
@@ -313,3 +325,108 @@ BEGIN
     komunikat := '';
 END;
 $$ LANGUAGE plpgsql;
+
+-- reports
+CREATE TABLE t_raportygrupy (
+    rag_id serial PRIMARY KEY,
+    rag_nazwa varchar(200) NOT NULL,
+    rag_opis text,
+    rag_opishtml text,
+    rag_kolejnosc integer NOT NULL DEFAULT 0,
+    rag_aktywna boolean NOT NULL DEFAULT true
+);
+
+-- rap_klasa: report class (KlasaRaportuBase subclass, full name or name relative to AlraRel.iKSORIS.Raporty.Raporty.Klasy.)
+-- rap_wydruk: printout class (XR_BaseRaport subclass, name relative to AlraRel.iKSORIS.Raporty.Raporty.Wydruki. or unique class name)
+CREATE TABLE t_raporty (
+    rap_id serial PRIMARY KEY,
+    rap_idgrupy integer NOT NULL REFERENCES t_raportygrupy(rag_id),
+    rap_idakcji integer REFERENCES t_akcje(akc_id),
+    rap_nazwa varchar(200) NOT NULL,
+    rap_opis text,
+    rap_opishtml text,
+    rap_klasa varchar(300) NOT NULL,
+    rap_wydruk varchar(300),
+    rap_domyslnefiltry text[],
+    rap_kolejnosc integer NOT NULL DEFAULT 0,
+    rap_aktywny boolean NOT NULL DEFAULT true
+);
+
+-- last filters switched on, per report and employee
+CREATE TABLE t_raportyfiltry (
+    raf_id serial PRIMARY KEY,
+    raf_idraportu integer NOT NULL REFERENCES t_raporty(rap_id),
+    raf_idpracownika integer NOT NULL,
+    raf_wlaczonefiltry text[],
+    UNIQUE (raf_idraportu, raf_idpracownika)
+);
+
+CREATE TABLE t_raportyszablony (
+    ras_id serial PRIMARY KEY,
+    ras_idraportu integer NOT NULL REFERENCES t_raporty(rap_id),
+    ras_idpracownika integer NOT NULL,
+    ras_nazwa varchar(200) NOT NULL,
+    ras_uwagi text,
+    ras_publiczny boolean NOT NULL DEFAULT false,
+    ras_ustawieniafiltrow text,
+    ras_wlaczonefiltry text[],
+    ras_datausuniecia timestamp
+);
+
+CREATE FUNCTION fr_raporty_filtryzapisz(p_idraportu integer, p_idpracownika integer, p_filtry text[],
+    OUT status integer, OUT komunikat varchar, OUT id integer) AS $$
+BEGIN
+    INSERT INTO t_raportyfiltry (raf_idraportu, raf_idpracownika, raf_wlaczonefiltry)
+    VALUES (p_idraportu, p_idpracownika, p_filtry)
+    ON CONFLICT (raf_idraportu, raf_idpracownika) DO UPDATE SET raf_wlaczonefiltry = EXCLUDED.raf_wlaczonefiltry
+    RETURNING raf_id INTO id;
+    status := 0; komunikat := '';
+END; $$ LANGUAGE plpgsql;
+
+CREATE FUNCTION fr_raporty_domyslnefiltryzapisz(p_idraportu integer, p_filtry text[],
+    OUT status integer, OUT komunikat varchar) AS $$
+BEGIN
+    UPDATE t_raporty SET rap_domyslnefiltry = p_filtry WHERE rap_id = p_idraportu;
+    IF NOT FOUND THEN
+        status := 2; komunikat := 'Nie znaleziono raportu';
+        RETURN;
+    END IF;
+    status := 0; komunikat := '';
+END; $$ LANGUAGE plpgsql;
+
+CREATE FUNCTION fr_raporty_szablony_dodaj(p_idraportu integer, p_idpracownika integer, p_nazwa varchar, p_uwagi text,
+    p_publiczny boolean, p_ustawieniafiltrow text, p_wlaczonefiltry text[],
+    OUT status integer, OUT komunikat varchar, OUT id integer) AS $$
+BEGIN
+    INSERT INTO t_raportyszablony (ras_idraportu, ras_idpracownika, ras_nazwa, ras_uwagi, ras_publiczny, ras_ustawieniafiltrow, ras_wlaczonefiltry)
+    VALUES (p_idraportu, p_idpracownika, p_nazwa, p_uwagi, COALESCE(p_publiczny, false), p_ustawieniafiltrow, p_wlaczonefiltry)
+    RETURNING ras_id INTO id;
+    status := 0; komunikat := '';
+END; $$ LANGUAGE plpgsql;
+
+-- only the owner edits or deletes a template
+CREATE FUNCTION fr_raporty_szablony_edytuj(p_id integer, p_idpracownika integer, p_nazwa varchar, p_uwagi text,
+    p_publiczny boolean, p_ustawieniafiltrow text, p_wlaczonefiltry text[],
+    OUT status integer, OUT komunikat varchar) AS $$
+BEGIN
+    UPDATE t_raportyszablony SET ras_nazwa = p_nazwa, ras_uwagi = p_uwagi, ras_publiczny = COALESCE(p_publiczny, false),
+        ras_ustawieniafiltrow = p_ustawieniafiltrow, ras_wlaczonefiltry = p_wlaczonefiltry
+    WHERE ras_id = p_id AND ras_idpracownika = p_idpracownika AND ras_datausuniecia IS NULL;
+    IF NOT FOUND THEN
+        status := 2; komunikat := 'Nie znaleziono szablonu';
+        RETURN;
+    END IF;
+    status := 0; komunikat := '';
+END; $$ LANGUAGE plpgsql;
+
+CREATE FUNCTION fr_raporty_szablony_usun(p_id integer, p_idpracownika integer,
+    OUT status integer, OUT komunikat varchar) AS $$
+BEGIN
+    UPDATE t_raportyszablony SET ras_datausuniecia = now()
+    WHERE ras_id = p_id AND ras_idpracownika = p_idpracownika AND ras_datausuniecia IS NULL;
+    IF NOT FOUND THEN
+        status := 2; komunikat := 'Nie znaleziono szablonu';
+        RETURN;
+    END IF;
+    status := 0; komunikat := '';
+END; $$ LANGUAGE plpgsql;

@@ -112,7 +112,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
             DokumentXR dokXR = null;
             switch (dokument.IdTypuDokumentu)
             {
-                case (int)DokumentyTypEnum.PARAGON:
+                case Dokument.ID_TYPU_DOKUMENTU_PARAGON:
                     // A receipt without payment gets its own layout. Every other receipt is
                     // printed only when it has a value.
                     if (dokument.IdPodtypuDokumentu == (int)DokumentyPodtypEnum.PARAGON_BEZPLATNY)
@@ -128,7 +128,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
                         dokXR = new DokumentXR_Paragon(dokument, wzorzec);
                     }
                     break;
-                case (int)DokumentyTypEnum.FAKTURA_VAT:
+                case Dokument.ID_TYPU_DOKUMENTU_FAKTURA_VAT:
                     // An invoice from a seller that is not a VAT payer prints as a plain bill, not
                     // a VAT invoice.
                     if (dokument.Sprzedawca.PlatnikVat)
@@ -140,11 +140,11 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
                         dokXR = new DokumentXR_Rachunek(dokument, wzorzec);
                     }
                     break;
-                case (int)DokumentyTypEnum.FAKTURA_KORYGJACA:
+                case Dokument.ID_TYPU_DOKUMENTU_FAKTURA_KORYGUJACA:
                     // A correction of type "current values" uses the data layout whatever the
                     // seller's VAT status. Only other corrections are split into VAT invoice
                     // correction and bill correction.
-                    if (dokument.TypKorekty == (int)Enums.TypKorektyFaktury.KorektaDanych)
+                    if (dokument.TypKorekty == Dokument.ID_TYP_KOREKTY_AKTUALNE_WRTOSCI)
                     {
                         dokXR = new DokumentXR_FakturaKorygujacaDane(dokument, wzorzec);
                     }
@@ -158,66 +158,66 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
                         dokXR = new DokumentXR_RachunekKorekta(dokument, wzorzec);
                     }
                     break;
-                case (int)DokumentyTypEnum.ZAMOWIENIE:
+                case Dokument.ID_TYPU_DOKUMENTU_ZAMOWIENIE:
                     dokXR = new DokumentXR_Zamowienie(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.WYDANIE_BIL_BEZPL:
+                case Dokument.ID_TYPU_DOKUMENTU_WBB:
                     dokXR = new DokumentXR_WBB(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.KOREKTA_BIL_BAZPL:
+                case Dokument.ID_TYPU_DOKUMENTU_KBB:
                     dokXR = new DokumentXR_KBB(dokument, wzorzec);
                     break;
                 // All warehouse issue, receipt, outflow and inflow types share one layout class.
-                case (int)DokumentyTypEnum.WZ:
+                case Dokument.ID_TYPU_DOKUMENTU_WYDANIE_ZEWNETRZNE_MAGAZYNOWE:
                     dokXR = new DokumentXR_Magazynowy(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.MM:
+                case Dokument.ID_TYPU_DOKUMENTU_WYDANIE_WEWNETRZNE_MAGAZYNOWE:
                     dokXR = new DokumentXR_Magazynowy(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.PZ:
+                case Dokument.ID_TYPU_DOKUMENTU_PRZYJECIE_MAGAZYNOWE:
                     dokXR = new DokumentXR_Magazynowy(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.RW:
+                case Dokument.ID_TYPU_DOKUMENTU_ROZCHOD:
                     dokXR = new DokumentXR_Magazynowy(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.PW:
+                case Dokument.ID_TYPU_DOKUMENTU_PRZYCHOD:
                     dokXR = new DokumentXR_Magazynowy(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.WPLATA:
-                case (int)DokumentyTypEnum.WYPLATA:
+                case Dokument.ID_TYPU_DOKUMENTU_WPLATA:
+                case Dokument.ID_TYPU_DOKUMENTU_WYPLATA:
                     dokXR = new DokumentXR_WplataWyplata(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.ZWROT_BEZPLATNYCH:
+                case Dokument.ID_TYPU_DOKUMENTU_ZB:
                     dokXR = new DokumentXR_ZB(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.RV:
+                case Dokument.ID_TYPU_DOKUMENTU_FISKALNA_REZERWACJA_VOUCHERA:
                     dokXR = new DokumentXR_RV(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.RSPV:
+                case Dokument.ID_TYPU_DOKUMENTU_RSPROMO_VOUCHERA:
                     dokXR = new DokumentXR_RSPV(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.KRV:
+                case Dokument.ID_TYPU_DOKUMENTU_KRV:
                     dokXR = new DokumentXR_KRV(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.KPA:
+                case Dokument.ID_TYPU_DOKUMENTU_KOREKTA_PARAGONU:
                     dokXR = new DokumentXR_KorektaParagonu(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.KDW:
+                case Dokument.ID_TYPU_DOKUMENTU_KWZ:
                     dokXR = new DokumentXR_KWZ(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.DD:
+                case Dokument.ID_TYPU_DORKUMENTU_DEKLARACJA_WPLATY_DAROWIZNY:
                     dokXR = new DokumentXR_DeklaracjaDarowizny(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.OSP:
+                case Dokument.ID_TYPU_OBROTOW_SRODKOW_PIENIEZNYCH:
                     dokXR = new DokumentXR_ObrotSrodkowPienieznych(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.DOWOD_WYDANIA:
+                case Dokument.ID_TYPU_DOKUMENTU_DOWOD_WYDANIA:
                     dokXR = new DokumentXR_DowodWydania(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.NOTA_KSIEGOWA:
+                case Dokument.ID_TYPU_DOKUMENTU_NOTA_KSIEGOWA:
                     dokXR = new DokumentXR_NotaKsiegowa(dokument, wzorzec);
                     break;
-                case (int)DokumentyTypEnum.KOREKTA_NOTY_KSIEGOWEJ:
+                case Dokument.ID_TYPU_DOKUMENTU_KOREKTA_NOTY_KSIEGOWEJ:
                     dokXR = new DokumentXR_KorektaNoty(dokument, wzorzec);
                     break;
                 // Any type without its own class gets the base layout, built only from the
@@ -405,11 +405,11 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
             {
                 string opisDoPozycji = "";
                 string pattern = "";
-                if (pozycja.Typ == Config.WMS_TOWAR_TYP_BILET)
+                if (pozycja.Typ == (int)TypPozycjiDokumentu.Bilet)
                 {
                     pattern = this.WzorzecDokumentu.GetValueDlaPozycji("pozycje", "pozycje_opisy", "wzorzec_bilet");
                 }
-                else if (pozycja.Typ == Config.WMS_TOWAR_TYP_BILET_ABONAMENTOWY)
+                else if (pozycja.Typ == (int)TypPozycjiDokumentu.BiletAbonamentowy)
                 {
                     pattern = this.WzorzecDokumentu.GetValueDlaPozycji("pozycje", "pozycje_opisy", "wzorzec_biletabonament");
                 }
@@ -1621,13 +1621,13 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
             string etykiettaDoZaplaty;
             // Correction types get the refund label; all other types get the payment label. In
             // both cases the payment form's own label, when set, replaces the default.
-            if (Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.FAKTURA_KORYGJACA
-                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KOREKTA_BIL_BAZPL
-                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KPA
-                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KDW
-                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KRV
-                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KDW
-                || Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.KOREKTA_NOTY_KSIEGOWEJ)
+            if (Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_FAKTURA_KORYGUJACA
+                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KBB
+                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KOREKTA_PARAGONU
+                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KWZ
+                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KRV
+                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KWZ
+                || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KOREKTA_NOTY_KSIEGOWEJ)
             {
                 if (string.IsNullOrEmpty(Dokument.FormaPlatnosci.Dokument_Etykieta_DoZaplaty_Zwrot))
                 {

@@ -79,7 +79,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.DokumentyLinePrinter
                 case Config.TYP_DOKUMENTU_KOREKTA:
                     // A data-only correction gets its own layout whatever the company's VAT
                     // status. Only value corrections are split into VAT and non-VAT variants.
-                    if (dokument.TypKorekty == (int)Enums.TypKorektyFaktury.KorektaDanych)
+                    if (dokument.TypKorekty == Dokument.ID_TYP_KOREKTY_AKTUALNE_WRTOSCI)
                         dok = new Rodzaje.DokumentLP_FakturaKorygujacaDane(dokument, wzorzec);
                     else if (DaneFirmy.Aktualne.PlatnikVat)
                         dok = new Rodzaje.DokumentLP_FakturaKorygujaca(dokument, wzorzec);
