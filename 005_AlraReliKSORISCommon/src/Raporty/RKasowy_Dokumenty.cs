@@ -71,7 +71,7 @@ namespace AlraRel.iKSORIS.Common.Raporty
             aQuery.SetParamValue("DataOd", DBHelper.ParseDateToDB(parent.DataOd));
             aQuery.SetParamValue("DataDo", DBHelper.ParseDateToDB(parent.DataDo));
             string query = aQuery.GetQuery(false);
-            DataSet aDataSet_Dane = iDB.instance.Query(query, "Dokumenty").Result;
+            DataSet aDataSet_Dane = (DataSet)iDB.instance.Query(query, "Dokumenty").Result;
             DataSource = aDataSet_Dane.Tables["Dokumenty"];
             Param_Nazwa.Value = Translations["Dokumenty"].ToString();
             // With no rows only the title note is set; header, detail and footer tables are never

@@ -52,7 +52,7 @@ namespace AlraRel.iKSORIS.Common.Raporty
             aQuery.SetParamValue("DataOd", DBHelper.ParseDateToDB(parent.DataOd));
             aQuery.SetParamValue("DataDo", DBHelper.ParseDateToDB(parent.DataDo));
             string query = aQuery.GetQuery(false);
-            DataSet aDataSet_Dane = iDB.instance.Query(query, "DokumentyKasowe").Result;
+            DataSet aDataSet_Dane = (DataSet)iDB.instance.Query(query, "DokumentyKasowe").Result;
             DataSource = aDataSet_Dane.Tables["DokumentyKasowe"];
             Param_Nazwa.Value = Translations["Dokumenty kasowe"].ToString();
             // With no rows only the title note is set and the tables are not built.
