@@ -430,3 +430,144 @@ BEGIN
     END IF;
     status := 0; komunikat := '';
 END; $$ LANGUAGE plpgsql;
+
+-- cash report
+-- Documents as the cash report (Raporty.RKasowy) reads them: its document list joins these tables
+-- itself; its other sections call the fr_kasowy_* / fr_zwroty_* functions below, which are
+-- computed from the same documents. Cash means a payment form with dof_gotowka.
+CREATE TABLE IF NOT EXISTS t_dokumentytypy (
+    dot_id integer PRIMARY KEY,
+    dot_nazwa varchar NOT NULL,
+    dot_skrot varchar
+);
+
+CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (
+    dof_id integer PRIMARY KEY,
+    dof_nazwa varchar NOT NULL,
+    dof_gotowka boolean NOT NULL DEFAULT false
+);
+
+CREATE TABLE IF NOT EXISTS t_kraje (
+    kra_id serial PRIMARY KEY,
+    kra_nazwa varchar
+);
+
+CREATE TABLE IF NOT EXISTS t_kontrahenci (
+    kon_id serial PRIMARY KEY,
+    kon_ograniczenieprzetwarzania timestamp
+);
+
+CREATE TABLE IF NOT EXISTS t_kontrahencidane (
+    kod_id serial PRIMARY KEY,
+    kod_idkontrahenta integer REFERENCES t_kontrahenci (kon_id),
+    kod_idkraju integer REFERENCES t_kraje (kra_id),
+    kod_nazwa varchar
+);
+
+CREATE TABLE IF NOT EXISTS t_dokumenty (
+    dok_id serial PRIMARY KEY,
+    dok_idtypudokumentu integer NOT NULL REFERENCES t_dokumentytypy (dot_id),
+    dok_idformyplatnosci integer NOT NULL REFERENCES t_dokumentyformyplatnosci (dof_id),
+    dok_idstanowiska integer NOT NULL REFERENCES t_stanowiska (stn_id),
+    dok_idpracownika integer REFERENCES t_pracownicy (pra_id),
+    dok_iddanychkontrahenta integer REFERENCES t_kontrahencidane (kod_id),
+    dok_numerpelny varchar,
+    dok_datawystawienia date NOT NULL,
+    dok_datautworzenia timestamp NOT NULL DEFAULT now(),
+    dok_wartoscbrutto numeric(12,2) NOT NULL DEFAULT 0,
+    dok_bilans numeric(12,2) NOT NULL DEFAULT 0,
+    dok_uwagi varchar
+);
+
+-- Documents of one cashier and/or workstation (a null argument does not filter) in a date range.
+CREATE FUNCTION fr_kasowy_dokumenty(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
+RETURNS SETOF t_dokumenty LANGUAGE sql STABLE AS $$
+    SELECT * FROM t_dokumenty
+    WHERE dok_datawystawienia BETWEEN data_od AND data_do
+      AND (id_pracownika IS NULL OR dok_idpracownika = id_pracownika)
+      AND (id_stanowiska IS NULL OR dok_idstanowiska = id_stanowiska)
+$$;
+
+-- Cash per day: the balance before the day, cash in, cash out, the balance after, and the cash
+-- of fiscal receipts (receipts and their corrections); status 0 = no error.
+CREATE FUNCTION fr_kasowy_kasy(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
+RETURNS TABLE (data date, stanpoprzedni numeric, wplywy numeric, zwroty numeric, stankoncowy numeric,
+               stan_fiskalny numeric, status integer, komunikat varchar) LANGUAGE sql STABLE AS $$
+    WITH gotowka AS (
+        SELECT d.* FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, '-infinity', data_do) d
+        JOIN t_dokumentyformyplatnosci ON dof_id = d.dok_idformyplatnosci WHERE dof_gotowka
+    ), dni AS (
+        SELECT dok_datawystawienia AS dzien,
+               coalesce(sum(dok_wartoscbrutto) FILTER (WHERE dok_wartoscbrutto > 0), 0) AS wplywy,
+               coalesce(-sum(dok_wartoscbrutto) FILTER (WHERE dok_wartoscbrutto < 0), 0) AS zwroty,
+               coalesce(sum(dok_wartoscbrutto) FILTER (WHERE dok_idtypudokumentu IN (1, 20)), 0) AS fiskalny
+        FROM gotowka WHERE dok_datawystawienia >= data_od GROUP BY dok_datawystawienia
+    )
+    SELECT dzien, p.stan, wplywy, zwroty, p.stan + wplywy - zwroty, fiskalny, 0, NULL::varchar
+    FROM dni, LATERAL (SELECT coalesce(sum(dok_wartoscbrutto), 0) AS stan FROM gotowka
+                       WHERE dok_datawystawienia < dzien) p
+    ORDER BY dzien
+$$;
+
+CREATE FUNCTION fr_kasowy_sposobyplatnosci(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
+RETURNS TABLE (nazwa_formyplatnosci varchar, nazwa_typudokumentu varchar, wartosc numeric) LANGUAGE sql STABLE AS $$
+    SELECT dof_nazwa, dot_nazwa, sum(dok_wartoscbrutto)
+    FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, data_od, data_do)
+    JOIN t_dokumentyformyplatnosci ON dof_id = dok_idformyplatnosci
+    JOIN t_dokumentytypy ON dot_id = dok_idtypudokumentu
+    GROUP BY dof_nazwa, dot_nazwa ORDER BY dof_nazwa, dot_nazwa
+$$;
+
+-- Cash documents: deposits (7) and withdrawals (8).
+CREATE FUNCTION fr_kasowy_dokumentykasowe(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
+RETURNS TABLE (datadokumentu date, nazwadokumentu varchar, skrotdokumentu varchar, numerpelny varchar,
+               kwota numeric, nazwakontrahenta varchar, uwagi varchar) LANGUAGE sql STABLE AS $$
+    SELECT dok_datawystawienia, dot_nazwa, dot_skrot, dok_numerpelny, dok_wartoscbrutto, kod_nazwa, dok_uwagi
+    FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, data_od, data_do)
+    JOIN t_dokumentytypy ON dot_id = dok_idtypudokumentu
+    LEFT JOIN t_kontrahencidane ON kod_id = dok_iddanychkontrahenta
+    WHERE dok_idtypudokumentu IN (7, 8) ORDER BY dok_id
+$$;
+
+-- The sections below read document lines, split payments, returns and vouchers, which this schema
+-- does not hold: they return no rows (the report then prints its "none" text).
+CREATE FUNCTION fr_kasowy_strukturasprzedazy(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
+RETURNS TABLE (typdokumentu varchar,
+               bilety_sprzedaz_ilosc numeric, bilety_sprzedaz_wartosc numeric, bilety_zwrot_ilosc numeric, bilety_zwrot_wartosc numeric,
+               towary_sprzedaz_ilosc numeric, towary_sprzedaz_wartosc numeric, towary_zwrot_ilosc numeric, towary_zwrot_wartosc numeric,
+               vouchery_sprzedaz_ilosc numeric, vouchery_sprzedaz_wartosc numeric, vouchery_zwrot_ilosc numeric, vouchery_zwrot_wartosc numeric,
+               karnety_sprzedaz_ilosc numeric, karnety_sprzedaz_wartosc numeric, karnety_zwrot_ilosc numeric, karnety_zwrot_wartosc numeric,
+               abonamenty_sprzedaz_ilosc numeric, abonamenty_sprzedaz_wartosc numeric, abonamenty_zwrot_ilosc numeric, abonamenty_zwrot_wartosc numeric)
+LANGUAGE sql STABLE AS $$
+    SELECT NULL::varchar, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 WHERE false
+$$;
+
+CREATE FUNCTION fr_kasowy_kpkw(id_pracownika integer, data_od date, data_do date)
+RETURNS TABLE (data_dokumentu date, numer_dokumentu varchar, numer_splaty varchar, nazwa_formy_platnosci varchar, kwota numeric)
+LANGUAGE sql STABLE AS $$
+    SELECT NULL::date, NULL::varchar, NULL::varchar, NULL::varchar, 0::numeric WHERE false
+$$;
+
+CREATE FUNCTION fr_zwroty_paragony(data_od date, data_do date, pracownicy integer[], stanowiska integer[],
+                                   formy_platnosci integer[], typ_zwrotu integer)
+RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, id_zwrotu integer, numer_zwrotu varchar, pracownik varchar,
+               stanowisko varchar, datagodzina_zwrotu timestamp, forma_platnosci_zwrotu varchar, bilans numeric,
+               wartosc numeric, ilosc_zwroconych numeric) LANGUAGE sql STABLE AS $$
+    SELECT 0, NULL::varchar, 0, NULL::varchar, NULL::varchar, NULL::varchar, NULL::timestamp, NULL::varchar, 0::numeric, 0::numeric, 0::numeric WHERE false
+$$;
+
+CREATE FUNCTION fr_zwroty_faktury(data_od date, data_do date, pracownicy integer[], stanowiska integer[],
+                                  formy_platnosci integer[], typy_zwrotow integer[])
+RETURNS TABLE (id_korekty integer, numer_korekty varchar, datagodzina_zwrotu timestamp, id_faktury integer, numer_faktury varchar,
+               faktura_datawystawienia date, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, bilans numeric,
+               netto numeric, vat numeric, kontrahent varchar, ilosc_zwroconych numeric) LANGUAGE sql STABLE AS $$
+    SELECT 0, NULL::varchar, NULL::timestamp, 0, NULL::varchar, NULL::date, NULL::varchar, NULL::varchar, NULL::varchar,
+           0::numeric, 0::numeric, 0::numeric, NULL::varchar, 0::numeric WHERE false
+$$;
+
+CREATE FUNCTION fr_kasowy_vouchery(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
+RETURNS TABLE (nazwa varchar, sprzedaz_ilosc numeric, sprzedaz_wartosc numeric, zwroty_ilosc numeric, zwroty_wartosc numeric,
+               realizacja_ilosc numeric, realizacja_wartosc numeric, korekta_ilosc numeric, korekta_wartosc numeric)
+LANGUAGE sql STABLE AS $$
+    SELECT NULL::varchar, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric WHERE false
+$$;

@@ -124,7 +124,7 @@ namespace AlraRel.iKSORIS.Common.Raporty
 
                 //dane
                 XRPivotGridField lineValueColumn = new XRPivotGridField("wartosc", DevExpress.XtraPivotGrid.PivotArea.DataArea);
-                lineValueColumn.CellFormat.FormatString = "{0:2d}";
+                lineValueColumn.CellFormat.FormatString = "{0:n2}";
                 // Combinations with no data show this fixed text instead of a blank cell, whatever
                 // the current culture's number format.
                 lineValueColumn.EmptyCellText = "0,00";
