@@ -430,3 +430,699 @@ BEGIN
     END IF;
     status := 0; komunikat := '';
 END; $$ LANGUAGE plpgsql;
+
+-- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
+-- Tables, views and functions read by the reports Kasa/Automat, Kasa/Fiskalny, Kasa/Kasowy (005 RKasowy),
+-- Kina/Dystrybutorzy, Kina/PISF, Kina/ZAIKS, Inne/Prowizje, Inne/RejestrVAT, Inne/RejestrVAT2,
+-- KartyKlienta/KartyPrzedplaconeSalda and KartyKlienta/Zestawienie. Amounts are gross (brutto) unless named.
+
+-- Contractors, their (versioned) data, categories and countries.
+CREATE TABLE IF NOT EXISTS t_kraje (
+    kra_id serial PRIMARY KEY,
+    kra_nazwa varchar NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS t_kontrahencikategorie (
+    kok_id serial PRIMARY KEY,
+    kok_nazwa varchar NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS t_kontrahenci (
+    kon_id serial PRIMARY KEY,
+    kon_iddanych integer,
+    kon_idkategorii integer REFERENCES t_kontrahencikategorie (kok_id),
+    kon_rodzaj integer NOT NULL DEFAULT 0,
+    kon_typ integer[] NOT NULL DEFAULT '{}',
+    kon_sposobdodania integer,
+    kon_usuniety boolean NOT NULL DEFAULT false,
+    kon_email varchar,
+    kon_telefon varchar,
+    kon_telefonkomorkowy varchar,
+    kon_ograniczenieprzetwarzania timestamp,
+    kon_datautworzenia timestamp NOT NULL DEFAULT now(),
+    kon_datamodyfikacji timestamp
+);
+
+CREATE TABLE IF NOT EXISTS t_kontrahencidane (
+    kod_id serial PRIMARY KEY,
+    kod_idkontrahenta integer REFERENCES t_kontrahenci (kon_id),
+    kod_nazwa varchar,
+    kod_nip varchar,
+    kod_adres varchar,
+    kod_kod varchar,
+    kod_miejscowosc varchar,
+    kod_idkraju integer REFERENCES t_kraje (kra_id)
+);
+
+-- A contractor with its current data.
+CREATE OR REPLACE VIEW v_kontrahenci AS
+    SELECT * FROM t_kontrahenci LEFT JOIN t_kontrahencidane ON kon_iddanych = kod_id;
+
+-- Documents: types, subtypes, payment forms, VAT rates.
+CREATE TABLE IF NOT EXISTS t_dokumentytypy (
+    dot_id integer PRIMARY KEY,
+    dot_nazwa varchar NOT NULL,
+    dot_skrot varchar
+);
+
+CREATE TABLE IF NOT EXISTS t_dokumentypodtypy (
+    dpt_id integer PRIMARY KEY,
+    dpt_idtypudokumentu integer REFERENCES t_dokumentytypy (dot_id),
+    dpt_nazwa varchar NOT NULL,
+    dpt_skrot varchar,
+    dpt_nazwanadokumencie varchar
+);
+
+-- dof_czygotowka: a cash payment, counted in the cash-desk balance.
+CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (
+    dof_id serial PRIMARY KEY,
+    dof_nazwa varchar NOT NULL,
+    dof_czygotowka boolean NOT NULL DEFAULT false
+);
+
+CREATE TABLE IF NOT EXISTS t_stawkivat (
+    sta_id serial PRIMARY KEY,
+    sta_nazwa varchar NOT NULL,
+    sta_wartosc integer NOT NULL DEFAULT 0
+);
+
+-- Cash-desk sessions: opened on a workstation by a cashier, with the cash held at the opening.
+CREATE TABLE IF NOT EXISTS t_kasy (
+    kas_id serial PRIMARY KEY,
+    kas_idstanowiska integer REFERENCES t_stanowiska (stn_id),
+    kas_idpracownika integer REFERENCES t_pracownicy (pra_id),
+    kas_dataotwarcia timestamp NOT NULL DEFAULT now(),
+    kas_datazamkniecia timestamp,
+    kas_stanpoczatkowy numeric NOT NULL DEFAULT 0,
+    kas_stankoncowy numeric
+);
+
+-- Documents. dok_wartoscbrutto: gross value; dok_bilans: money taken in (negative: paid out);
+-- dok_status 0..4 live states; a paragon that returns goods points at the returned one through
+-- dok_idostatniegodokumentusprzedazy (dok_zwrocony set on the returned one), and so does a correcting invoice.
+CREATE TABLE IF NOT EXISTS t_dokumenty (
+    dok_id serial PRIMARY KEY,
+    dok_numerpelny varchar,
+    dok_idtypudokumentu integer NOT NULL REFERENCES t_dokumentytypy (dot_id),
+    dok_idpodtypu integer,
+    dok_idformyplatnosci integer REFERENCES t_dokumentyformyplatnosci (dof_id),
+    dok_idpracownika integer REFERENCES t_pracownicy (pra_id),
+    dok_idstanowiska integer REFERENCES t_stanowiska (stn_id),
+    dok_idkasy integer REFERENCES t_kasy (kas_id),
+    dok_iddanychkontrahenta integer REFERENCES t_kontrahencidane (kod_id),
+    dok_iddanychsprzedawcy integer REFERENCES t_firmydane (daf_id),
+    dok_datawystawienia date NOT NULL DEFAULT current_date,
+    dok_datasprzedazy date,
+    dok_dataobowiazkupodatkowego date,
+    dok_datautworzenia timestamp NOT NULL DEFAULT now(),
+    dok_status integer NOT NULL DEFAULT 0,
+    dok_anulowany boolean NOT NULL DEFAULT false,
+    dok_zwrocony boolean NOT NULL DEFAULT false,
+    dok_idostatniegodokumentusprzedazy integer,
+    dok_iddokumentusprzedazy integer,
+    dok_idtypuzwrotu integer,
+    dok_wartoscbrutto numeric NOT NULL DEFAULT 0,
+    dok_bilans numeric NOT NULL DEFAULT 0,
+    dok_uwagi text
+);
+
+-- Price-list positions (the distributor's price of a ticket).
+CREATE TABLE IF NOT EXISTS t_cennikipozycje (
+    cpo_id serial PRIMARY KEY,
+    cpo_nazwa varchar,
+    cpo_cenadystrybutor numeric
+);
+
+-- Voucher series.
+CREATE TABLE IF NOT EXISTS t_bonyserie (
+    bos_id serial PRIMARY KEY,
+    bos_nazwa varchar NOT NULL
+);
+
+-- Document lines. dop_typ: 1 ticket, 2 goods, 4 pass, 5 voucher, 7 voucher pack, 9 subscription ticket;
+-- dop_ilosc sold, dop_zwrot returned of it.
+CREATE TABLE IF NOT EXISTS t_dokumentypozycje (
+    dop_id serial PRIMARY KEY,
+    dop_iddokumentu integer NOT NULL REFERENCES t_dokumenty (dok_id),
+    dop_typ smallint NOT NULL DEFAULT 2,
+    dop_nazwa varchar,
+    dop_ilosc numeric NOT NULL DEFAULT 1,
+    dop_zwrot numeric NOT NULL DEFAULT 0,
+    dop_cenabrutto numeric NOT NULL DEFAULT 0,
+    dop_idstawkivat integer REFERENCES t_stawkivat (sta_id),
+    dop_idpozycjicennika integer REFERENCES t_cennikipozycje (cpo_id),
+    dop_idseriibonu integer REFERENCES t_bonyserie (bos_id)
+);
+
+-- Payments (KP/KW and others) and the documents they pay.
+CREATE TABLE IF NOT EXISTS t_splaty (
+    spl_id serial PRIMARY KEY,
+    spl_numerpelny varchar,
+    spl_idtypudokumentu integer,
+    spl_data timestamp NOT NULL DEFAULT now(),
+    spl_idformyplatnosci integer REFERENCES t_dokumentyformyplatnosci (dof_id),
+    spl_idpracownika integer REFERENCES t_pracownicy (pra_id),
+    spl_idstanowiska integer,
+    spl_idkasy integer,
+    spl_idkontabankowego integer,
+    spl_kwota numeric NOT NULL DEFAULT 0,
+    spl_anulowana boolean NOT NULL DEFAULT false
+);
+
+CREATE TABLE IF NOT EXISTS t_dokumentysplaty (
+    dos_id serial PRIMARY KEY,
+    dos_iddokumentu integer NOT NULL REFERENCES t_dokumenty (dok_id),
+    dos_idsplaty integer NOT NULL REFERENCES t_splaty (spl_id),
+    dos_kwota numeric NOT NULL DEFAULT 0
+);
+
+-- Events (films), venues, event groups, topics, languages, locations and their dates (terminy).
+CREATE TABLE IF NOT EXISTS t_wydarzenia (
+    wyd_id serial PRIMARY KEY,
+    wyd_nazwa varchar NOT NULL,
+    wyd_archiwum boolean NOT NULL DEFAULT false,
+    wyd_tytuloryginalny varchar,
+    wyd_krajprodukcji varchar,
+    wyd_producent varchar,
+    wyd_rokprodukcji integer,
+    wyd_czastrwania integer
+);
+
+CREATE TABLE IF NOT EXISTS t_lokalizacje (
+    lok_id serial PRIMARY KEY,
+    lok_nazwa varchar NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS t_obiekty (
+    obi_id serial PRIMARY KEY,
+    obi_nazwa varchar NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS t_wydarzeniagrupy (
+    wyg_id serial PRIMARY KEY,
+    wyg_nazwa varchar NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS t_tematywydarzen (
+    twd_id serial PRIMARY KEY,
+    twd_nazwa varchar NOT NULL,
+    twd_idkategorii integer
+);
+
+CREATE TABLE IF NOT EXISTS t_jezyki (
+    jez_id serial PRIMARY KEY,
+    jez_nazwa varchar NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS t_terminy (
+    ter_id serial PRIMARY KEY,
+    ter_idwydarzenia integer NOT NULL REFERENCES t_wydarzenia (wyd_id),
+    ter_idobiektu integer NOT NULL REFERENCES t_obiekty (obi_id),
+    ter_idgrupywydarzen integer REFERENCES t_wydarzeniagrupy (wyg_id),
+    ter_idlokalizacji integer REFERENCES t_lokalizacje (lok_id),
+    ter_idtematuwydarzenia integer REFERENCES t_tematywydarzen (twd_id),
+    ter_idjezyka integer REFERENCES t_jezyki (jez_id),
+    ter_idstatusu integer,
+    ter_status integer NOT NULL DEFAULT 1,
+    ter_od timestamp NOT NULL,
+    ter_do timestamp
+);
+
+-- Organisers (distributors) of a date.
+CREATE TABLE IF NOT EXISTS t_terminyorganizatorzy (
+    tor_id serial PRIMARY KEY,
+    tor_idterminu integer NOT NULL REFERENCES t_terminy (ter_id),
+    tor_idorganizatora integer NOT NULL REFERENCES t_kontrahenci (kon_id)
+);
+
+CREATE TABLE IF NOT EXISTS t_rezerwacje (
+    rez_id serial PRIMARY KEY,
+    rez_idklientarezerwujacego integer REFERENCES t_kontrahenci (kon_id),
+    rez_idpracownika integer REFERENCES t_pracownicy (pra_id),
+    rez_datawprowadzenia timestamp NOT NULL DEFAULT now()
+);
+
+-- Ticket lines: per document line, the date and reservation, tickets sold and returned.
+CREATE TABLE IF NOT EXISTS t_dokumentypozycjebilety (
+    dpb_id serial PRIMARY KEY,
+    dpb_idpozycjidokumentu integer NOT NULL REFERENCES t_dokumentypozycje (dop_id),
+    dpb_idterminu integer REFERENCES t_terminy (ter_id),
+    dpb_idrezerwacji integer REFERENCES t_rezerwacje (rez_id),
+    dpb_iloscsprzedanych numeric NOT NULL DEFAULT 0,
+    dpb_ilosczwroconych numeric NOT NULL DEFAULT 0
+);
+
+-- Staff assigned to a date (guides); pzl_prowizjaprocent: the employee's commission on the date's
+-- reservations, in percent of their ticket takings.
+CREATE TABLE IF NOT EXISTS t_pracownicyzlecenia (
+    pzl_id serial PRIMARY KEY,
+    pzl_idterminu integer NOT NULL REFERENCES t_terminy (ter_id),
+    pzl_idpracownika integer NOT NULL REFERENCES t_pracownicy (pra_id),
+    pzl_usuniety boolean NOT NULL DEFAULT false
+);
+ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_prowizjaprocent numeric NOT NULL DEFAULT 0;
+
+-- Customer cards, their categories, statuses and history. kkh_operacja: 8 deposit, 9 withdrawal,
+-- 10 payment, 11 refund, 14 manual entry; kkh_kwota signed (the balance is the sum).
+CREATE TABLE IF NOT EXISTS t_kartyklientakategorie (
+    kkk_id serial PRIMARY KEY,
+    kkk_nazwa varchar NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS t_kartyklientastatusy (
+    kks_id serial PRIMARY KEY,
+    kks_nazwa varchar NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS t_kartyklienta (
+    kkl_id serial PRIMARY KEY,
+    kkl_numersearch varchar NOT NULL,
+    kkl_idkategorii integer NOT NULL REFERENCES t_kartyklientakategorie (kkk_id),
+    kkl_idstatusu integer NOT NULL REFERENCES t_kartyklientastatusy (kks_id),
+    kkl_idkontrahenta integer REFERENCES t_kontrahenci (kon_id),
+    kkl_aktywna boolean NOT NULL DEFAULT true,
+    kkl_datawprowadzenia timestamp NOT NULL DEFAULT now(),
+    kkl_dataaktywacji timestamp,
+    kkl_waznaod timestamp,
+    kkl_waznado timestamp,
+    kkl_stanpunktow integer NOT NULL DEFAULT 0,
+    kkl_saldo numeric NOT NULL DEFAULT 0
+);
+
+CREATE TABLE IF NOT EXISTS t_kartyklientahistoria (
+    kkh_id serial PRIMARY KEY,
+    kkh_idkarty integer NOT NULL REFERENCES t_kartyklienta (kkl_id),
+    kkh_operacja integer NOT NULL,
+    kkh_kwota numeric,
+    kkh_datawprowadzenia timestamp NOT NULL DEFAULT now()
+);
+
+-- Gross, VAT and net of each document per VAT rate, from its lines with a positive price (VAT rounded
+-- to grosze, net the rest: 123.00 at 23 % gives 23.00 VAT and 100.00 net).
+CREATE OR REPLACE VIEW v_dokumentystawkivat AS
+    SELECT dop_iddokumentu, sta_id, sta_wartosc, sta_nazwa,
+        SUM(dop_cenabrutto * dop_ilosc) AS wartoscbrutto,
+        ROUND(SUM(dop_cenabrutto * dop_ilosc) * sta_wartosc / (100 + sta_wartosc), 2) AS wartoscvat,
+        SUM(dop_cenabrutto * dop_ilosc) - ROUND(SUM(dop_cenabrutto * dop_ilosc) * sta_wartosc / (100 + sta_wartosc), 2) AS wartoscnetto
+    FROM t_dokumentypozycje INNER JOIN t_stawkivat ON dop_idstawkivat = sta_id
+    WHERE dop_cenabrutto > 0
+    GROUP BY dop_iddokumentu, sta_id, sta_wartosc, sta_nazwa;
+
+-- A card number as a number, for sorting: its digits (the first 18), or NULL without any.
+CREATE OR REPLACE FUNCTION f_string_tobigint(s varchar) RETURNS bigint AS $$
+    SELECT NULLIF(left(regexp_replace(s, '\D', '', 'g'), 18), '')::bigint;
+$$ LANGUAGE sql IMMUTABLE;
+
+-- ----- cash report (005 RKasowy and its sections, reports Kasa/Kasowy and Kasa/Automat) -----
+-- Each section has a function for one cashier and/or workstation (NULL: any) and a "grupowy" one
+-- for a list of cashiers (NULL: all); both return the same row type, computed by the "grupowy" one
+-- (its last argument, the workstation, is given by the single one only).
+
+-- The live (not cancelled) documents of the cash report's types issued in the period by the cashiers
+-- (NULL: any) on the workstation (NULL: any).
+CREATE OR REPLACE FUNCTION fr_kasowy_dokumenty(p_pracownicy integer[], p_idstanowiska integer, p_od date, p_do date)
+RETURNS SETOF t_dokumenty AS $$
+    SELECT * FROM t_dokumenty
+    WHERE NOT dok_anulowany
+      AND dok_idtypudokumentu IN (1,2,3,7,8,18,19,20,21,22,23,25,26,27,28,29)
+      AND dok_datawystawienia BETWEEN p_od AND p_do
+      AND (p_pracownicy IS NULL OR dok_idpracownika = ANY (p_pracownicy))
+      AND (p_idstanowiska IS NULL OR dok_idstanowiska = p_idstanowiska);
+$$ LANGUAGE sql STABLE;
+
+-- An id as a one-element list, as the functions taking lists of ids want it (NULL stays NULL: any).
+CREATE OR REPLACE FUNCTION fr_idjakolista(p_id integer) RETURNS integer[] AS $$
+    SELECT CASE WHEN p_id IS NULL THEN NULL ELSE ARRAY[p_id] END;
+$$ LANGUAGE sql IMMUTABLE;
+
+-- Cash settlement per day of the cash-desk sessions opened in the period: the cash at the opening,
+-- cash taken in and paid out by their documents (payment forms marked as cash), the resulting cash,
+-- and the value of the fiscal documents (paragons and invoices). status 0: a row of data.
+CREATE TYPE tr_kasowy_kasy AS (data date, stanpoprzedni numeric, wplywy numeric, zwroty numeric,
+    stankoncowy numeric, stan_fiskalny numeric, status integer, komunikat varchar);
+
+CREATE OR REPLACE FUNCTION fr_kasowy_grupowy_kasy(p_od date, p_do date, p_kasjerzy integer[], p_idstanowiska integer DEFAULT NULL)
+RETURNS SETOF tr_kasowy_kasy AS $$
+    SELECT k.data, k.stanpoprzedni, k.wplywy, k.zwroty, k.stanpoprzedni + k.wplywy - k.zwroty, k.fiskalny, 0, ''::varchar
+    FROM (
+        SELECT date(kas_dataotwarcia) AS data, SUM(kas_stanpoczatkowy) AS stanpoprzedni,
+            COALESCE(SUM(d.wplywy), 0) AS wplywy, COALESCE(SUM(d.zwroty), 0) AS zwroty,
+            COALESCE(SUM(d.fiskalny), 0) AS fiskalny
+        FROM t_kasy
+        LEFT JOIN (
+            SELECT dok_idkasy,
+                SUM(CASE WHEN dof_czygotowka AND dok_bilans > 0 THEN dok_bilans ELSE 0 END) AS wplywy,
+                SUM(CASE WHEN dof_czygotowka AND dok_bilans < 0 THEN -dok_bilans ELSE 0 END) AS zwroty,
+                SUM(CASE WHEN dok_idtypudokumentu IN (1,2) AND dok_status IN (0,1,2,4) THEN dok_wartoscbrutto ELSE 0 END) AS fiskalny
+            FROM t_dokumenty LEFT JOIN t_dokumentyformyplatnosci ON dok_idformyplatnosci = dof_id
+            WHERE NOT dok_anulowany
+            GROUP BY dok_idkasy
+        ) d ON d.dok_idkasy = kas_id
+        WHERE date(kas_dataotwarcia) BETWEEN p_od AND p_do
+          AND (p_kasjerzy IS NULL OR kas_idpracownika = ANY (p_kasjerzy))
+          AND (p_idstanowiska IS NULL OR kas_idstanowiska = p_idstanowiska)
+        GROUP BY date(kas_dataotwarcia)
+    ) k
+    ORDER BY k.data;
+$$ LANGUAGE sql STABLE;
+
+CREATE OR REPLACE FUNCTION fr_kasowy_kasy(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
+RETURNS SETOF tr_kasowy_kasy AS $$
+    SELECT * FROM fr_kasowy_grupowy_kasy(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
+$$ LANGUAGE sql STABLE;
+
+-- Gross value of the documents per payment form and document type.
+CREATE TYPE tr_kasowy_sposobyplatnosci AS (nazwa_formyplatnosci varchar, nazwa_typudokumentu varchar, wartosc numeric);
+
+CREATE OR REPLACE FUNCTION fr_kasowy_grupowy_sposobyplatnosci(p_od date, p_do date, p_kasjerzy integer[], p_idstanowiska integer DEFAULT NULL)
+RETURNS SETOF tr_kasowy_sposobyplatnosci AS $$
+    SELECT dof_nazwa, dot_nazwa, SUM(dok_wartoscbrutto)
+    FROM fr_kasowy_dokumenty(p_kasjerzy, p_idstanowiska, p_od, p_do)
+        INNER JOIN t_dokumentyformyplatnosci ON dok_idformyplatnosci = dof_id
+        INNER JOIN t_dokumentytypy ON dok_idtypudokumentu = dot_id
+    GROUP BY dof_nazwa, dot_nazwa
+    ORDER BY dof_nazwa, dot_nazwa;
+$$ LANGUAGE sql STABLE;
+
+CREATE OR REPLACE FUNCTION fr_kasowy_sposobyplatnosci(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
+RETURNS SETOF tr_kasowy_sposobyplatnosci AS $$
+    SELECT * FROM fr_kasowy_grupowy_sposobyplatnosci(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
+$$ LANGUAGE sql STABLE;
+
+-- Sales structure per document type: value and quantity sold and returned of tickets (line type 1),
+-- goods (2), passes (4), vouchers (5, 7) and subscription tickets (9).
+CREATE TYPE tr_kasowy_strukturasprzedazy AS (typdokumentu varchar,
+    bilety_sprzedaz_wartosc numeric, bilety_sprzedaz_ilosc numeric, bilety_zwrot_wartosc numeric, bilety_zwrot_ilosc numeric,
+    towary_sprzedaz_wartosc numeric, towary_sprzedaz_ilosc numeric, towary_zwrot_wartosc numeric, towary_zwrot_ilosc numeric,
+    karnety_sprzedaz_wartosc numeric, karnety_sprzedaz_ilosc numeric, karnety_zwrot_wartosc numeric, karnety_zwrot_ilosc numeric,
+    vouchery_sprzedaz_wartosc numeric, vouchery_sprzedaz_ilosc numeric, vouchery_zwrot_wartosc numeric, vouchery_zwrot_ilosc numeric,
+    abonamenty_sprzedaz_wartosc numeric, abonamenty_sprzedaz_ilosc numeric, abonamenty_zwrot_wartosc numeric, abonamenty_zwrot_ilosc numeric);
+
+CREATE OR REPLACE FUNCTION fr_kasowy_grupowy_strukturasprzedazy(p_od date, p_do date, p_kasjerzy integer[], p_idstanowiska integer DEFAULT NULL)
+RETURNS SETOF tr_kasowy_strukturasprzedazy AS $$
+    SELECT dot_nazwa,
+        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dop_typ = 1), 0), COALESCE(SUM(dop_ilosc) FILTER (WHERE dop_typ = 1), 0),
+        COALESCE(SUM(dop_zwrot * dop_cenabrutto) FILTER (WHERE dop_typ = 1), 0), COALESCE(SUM(dop_zwrot) FILTER (WHERE dop_typ = 1), 0),
+        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dop_typ = 2), 0), COALESCE(SUM(dop_ilosc) FILTER (WHERE dop_typ = 2), 0),
+        COALESCE(SUM(dop_zwrot * dop_cenabrutto) FILTER (WHERE dop_typ = 2), 0), COALESCE(SUM(dop_zwrot) FILTER (WHERE dop_typ = 2), 0),
+        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dop_typ = 4), 0), COALESCE(SUM(dop_ilosc) FILTER (WHERE dop_typ = 4), 0),
+        COALESCE(SUM(dop_zwrot * dop_cenabrutto) FILTER (WHERE dop_typ = 4), 0), COALESCE(SUM(dop_zwrot) FILTER (WHERE dop_typ = 4), 0),
+        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dop_typ IN (5,7)), 0), COALESCE(SUM(dop_ilosc) FILTER (WHERE dop_typ IN (5,7)), 0),
+        COALESCE(SUM(dop_zwrot * dop_cenabrutto) FILTER (WHERE dop_typ IN (5,7)), 0), COALESCE(SUM(dop_zwrot) FILTER (WHERE dop_typ IN (5,7)), 0),
+        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dop_typ = 9), 0), COALESCE(SUM(dop_ilosc) FILTER (WHERE dop_typ = 9), 0),
+        COALESCE(SUM(dop_zwrot * dop_cenabrutto) FILTER (WHERE dop_typ = 9), 0), COALESCE(SUM(dop_zwrot) FILTER (WHERE dop_typ = 9), 0)
+    FROM fr_kasowy_dokumenty(p_kasjerzy, p_idstanowiska, p_od, p_do)
+        INNER JOIN t_dokumentytypy ON dok_idtypudokumentu = dot_id
+        INNER JOIN t_dokumentypozycje ON dop_iddokumentu = dok_id
+    GROUP BY dot_id, dot_nazwa
+    ORDER BY dot_id;
+$$ LANGUAGE sql STABLE;
+
+CREATE OR REPLACE FUNCTION fr_kasowy_strukturasprzedazy(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
+RETURNS SETOF tr_kasowy_strukturasprzedazy AS $$
+    SELECT * FROM fr_kasowy_grupowy_strukturasprzedazy(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
+$$ LANGUAGE sql STABLE;
+
+-- Cash documents (cashier's deposits 7 and withdrawals 8): the money moved (withdrawals negative).
+CREATE TYPE tr_kasowy_dokumentykasowe AS (datadokumentu date, nazwadokumentu varchar, skrotdokumentu varchar,
+    numerpelny varchar, kwota numeric, nazwakontrahenta varchar, uwagi text);
+
+CREATE OR REPLACE FUNCTION fr_kasowy_grupowy_dokumentykasowe(p_od date, p_do date, p_kasjerzy integer[], p_idstanowiska integer DEFAULT NULL)
+RETURNS SETOF tr_kasowy_dokumentykasowe AS $$
+    SELECT dok_datawystawienia, dot_nazwa, dot_skrot, dok_numerpelny, dok_bilans, kod_nazwa, COALESCE(dok_uwagi, '')
+    FROM fr_kasowy_dokumenty(p_kasjerzy, p_idstanowiska, p_od, p_do)
+        INNER JOIN t_dokumentytypy ON dok_idtypudokumentu = dot_id
+        LEFT JOIN t_kontrahencidane ON dok_iddanychkontrahenta = kod_id
+    WHERE dok_idtypudokumentu IN (7, 8)
+    ORDER BY dok_datautworzenia, dok_id;
+$$ LANGUAGE sql STABLE;
+
+CREATE OR REPLACE FUNCTION fr_kasowy_dokumentykasowe(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
+RETURNS SETOF tr_kasowy_dokumentykasowe AS $$
+    SELECT * FROM fr_kasowy_grupowy_dokumentykasowe(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
+$$ LANGUAGE sql STABLE;
+
+-- KP/KW payments (payment document types 7, 8) taken by the cashiers in the period, per document paid.
+CREATE TYPE tr_kasowy_kpkw AS (data timestamp, numer_splaty varchar, numer_dokumentu varchar, data_dokumentu date,
+    nazwa_formy_platnosci varchar, kwota numeric);
+
+CREATE OR REPLACE FUNCTION fr_kasowy_grupowy_kpkw(p_od date, p_do date, p_kasjerzy integer[])
+RETURNS SETOF tr_kasowy_kpkw AS $$
+    SELECT spl_data, spl_numerpelny, dok_numerpelny, dok_datawystawienia, dof_nazwa, dos_kwota
+    FROM t_splaty
+        INNER JOIN t_dokumentysplaty ON dos_idsplaty = spl_id
+        INNER JOIN t_dokumenty ON dos_iddokumentu = dok_id
+        LEFT JOIN t_dokumentyformyplatnosci ON spl_idformyplatnosci = dof_id
+    WHERE NOT spl_anulowana AND spl_idtypudokumentu IN (7, 8)
+      AND date(spl_data) BETWEEN p_od AND p_do
+      AND (p_kasjerzy IS NULL OR spl_idpracownika = ANY (p_kasjerzy))
+    ORDER BY spl_data, spl_id;
+$$ LANGUAGE sql STABLE;
+
+CREATE OR REPLACE FUNCTION fr_kasowy_kpkw(p_idpracownika integer, p_od date, p_do date)
+RETURNS SETOF tr_kasowy_kpkw AS $$
+    SELECT * FROM fr_kasowy_grupowy_kpkw(p_od, p_do, fr_idjakolista(p_idpracownika));
+$$ LANGUAGE sql STABLE;
+
+-- Vouchers per series: sold and returned on paragons and invoices, redeemed (18) and redemptions
+-- corrected (19): value and quantity.
+CREATE OR REPLACE FUNCTION fr_kasowy_vouchery(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
+RETURNS TABLE (nazwa varchar, sprzedaz_wartosc numeric, sprzedaz_ilosc numeric, zwroty_wartosc numeric, zwroty_ilosc numeric,
+    realizacja_wartosc numeric, realizacja_ilosc numeric, korekta_wartosc numeric, korekta_ilosc numeric) AS $$
+    SELECT bos_nazwa,
+        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
+        COALESCE(SUM(dop_ilosc) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
+        COALESCE(SUM(dop_zwrot * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
+        COALESCE(SUM(dop_zwrot) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
+        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu = 18), 0),
+        COALESCE(SUM(dop_ilosc) FILTER (WHERE dok_idtypudokumentu = 18), 0),
+        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu = 19), 0),
+        COALESCE(SUM(dop_ilosc) FILTER (WHERE dok_idtypudokumentu = 19), 0)
+    FROM fr_kasowy_dokumenty(fr_idjakolista(p_idpracownika), p_idstanowiska, p_od, p_do)
+        INNER JOIN t_dokumentypozycje ON dop_iddokumentu = dok_id
+        INNER JOIN t_bonyserie ON dop_idseriibonu = bos_id
+    GROUP BY bos_id, bos_nazwa
+    ORDER BY bos_nazwa;
+$$ LANGUAGE sql STABLE;
+
+-- Cash taken by the cashiers (NULL: all) on the workstations (NULL: all) per document line, or summed
+-- per day, type and line (p_sumowanie = 1); tickets (line type 1) and goods (2) fold into one line
+-- each when their grouping is 1.
+CREATE OR REPLACE FUNCTION fr_gotowka_kpkw(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
+    p_grupowaniebiletow integer, p_grupowanietowarow integer, p_sumowanie integer)
+RETURNS TABLE (data date, typ varchar, pozycja varchar, wartosc_brutto numeric, ilosc numeric) AS $$
+    SELECT l.data, l.typ, l.pozycja, SUM(l.wartosc), SUM(l.ilosc)
+    FROM (
+        SELECT dok_datawystawienia AS data, dot_nazwa AS typ,
+            CASE WHEN COALESCE(p_sumowanie, 0) = 1 THEN 0 ELSE dok_id END AS iddokumentu,
+            (CASE WHEN COALESCE(p_sumowanie, 0) = 1 THEN '' ELSE dok_numerpelny || ': ' END
+             || CASE WHEN dop_typ = 1 AND p_grupowaniebiletow = 1 THEN 'Bilety'
+                     WHEN dop_typ = 2 AND p_grupowanietowarow = 1 THEN 'Towary'
+                     ELSE dop_nazwa END)::varchar AS pozycja,
+            (dop_ilosc - dop_zwrot) * dop_cenabrutto AS wartosc, dop_ilosc - dop_zwrot AS ilosc
+        FROM t_dokumenty
+            INNER JOIN t_dokumentyformyplatnosci ON dok_idformyplatnosci = dof_id
+            INNER JOIN t_dokumentytypy ON dok_idtypudokumentu = dot_id
+            INNER JOIN t_dokumentypozycje ON dop_iddokumentu = dok_id
+        WHERE NOT dok_anulowany AND dof_czygotowka
+          AND dok_datawystawienia BETWEEN p_od AND p_do
+          AND (p_pracownicy IS NULL OR dok_idpracownika = ANY (p_pracownicy))
+          AND (p_stanowiska IS NULL OR dok_idstanowiska = ANY (p_stanowiska))
+    ) l
+    GROUP BY l.data, l.typ, l.iddokumentu, l.pozycja
+    ORDER BY l.data, l.iddokumentu, l.typ, l.pozycja;
+$$ LANGUAGE sql STABLE;
+
+-- Paragon returns in the period: the new paragon (by its creation time, workstation, cashier,
+-- payment form and return type; NULL lists: any) that returns lines of an earlier paragon.
+CREATE OR REPLACE FUNCTION fr_zwroty_paragony(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
+    p_formyplatnosci integer[], p_typyzwrotu integer[])
+RETURNS TABLE (numer_oryginalu varchar, numer_zwrotu varchar, datagodzina_zwrotu timestamp, stanowisko varchar,
+    forma_platnosci_zwrotu varchar, bilans numeric, ilosc_zwroconych numeric, wartosc numeric) AS $$
+    SELECT par_zwrotu.dok_numerpelny, par_nowy.dok_numerpelny, par_nowy.dok_datautworzenia, stn_nazwa, dof_nazwa,
+        par_nowy.dok_bilans, SUM(dop_zwrot), SUM(dop_zwrot * dop_cenabrutto)
+    FROM t_dokumenty par_nowy
+        INNER JOIN t_dokumenty par_zwrotu ON par_nowy.dok_idostatniegodokumentusprzedazy = par_zwrotu.dok_id
+        INNER JOIN t_dokumentypozycje ON dop_iddokumentu = par_nowy.dok_id AND dop_zwrot > 0
+        LEFT JOIN t_stanowiska ON par_nowy.dok_idstanowiska = stn_id
+        LEFT JOIN t_dokumentyformyplatnosci ON par_nowy.dok_idformyplatnosci = dof_id
+    WHERE par_nowy.dok_idtypudokumentu = 1 AND par_zwrotu.dok_idtypudokumentu = 1 AND par_zwrotu.dok_zwrocony
+      AND NOT par_nowy.dok_anulowany
+      AND date(par_nowy.dok_datautworzenia) BETWEEN p_od AND p_do
+      AND (p_pracownicy IS NULL OR par_nowy.dok_idpracownika = ANY (p_pracownicy))
+      AND (p_stanowiska IS NULL OR par_nowy.dok_idstanowiska = ANY (p_stanowiska))
+      AND (p_formyplatnosci IS NULL OR par_nowy.dok_idformyplatnosci = ANY (p_formyplatnosci))
+      AND (p_typyzwrotu IS NULL OR par_nowy.dok_idtypuzwrotu = ANY (p_typyzwrotu))
+    GROUP BY par_nowy.dok_id, par_zwrotu.dok_numerpelny, stn_nazwa, dof_nazwa;
+$$ LANGUAGE sql STABLE;
+
+-- Invoice returns in the period: correcting invoices (3) of an invoice (2), with the gross balance,
+-- and the net, VAT (per rate, rounded) and quantity of the returned lines.
+CREATE OR REPLACE FUNCTION fr_zwroty_faktury(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
+    p_formyplatnosci integer[], p_typyzwrotu integer[])
+RETURNS TABLE (numer_korekty varchar, numer_faktury varchar, faktura_datawystawienia date, datagodzina_zwrotu timestamp,
+    stanowisko varchar, forma_platnosci_zwrotu varchar, bilans numeric, netto numeric, vat numeric, ilosc_zwroconych numeric) AS $$
+    SELECT korekta.dok_numerpelny, faktura.dok_numerpelny, faktura.dok_datawystawienia, korekta.dok_datautworzenia,
+        stn_nazwa, dof_nazwa, korekta.dok_bilans, SUM(s.brutto - s.vat), SUM(s.vat), SUM(s.ilosc)
+    FROM t_dokumenty korekta
+        INNER JOIN t_dokumenty faktura ON korekta.dok_idostatniegodokumentusprzedazy = faktura.dok_id
+        INNER JOIN (
+            SELECT dop_iddokumentu, SUM(dop_zwrot) AS ilosc, SUM(dop_zwrot * dop_cenabrutto) AS brutto,
+                ROUND(SUM(dop_zwrot * dop_cenabrutto) * sta_wartosc / (100 + sta_wartosc), 2) AS vat
+            FROM t_dokumentypozycje INNER JOIN t_stawkivat ON dop_idstawkivat = sta_id
+            WHERE dop_zwrot > 0
+            GROUP BY dop_iddokumentu, sta_id, sta_wartosc
+        ) s ON s.dop_iddokumentu = korekta.dok_id
+        LEFT JOIN t_stanowiska ON korekta.dok_idstanowiska = stn_id
+        LEFT JOIN t_dokumentyformyplatnosci ON korekta.dok_idformyplatnosci = dof_id
+    WHERE korekta.dok_idtypudokumentu = 3 AND faktura.dok_idtypudokumentu = 2 AND NOT korekta.dok_anulowany
+      AND date(korekta.dok_datautworzenia) BETWEEN p_od AND p_do
+      AND (p_pracownicy IS NULL OR korekta.dok_idpracownika = ANY (p_pracownicy))
+      AND (p_stanowiska IS NULL OR korekta.dok_idstanowiska = ANY (p_stanowiska))
+      AND (p_formyplatnosci IS NULL OR korekta.dok_idformyplatnosci = ANY (p_formyplatnosci))
+      AND (p_typyzwrotu IS NULL OR korekta.dok_idtypuzwrotu = ANY (p_typyzwrotu))
+    GROUP BY korekta.dok_id, faktura.dok_id, stn_nazwa, dof_nazwa;
+$$ LANGUAGE sql STABLE;
+
+-- ----- VAT register (Inne/RejestrVAT2): the rows of Inne/RejestrVAT for the same choices -----
+-- Invoices (2), correcting invoices (3) and paragon corrections (20) per VAT rate; paragon returns
+-- (the new paragon's returned lines, negated); paragons (1) summed per workstation and rate (net
+-- rounded per day). Dates: p_typdaty 1 (or NULL) issue, 2 sale, 3 tax point. NULL lists: any;
+-- p_idkontabankowego: only documents paid into that bank account; p_firmy: sellers.
+CREATE OR REPLACE FUNCTION fr_rejestrvat(p_od date, p_do date, p_typdaty integer, p_pracownicy integer[],
+    p_stanowiska integer[], p_typydokumentow integer[], p_formyplatnosci integer[], p_idkontabankowego integer,
+    p_firmy integer[] DEFAULT NULL)
+RETURNS TABLE (numer varchar, datasprzedazy date, datawystawienia date, dataobowiazkupodatkowego date, nip varchar,
+    nazwa varchar, stawkawartosc integer, stawkanazwa varchar, wartoscbrutto numeric, wartoscvat numeric, wartoscnetto numeric) AS $$
+    WITH dokumenty AS (
+        SELECT t_dokumenty.*, daf_idfirmy,
+            CASE COALESCE(p_typdaty, 1) WHEN 2 THEN dok_datasprzedazy WHEN 3 THEN dok_dataobowiazkupodatkowego
+                ELSE dok_datawystawienia END AS datarejestru
+        FROM t_dokumenty INNER JOIN t_firmydane ON dok_iddanychsprzedawcy = daf_id
+        WHERE NOT dok_anulowany
+          AND (p_pracownicy IS NULL OR COALESCE(dok_idpracownika, -1) = ANY (p_pracownicy))
+          AND (p_stanowiska IS NULL OR COALESCE(dok_idstanowiska, -1) = ANY (p_stanowiska))
+          AND (p_typydokumentow IS NULL OR dok_idtypudokumentu = ANY (p_typydokumentow))
+          AND (p_formyplatnosci IS NULL OR COALESCE(dok_idformyplatnosci, -1) = ANY (p_formyplatnosci))
+          AND (p_firmy IS NULL OR daf_idfirmy = ANY (p_firmy))
+          AND (p_idkontabankowego IS NULL OR dok_id IN (SELECT dos_iddokumentu FROM t_dokumentysplaty
+              INNER JOIN t_splaty ON dos_idsplaty = spl_id WHERE spl_idkontabankowego = p_idkontabankowego))
+    )
+    SELECT r.numer, r.datasprzedazy, r.datawystawienia, r.dataobowiazkupodatkowego, r.nip, r.nazwa,
+        r.stawkawartosc, r.stawkanazwa, r.wartoscbrutto, r.wartoscvat, r.wartoscnetto
+    FROM (
+        SELECT d.dok_numerpelny AS numer, d.dok_datasprzedazy AS datasprzedazy, d.dok_datawystawienia AS datawystawienia,
+            d.dok_dataobowiazkupodatkowego AS dataobowiazkupodatkowego, kod_nip AS nip, kod_nazwa AS nazwa,
+            v.sta_wartosc AS stawkawartosc, v.sta_nazwa AS stawkanazwa, v.wartoscbrutto, v.wartoscvat, v.wartoscnetto,
+            d.dok_datautworzenia AS kolejnosc, d.dok_id
+        FROM dokumenty d
+            INNER JOIN v_dokumentystawkivat v ON v.dop_iddokumentu = d.dok_id
+            LEFT JOIN t_kontrahencidane ON d.dok_iddanychkontrahenta = kod_id
+        WHERE d.dok_idtypudokumentu IN (2, 3, 20) AND d.datarejestru BETWEEN p_od AND p_do
+        UNION ALL
+        SELECT par_zwrotu.dok_numerpelny, par_zwrotu.dok_datasprzedazy, par_nowy.dok_datawystawienia,
+            par_nowy.dok_dataobowiazkupodatkowego, ''::varchar, ''::varchar, sta_wartosc, sta_nazwa,
+            -SUM(z.brutto), -SUM(z.vat), -SUM(z.brutto - z.vat), par_nowy.dok_datautworzenia, par_zwrotu.dok_id
+        FROM dokumenty par_nowy
+            INNER JOIN t_dokumenty par_zwrotu ON par_nowy.dok_idostatniegodokumentusprzedazy = par_zwrotu.dok_id
+            INNER JOIN (
+                SELECT dop_iddokumentu, sta_wartosc, sta_nazwa, SUM(dop_cenabrutto * dop_zwrot) AS brutto,
+                    ROUND(SUM(dop_cenabrutto * dop_zwrot) * sta_wartosc / (100 + sta_wartosc), 2) AS vat
+                FROM t_dokumentypozycje INNER JOIN t_stawkivat ON dop_idstawkivat = sta_id
+                WHERE dop_cenabrutto > 0
+                GROUP BY dop_iddokumentu, sta_id, sta_wartosc, sta_nazwa
+            ) z ON z.dop_iddokumentu = par_nowy.dok_id
+        WHERE par_nowy.dok_idtypudokumentu = 1 AND par_zwrotu.dok_idtypudokumentu = 1 AND par_zwrotu.dok_zwrocony
+          AND par_nowy.datarejestru BETWEEN p_od AND p_do
+        GROUP BY par_zwrotu.dok_id, par_nowy.dok_id, par_nowy.dok_datawystawienia, par_nowy.dok_dataobowiazkupodatkowego,
+            par_nowy.dok_datautworzenia, sta_wartosc, sta_nazwa
+        UNION ALL
+        SELECT NULL, NULL, NULL, NULL, ''::varchar, ('Sprzedaż detaliczna na stanowisku: ' || stn_nazwa)::varchar,
+            sta_wartosc, sta_nazwa, SUM(brutto), SUM(brutto - netto), SUM(netto), NULL, NULL
+        FROM (
+            SELECT stn_id, stn_nazwa, sta_id, sta_wartosc, sta_nazwa, SUM(dop_ilosc * dop_cenabrutto) AS brutto,
+                ROUND(SUM(dop_ilosc * dop_cenabrutto) / (1 + sta_wartosc::numeric / 100), 2) AS netto
+            FROM dokumenty d
+                INNER JOIN t_dokumentypozycje ON dop_iddokumentu = d.dok_id
+                INNER JOIN t_stawkivat ON dop_idstawkivat = sta_id
+                INNER JOIN t_stanowiska ON d.dok_idstanowiska = stn_id
+            WHERE d.dok_idtypudokumentu = 1 AND dop_cenabrutto > 0 AND d.datarejestru BETWEEN p_od AND p_do
+            GROUP BY d.dok_datawystawienia, stn_id, stn_nazwa, sta_id, sta_wartosc, sta_nazwa
+        ) dni
+        GROUP BY stn_id, stn_nazwa, sta_id, sta_wartosc, sta_nazwa
+    ) r
+    ORDER BY r.datawystawienia, r.kolejnosc, r.dok_id, r.stawkawartosc;
+$$ LANGUAGE sql STABLE;
+
+-- ----- cinema: ZAIKS / SFP / STOART settlement (Kina/ZAIKS) -----
+-- Per film (event) screened in the period: its data, distributors (the dates' organisers), number
+-- of screenings and ticket takings (sold less returned, at the sale or the distributor's price),
+-- gross and net (VAT per rate taken out of gross, rounded). NULL lists and date: any.
+CREATE TYPE tr_zaiks AS (oryginalny_tytul varchar, polski_tytul varchar, kraj_producenta varchar,
+    nazwa_producenta varchar, rok_produkcji integer, nazwa_dystrybutora varchar, czas_trwania integer,
+    liczba_emisji integer, wplywy_brutto numeric, wplywy_netto numeric);
+
+CREATE OR REPLACE FUNCTION fr_zaiks2(p_od date, p_do date, p_organizatorzy integer[], p_grupy integer[],
+    p_wydarzenia integer[], p_obiekty integer[], p_lokalizacje integer[], p_idterminu integer, p_cenydystrybutora boolean)
+RETURNS SETOF tr_zaiks AS $$
+    SELECT wyd_tytuloryginalny, wyd_nazwa, wyd_krajprodukcji, wyd_producent, wyd_rokprodukcji,
+        (SELECT string_agg(DISTINCT kod_nazwa, ', ') FROM t_terminyorganizatorzy
+            INNER JOIN v_kontrahenci ON tor_idorganizatora = kon_id
+            WHERE tor_idterminu = ANY (array_agg(ter_id)))::varchar,
+        wyd_czastrwania, COUNT(ter_id)::integer, COALESCE(SUM(w.brutto), 0), COALESCE(SUM(w.netto), 0)
+    FROM t_terminy
+        INNER JOIN t_wydarzenia ON ter_idwydarzenia = wyd_id
+        LEFT JOIN (
+            SELECT idterminu, SUM(brutto) AS brutto, SUM(brutto - ROUND(brutto * sta_wartosc / (100 + sta_wartosc), 2)) AS netto
+            FROM (
+                SELECT dpb_idterminu AS idterminu, sta_wartosc,
+                    SUM((dpb_iloscsprzedanych - dpb_ilosczwroconych) * CASE WHEN p_cenydystrybutora
+                        THEN COALESCE(cpo_cenadystrybutor, dop_cenabrutto) ELSE dop_cenabrutto END) AS brutto
+                FROM t_dokumentypozycjebilety
+                    INNER JOIN t_dokumentypozycje ON dpb_idpozycjidokumentu = dop_id
+                    INNER JOIN t_dokumenty ON dop_iddokumentu = dok_id
+                    INNER JOIN t_stawkivat ON dop_idstawkivat = sta_id
+                    LEFT JOIN t_cennikipozycje ON dop_idpozycjicennika = cpo_id
+                WHERE NOT dok_anulowany
+                GROUP BY dpb_idterminu, sta_wartosc
+            ) s
+            GROUP BY idterminu
+        ) w ON w.idterminu = ter_id
+    WHERE date(ter_od) BETWEEN p_od AND p_do
+      AND (p_organizatorzy IS NULL OR EXISTS (SELECT 1 FROM t_terminyorganizatorzy
+          WHERE tor_idterminu = ter_id AND tor_idorganizatora = ANY (p_organizatorzy)))
+      AND (p_grupy IS NULL OR ter_idgrupywydarzen = ANY (p_grupy))
+      AND (p_wydarzenia IS NULL OR wyd_id = ANY (p_wydarzenia))
+      AND (p_obiekty IS NULL OR ter_idobiektu = ANY (p_obiekty))
+      AND (p_lokalizacje IS NULL OR ter_idlokalizacji = ANY (p_lokalizacje))
+      AND (p_idterminu IS NULL OR ter_id = p_idterminu)
+    GROUP BY wyd_id
+    ORDER BY wyd_nazwa;
+$$ LANGUAGE sql STABLE;
+
+-- The same for databases before 75.15, with one id per choice.
+CREATE OR REPLACE FUNCTION fr_zaiks(p_od date, p_do date, p_idorganizatora integer, p_idgrupy integer,
+    p_idwydarzenia integer, p_idobiektu integer, p_idterminu integer, p_cenydystrybutora boolean)
+RETURNS SETOF tr_zaiks AS $$
+    SELECT * FROM fr_zaiks2(p_od, p_do, fr_idjakolista(p_idorganizatora), fr_idjakolista(p_idgrupy),
+        fr_idjakolista(p_idwydarzenia), fr_idjakolista(p_idobiektu), NULL, p_idterminu, p_cenydystrybutora);
+$$ LANGUAGE sql STABLE;
+
+-- ----- commissions (Inne/Prowizje) -----
+-- The employee's commission on each reservation of the dates in the period he is assigned to:
+-- his percentage of the reservation's ticket takings on that date (sold less returned).
+CREATE OR REPLACE FUNCTION f_pracownicyprowizje_wylicz(p_idpracownika integer, p_od date, p_do date)
+RETURNS TABLE (id_terminu integer, id_rezerwacji integer, rezerwujacy varchar, kwota numeric) AS $$
+    SELECT ter_id, rez_id, kod_nazwa,
+        ROUND(SUM((dpb_iloscsprzedanych - dpb_ilosczwroconych) * dop_cenabrutto) * pzl_prowizjaprocent / 100, 2)
+    FROM t_pracownicyzlecenia
+        INNER JOIN t_terminy ON pzl_idterminu = ter_id
+        INNER JOIN t_dokumentypozycjebilety ON dpb_idterminu = ter_id
+        INNER JOIN t_dokumentypozycje ON dpb_idpozycjidokumentu = dop_id
+        INNER JOIN t_dokumenty ON dop_iddokumentu = dok_id
+        INNER JOIN t_rezerwacje ON dpb_idrezerwacji = rez_id
+        LEFT JOIN v_kontrahenci ON rez_idklientarezerwujacego = kon_id
+    WHERE pzl_idpracownika = p_idpracownika AND NOT pzl_usuniety AND NOT dok_anulowany
+      AND date(ter_od) BETWEEN p_od AND p_do
+    GROUP BY pzl_id, ter_id, rez_id, kod_nazwa;
+$$ LANGUAGE sql STABLE;

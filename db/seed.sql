@@ -28,3 +28,40 @@ INSERT INTO t_akcje (akc_modul, akc_kontroler, akc_akcja, akc_opis, akc_uprawnie
     ('raporty', 'dokumenty', 'index', 'Przegląd dokumentów', 2);
 INSERT INTO t_akcjeuprawnienia (aup_idakcji, aup_idpracownika, aup_uprawnienie)
     SELECT akc_id, 1, 1 FROM t_akcje WHERE akc_modul = 'raporty' AND akc_uprawnienie = 2;
+
+-- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
+-- Document types (fixed ids the program and the report functions use).
+INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
+    (1, 'Paragon', 'PA'), (2, 'Faktura VAT', 'FV'), (3, 'Faktura korygująca', 'FK'), (4, 'Zamówienie', 'ZAM'),
+    (5, 'Wydanie biletów bezpłatnych', 'WBB'), (6, 'Korekta biletów bezpłatnych', 'KBB'), (7, 'Wpłata kasjera', 'KP'),
+    (8, 'Wypłata kasjera', 'KW'), (9, 'Przyjęcie zewnętrzne', 'PZ'), (10, 'Wydanie zewnętrzne', 'WZ'), (11, 'Przesunięcie międzymagazynowe', 'MM'),
+    (14, 'Zwrot bezpłatnych', 'ZB'), (15, 'Rozchód wewnętrzny', 'RW'), (16, 'Przychód wewnętrzny', 'PW'),
+    (17, 'Faktura VAT zaliczka', 'FZ'), (18, 'Realizacja voucherów', 'RV'), (19, 'Korekta realizacji voucherów', 'KRV'),
+    (20, 'Korekta paragonu', 'KPA'), (21, 'Korekta DW', 'KDW'), (22, 'Deklaracja darowizny', 'DD'),
+    (23, 'Obrót środków pieniężnych', 'OSP'), (24, 'Rachunek', 'RA'), (25, 'Realizacja bonu SPV', 'RSPV'),
+    (26, 'Korekta realizacji bonu SPV', 'KRSPV'), (27, 'Dowód wydania', 'DW'), (28, 'Nota księgowa', 'NK'),
+    (29, 'Korekta noty księgowej', 'KNK')
+    ON CONFLICT (dot_id) DO NOTHING;
+
+-- Report groups and the reports in them (class relative to AlraRel.iKSORIS.Raporty.Raporty.Klasy.,
+-- printout relative to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.; none where the class builds its own).
+INSERT INTO t_raportygrupy (rag_nazwa, rag_kolejnosc)
+    SELECT g.nazwa, g.kolejnosc FROM (VALUES ('Kasa', 10), ('Kina', 20), ('Karty klienta', 60), ('Inne', 90)) g (nazwa, kolejnosc)
+    WHERE NOT EXISTS (SELECT 1 FROM t_raportygrupy WHERE rag_nazwa = g.nazwa);
+
+INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_domyslnefiltry, rap_kolejnosc)
+    SELECT rag_id, r.nazwa, r.opis, r.klasa, r.wydruk, r.filtry::text[], r.kolejnosc
+    FROM (VALUES
+        ('Kasa', 'Raport kasowy', 'Rozliczenie gotówki, struktura sprzedaży, sposoby płatności i dokumenty kasowe kasjerów w okresie', 'Kasa.Kasowy', NULL, '{okres,dokument_kasjerzy,dolacz_liste_dokumentow}', 1),
+        ('Kasa', 'Raport automatu', 'Raport kasowy jednego automatu w okresie', 'Kasa.Automat', NULL, '{okres,automat,dolacz_liste_dokumentow}', 2),
+        ('Kasa', 'Raport fiskalny', 'Brutto, netto i VAT paragonów i faktur wg dni, stanowisk, kasjerów i stawek', 'Kasa.Fiskalny', 'Kasa.FiskalnyXR', '{dokument_okres_wystawienia,dokument_kasjerzy,dokument_stanowisko}', 3),
+        ('Kina', 'Raport dla dystrybutorów', 'Sprzedaż i zwroty biletów na seanse netto, VAT i brutto', 'Kina.Dystrybutorzy', NULL, '{dystrybutorzy_grupowanie,termin_okres,organizatorzy,dystrybutorzy_cena,pozycje_grupowanie}', 1),
+        ('Kina', 'Raport PISF', 'Rozliczenie dystrybutorów z należnością dla PISF', 'Kina.PISF', NULL, '{dystrybutorzy_grupowanie,termin_okres,organizatorzy,dystrybutorzy_cena,pozycje_grupowanie}', 2),
+        ('Kina', 'Raport ZAIKS / SFP / STOART', 'Filmy wyświetlone w okresie z wpływami i należnością dla organizacji', 'Kina.ZAIKS', NULL, '{termin_okres,zaiks,dystrybutorzy_cena}', 3),
+        ('Karty klienta', 'Salda kart przedpłaconych', 'Salda początkowe i końcowe, wpłaty, wypłaty, płatności, zwroty i operacje ręczne kart w okresie', 'KartyKlienta.KartyPrzedplaconeSalda', 'Raport_WlasnyXR', '{okres,kartaklienta_przedplacona_niezerowa,kartaklienta_przedplacona_uzyta}', 1),
+        ('Karty klienta', 'Zestawienie kart klienta', 'Lista kart klienta z klientami, saldami i punktami', 'KartyKlienta.Zestawienie', 'Raport_KolumnyXR', '{kartaklienta_kategoria,kartaklienta_status}', 2),
+        ('Inne', 'Prowizje', 'Prowizje pracownika od rezerwacji na terminach, do których był przydzielony', 'Inne.Prowizje', 'Raport_KolumnyXR', '{okres,pracownik}', 1),
+        ('Inne', 'Rejestr VAT', 'Rejestr sprzedaży VAT: faktury, zwroty paragonów i sprzedaż detaliczna wg stawek', 'Inne.RejestrVAT', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 2),
+        ('Inne', 'Rejestr VAT (wg funkcji bazy)', 'Rejestr sprzedaży VAT wyliczany przez bazę danych', 'Inne.RejestrVAT2', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 3)
+    ) r (grupa, nazwa, opis, klasa, wydruk, filtry, kolejnosc)
+    INNER JOIN t_raportygrupy ON rag_nazwa = r.grupa;
