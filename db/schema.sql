@@ -434,17 +434,21 @@ END; $$ LANGUAGE plpgsql;
 -- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
 -- Tables, views and functions read by the reports Kasa/Automat, Kasa/Fiskalny, Kasa/Kasowy (005 RKasowy),
 -- Kina/Dystrybutorzy, Kina/PISF, Kina/ZAIKS, Inne/Prowizje, Inne/RejestrVAT, Inne/RejestrVAT2,
--- KartyKlienta/KartyPrzedplaconeSalda and KartyKlienta/Zestawienie. Amounts are gross (brutto) unless named.
+-- KartyKlienta/KartyPrzedplaconeSalda and KartyKlienta/Zestawienie (with the columns the program's lists for
+-- their filters sort and select by). Amounts are gross (brutto) unless named.
 
 -- Contractors, their (versioned) data, categories and countries.
 CREATE TABLE IF NOT EXISTS t_kraje (
     kra_id serial PRIMARY KEY,
-    kra_nazwa varchar NOT NULL
+    kra_nazwa varchar NOT NULL,
+    kra_domyslny boolean NOT NULL DEFAULT false,
+    kra_aktywny boolean NOT NULL DEFAULT true
 );
 
 CREATE TABLE IF NOT EXISTS t_kontrahencikategorie (
     kok_id serial PRIMARY KEY,
-    kok_nazwa varchar NOT NULL
+    kok_nazwa varchar NOT NULL,
+    kok_domyslna boolean NOT NULL DEFAULT false
 );
 
 CREATE TABLE IF NOT EXISTS t_kontrahenci (
@@ -601,6 +605,7 @@ CREATE TABLE IF NOT EXISTS t_wydarzenia (
     wyd_id serial PRIMARY KEY,
     wyd_nazwa varchar NOT NULL,
     wyd_archiwum boolean NOT NULL DEFAULT false,
+    wyd_kolejnosc integer NOT NULL DEFAULT 0,
     wyd_tytuloryginalny varchar,
     wyd_krajprodukcji varchar,
     wyd_producent varchar,
@@ -610,23 +615,29 @@ CREATE TABLE IF NOT EXISTS t_wydarzenia (
 
 CREATE TABLE IF NOT EXISTS t_lokalizacje (
     lok_id serial PRIMARY KEY,
-    lok_nazwa varchar NOT NULL
+    lok_nazwa varchar NOT NULL,
+    lok_kolejnosc integer NOT NULL DEFAULT 0,
+    lok_aktywna boolean NOT NULL DEFAULT true
 );
 
 CREATE TABLE IF NOT EXISTS t_obiekty (
     obi_id serial PRIMARY KEY,
-    obi_nazwa varchar NOT NULL
+    obi_nazwa varchar NOT NULL,
+    obi_archiwum boolean NOT NULL DEFAULT false
 );
 
 CREATE TABLE IF NOT EXISTS t_wydarzeniagrupy (
     wyg_id serial PRIMARY KEY,
-    wyg_nazwa varchar NOT NULL
+    wyg_nazwa varchar NOT NULL,
+    wyg_archiwum boolean NOT NULL DEFAULT false
 );
 
 CREATE TABLE IF NOT EXISTS t_tematywydarzen (
     twd_id serial PRIMARY KEY,
     twd_nazwa varchar NOT NULL,
-    twd_idkategorii integer
+    twd_idkategorii integer,
+    twd_kolejnosc integer NOT NULL DEFAULT 0,
+    twd_archiwum boolean NOT NULL DEFAULT false
 );
 
 CREATE TABLE IF NOT EXISTS t_jezyki (
@@ -686,12 +697,14 @@ ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_prowizjaprocent nu
 -- 10 payment, 11 refund, 14 manual entry; kkh_kwota signed (the balance is the sum).
 CREATE TABLE IF NOT EXISTS t_kartyklientakategorie (
     kkk_id serial PRIMARY KEY,
-    kkk_nazwa varchar NOT NULL
+    kkk_nazwa varchar NOT NULL,
+    kkk_aktywna boolean NOT NULL DEFAULT true
 );
 
 CREATE TABLE IF NOT EXISTS t_kartyklientastatusy (
     kks_id serial PRIMARY KEY,
-    kks_nazwa varchar NOT NULL
+    kks_nazwa varchar NOT NULL,
+    kks_kolejnosc integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE IF NOT EXISTS t_kartyklienta (
