@@ -79,8 +79,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Inne
             query.AppendSelect("dok_id, dok_numerpelny, dok_datasprzedazy, dok_datawystawienia,dok_datautworzenia,dok_dataobowiazkupodatkowego ");
             // When the NIP is treated as personal data, counterparties with a processing
             // restriction show '*****' instead. The name on the next line follows the same rule.
-            query.AppendSelect((Common.Kontrahenci.DaneOsobowe.CzyPole("Nip") ? "CASE WHEN dokument_kontrahent.kon_ograniczenieprzetwarzania IS NOT NULL THEN '*****' ELSE kod_nip END" : "kod_nip") + " ");
-            query.AppendSelect((Common.Kontrahenci.DaneOsobowe.CzyPole("Nazwa") ? "CASE WHEN dokument_kontrahent.kon_ograniczenieprzetwarzania IS NOT NULL THEN '*****' ELSE kod_nazwa END" : "kod_nazwa") + " ");
+            query.AppendSelect((Common.Kontrahenci.DaneOsobowe.CzyPole("Nip") ? "CASE WHEN t_kontrahenci.kon_ograniczenieprzetwarzania IS NOT NULL THEN '*****' ELSE kod_nip END" : "kod_nip") + " ");
+            query.AppendSelect((Common.Kontrahenci.DaneOsobowe.CzyPole("Nazwa") ? "CASE WHEN t_kontrahenci.kon_ograniczenieprzetwarzania IS NOT NULL THEN '*****' ELSE kod_nazwa END" : "kod_nazwa") + " ");
             query.AppendSelect("sta_wartosc, sta_nazwa, wartoscbrutto, wartoscvat, wartoscnetto ");
             query.AppendFrom("t_dokumenty");
             query.AppendJoin("INNER JOIN t_dokumentytypy ON t_dokumenty.dok_idtypudokumentu = t_dokumentytypy.dot_id");
@@ -111,7 +111,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Inne
             // returned paragon's id and number but the new paragon's issue and tax dates. Its
             // amounts are negated so they reduce the register totals.
             var qdp = new DBQueryBuilder { UseNewLine = true };
-            qdp.AppendSelect(" par_zwrotu.dok_id, par_zwrotu.dok_numerpelny,par_zwrotu.dok_datasprzedazy,par_zwrotu.dok_datautworzenia,par_nowy.dok_datawystawienia,par_nowy.dok_dataobowiazkupodatkowego,''::VARCHAR,''::VARCHAR,sta_wartosc,sta_nazwa,-SUM(wartoscbrutto),-SUM(wartoscvat),-SUM(wartoscnetto) ");
+            qdp.AppendSelect(" par_zwrotu.dok_id, par_zwrotu.dok_numerpelny,par_zwrotu.dok_datasprzedazy,par_nowy.dok_datawystawienia,par_zwrotu.dok_datautworzenia,par_nowy.dok_dataobowiazkupodatkowego,''::VARCHAR,''::VARCHAR,sta_wartosc,sta_nazwa,-SUM(wartoscbrutto),-SUM(wartoscvat),-SUM(wartoscnetto) ");
             qdp.AppendFrom("t_dokumenty par_nowy");
             qdp.AppendJoin("INNER JOIN t_kasy ON par_nowy.dok_idkasy = t_kasy.kas_id");
             qdp.AppendJoin("INNER JOIN t_dokumentytypy ON par_nowy.dok_idtypudokumentu = t_dokumentytypy.dot_id");
