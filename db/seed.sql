@@ -44,7 +44,8 @@ INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
     ON CONFLICT (dot_id) DO NOTHING;
 
 -- Report groups and the reports in them (class relative to AlraRel.iKSORIS.Raporty.Raporty.Klasy.,
--- printout relative to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.; none where the class builds its own).
+-- printout relative to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.; none where the class builds its own),
+-- each unless the list has it already.
 INSERT INTO t_raportygrupy (rag_nazwa, rag_kolejnosc)
     SELECT g.nazwa, g.kolejnosc FROM (VALUES ('Kasa', 10), ('Kina', 20), ('Karty klienta', 60), ('Inne', 90)) g (nazwa, kolejnosc)
     WHERE NOT EXISTS (SELECT 1 FROM t_raportygrupy WHERE rag_nazwa = g.nazwa);
@@ -64,4 +65,5 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, 
         ('Inne', 'Rejestr VAT', 'Rejestr sprzedaży VAT: faktury, zwroty paragonów i sprzedaż detaliczna wg stawek', 'Inne.RejestrVAT', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 2),
         ('Inne', 'Rejestr VAT (wg funkcji bazy)', 'Rejestr sprzedaży VAT wyliczany przez bazę danych', 'Inne.RejestrVAT2', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 3)
     ) r (grupa, nazwa, opis, klasa, wydruk, filtry, kolejnosc)
-    INNER JOIN t_raportygrupy ON rag_nazwa = r.grupa;
+    INNER JOIN t_raportygrupy ON rag_nazwa = r.grupa
+    WHERE NOT EXISTS (SELECT 1 FROM t_raporty WHERE rap_klasa = r.klasa);
