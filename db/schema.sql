@@ -491,6 +491,15 @@ CREATE TABLE IF NOT EXISTS t_towarymagazynywiekowanie (tmw_id serial PRIMARY KEY
 ALTER TABLE t_towarymagazynywiekowanie ADD COLUMN IF NOT EXISTS tmw_nazwa varchar, ADD COLUMN IF NOT EXISTS tmw_dni_od integer,
     ADD COLUMN IF NOT EXISTS tmw_dni_do integer, ADD COLUMN IF NOT EXISTS tmw_aktywny boolean NOT NULL DEFAULT true;
 
+-- a batch received (not moved from another) is its own original batch
+CREATE OR REPLACE FUNCTION f_towarymagazynypartie_pierwotna() RETURNS trigger AS $$
+BEGIN
+    NEW.top_idpierwotnejpartii := COALESCE(NEW.top_idpierwotnejpartii, NEW.top_id);
+    RETURN NEW;
+END; $$ LANGUAGE plpgsql;
+CREATE OR REPLACE TRIGGER tr_towarymagazynypartie_pierwotna BEFORE INSERT ON t_towarymagazynypartie
+    FOR EACH ROW EXECUTE FUNCTION f_towarymagazynypartie_pierwotna();
+
 -- stock of one goods in one warehouse = receipts - issues; available = stock - blocked
 CREATE OR REPLACE FUNCTION f_towarymagazyny_przelicz(p_idtowaru integer, p_idmagazynu integer) RETURNS void AS $$
 DECLARE
