@@ -759,8 +759,13 @@ ALTER TABLE t_terminyiloscibiletow ADD COLUMN IF NOT EXISTS til_idterminu intege
     ADD COLUMN IF NOT EXISTS til_karnety_niewykupiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_zamowiono integer NOT NULL DEFAULT 0;
 CREATE TABLE IF NOT EXISTS t_terminyorganizatorzy (tor_id serial PRIMARY KEY);
 ALTER TABLE t_terminyorganizatorzy ADD COLUMN IF NOT EXISTS tor_idterminu integer, ADD COLUMN IF NOT EXISTS tor_idorganizatora integer;
+-- dictionaries (slo_kartoteki: the record kinds they tag) and their values
+CREATE TABLE IF NOT EXISTS t_slowniki (slo_id serial PRIMARY KEY);
+ALTER TABLE t_slowniki ADD COLUMN IF NOT EXISTS slo_nazwa varchar, ADD COLUMN IF NOT EXISTS slo_kartoteki integer[] NOT NULL DEFAULT '{}',
+    ADD COLUMN IF NOT EXISTS slo_multiple boolean NOT NULL DEFAULT false;
 CREATE TABLE IF NOT EXISTS t_slownikiwartosci (slw_id serial PRIMARY KEY);
 ALTER TABLE t_slownikiwartosci ADD COLUMN IF NOT EXISTS slw_idslownika integer, ADD COLUMN IF NOT EXISTS slw_wartosc varchar,
+    ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta varchar, ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta_tlumaczenia text,
     ADD COLUMN IF NOT EXISTS slw_kolejnosc integer NOT NULL DEFAULT 0;
 CREATE TABLE IF NOT EXISTS t_pracownicyzlecenia (pzl_id serial PRIMARY KEY);
 ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_idterminu integer, ADD COLUMN IF NOT EXISTS pzl_idpracownika integer,
