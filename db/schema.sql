@@ -434,985 +434,551 @@ END; $$ LANGUAGE plpgsql;
 -- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
 -- Tables, view and functions the own reports read (report SQL, standard joins, grouping fields,
 -- filter templates) with the columns that SQL and the domain objects behind the filters use.
-CREATE TABLE t_bilety (
-    bil_id serial PRIMARY KEY,
-    bil_datamodyfikacji timestamp,
-    bil_datautworzenia timestamp,
-    bil_idbiletuzbiorczego integer,
-    bil_idcyklu integer,
-    bil_iddanychuczestnika integer,
-    bil_identyfikator varchar,
-    bil_idgrupymiejsc integer,
-    bil_idkarnetu integer,
-    bil_idkartyklienta integer,
-    bil_idkartyrabatowej integer,
-    bil_idkodurabatowego integer,
-    bil_idmiejsca integer,
-    bil_idpozycjicennika integer,
-    bil_idpozycjidokumentu integer,
-    bil_idrezerwacji integer,
-    bil_idterminu integer,
-    bil_status smallint
-);
-CREATE TABLE t_biletygrupy (
-    bgr_id serial PRIMARY KEY,
-    bgr_nazwa varchar
-);
-CREATE TABLE t_biletykategorie (
-    bka_id serial PRIMARY KEY,
-    bka_nazwa varchar
-);
-CREATE TABLE t_biletykontrola (
-    bik_id serial PRIMARY KEY,
-    bik_datasprawdzenia timestamp,
-    bik_datautworzenia timestamp,
-    bik_idbiletu integer,
-    bik_idkarnetu integer,
-    bik_idpracownika integer,
-    bik_idprzepustki integer,
-    bik_idpunktukontroli integer,
-    bik_idstanowiska integer,
-    bik_idstrefy integer,
-    bik_kodkreskowy varchar,
-    bik_komunikat varchar,
-    bik_offline boolean,
-    bik_poprawny boolean,
-    bik_punkty integer,
-    bik_typwejscia smallint,
-    bik_uuid varchar
-);
-CREATE TABLE t_bony (
-    bon_id serial PRIMARY KEY,
-    bon_datawprowadzenia timestamp,
-    bon_idbiletu integer,
-    bon_identyfikator varchar,
-    bon_idpakietuvoucherow integer,
-    bon_idpozycjidokumentu integer,
-    bon_idserii integer,
-    bon_idstawkivat integer,
-    bon_idtypu integer,
-    bon_status integer,
-    bon_terminwaznoscido timestamp,
-    bon_terminwaznosciod timestamp,
-    bon_wartoscbrutto numeric,
-    bon_wartoscdowykorzystania numeric
-);
-CREATE TABLE t_bonyserie (
-    bos_id serial PRIMARY KEY,
-    bos_aktualnaliczbabonow integer,
-    bos_aktywny boolean,
-    bos_cenasprzedazybrutto numeric,
-    bos_idstawkivat integer,
-    bos_idtypu integer,
-    bos_idwzorcawydruku integer,
-    bos_idzewnetrzne varchar,
-    bos_kolejnosc integer,
-    bos_maksliczbabonow integer,
-    bos_nazwa varchar,
-    bos_nazwadlaklienta varchar,
-    bos_nazwanadokumencie varchar,
-    bos_obliczaniewaznoscido integer,
-    bos_pakiet_typsprzedazy integer,
-    bos_pakiet_typwydruku integer,
-    bos_pakiet_wykorzystaniejednorazowe boolean,
-    bos_poladodatkowe jsonb,
-    bos_typydokumentowsprzedazy integer[],
-    bos_usunieta boolean,
-    bos_wartoscbrutto numeric,
-    bos_wartoscislownikow jsonb,
-    bos_wartoscsprzedazybrutto numeric,
-    bos_waznoscdodata timestamp,
-    bos_waznoscdoliczbaminut integer,
-    bos_waznoscoddata timestamp
-);
-CREATE TABLE t_cenniki (
-    cen_id serial PRIMARY KEY,
-    cen_nazwa varchar,
-    cen_poladodatkowe jsonb,
-    cen_usuniety boolean,
-    cen_wartoscislownikow jsonb
-);
-CREATE TABLE t_cennikipozycje (
-    cpo_id serial PRIMARY KEY,
-    cpo_cenabrutto numeric,
-    cpo_cenadystrybutor numeric,
-    cpo_idcennika integer,
-    cpo_idkategorii integer,
-    cpo_idschematukodowaniatransponderowbiletu integer,
-    cpo_idstawkivat integer,
-    cpo_idwzorcabiletu integer,
-    cpo_idwzorcabiletualternatywnego integer,
-    cpo_idwzorcabiletuzbiorczego integer,
-    cpo_idzewnetrzne varchar,
-    cpo_jezyki integer[],
-    cpo_kartapiu integer,
-    cpo_kategoriezasilenspv integer[],
-    cpo_kolejnosc integer,
-    cpo_nazwa varchar,
-    cpo_nazwanabilecie varchar,
-    cpo_nazwanadokumencie varchar,
-    cpo_opis varchar,
-    cpo_pkwiu varchar,
-    cpo_poladodatkowe jsonb,
-    cpo_rabaty integer[],
-    cpo_tematywydarzen integer[],
-    cpo_typ integer[],
-    cpo_uczestnicy integer,
-    cpo_usunieta boolean,
-    cpo_uwaginadokumencie varchar,
-    cpo_voucheryopcja smallint,
-    cpo_voucheryserie integer[],
-    cpo_wartoscislownikow jsonb
-);
-CREATE TABLE t_cennikipozycjegrupybiletow (
-    cpb_idgrupybiletow integer,
-    cpb_idpozycjicennika integer,
-    cpb_wartosc numeric
-);
-CREATE TABLE t_cykle (
-    cyk_id serial PRIMARY KEY,
-    cyk_datawprowadzenia timestamp,
-    cyk_depozyt numeric,
-    cyk_idbiletu integer,
-    cyk_iddokumentu integer,
-    cyk_idschematu integer,
-    cyk_idschematustref integer,
-    cyk_idstanowiska integer,
-    cyk_idtranspondera integer,
-    cyk_limit numeric,
-    cyk_pozostalo numeric,
-    cyk_status integer
-);
-CREATE TABLE t_dokumenty (
-    dok_id serial PRIMARY KEY,
-    dok_anulowany boolean,
-    dok_biezacawartosc numeric,
-    dok_bilans numeric,
-    dok_datadostawy timestamp,
-    dok_datamodyfikacji timestamp,
-    dok_dataobowiazkupodatkowego timestamp,
-    dok_datasprzedazy timestamp,
-    dok_datautworzenia timestamp,
-    dok_datawystawienia timestamp,
-    dok_dokumentdowz boolean,
-    dok_dozaplaty numeric,
-    dok_faktura_idparagonow integer[],
-    dok_faktura_idparagonowzerujacych integer[],
-    dok_fakturadoparagonu boolean,
-    dok_idadresudostawy integer,
-    dok_idcyklu integer,
-    dok_iddanychkontrahenta integer,
-    dok_iddanychodbiorcy integer,
-    dok_iddanychplatnika integer,
-    dok_iddanychsprzedawcy integer,
-    dok_iddanychwystawcy integer,
-    dok_iddokumenturealizacjivoucherow integer,
-    dok_iddokumentusprzedazy integer,
-    dok_iddokumentynastepne integer[],
-    dok_iddokumentypoprzednie integer[],
-    dok_identyfikator varchar,
-    dok_idformyplatnosci integer,
-    dok_idkasy integer,
-    dok_idkategorii integer,
-    dok_idklienta integer,
-    dok_idmagazynu integer,
-    dok_idmagazynudo integer,
-    dok_idnumeracji integer,
-    dok_idostatniegodokumentusprzedazy integer,
-    dok_idpodtypu integer,
-    dok_idpracownika integer,
-    dok_idsposobudostawy integer,
-    dok_idstanowiska integer,
-    dok_idtypudokumentu integer,
-    dok_idtypunastepnegodokumentu integer,
-    dok_idtypuzwrotu integer,
-    dok_idwaluty integer,
-    dok_idwzorcadokumentow integer,
-    dok_jpk_kody integer[],
-    dok_komentarz varchar,
-    dok_liczodnetto boolean,
-    dok_miejscewystawienia varchar,
-    dok_miesiac integer,
-    dok_numer integer,
-    dok_numerpelny varchar,
-    dok_paragon_idfaktur integer[],
-    dok_paragon_nip_idkraju integer,
-    dok_paragon_nip_wartosc varchar,
-    dok_paragonzerujacyprzedfaktura boolean,
-    dok_podzielonaplatnosc boolean,
-    dok_prefix varchar,
-    dok_rok integer,
-    dok_splacone boolean,
-    dok_status integer,
-    dok_statystyka_1 varchar,
-    dok_statystyka_idkraju integer,
-    dok_statystyka_kodpocztowy varchar,
-    dok_sufix varchar,
-    dok_terminplatnosci timestamp,
-    dok_typkorekty integer,
-    dok_uwagi varchar,
-    dok_wartoscbrutto numeric,
-    dok_wartoscnetto numeric,
-    dok_wartoscvat numeric,
-    dok_wzorzec varchar,
-    dok_wzorzecbiletow integer,
-    dok_zaplacono timestamp,
-    dok_zwrocony boolean
-);
-CREATE TABLE t_dokumentyformyplatnosci (
-    dof_id serial PRIMARY KEY,
-    dof_czygotowka boolean,
-    dof_czykontobankowe boolean,
-    dof_czyopistransakcji boolean,
-    dof_czysplata boolean,
-    dof_dokument_etykieta_dozaplaty_sprzedaz varchar,
-    dof_dokument_etykieta_dozaplaty_zwrot varchar,
-    dof_dostepneformyzwrotu integer[],
-    dof_dostepnosci integer[],
-    dof_edokumenty integer,
-    dof_etykieta_w_kasie varchar,
-    dof_idzewnetrzne varchar,
-    dof_inneformyzwrotu boolean,
-    dof_nazwa varchar,
-    dof_nazwanadokumencie varchar,
-    dof_nazwanaparagonie varchar,
-    dof_otwieranieszuflady boolean,
-    dof_systemowa boolean,
-    dof_terminplatnosci integer,
-    dof_terminplatnoscimaks integer,
-    dof_typnaparagonie integer,
-    dof_uwaginadokumencie varchar,
-    dof_wybieralna boolean,
-    dof_zmianadatysplaty integer
-);
-CREATE TABLE t_dokumentypodtypy (
-    dpt_id serial PRIMARY KEY,
-    dpt_idtypudokumentu integer,
-    dpt_nazwa varchar,
-    dpt_nazwanadokumencie varchar,
-    dpt_skrot varchar
-);
-CREATE TABLE t_dokumentypozycje (
-    dop_id serial PRIMARY KEY,
-    dop_aktilosc numeric,
-    dop_cenabrutto numeric,
-    dop_cenabruttoprzedrabatem numeric,
-    dop_idbiletu integer,
-    dop_idbonu integer,
-    dop_iddokumentu integer,
-    dop_idjm integer,
-    dop_idkodowrabatowych integer,
-    dop_idpozycjicennika integer,
-    dop_idrabatu integer,
-    dop_idrozliczeniaparkingu integer,
-    dop_idseriibonu integer,
-    dop_idstawkivat integer,
-    dop_idterminu integer,
-    dop_idtowaru integer,
-    dop_ilosc numeric,
-    dop_nazwa varchar,
-    dop_numerpozycji varchar,
-    dop_pkwiu varchar,
-    dop_typ smallint,
-    dop_uwaginadokumencie varchar,
-    dop_wartoscbrutto numeric,
-    dop_wartoscbruttoprzedrabatem numeric,
-    dop_wartoscnetto numeric,
-    dop_wartoscvat numeric,
-    dop_zwrot numeric
-);
-CREATE TABLE t_dokumentypozycjebilety (
-    dpb_id serial PRIMARY KEY,
-    dpb_biletyaktualne integer[],
-    dpb_biletysprzedane integer[],
-    dpb_biletyzwrocone integer[],
-    dpb_idpozycjicennika integer,
-    dpb_idpozycjidokumentu integer,
-    dpb_idrezerwacji integer,
-    dpb_idterminu integer,
-    dpb_iloscsprzedanych integer,
-    dpb_ilosczwroconych integer
-);
-CREATE TABLE t_dokumentypozycjebony (
-    dpo_bonyaktualne integer[],
-    dpo_bonysprzedane integer[],
-    dpo_bonyzwrocone integer[],
-    dpo_idpozycjidokumentu integer,
-    dpo_idseriibonu integer,
-    dpo_iloscsprzedanych integer,
-    dpo_ilosczwroconych integer
-);
-CREATE TABLE t_dokumentypozycjekarnety (
-    dpk_id serial PRIMARY KEY,
-    dpk_iddefinicjikarnetu integer,
-    dpk_idpozycjidokumentu integer,
-    dpk_iloscsprzedanych integer,
-    dpk_ilosczwroconych integer,
-    dpk_karnetyaktualne integer[],
-    dpk_karnetysprzedane integer[],
-    dpk_karnetyzwrocone integer[]
-);
-CREATE TABLE t_dokumentypozycjepakietyvoucherow (
-    dpv_idpozycjidokumentu integer,
-    dpv_idseriibonu integer,
-    dpv_iloscsprzedanych integer,
-    dpv_ilosczwroconych integer,
-    dpv_pakietyaktualne integer[],
-    dpv_pakietysprzedane integer[],
-    dpv_pakietyzwrocone integer[]
-);
-CREATE TABLE t_dokumentysplaty (
-    dos_id serial PRIMARY KEY,
-    dos_iddokumentu integer,
-    dos_idsplaty integer,
-    dos_kwota numeric
-);
-CREATE TABLE t_dokumentytypy (
-    dot_id serial PRIMARY KEY,
-    dot_edokumenty integer,
-    dot_idzewnetrzne varchar,
-    dot_nazwa varchar,
-    dot_skrot varchar
-);
-CREATE TABLE t_grupymiejsc (
-    gmi_id serial PRIMARY KEY,
-    gmi_idmiejscanienumerowanego integer,
-    gmi_idobiektu integer,
-    gmi_idwizualizacji integer,
-    gmi_kolejnosc integer,
-    gmi_nazwa varchar,
-    gmi_nazwa_tlumaczenia varchar,
-    gmi_opis varchar,
-    gmi_poladodatkowe jsonb,
-    gmi_wartoscislownikow jsonb,
-    gmi_wylaczonado timestamp,
-    gmi_wylaczonaod timestamp,
-    gmi_wylaczonaopis varchar
-);
-CREATE TABLE t_grupytowarow (
-    gto_id serial PRIMARY KEY,
-    gto_nazwa varchar
-);
-CREATE TABLE t_jednostkimiary (
-    jmi_id serial PRIMARY KEY,
-    jmi_nazwa varchar,
-    jmi_nazwanadokumencie varchar
-);
-CREATE TABLE t_jezyki (
-    jez_id serial PRIMARY KEY,
-    jez_aktywny boolean,
-    jez_domyslny boolean,
-    jez_kolor varchar,
-    jez_kontrahenci boolean,
-    jez_nazwa varchar,
-    jez_nazwadlaklienta varchar,
-    jez_rezerwacje boolean,
-    jez_symbol varchar,
-    jez_tlumaczenia jsonb,
-    jez_ui boolean,
-    jez_uidomyslny boolean
-);
-CREATE TABLE t_karnety (
-    kar_id serial PRIMARY KEY,
-    kar_cenabrutto numeric,
-    kar_datasprzedazy timestamp,
-    kar_datautworzenia timestamp,
-    kar_iddanychuczestnika integer,
-    kar_iddefinicji integer,
-    kar_identyfikator varchar,
-    kar_idkartyklienta integer,
-    kar_idkartyrabatowej integer,
-    kar_idklientarezerwujacego integer,
-    kar_idkodurabatowego integer,
-    kar_idmiejscanienumerowanego integer,
-    kar_idmiejscanumerowanego integer,
-    kar_idnabywcy integer,
-    kar_idodbiorcy integer,
-    kar_idplatnika integer,
-    kar_idpozycjicennika integer,
-    kar_idpozycjidokumentu integer,
-    kar_idstanowiska integer,
-    kar_idstawkivat integer,
-    kar_imie varchar,
-    kar_liczba_wejsc integer,
-    kar_liczba_wejsc_wykorzystanych integer,
-    kar_nazwisko varchar,
-    kar_numersearch varchar,
-    kar_status smallint,
-    kar_uwagi varchar,
-    kar_waznydo timestamp,
-    kar_waznyod timestamp
-);
-CREATE TABLE t_karnetydefinicje (
-    kdf_id serial PRIMARY KEY,
-    kdf_abonament_maksliczbaterminow integer,
-    kdf_abonament_maksliczbaterminowwgrupie integer,
-    kdf_abonament_minliczbaterminow integer,
-    kdf_abonament_minliczbaterminowwgrupie integer,
-    kdf_abonament_typgrupowania integer,
-    kdf_aktywny boolean,
-    kdf_do timestamp,
-    kdf_godzinado timestamp,
-    kdf_godzinaod timestamp,
-    kdf_idcennika integer,
-    kdf_idkategorii integer,
-    kdf_idmiejsca integer,
-    kdf_idwzorcabiletu integer,
-    kdf_maksliczbawejsc integer,
-    kdf_maksliczbawejscnatermin integer,
-    kdf_metodawyborumiejsc integer,
-    kdf_nazwa varchar,
-    kdf_od timestamp,
-    kdf_okres integer,
-    kdf_opis varchar,
-    kdf_poladodatkowe jsonb,
-    kdf_rodzajkarnetu smallint,
-    kdf_rodzajokresu smallint,
-    kdf_rodzajwydruku smallint,
-    kdf_terminy_grupywydarzen integer[],
-    kdf_terminy_lokalizacje integer[],
-    kdf_terminy_obiekty integer[],
-    kdf_terminy_wydarzenia integer[],
-    kdf_uczestnicy integer,
-    kdf_usunieta boolean,
-    kdf_wartoscislownikow jsonb
-);
-CREATE TABLE t_kartotekipoladodatkowe (
-    kpd_id serial PRIMARY KEY,
-    kpd_etykieta varchar,
-    kpd_idkartoteki integer,
-    kpd_nazwa varchar,
-    kpd_typ varchar,
-    kpd_ukryte boolean,
-    kpd_wymagane boolean
-);
-CREATE TABLE t_kartyklienta (
-    kkl_id serial PRIMARY KEY,
-    kkl_aktywna boolean,
-    kkl_dataaktywacji timestamp,
-    kkl_datawprowadzenia timestamp,
-    kkl_identyfikator varchar,
-    kkl_idkategorii integer,
-    kkl_idkontrahenta integer,
-    kkl_idstatusu integer,
-    kkl_idtranspondera integer,
-    kkl_numergrupykart varchar,
-    kkl_numersearch varchar,
-    kkl_numerzewnetrzny varchar,
-    kkl_poladodatkowe jsonb,
-    kkl_salda varchar,
-    kkl_saldo numeric,
-    kkl_stanpunktow integer,
-    kkl_wartoscislownikow jsonb,
-    kkl_waznado timestamp,
-    kkl_waznaod timestamp
-);
-CREATE TABLE t_kartyklientakategorie (
-    kkk_id serial PRIMARY KEY,
-    kkk_aktywna boolean,
-    kkk_datamodyfikacji timestamp,
-    kkk_datawprowadzenia timestamp,
-    kkk_idschematukodowaniatransponderow integer,
-    kkk_idstatusudomyslnego integer,
-    kkk_iduslugipiu integer,
-    kkk_idwzorcawydruku integer,
-    kkk_idzewnetrzne varchar,
-    kkk_kategoriezasilen integer[],
-    kkk_maskanumeruzewnetrznego varchar,
-    kkk_nazwa varchar,
-    kkk_nazwadlaklienta varchar,
-    kkk_nazwanadokumencie varchar,
-    kkk_obslugakontrahenta integer,
-    kkk_piu_idkategoriikart integer[],
-    kkk_poladodatkowe jsonb,
-    kkk_portmonetka boolean,
-    kkk_przedplaconampv boolean,
-    kkk_przedplaconaspv boolean,
-    kkk_punktowa boolean,
-    kkk_punktynastart integer,
-    kkk_rabatowa boolean,
-    kkk_typ integer,
-    kkk_waznosc integer,
-    kkk_waznoscliczbadni integer
-);
-CREATE TABLE t_kartyklientastatusy (
-    kks_id serial PRIMARY KEY,
-    kks_aktywny boolean,
-    kks_kartaaktywna boolean,
-    kks_kartadoladowania boolean,
-    kks_kolejnosc integer,
-    kks_nazwa varchar
-);
-CREATE TABLE t_kasy (
-    kas_id serial PRIMARY KEY,
-    kas_stankoncowy numeric
-);
-CREATE TABLE t_kodypocztowe (
-    kpo_gmina varchar,
-    kpo_idkraju integer,
-    kpo_kod varchar,
-    kpo_miejscowosc varchar,
-    kpo_powiat varchar,
-    kpo_ulica varchar,
-    kpo_wojewodztwo varchar
-);
-CREATE TABLE t_kontrahenci (
-    kon_id serial PRIMARY KEY,
-    kon_datamodyfikacji timestamp,
-    kon_datautworzenia timestamp,
-    kon_edokumenty boolean,
-    kon_email varchar,
-    kon_iddanych integer,
-    kon_idjezykakontaktu integer,
-    kon_idkategorii integer,
-    kon_idzewnetrzne varchar,
-    kon_login varchar,
-    kon_ograniczenieprzetwarzania timestamp,
-    kon_osobakontaktowa varchar,
-    kon_rodzaj integer,
-    kon_sposobdodania integer,
-    kon_symbol varchar,
-    kon_telefon varchar,
-    kon_telefonkomorkowy varchar,
-    kon_typ integer[],
-    kon_usuniety boolean
-);
-CREATE TABLE t_kontrahencidane (
-    kod_id serial PRIMARY KEY,
-    kod_adres varchar,
-    kod_adreskorespondencyjny boolean,
-    kod_idkontrahenta integer,
-    kod_idkraju integer,
-    kod_imie varchar,
-    kod_kadres varchar,
-    kod_kidkraju integer,
-    kod_kkod varchar,
-    kod_kmiejscowosc varchar,
-    kod_knazwa varchar,
-    kod_kod varchar,
-    kod_miejscowosc varchar,
-    kod_nazwa varchar,
-    kod_nazwisko varchar,
-    kod_nip varchar,
-    kod_nipsearch varchar,
-    kod_numerdokumentu varchar,
-    kod_pesel varchar,
-    kod_pocztowy varchar
-);
-CREATE TABLE t_kontrahencikategorie (
-    kok_id serial PRIMARY KEY,
-    kok_datamodyfikacji timestamp,
-    kok_datautworzenia timestamp,
-    kok_domyslna boolean,
-    kok_nazwa varchar,
-    kok_symbol varchar
-);
-CREATE TABLE t_kraje (
-    kra_id serial PRIMARY KEY,
-    kra_aktywny boolean,
-    kra_domyslny boolean,
-    kra_idzewnetrzne varchar,
-    kra_maskakodupocztowego varchar,
-    kra_nazwa varchar,
-    kra_nip_regex varchar[]
-);
-CREATE TABLE t_lokalizacje (
-    lok_id serial PRIMARY KEY,
-    lok_adres varchar,
-    lok_aktywna boolean,
-    lok_kolejnosc integer,
-    lok_miejscowosc varchar,
-    lok_nazwa varchar,
-    lok_nazwadlaklienta varchar,
-    lok_opis varchar,
-    lok_poladodatkowe jsonb,
-    lok_wartoscislownikow jsonb
-);
-CREATE TABLE t_miejsca (
-    mie_id serial PRIMARY KEY,
-    mie_etykieta varchar,
-    mie_idgrupymiejsc integer,
-    mie_idkategorii integer,
-    mie_idsektora integer,
-    mie_idwizualizacji integer,
-    mie_miejsce integer,
-    mie_poladodatkowe jsonb,
-    mie_rzad integer,
-    mie_rzadetykieta varchar
-);
-CREATE TABLE t_moduly (
-    mod_id serial PRIMARY KEY,
-    mod_nazwa varchar
-);
-CREATE TABLE t_numeracje (
-    num_id serial PRIMARY KEY,
-    num_nazwa varchar
-);
-CREATE TABLE t_obiekty (
-    obi_id serial PRIMARY KEY,
-    obi_archiwum boolean,
-    obi_idwizualizacji integer,
-    obi_iloscwizualizacji integer,
-    obi_nazwa varchar,
-    obi_opis varchar,
-    obi_poladodatkowe jsonb,
-    obi_wartoscislownikow jsonb
-);
-CREATE TABLE t_pracownicyzlecenia (
-    pzl_idpracownika integer,
-    pzl_idterminu integer,
-    pzl_usuniety boolean
-);
-CREATE TABLE t_przepustki (
-    prz_id serial PRIMARY KEY,
-    prz_aktywna boolean,
-    prz_datawprowadzenia timestamp,
-    prz_firma varchar,
-    prz_iddanychkontrahenta integer,
-    prz_identyfikator varchar,
-    prz_idkategorii integer,
-    prz_idpracownika integer,
-    prz_idtranspondera integer,
-    prz_imie varchar,
-    prz_nazwisko varchar,
-    prz_powod varchar,
-    prz_uuid varchar,
-    prz_waznado timestamp,
-    prz_waznaod timestamp
-);
-CREATE TABLE t_przepustkikategorie (
-    prk_id serial PRIMARY KEY,
-    prk_idwzorcawydruku integer,
-    prk_nazwa varchar
-);
-CREATE TABLE t_punktykontroli (
-    pko_id serial PRIMARY KEY,
-    pko_czestoscodswiezania integer,
-    pko_idpunktupowiazanego integer,
-    pko_idstrefy integer,
-    pko_nazwa varchar,
-    pko_wyjscie boolean
-);
-CREATE TABLE t_rabaty (
-    rab_id serial PRIMARY KEY,
-    rab_aktywny boolean,
-    rab_archiwum boolean,
-    rab_dnitygodnia integer[],
-    rab_do timestamp,
-    rab_dostepnosci integer[],
-    rab_godzina_do timestamp,
-    rab_godzina_od timestamp,
-    rab_idkategoriikartklienta integer[],
-    rab_idwzorcawydruku integer,
-    rab_kodrabatowyliczbaminut integer,
-    rab_kodrabatowywaznoscdata timestamp,
-    rab_kwota numeric,
-    rab_nazwa varchar,
-    rab_od timestamp,
-    rab_opis varchar,
-    rab_piu_idznizki integer,
-    rab_poladodatkowe jsonb,
-    rab_procent integer,
-    rab_rabatowanaliczba integer,
-    rab_typ smallint,
-    rab_typypozycji integer[],
-    rab_zawszedostepny boolean,
-    rab_zezwalajnanowekody boolean
-);
-CREATE TABLE t_rezerwacje (
-    rez_id serial PRIMARY KEY,
-    rez_anulowana timestamp,
-    rez_blokadabiletow boolean,
-    rez_datamodyfikacji timestamp,
-    rez_datawprowadzenia timestamp,
-    rez_fakturavat boolean,
-    rez_identyfikator varchar,
-    rez_idjezykakontaktu integer,
-    rez_idkategorii integer,
-    rez_idklientarezerwujacego integer,
-    rez_idnabywcy integer,
-    rez_idodbiorcy integer,
-    rez_idplatnika integer,
-    rez_idpracownika integer,
-    rez_idsesji varchar,
-    rez_idterminu integer,
-    rez_niewykupiono integer,
-    rez_osobakontaktowa varchar,
-    rez_osobakontaktowaemail varchar,
-    rez_poladodatkowe jsonb,
-    rez_potwierdzicdo timestamp,
-    rez_potwierdzona timestamp,
-    rez_sprawdzono integer,
-    rez_sprzedano integer,
-    rez_uwagi varchar,
-    rez_wartoscislownikow jsonb,
-    rez_wykupicdo timestamp,
-    rez_wykupiona timestamp,
-    rez_zamowiono integer,
-    rez_zarezerwowano integer,
-    rez_zwrocono_kasa integer,
-    rez_zwrocono_rezerwacja integer
-);
-CREATE TABLE t_rezerwacjekategorie (
-    rek_id serial PRIMARY KEY,
-    rek_nadmiarowemiejsca smallint,
-    rek_nazwa varchar,
-    rek_slownikirezerwacji integer[],
-    rek_slownikirezerwacjiwymagane integer[]
-);
-CREATE TABLE t_sektory (
-    sek_id serial PRIMARY KEY,
-    sek_kolejnosc integer,
-    sek_nazwa varchar,
-    sek_poladodatkowe jsonb
-);
-CREATE TABLE t_slowniki (
-    slo_id serial PRIMARY KEY,
-    slo_kartoteki integer[],
-    slo_multiple boolean,
-    slo_nazwa varchar
-);
-CREATE TABLE t_slownikiwartosci (
-    slw_id serial PRIMARY KEY,
-    slw_idslownika integer,
-    slw_kolejnosc integer,
-    slw_wartosc varchar,
-    slw_wartoscdlaklienta varchar,
-    slw_wartoscdlaklienta_tlumaczenia varchar
-);
-CREATE TABLE t_splaty (
-    spl_id serial PRIMARY KEY,
-    spl_anulowana boolean,
-    spl_data timestamp,
-    spl_datautworzenia timestamp,
-    spl_iddanychkontrahenta integer,
-    spl_iddanychsprzedawcy integer,
-    spl_idformyplatnosci integer,
-    spl_idkartyprzedplaconej integer,
-    spl_idkasy integer,
-    spl_idkontabankowego integer,
-    spl_idkursu integer,
-    spl_idpracownika integer,
-    spl_idstanowiska integer,
-    spl_idtypudokumentu integer,
-    spl_idwaluty integer,
-    spl_idwzorcadokumentow integer,
-    spl_kwota numeric,
-    spl_kwotawaluta numeric,
-    spl_miejscewystawienia varchar,
-    spl_numerpelny varchar,
-    spl_numerzewnetrzny varchar,
-    spl_uwagi varchar
-);
-CREATE TABLE t_sposobydostawy (
-    sdo_id serial PRIMARY KEY,
-    sdo_aktywny boolean,
-    sdo_idtowaru integer,
-    sdo_kolejnosc integer,
-    sdo_nazwa varchar,
-    sdo_opis varchar
-);
-CREATE TABLE t_statusyterminow (
-    ste_id serial PRIMARY KEY,
-    ste_aktywny boolean,
-    ste_kolejnosc integer,
-    ste_nazwa varchar
-);
-CREATE TABLE t_stawkivat (
-    sta_id serial PRIMARY KEY,
-    sta_idzewnetrzne varchar,
-    sta_nazwa varchar,
-    sta_ptu varchar,
-    sta_wartosc integer,
-    sta_zwolniona boolean
-);
-CREATE TABLE t_strefy (
-    str_id serial PRIMARY KEY,
-    str_nazwa varchar
-);
-CREATE TABLE t_tantiemy (
-    tan_id serial PRIMARY KEY,
-    tan_nazwa varchar,
-    tan_umowa varchar
-);
-CREATE TABLE t_tematywydarzen (
-    twd_id serial PRIMARY KEY,
-    twd_archiwum boolean,
-    twd_idkategorii integer,
-    twd_kolejnosc integer,
-    twd_nazwa varchar,
-    twd_opis varchar,
-    twd_poladodatkowe jsonb,
-    twd_wartoscislownikow jsonb
-);
-CREATE TABLE t_tematywydarzenkategorie (
-    ktw_id serial PRIMARY KEY,
-    ktw_kolejnosc integer,
-    ktw_nazwa varchar,
-    ktw_poladodatkowe jsonb,
-    ktw_wartoscislownikow jsonb
-);
-CREATE TABLE t_terminy (
-    ter_id serial PRIMARY KEY,
-    ter_do timestamp,
-    ter_idcennika integer,
-    ter_idgrupywydarzen integer,
-    ter_idjezyka integer,
-    ter_idlokalizacji integer,
-    ter_idobiektu integer,
-    ter_idschematukontroli integer,
-    ter_idstatusu integer,
-    ter_idtematuwydarzenia integer,
-    ter_idwydarzenia integer,
-    ter_od timestamp,
-    ter_poladodatkowe jsonb,
-    ter_status smallint,
-    ter_wartoscislownikow jsonb
-);
-CREATE TABLE t_terminyiloscibiletow (
-    til_bilety_niewykupiono bigint,
-    til_bilety_sprawdzono bigint,
-    til_bilety_sprzedano bigint,
-    til_bilety_zamowiono bigint,
-    til_bilety_zarezerwowano bigint,
-    til_idterminu integer,
-    til_karnety_niewykupiono bigint,
-    til_karnety_sprawdzono bigint,
-    til_karnety_sprzedano bigint,
-    til_karnety_zamowiono bigint,
-    til_karnety_zarezerwowano bigint
-);
-CREATE TABLE t_terminymiejsca (
-    tmi_idmiejsca integer,
-    tmi_idterminu integer,
-    tmi_ilosc integer,
-    tmi_wylaczone boolean
-);
-CREATE TABLE t_terminyorganizatorzy (
-    tor_idorganizatora integer,
-    tor_idterminu integer
-);
-CREATE TABLE t_towary (
-    tow_id serial PRIMARY KEY,
-    tow_aktywny boolean,
-    tow_cenabrutto numeric,
-    tow_cenasztywna boolean,
-    tow_idjm integer,
-    tow_idkategorii integer,
-    tow_idkategoriizleceniaprzygotowania integer,
-    tow_idrabatow integer[],
-    tow_idstawkivat integer,
-    tow_idtypu integer,
-    tow_idzewnetrzne varchar,
-    tow_jm varchar,
-    tow_kategoriezasilenspv integer[],
-    tow_kodkreskowy varchar,
-    tow_kodykreskowe varchar[],
-    tow_nawage boolean,
-    tow_nazwa varchar,
-    tow_opis varchar,
-    tow_poladodatkowe jsonb,
-    tow_precyzja smallint,
-    tow_pytajoilosc boolean,
-    tow_usuniety boolean,
-    tow_wartoscislownikow jsonb
-);
-CREATE TABLE t_towarygrupy (
-    tgr_id serial PRIMARY KEY,
-    tgr_idgrupytowarow integer,
-    tgr_idtowaru integer
-);
-CREATE TABLE t_towarykategorie (
-    tok_id serial PRIMARY KEY,
-    tok_nazwa varchar
-);
-CREATE TABLE t_towarymagazyny (
-    tom_dostepne numeric,
-    tom_idmagazynu integer,
-    tom_idtowaru integer,
-    tom_stan numeric,
-    tom_zamowione numeric
-);
-CREATE TABLE t_wydarzenia (
-    wyd_id serial PRIMARY KEY,
-    wyd_archiwum boolean,
-    wyd_idsprzedawcy integer,
-    wyd_kolejnosc integer,
-    wyd_kolor varchar,
-    wyd_maxiloscrezerwacji integer,
-    wyd_nazwa varchar,
-    wyd_nazwa_tlumaczenia varchar,
-    wyd_obslugajezykow smallint,
-    wyd_obslugajezykowwymagana boolean,
-    wyd_obslugatematow smallint,
-    wyd_obslugatematowwymagana boolean,
-    wyd_opis varchar,
-    wyd_poladodatkowe jsonb,
-    wyd_typwyswietlaniaczasuterminu integer,
-    wyd_uczestnicy smallint,
-    wyd_wartoscislownikow jsonb
-);
-CREATE TABLE t_wydarzeniagrupy (
-    wyg_id serial PRIMARY KEY,
-    wyg_archiwum boolean,
-    wyg_kolejnosc integer,
-    wyg_nazwa varchar,
-    wyg_opis varchar,
-    wyg_poladodatkowe jsonb,
-    wyg_wartoscislownikow jsonb
-);
-CREATE TABLE t_wydarzeniatantiemy (
-    wta_idtantiemy integer,
-    wta_idwydarzenia integer,
-    wta_umowa varchar,
-    wta_wartosc numeric
-);
+-- Each table is made with its key only if missing, then gets the columns, so the block loads
+-- whatever other blocks made first.
+CREATE TABLE IF NOT EXISTS t_bilety (bil_id serial PRIMARY KEY);
+ALTER TABLE t_bilety ADD COLUMN IF NOT EXISTS bil_datamodyfikacji timestamp,
+    ADD COLUMN IF NOT EXISTS bil_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS bil_idbiletuzbiorczego integer,
+    ADD COLUMN IF NOT EXISTS bil_idcyklu integer, ADD COLUMN IF NOT EXISTS bil_iddanychuczestnika integer,
+    ADD COLUMN IF NOT EXISTS bil_identyfikator varchar, ADD COLUMN IF NOT EXISTS bil_idgrupymiejsc integer,
+    ADD COLUMN IF NOT EXISTS bil_idkarnetu integer, ADD COLUMN IF NOT EXISTS bil_idkartyklienta integer,
+    ADD COLUMN IF NOT EXISTS bil_idkartyrabatowej integer, ADD COLUMN IF NOT EXISTS bil_idkodurabatowego integer,
+    ADD COLUMN IF NOT EXISTS bil_idmiejsca integer, ADD COLUMN IF NOT EXISTS bil_idpozycjicennika integer,
+    ADD COLUMN IF NOT EXISTS bil_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS bil_idrezerwacji integer,
+    ADD COLUMN IF NOT EXISTS bil_idterminu integer, ADD COLUMN IF NOT EXISTS bil_status smallint;
+CREATE TABLE IF NOT EXISTS t_biletygrupy (bgr_id serial PRIMARY KEY);
+ALTER TABLE t_biletygrupy ADD COLUMN IF NOT EXISTS bgr_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_biletykategorie (bka_id serial PRIMARY KEY);
+ALTER TABLE t_biletykategorie ADD COLUMN IF NOT EXISTS bka_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_biletykontrola (bik_id serial PRIMARY KEY);
+ALTER TABLE t_biletykontrola ADD COLUMN IF NOT EXISTS bik_datasprawdzenia timestamp,
+    ADD COLUMN IF NOT EXISTS bik_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS bik_idbiletu integer,
+    ADD COLUMN IF NOT EXISTS bik_idkarnetu integer, ADD COLUMN IF NOT EXISTS bik_idpracownika integer,
+    ADD COLUMN IF NOT EXISTS bik_idprzepustki integer, ADD COLUMN IF NOT EXISTS bik_idpunktukontroli integer,
+    ADD COLUMN IF NOT EXISTS bik_idstanowiska integer, ADD COLUMN IF NOT EXISTS bik_idstrefy integer,
+    ADD COLUMN IF NOT EXISTS bik_kodkreskowy varchar, ADD COLUMN IF NOT EXISTS bik_komunikat varchar,
+    ADD COLUMN IF NOT EXISTS bik_offline boolean, ADD COLUMN IF NOT EXISTS bik_poprawny boolean,
+    ADD COLUMN IF NOT EXISTS bik_punkty integer, ADD COLUMN IF NOT EXISTS bik_typwejscia smallint,
+    ADD COLUMN IF NOT EXISTS bik_uuid varchar;
+CREATE TABLE IF NOT EXISTS t_bony (bon_id serial PRIMARY KEY);
+ALTER TABLE t_bony ADD COLUMN IF NOT EXISTS bon_datawprowadzenia timestamp,
+    ADD COLUMN IF NOT EXISTS bon_idbiletu integer, ADD COLUMN IF NOT EXISTS bon_identyfikator varchar,
+    ADD COLUMN IF NOT EXISTS bon_idpakietuvoucherow integer, ADD COLUMN IF NOT EXISTS bon_idpozycjidokumentu integer,
+    ADD COLUMN IF NOT EXISTS bon_idserii integer, ADD COLUMN IF NOT EXISTS bon_idstawkivat integer,
+    ADD COLUMN IF NOT EXISTS bon_idtypu integer, ADD COLUMN IF NOT EXISTS bon_status integer,
+    ADD COLUMN IF NOT EXISTS bon_terminwaznoscido timestamp, ADD COLUMN IF NOT EXISTS bon_terminwaznosciod timestamp,
+    ADD COLUMN IF NOT EXISTS bon_wartoscbrutto numeric, ADD COLUMN IF NOT EXISTS bon_wartoscdowykorzystania numeric;
+CREATE TABLE IF NOT EXISTS t_bonyserie (bos_id serial PRIMARY KEY);
+ALTER TABLE t_bonyserie ADD COLUMN IF NOT EXISTS bos_aktualnaliczbabonow integer,
+    ADD COLUMN IF NOT EXISTS bos_aktywny boolean, ADD COLUMN IF NOT EXISTS bos_cenasprzedazybrutto numeric,
+    ADD COLUMN IF NOT EXISTS bos_idstawkivat integer, ADD COLUMN IF NOT EXISTS bos_idtypu integer,
+    ADD COLUMN IF NOT EXISTS bos_idwzorcawydruku integer, ADD COLUMN IF NOT EXISTS bos_idzewnetrzne varchar,
+    ADD COLUMN IF NOT EXISTS bos_kolejnosc integer, ADD COLUMN IF NOT EXISTS bos_maksliczbabonow integer,
+    ADD COLUMN IF NOT EXISTS bos_nazwa varchar, ADD COLUMN IF NOT EXISTS bos_nazwadlaklienta varchar,
+    ADD COLUMN IF NOT EXISTS bos_nazwanadokumencie varchar, ADD COLUMN IF NOT EXISTS bos_obliczaniewaznoscido integer,
+    ADD COLUMN IF NOT EXISTS bos_pakiet_typsprzedazy integer, ADD COLUMN IF NOT EXISTS bos_pakiet_typwydruku integer,
+    ADD COLUMN IF NOT EXISTS bos_pakiet_wykorzystaniejednorazowe boolean,
+    ADD COLUMN IF NOT EXISTS bos_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS bos_typydokumentowsprzedazy integer[],
+    ADD COLUMN IF NOT EXISTS bos_usunieta boolean, ADD COLUMN IF NOT EXISTS bos_wartoscbrutto numeric,
+    ADD COLUMN IF NOT EXISTS bos_wartoscislownikow jsonb, ADD COLUMN IF NOT EXISTS bos_wartoscsprzedazybrutto numeric,
+    ADD COLUMN IF NOT EXISTS bos_waznoscdodata timestamp, ADD COLUMN IF NOT EXISTS bos_waznoscdoliczbaminut integer,
+    ADD COLUMN IF NOT EXISTS bos_waznoscoddata timestamp;
+CREATE TABLE IF NOT EXISTS t_cenniki (cen_id serial PRIMARY KEY);
+ALTER TABLE t_cenniki ADD COLUMN IF NOT EXISTS cen_nazwa varchar, ADD COLUMN IF NOT EXISTS cen_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS cen_usuniety boolean, ADD COLUMN IF NOT EXISTS cen_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_cennikipozycje (cpo_id serial PRIMARY KEY);
+ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric,
+    ADD COLUMN IF NOT EXISTS cpo_cenadystrybutor numeric, ADD COLUMN IF NOT EXISTS cpo_idcennika integer,
+    ADD COLUMN IF NOT EXISTS cpo_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS cpo_idschematukodowaniatransponderowbiletu integer,
+    ADD COLUMN IF NOT EXISTS cpo_idstawkivat integer, ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletu integer,
+    ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletualternatywnego integer,
+    ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletuzbiorczego integer, ADD COLUMN IF NOT EXISTS cpo_idzewnetrzne varchar,
+    ADD COLUMN IF NOT EXISTS cpo_jezyki integer[], ADD COLUMN IF NOT EXISTS cpo_kartapiu integer,
+    ADD COLUMN IF NOT EXISTS cpo_kategoriezasilenspv integer[], ADD COLUMN IF NOT EXISTS cpo_kolejnosc integer,
+    ADD COLUMN IF NOT EXISTS cpo_nazwa varchar, ADD COLUMN IF NOT EXISTS cpo_nazwanabilecie varchar,
+    ADD COLUMN IF NOT EXISTS cpo_nazwanadokumencie varchar, ADD COLUMN IF NOT EXISTS cpo_opis varchar,
+    ADD COLUMN IF NOT EXISTS cpo_pkwiu varchar, ADD COLUMN IF NOT EXISTS cpo_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS cpo_rabaty integer[], ADD COLUMN IF NOT EXISTS cpo_tematywydarzen integer[],
+    ADD COLUMN IF NOT EXISTS cpo_typ integer[], ADD COLUMN IF NOT EXISTS cpo_uczestnicy integer,
+    ADD COLUMN IF NOT EXISTS cpo_usunieta boolean, ADD COLUMN IF NOT EXISTS cpo_uwaginadokumencie varchar,
+    ADD COLUMN IF NOT EXISTS cpo_voucheryopcja smallint, ADD COLUMN IF NOT EXISTS cpo_voucheryserie integer[],
+    ADD COLUMN IF NOT EXISTS cpo_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_cennikipozycjegrupybiletow ();
+ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_idgrupybiletow integer,
+    ADD COLUMN IF NOT EXISTS cpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS cpb_wartosc numeric;
+CREATE TABLE IF NOT EXISTS t_cykle (cyk_id serial PRIMARY KEY);
+ALTER TABLE t_cykle ADD COLUMN IF NOT EXISTS cyk_datawprowadzenia timestamp,
+    ADD COLUMN IF NOT EXISTS cyk_depozyt numeric, ADD COLUMN IF NOT EXISTS cyk_idbiletu integer,
+    ADD COLUMN IF NOT EXISTS cyk_iddokumentu integer, ADD COLUMN IF NOT EXISTS cyk_idschematu integer,
+    ADD COLUMN IF NOT EXISTS cyk_idschematustref integer, ADD COLUMN IF NOT EXISTS cyk_idstanowiska integer,
+    ADD COLUMN IF NOT EXISTS cyk_idtranspondera integer, ADD COLUMN IF NOT EXISTS cyk_limit numeric,
+    ADD COLUMN IF NOT EXISTS cyk_pozostalo numeric, ADD COLUMN IF NOT EXISTS cyk_status integer;
+CREATE TABLE IF NOT EXISTS t_dokumenty (dok_id serial PRIMARY KEY);
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_anulowany boolean,
+    ADD COLUMN IF NOT EXISTS dok_biezacawartosc numeric, ADD COLUMN IF NOT EXISTS dok_bilans numeric,
+    ADD COLUMN IF NOT EXISTS dok_datadostawy timestamp, ADD COLUMN IF NOT EXISTS dok_datamodyfikacji timestamp,
+    ADD COLUMN IF NOT EXISTS dok_dataobowiazkupodatkowego timestamp,
+    ADD COLUMN IF NOT EXISTS dok_datasprzedazy timestamp, ADD COLUMN IF NOT EXISTS dok_datautworzenia timestamp,
+    ADD COLUMN IF NOT EXISTS dok_datawystawienia timestamp, ADD COLUMN IF NOT EXISTS dok_dokumentdowz boolean,
+    ADD COLUMN IF NOT EXISTS dok_dozaplaty numeric, ADD COLUMN IF NOT EXISTS dok_faktura_idparagonow integer[],
+    ADD COLUMN IF NOT EXISTS dok_faktura_idparagonowzerujacych integer[],
+    ADD COLUMN IF NOT EXISTS dok_fakturadoparagonu boolean, ADD COLUMN IF NOT EXISTS dok_idadresudostawy integer,
+    ADD COLUMN IF NOT EXISTS dok_idcyklu integer, ADD COLUMN IF NOT EXISTS dok_iddanychkontrahenta integer,
+    ADD COLUMN IF NOT EXISTS dok_iddanychodbiorcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychplatnika integer,
+    ADD COLUMN IF NOT EXISTS dok_iddanychsprzedawcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychwystawcy integer,
+    ADD COLUMN IF NOT EXISTS dok_iddokumenturealizacjivoucherow integer,
+    ADD COLUMN IF NOT EXISTS dok_iddokumentusprzedazy integer,
+    ADD COLUMN IF NOT EXISTS dok_iddokumentynastepne integer[],
+    ADD COLUMN IF NOT EXISTS dok_iddokumentypoprzednie integer[], ADD COLUMN IF NOT EXISTS dok_identyfikator varchar,
+    ADD COLUMN IF NOT EXISTS dok_idformyplatnosci integer, ADD COLUMN IF NOT EXISTS dok_idkasy integer,
+    ADD COLUMN IF NOT EXISTS dok_idkategorii integer, ADD COLUMN IF NOT EXISTS dok_idklienta integer,
+    ADD COLUMN IF NOT EXISTS dok_idmagazynu integer, ADD COLUMN IF NOT EXISTS dok_idmagazynudo integer,
+    ADD COLUMN IF NOT EXISTS dok_idnumeracji integer,
+    ADD COLUMN IF NOT EXISTS dok_idostatniegodokumentusprzedazy integer,
+    ADD COLUMN IF NOT EXISTS dok_idpodtypu integer, ADD COLUMN IF NOT EXISTS dok_idpracownika integer,
+    ADD COLUMN IF NOT EXISTS dok_idsposobudostawy integer, ADD COLUMN IF NOT EXISTS dok_idstanowiska integer,
+    ADD COLUMN IF NOT EXISTS dok_idtypudokumentu integer,
+    ADD COLUMN IF NOT EXISTS dok_idtypunastepnegodokumentu integer, ADD COLUMN IF NOT EXISTS dok_idtypuzwrotu integer,
+    ADD COLUMN IF NOT EXISTS dok_idwaluty integer, ADD COLUMN IF NOT EXISTS dok_idwzorcadokumentow integer,
+    ADD COLUMN IF NOT EXISTS dok_jpk_kody integer[], ADD COLUMN IF NOT EXISTS dok_komentarz varchar,
+    ADD COLUMN IF NOT EXISTS dok_liczodnetto boolean, ADD COLUMN IF NOT EXISTS dok_miejscewystawienia varchar,
+    ADD COLUMN IF NOT EXISTS dok_miesiac integer, ADD COLUMN IF NOT EXISTS dok_numer integer,
+    ADD COLUMN IF NOT EXISTS dok_numerpelny varchar, ADD COLUMN IF NOT EXISTS dok_paragon_idfaktur integer[],
+    ADD COLUMN IF NOT EXISTS dok_paragon_nip_idkraju integer, ADD COLUMN IF NOT EXISTS dok_paragon_nip_wartosc varchar,
+    ADD COLUMN IF NOT EXISTS dok_paragonzerujacyprzedfaktura boolean,
+    ADD COLUMN IF NOT EXISTS dok_podzielonaplatnosc boolean, ADD COLUMN IF NOT EXISTS dok_prefix varchar,
+    ADD COLUMN IF NOT EXISTS dok_rok integer, ADD COLUMN IF NOT EXISTS dok_splacone boolean,
+    ADD COLUMN IF NOT EXISTS dok_status integer, ADD COLUMN IF NOT EXISTS dok_statystyka_1 varchar,
+    ADD COLUMN IF NOT EXISTS dok_statystyka_idkraju integer,
+    ADD COLUMN IF NOT EXISTS dok_statystyka_kodpocztowy varchar, ADD COLUMN IF NOT EXISTS dok_sufix varchar,
+    ADD COLUMN IF NOT EXISTS dok_terminplatnosci timestamp, ADD COLUMN IF NOT EXISTS dok_typkorekty integer,
+    ADD COLUMN IF NOT EXISTS dok_uwagi varchar, ADD COLUMN IF NOT EXISTS dok_wartoscbrutto numeric,
+    ADD COLUMN IF NOT EXISTS dok_wartoscnetto numeric, ADD COLUMN IF NOT EXISTS dok_wartoscvat numeric,
+    ADD COLUMN IF NOT EXISTS dok_wzorzec varchar, ADD COLUMN IF NOT EXISTS dok_wzorzecbiletow integer,
+    ADD COLUMN IF NOT EXISTS dok_zaplacono timestamp, ADD COLUMN IF NOT EXISTS dok_zwrocony boolean;
+CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (dof_id serial PRIMARY KEY);
+ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czygotowka boolean,
+    ADD COLUMN IF NOT EXISTS dof_czykontobankowe boolean, ADD COLUMN IF NOT EXISTS dof_czyopistransakcji boolean,
+    ADD COLUMN IF NOT EXISTS dof_czysplata boolean,
+    ADD COLUMN IF NOT EXISTS dof_dokument_etykieta_dozaplaty_sprzedaz varchar,
+    ADD COLUMN IF NOT EXISTS dof_dokument_etykieta_dozaplaty_zwrot varchar,
+    ADD COLUMN IF NOT EXISTS dof_dostepneformyzwrotu integer[], ADD COLUMN IF NOT EXISTS dof_dostepnosci integer[],
+    ADD COLUMN IF NOT EXISTS dof_edokumenty integer, ADD COLUMN IF NOT EXISTS dof_etykieta_w_kasie varchar,
+    ADD COLUMN IF NOT EXISTS dof_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS dof_inneformyzwrotu boolean,
+    ADD COLUMN IF NOT EXISTS dof_nazwa varchar, ADD COLUMN IF NOT EXISTS dof_nazwanadokumencie varchar,
+    ADD COLUMN IF NOT EXISTS dof_nazwanaparagonie varchar, ADD COLUMN IF NOT EXISTS dof_otwieranieszuflady boolean,
+    ADD COLUMN IF NOT EXISTS dof_systemowa boolean, ADD COLUMN IF NOT EXISTS dof_terminplatnosci integer,
+    ADD COLUMN IF NOT EXISTS dof_terminplatnoscimaks integer, ADD COLUMN IF NOT EXISTS dof_typnaparagonie integer,
+    ADD COLUMN IF NOT EXISTS dof_uwaginadokumencie varchar, ADD COLUMN IF NOT EXISTS dof_wybieralna boolean,
+    ADD COLUMN IF NOT EXISTS dof_zmianadatysplaty integer;
+CREATE TABLE IF NOT EXISTS t_dokumentypodtypy (dpt_id serial PRIMARY KEY);
+ALTER TABLE t_dokumentypodtypy ADD COLUMN IF NOT EXISTS dpt_idtypudokumentu integer,
+    ADD COLUMN IF NOT EXISTS dpt_nazwa varchar, ADD COLUMN IF NOT EXISTS dpt_nazwanadokumencie varchar,
+    ADD COLUMN IF NOT EXISTS dpt_skrot varchar;
+CREATE TABLE IF NOT EXISTS t_dokumentypozycje (dop_id serial PRIMARY KEY);
+ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_aktilosc numeric,
+    ADD COLUMN IF NOT EXISTS dop_cenabrutto numeric, ADD COLUMN IF NOT EXISTS dop_cenabruttoprzedrabatem numeric,
+    ADD COLUMN IF NOT EXISTS dop_idbiletu integer, ADD COLUMN IF NOT EXISTS dop_idbonu integer,
+    ADD COLUMN IF NOT EXISTS dop_iddokumentu integer, ADD COLUMN IF NOT EXISTS dop_idjm integer,
+    ADD COLUMN IF NOT EXISTS dop_idkodowrabatowych integer, ADD COLUMN IF NOT EXISTS dop_idpozycjicennika integer,
+    ADD COLUMN IF NOT EXISTS dop_idrabatu integer, ADD COLUMN IF NOT EXISTS dop_idrozliczeniaparkingu integer,
+    ADD COLUMN IF NOT EXISTS dop_idseriibonu integer, ADD COLUMN IF NOT EXISTS dop_idstawkivat integer,
+    ADD COLUMN IF NOT EXISTS dop_idterminu integer, ADD COLUMN IF NOT EXISTS dop_idtowaru integer,
+    ADD COLUMN IF NOT EXISTS dop_ilosc numeric, ADD COLUMN IF NOT EXISTS dop_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS dop_numerpozycji varchar, ADD COLUMN IF NOT EXISTS dop_pkwiu varchar,
+    ADD COLUMN IF NOT EXISTS dop_typ smallint, ADD COLUMN IF NOT EXISTS dop_uwaginadokumencie varchar,
+    ADD COLUMN IF NOT EXISTS dop_wartoscbrutto numeric, ADD COLUMN IF NOT EXISTS dop_wartoscbruttoprzedrabatem numeric,
+    ADD COLUMN IF NOT EXISTS dop_wartoscnetto numeric, ADD COLUMN IF NOT EXISTS dop_wartoscvat numeric,
+    ADD COLUMN IF NOT EXISTS dop_zwrot numeric;
+CREATE TABLE IF NOT EXISTS t_dokumentypozycjebilety (dpb_id serial PRIMARY KEY);
+ALTER TABLE t_dokumentypozycjebilety ADD COLUMN IF NOT EXISTS dpb_biletyaktualne integer[],
+    ADD COLUMN IF NOT EXISTS dpb_biletysprzedane integer[], ADD COLUMN IF NOT EXISTS dpb_biletyzwrocone integer[],
+    ADD COLUMN IF NOT EXISTS dpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dpb_idpozycjidokumentu integer,
+    ADD COLUMN IF NOT EXISTS dpb_idrezerwacji integer, ADD COLUMN IF NOT EXISTS dpb_idterminu integer,
+    ADD COLUMN IF NOT EXISTS dpb_iloscsprzedanych integer, ADD COLUMN IF NOT EXISTS dpb_ilosczwroconych integer;
+CREATE TABLE IF NOT EXISTS t_dokumentypozycjebony ();
+ALTER TABLE t_dokumentypozycjebony ADD COLUMN IF NOT EXISTS dpo_bonyaktualne integer[],
+    ADD COLUMN IF NOT EXISTS dpo_bonysprzedane integer[], ADD COLUMN IF NOT EXISTS dpo_bonyzwrocone integer[],
+    ADD COLUMN IF NOT EXISTS dpo_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS dpo_idseriibonu integer,
+    ADD COLUMN IF NOT EXISTS dpo_iloscsprzedanych integer, ADD COLUMN IF NOT EXISTS dpo_ilosczwroconych integer;
+CREATE TABLE IF NOT EXISTS t_dokumentypozycjekarnety (dpk_id serial PRIMARY KEY);
+ALTER TABLE t_dokumentypozycjekarnety ADD COLUMN IF NOT EXISTS dpk_iddefinicjikarnetu integer,
+    ADD COLUMN IF NOT EXISTS dpk_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS dpk_iloscsprzedanych integer,
+    ADD COLUMN IF NOT EXISTS dpk_ilosczwroconych integer, ADD COLUMN IF NOT EXISTS dpk_karnetyaktualne integer[],
+    ADD COLUMN IF NOT EXISTS dpk_karnetysprzedane integer[], ADD COLUMN IF NOT EXISTS dpk_karnetyzwrocone integer[];
+CREATE TABLE IF NOT EXISTS t_dokumentypozycjepakietyvoucherow ();
+ALTER TABLE t_dokumentypozycjepakietyvoucherow ADD COLUMN IF NOT EXISTS dpv_idpozycjidokumentu integer,
+    ADD COLUMN IF NOT EXISTS dpv_idseriibonu integer, ADD COLUMN IF NOT EXISTS dpv_iloscsprzedanych integer,
+    ADD COLUMN IF NOT EXISTS dpv_ilosczwroconych integer, ADD COLUMN IF NOT EXISTS dpv_pakietyaktualne integer[],
+    ADD COLUMN IF NOT EXISTS dpv_pakietysprzedane integer[], ADD COLUMN IF NOT EXISTS dpv_pakietyzwrocone integer[];
+CREATE TABLE IF NOT EXISTS t_dokumentysplaty (dos_id serial PRIMARY KEY);
+ALTER TABLE t_dokumentysplaty ADD COLUMN IF NOT EXISTS dos_iddokumentu integer,
+    ADD COLUMN IF NOT EXISTS dos_idsplaty integer, ADD COLUMN IF NOT EXISTS dos_kwota numeric;
+CREATE TABLE IF NOT EXISTS t_dokumentytypy (dot_id serial PRIMARY KEY);
+ALTER TABLE t_dokumentytypy ADD COLUMN IF NOT EXISTS dot_edokumenty integer,
+    ADD COLUMN IF NOT EXISTS dot_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS dot_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS dot_skrot varchar;
+CREATE TABLE IF NOT EXISTS t_grupymiejsc (gmi_id serial PRIMARY KEY);
+ALTER TABLE t_grupymiejsc ADD COLUMN IF NOT EXISTS gmi_idmiejscanienumerowanego integer,
+    ADD COLUMN IF NOT EXISTS gmi_idobiektu integer, ADD COLUMN IF NOT EXISTS gmi_idwizualizacji integer,
+    ADD COLUMN IF NOT EXISTS gmi_kolejnosc integer, ADD COLUMN IF NOT EXISTS gmi_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS gmi_nazwa_tlumaczenia varchar, ADD COLUMN IF NOT EXISTS gmi_opis varchar,
+    ADD COLUMN IF NOT EXISTS gmi_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS gmi_wartoscislownikow jsonb,
+    ADD COLUMN IF NOT EXISTS gmi_wylaczonado timestamp, ADD COLUMN IF NOT EXISTS gmi_wylaczonaod timestamp,
+    ADD COLUMN IF NOT EXISTS gmi_wylaczonaopis varchar;
+CREATE TABLE IF NOT EXISTS t_grupytowarow (gto_id serial PRIMARY KEY);
+ALTER TABLE t_grupytowarow ADD COLUMN IF NOT EXISTS gto_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_jednostkimiary (jmi_id serial PRIMARY KEY);
+ALTER TABLE t_jednostkimiary ADD COLUMN IF NOT EXISTS jmi_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS jmi_nazwanadokumencie varchar;
+CREATE TABLE IF NOT EXISTS t_jezyki (jez_id serial PRIMARY KEY);
+ALTER TABLE t_jezyki ADD COLUMN IF NOT EXISTS jez_aktywny boolean, ADD COLUMN IF NOT EXISTS jez_domyslny boolean,
+    ADD COLUMN IF NOT EXISTS jez_kolor varchar, ADD COLUMN IF NOT EXISTS jez_kontrahenci boolean,
+    ADD COLUMN IF NOT EXISTS jez_nazwa varchar, ADD COLUMN IF NOT EXISTS jez_nazwadlaklienta varchar,
+    ADD COLUMN IF NOT EXISTS jez_rezerwacje boolean, ADD COLUMN IF NOT EXISTS jez_symbol varchar,
+    ADD COLUMN IF NOT EXISTS jez_tlumaczenia jsonb, ADD COLUMN IF NOT EXISTS jez_ui boolean,
+    ADD COLUMN IF NOT EXISTS jez_uidomyslny boolean;
+CREATE TABLE IF NOT EXISTS t_karnety (kar_id serial PRIMARY KEY);
+ALTER TABLE t_karnety ADD COLUMN IF NOT EXISTS kar_cenabrutto numeric,
+    ADD COLUMN IF NOT EXISTS kar_datasprzedazy timestamp, ADD COLUMN IF NOT EXISTS kar_datautworzenia timestamp,
+    ADD COLUMN IF NOT EXISTS kar_iddanychuczestnika integer, ADD COLUMN IF NOT EXISTS kar_iddefinicji integer,
+    ADD COLUMN IF NOT EXISTS kar_identyfikator varchar, ADD COLUMN IF NOT EXISTS kar_idkartyklienta integer,
+    ADD COLUMN IF NOT EXISTS kar_idkartyrabatowej integer, ADD COLUMN IF NOT EXISTS kar_idklientarezerwujacego integer,
+    ADD COLUMN IF NOT EXISTS kar_idkodurabatowego integer,
+    ADD COLUMN IF NOT EXISTS kar_idmiejscanienumerowanego integer,
+    ADD COLUMN IF NOT EXISTS kar_idmiejscanumerowanego integer, ADD COLUMN IF NOT EXISTS kar_idnabywcy integer,
+    ADD COLUMN IF NOT EXISTS kar_idodbiorcy integer, ADD COLUMN IF NOT EXISTS kar_idplatnika integer,
+    ADD COLUMN IF NOT EXISTS kar_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS kar_idpozycjidokumentu integer,
+    ADD COLUMN IF NOT EXISTS kar_idstanowiska integer, ADD COLUMN IF NOT EXISTS kar_idstawkivat integer,
+    ADD COLUMN IF NOT EXISTS kar_imie varchar, ADD COLUMN IF NOT EXISTS kar_liczba_wejsc integer,
+    ADD COLUMN IF NOT EXISTS kar_liczba_wejsc_wykorzystanych integer, ADD COLUMN IF NOT EXISTS kar_nazwisko varchar,
+    ADD COLUMN IF NOT EXISTS kar_numersearch varchar, ADD COLUMN IF NOT EXISTS kar_status smallint,
+    ADD COLUMN IF NOT EXISTS kar_uwagi varchar, ADD COLUMN IF NOT EXISTS kar_waznydo timestamp,
+    ADD COLUMN IF NOT EXISTS kar_waznyod timestamp;
+CREATE TABLE IF NOT EXISTS t_karnetydefinicje (kdf_id serial PRIMARY KEY);
+ALTER TABLE t_karnetydefinicje ADD COLUMN IF NOT EXISTS kdf_abonament_maksliczbaterminow integer,
+    ADD COLUMN IF NOT EXISTS kdf_abonament_maksliczbaterminowwgrupie integer,
+    ADD COLUMN IF NOT EXISTS kdf_abonament_minliczbaterminow integer,
+    ADD COLUMN IF NOT EXISTS kdf_abonament_minliczbaterminowwgrupie integer,
+    ADD COLUMN IF NOT EXISTS kdf_abonament_typgrupowania integer, ADD COLUMN IF NOT EXISTS kdf_aktywny boolean,
+    ADD COLUMN IF NOT EXISTS kdf_do timestamp, ADD COLUMN IF NOT EXISTS kdf_godzinado timestamp,
+    ADD COLUMN IF NOT EXISTS kdf_godzinaod timestamp, ADD COLUMN IF NOT EXISTS kdf_idcennika integer,
+    ADD COLUMN IF NOT EXISTS kdf_idkategorii integer, ADD COLUMN IF NOT EXISTS kdf_idmiejsca integer,
+    ADD COLUMN IF NOT EXISTS kdf_idwzorcabiletu integer, ADD COLUMN IF NOT EXISTS kdf_maksliczbawejsc integer,
+    ADD COLUMN IF NOT EXISTS kdf_maksliczbawejscnatermin integer,
+    ADD COLUMN IF NOT EXISTS kdf_metodawyborumiejsc integer, ADD COLUMN IF NOT EXISTS kdf_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS kdf_od timestamp, ADD COLUMN IF NOT EXISTS kdf_okres integer,
+    ADD COLUMN IF NOT EXISTS kdf_opis varchar, ADD COLUMN IF NOT EXISTS kdf_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS kdf_rodzajkarnetu smallint, ADD COLUMN IF NOT EXISTS kdf_rodzajokresu smallint,
+    ADD COLUMN IF NOT EXISTS kdf_rodzajwydruku smallint, ADD COLUMN IF NOT EXISTS kdf_terminy_grupywydarzen integer[],
+    ADD COLUMN IF NOT EXISTS kdf_terminy_lokalizacje integer[], ADD COLUMN IF NOT EXISTS kdf_terminy_obiekty integer[],
+    ADD COLUMN IF NOT EXISTS kdf_terminy_wydarzenia integer[], ADD COLUMN IF NOT EXISTS kdf_uczestnicy integer,
+    ADD COLUMN IF NOT EXISTS kdf_usunieta boolean, ADD COLUMN IF NOT EXISTS kdf_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_kartotekipoladodatkowe (kpd_id serial PRIMARY KEY);
+ALTER TABLE t_kartotekipoladodatkowe ADD COLUMN IF NOT EXISTS kpd_etykieta varchar,
+    ADD COLUMN IF NOT EXISTS kpd_idkartoteki integer, ADD COLUMN IF NOT EXISTS kpd_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS kpd_typ varchar, ADD COLUMN IF NOT EXISTS kpd_ukryte boolean,
+    ADD COLUMN IF NOT EXISTS kpd_wymagane boolean;
+CREATE TABLE IF NOT EXISTS t_kartyklienta (kkl_id serial PRIMARY KEY);
+ALTER TABLE t_kartyklienta ADD COLUMN IF NOT EXISTS kkl_aktywna boolean,
+    ADD COLUMN IF NOT EXISTS kkl_dataaktywacji timestamp, ADD COLUMN IF NOT EXISTS kkl_datawprowadzenia timestamp,
+    ADD COLUMN IF NOT EXISTS kkl_identyfikator varchar, ADD COLUMN IF NOT EXISTS kkl_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS kkl_idkontrahenta integer, ADD COLUMN IF NOT EXISTS kkl_idstatusu integer,
+    ADD COLUMN IF NOT EXISTS kkl_idtranspondera integer, ADD COLUMN IF NOT EXISTS kkl_numergrupykart varchar,
+    ADD COLUMN IF NOT EXISTS kkl_numersearch varchar, ADD COLUMN IF NOT EXISTS kkl_numerzewnetrzny varchar,
+    ADD COLUMN IF NOT EXISTS kkl_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS kkl_salda varchar,
+    ADD COLUMN IF NOT EXISTS kkl_saldo numeric, ADD COLUMN IF NOT EXISTS kkl_stanpunktow integer,
+    ADD COLUMN IF NOT EXISTS kkl_wartoscislownikow jsonb, ADD COLUMN IF NOT EXISTS kkl_waznado timestamp,
+    ADD COLUMN IF NOT EXISTS kkl_waznaod timestamp;
+CREATE TABLE IF NOT EXISTS t_kartyklientakategorie (kkk_id serial PRIMARY KEY);
+ALTER TABLE t_kartyklientakategorie ADD COLUMN IF NOT EXISTS kkk_aktywna boolean,
+    ADD COLUMN IF NOT EXISTS kkk_datamodyfikacji timestamp, ADD COLUMN IF NOT EXISTS kkk_datawprowadzenia timestamp,
+    ADD COLUMN IF NOT EXISTS kkk_idschematukodowaniatransponderow integer,
+    ADD COLUMN IF NOT EXISTS kkk_idstatusudomyslnego integer, ADD COLUMN IF NOT EXISTS kkk_iduslugipiu integer,
+    ADD COLUMN IF NOT EXISTS kkk_idwzorcawydruku integer, ADD COLUMN IF NOT EXISTS kkk_idzewnetrzne varchar,
+    ADD COLUMN IF NOT EXISTS kkk_kategoriezasilen integer[],
+    ADD COLUMN IF NOT EXISTS kkk_maskanumeruzewnetrznego varchar, ADD COLUMN IF NOT EXISTS kkk_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS kkk_nazwadlaklienta varchar, ADD COLUMN IF NOT EXISTS kkk_nazwanadokumencie varchar,
+    ADD COLUMN IF NOT EXISTS kkk_obslugakontrahenta integer,
+    ADD COLUMN IF NOT EXISTS kkk_piu_idkategoriikart integer[], ADD COLUMN IF NOT EXISTS kkk_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS kkk_portmonetka boolean, ADD COLUMN IF NOT EXISTS kkk_przedplaconampv boolean,
+    ADD COLUMN IF NOT EXISTS kkk_przedplaconaspv boolean, ADD COLUMN IF NOT EXISTS kkk_punktowa boolean,
+    ADD COLUMN IF NOT EXISTS kkk_punktynastart integer, ADD COLUMN IF NOT EXISTS kkk_rabatowa boolean,
+    ADD COLUMN IF NOT EXISTS kkk_typ integer, ADD COLUMN IF NOT EXISTS kkk_waznosc integer,
+    ADD COLUMN IF NOT EXISTS kkk_waznoscliczbadni integer;
+CREATE TABLE IF NOT EXISTS t_kartyklientastatusy (kks_id serial PRIMARY KEY);
+ALTER TABLE t_kartyklientastatusy ADD COLUMN IF NOT EXISTS kks_aktywny boolean,
+    ADD COLUMN IF NOT EXISTS kks_kartaaktywna boolean, ADD COLUMN IF NOT EXISTS kks_kartadoladowania boolean,
+    ADD COLUMN IF NOT EXISTS kks_kolejnosc integer, ADD COLUMN IF NOT EXISTS kks_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_kasy (kas_id serial PRIMARY KEY);
+ALTER TABLE t_kasy ADD COLUMN IF NOT EXISTS kas_stankoncowy numeric;
+CREATE TABLE IF NOT EXISTS t_kodypocztowe ();
+ALTER TABLE t_kodypocztowe ADD COLUMN IF NOT EXISTS kpo_gmina varchar, ADD COLUMN IF NOT EXISTS kpo_idkraju integer,
+    ADD COLUMN IF NOT EXISTS kpo_kod varchar, ADD COLUMN IF NOT EXISTS kpo_miejscowosc varchar,
+    ADD COLUMN IF NOT EXISTS kpo_powiat varchar, ADD COLUMN IF NOT EXISTS kpo_ulica varchar,
+    ADD COLUMN IF NOT EXISTS kpo_wojewodztwo varchar;
+CREATE TABLE IF NOT EXISTS t_kontrahenci (kon_id serial PRIMARY KEY);
+ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_datamodyfikacji timestamp,
+    ADD COLUMN IF NOT EXISTS kon_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS kon_edokumenty boolean,
+    ADD COLUMN IF NOT EXISTS kon_email varchar, ADD COLUMN IF NOT EXISTS kon_iddanych integer,
+    ADD COLUMN IF NOT EXISTS kon_idjezykakontaktu integer, ADD COLUMN IF NOT EXISTS kon_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS kon_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kon_login varchar,
+    ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp,
+    ADD COLUMN IF NOT EXISTS kon_osobakontaktowa varchar, ADD COLUMN IF NOT EXISTS kon_rodzaj integer,
+    ADD COLUMN IF NOT EXISTS kon_sposobdodania integer, ADD COLUMN IF NOT EXISTS kon_symbol varchar,
+    ADD COLUMN IF NOT EXISTS kon_telefon varchar, ADD COLUMN IF NOT EXISTS kon_telefonkomorkowy varchar,
+    ADD COLUMN IF NOT EXISTS kon_typ integer[], ADD COLUMN IF NOT EXISTS kon_usuniety boolean;
+CREATE TABLE IF NOT EXISTS t_kontrahencidane (kod_id serial PRIMARY KEY);
+ALTER TABLE t_kontrahencidane ADD COLUMN IF NOT EXISTS kod_adres varchar,
+    ADD COLUMN IF NOT EXISTS kod_adreskorespondencyjny boolean, ADD COLUMN IF NOT EXISTS kod_idkontrahenta integer,
+    ADD COLUMN IF NOT EXISTS kod_idkraju integer, ADD COLUMN IF NOT EXISTS kod_imie varchar,
+    ADD COLUMN IF NOT EXISTS kod_kadres varchar, ADD COLUMN IF NOT EXISTS kod_kidkraju integer,
+    ADD COLUMN IF NOT EXISTS kod_kkod varchar, ADD COLUMN IF NOT EXISTS kod_kmiejscowosc varchar,
+    ADD COLUMN IF NOT EXISTS kod_knazwa varchar, ADD COLUMN IF NOT EXISTS kod_kod varchar,
+    ADD COLUMN IF NOT EXISTS kod_miejscowosc varchar, ADD COLUMN IF NOT EXISTS kod_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS kod_nazwisko varchar, ADD COLUMN IF NOT EXISTS kod_nip varchar,
+    ADD COLUMN IF NOT EXISTS kod_nipsearch varchar, ADD COLUMN IF NOT EXISTS kod_numerdokumentu varchar,
+    ADD COLUMN IF NOT EXISTS kod_pesel varchar, ADD COLUMN IF NOT EXISTS kod_pocztowy varchar;
+CREATE TABLE IF NOT EXISTS t_kontrahencikategorie (kok_id serial PRIMARY KEY);
+ALTER TABLE t_kontrahencikategorie ADD COLUMN IF NOT EXISTS kok_datamodyfikacji timestamp,
+    ADD COLUMN IF NOT EXISTS kok_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS kok_domyslna boolean,
+    ADD COLUMN IF NOT EXISTS kok_nazwa varchar, ADD COLUMN IF NOT EXISTS kok_symbol varchar;
+CREATE TABLE IF NOT EXISTS t_kraje (kra_id serial PRIMARY KEY);
+ALTER TABLE t_kraje ADD COLUMN IF NOT EXISTS kra_aktywny boolean, ADD COLUMN IF NOT EXISTS kra_domyslny boolean,
+    ADD COLUMN IF NOT EXISTS kra_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kra_maskakodupocztowego varchar,
+    ADD COLUMN IF NOT EXISTS kra_nazwa varchar, ADD COLUMN IF NOT EXISTS kra_nip_regex varchar[];
+CREATE TABLE IF NOT EXISTS t_lokalizacje (lok_id serial PRIMARY KEY);
+ALTER TABLE t_lokalizacje ADD COLUMN IF NOT EXISTS lok_adres varchar, ADD COLUMN IF NOT EXISTS lok_aktywna boolean,
+    ADD COLUMN IF NOT EXISTS lok_kolejnosc integer, ADD COLUMN IF NOT EXISTS lok_miejscowosc varchar,
+    ADD COLUMN IF NOT EXISTS lok_nazwa varchar, ADD COLUMN IF NOT EXISTS lok_nazwadlaklienta varchar,
+    ADD COLUMN IF NOT EXISTS lok_opis varchar, ADD COLUMN IF NOT EXISTS lok_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS lok_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_miejsca (mie_id serial PRIMARY KEY);
+ALTER TABLE t_miejsca ADD COLUMN IF NOT EXISTS mie_etykieta varchar,
+    ADD COLUMN IF NOT EXISTS mie_idgrupymiejsc integer, ADD COLUMN IF NOT EXISTS mie_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS mie_idsektora integer, ADD COLUMN IF NOT EXISTS mie_idwizualizacji integer,
+    ADD COLUMN IF NOT EXISTS mie_miejsce integer, ADD COLUMN IF NOT EXISTS mie_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS mie_rzad integer, ADD COLUMN IF NOT EXISTS mie_rzadetykieta varchar;
+CREATE TABLE IF NOT EXISTS t_moduly (mod_id serial PRIMARY KEY);
+ALTER TABLE t_moduly ADD COLUMN IF NOT EXISTS mod_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_numeracje (num_id serial PRIMARY KEY);
+ALTER TABLE t_numeracje ADD COLUMN IF NOT EXISTS num_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_obiekty (obi_id serial PRIMARY KEY);
+ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_archiwum boolean,
+    ADD COLUMN IF NOT EXISTS obi_idwizualizacji integer, ADD COLUMN IF NOT EXISTS obi_iloscwizualizacji integer,
+    ADD COLUMN IF NOT EXISTS obi_nazwa varchar, ADD COLUMN IF NOT EXISTS obi_opis varchar,
+    ADD COLUMN IF NOT EXISTS obi_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS obi_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_pracownicyzlecenia ();
+ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_idpracownika integer,
+    ADD COLUMN IF NOT EXISTS pzl_idterminu integer, ADD COLUMN IF NOT EXISTS pzl_usuniety boolean;
+CREATE TABLE IF NOT EXISTS t_przepustki (prz_id serial PRIMARY KEY);
+ALTER TABLE t_przepustki ADD COLUMN IF NOT EXISTS prz_aktywna boolean,
+    ADD COLUMN IF NOT EXISTS prz_datawprowadzenia timestamp, ADD COLUMN IF NOT EXISTS prz_firma varchar,
+    ADD COLUMN IF NOT EXISTS prz_iddanychkontrahenta integer, ADD COLUMN IF NOT EXISTS prz_identyfikator varchar,
+    ADD COLUMN IF NOT EXISTS prz_idkategorii integer, ADD COLUMN IF NOT EXISTS prz_idpracownika integer,
+    ADD COLUMN IF NOT EXISTS prz_idtranspondera integer, ADD COLUMN IF NOT EXISTS prz_imie varchar,
+    ADD COLUMN IF NOT EXISTS prz_nazwisko varchar, ADD COLUMN IF NOT EXISTS prz_powod varchar,
+    ADD COLUMN IF NOT EXISTS prz_uuid varchar, ADD COLUMN IF NOT EXISTS prz_waznado timestamp,
+    ADD COLUMN IF NOT EXISTS prz_waznaod timestamp;
+CREATE TABLE IF NOT EXISTS t_przepustkikategorie (prk_id serial PRIMARY KEY);
+ALTER TABLE t_przepustkikategorie ADD COLUMN IF NOT EXISTS prk_idwzorcawydruku integer,
+    ADD COLUMN IF NOT EXISTS prk_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_punktykontroli (pko_id serial PRIMARY KEY);
+ALTER TABLE t_punktykontroli ADD COLUMN IF NOT EXISTS pko_czestoscodswiezania integer,
+    ADD COLUMN IF NOT EXISTS pko_idpunktupowiazanego integer, ADD COLUMN IF NOT EXISTS pko_idstrefy integer,
+    ADD COLUMN IF NOT EXISTS pko_nazwa varchar, ADD COLUMN IF NOT EXISTS pko_wyjscie boolean;
+CREATE TABLE IF NOT EXISTS t_rabaty (rab_id serial PRIMARY KEY);
+ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_aktywny boolean, ADD COLUMN IF NOT EXISTS rab_archiwum boolean,
+    ADD COLUMN IF NOT EXISTS rab_dnitygodnia integer[], ADD COLUMN IF NOT EXISTS rab_do timestamp,
+    ADD COLUMN IF NOT EXISTS rab_dostepnosci integer[], ADD COLUMN IF NOT EXISTS rab_godzina_do timestamp,
+    ADD COLUMN IF NOT EXISTS rab_godzina_od timestamp, ADD COLUMN IF NOT EXISTS rab_idkategoriikartklienta integer[],
+    ADD COLUMN IF NOT EXISTS rab_idwzorcawydruku integer, ADD COLUMN IF NOT EXISTS rab_kodrabatowyliczbaminut integer,
+    ADD COLUMN IF NOT EXISTS rab_kodrabatowywaznoscdata timestamp, ADD COLUMN IF NOT EXISTS rab_kwota numeric,
+    ADD COLUMN IF NOT EXISTS rab_nazwa varchar, ADD COLUMN IF NOT EXISTS rab_od timestamp,
+    ADD COLUMN IF NOT EXISTS rab_opis varchar, ADD COLUMN IF NOT EXISTS rab_piu_idznizki integer,
+    ADD COLUMN IF NOT EXISTS rab_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS rab_procent integer,
+    ADD COLUMN IF NOT EXISTS rab_rabatowanaliczba integer, ADD COLUMN IF NOT EXISTS rab_typ smallint,
+    ADD COLUMN IF NOT EXISTS rab_typypozycji integer[], ADD COLUMN IF NOT EXISTS rab_zawszedostepny boolean,
+    ADD COLUMN IF NOT EXISTS rab_zezwalajnanowekody boolean;
+CREATE TABLE IF NOT EXISTS t_rezerwacje (rez_id serial PRIMARY KEY);
+ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_anulowana timestamp,
+    ADD COLUMN IF NOT EXISTS rez_blokadabiletow boolean, ADD COLUMN IF NOT EXISTS rez_datamodyfikacji timestamp,
+    ADD COLUMN IF NOT EXISTS rez_datawprowadzenia timestamp, ADD COLUMN IF NOT EXISTS rez_fakturavat boolean,
+    ADD COLUMN IF NOT EXISTS rez_identyfikator varchar, ADD COLUMN IF NOT EXISTS rez_idjezykakontaktu integer,
+    ADD COLUMN IF NOT EXISTS rez_idkategorii integer, ADD COLUMN IF NOT EXISTS rez_idklientarezerwujacego integer,
+    ADD COLUMN IF NOT EXISTS rez_idnabywcy integer, ADD COLUMN IF NOT EXISTS rez_idodbiorcy integer,
+    ADD COLUMN IF NOT EXISTS rez_idplatnika integer, ADD COLUMN IF NOT EXISTS rez_idpracownika integer,
+    ADD COLUMN IF NOT EXISTS rez_idsesji varchar, ADD COLUMN IF NOT EXISTS rez_idterminu integer,
+    ADD COLUMN IF NOT EXISTS rez_niewykupiono integer, ADD COLUMN IF NOT EXISTS rez_osobakontaktowa varchar,
+    ADD COLUMN IF NOT EXISTS rez_osobakontaktowaemail varchar, ADD COLUMN IF NOT EXISTS rez_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS rez_potwierdzicdo timestamp, ADD COLUMN IF NOT EXISTS rez_potwierdzona timestamp,
+    ADD COLUMN IF NOT EXISTS rez_sprawdzono integer, ADD COLUMN IF NOT EXISTS rez_sprzedano integer,
+    ADD COLUMN IF NOT EXISTS rez_uwagi varchar, ADD COLUMN IF NOT EXISTS rez_wartoscislownikow jsonb,
+    ADD COLUMN IF NOT EXISTS rez_wykupicdo timestamp, ADD COLUMN IF NOT EXISTS rez_wykupiona timestamp,
+    ADD COLUMN IF NOT EXISTS rez_zamowiono integer, ADD COLUMN IF NOT EXISTS rez_zarezerwowano integer,
+    ADD COLUMN IF NOT EXISTS rez_zwrocono_kasa integer, ADD COLUMN IF NOT EXISTS rez_zwrocono_rezerwacja integer;
+CREATE TABLE IF NOT EXISTS t_rezerwacjekategorie (rek_id serial PRIMARY KEY);
+ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nadmiarowemiejsca smallint,
+    ADD COLUMN IF NOT EXISTS rek_nazwa varchar, ADD COLUMN IF NOT EXISTS rek_slownikirezerwacji integer[],
+    ADD COLUMN IF NOT EXISTS rek_slownikirezerwacjiwymagane integer[];
+CREATE TABLE IF NOT EXISTS t_sektory (sek_id serial PRIMARY KEY);
+ALTER TABLE t_sektory ADD COLUMN IF NOT EXISTS sek_kolejnosc integer, ADD COLUMN IF NOT EXISTS sek_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS sek_poladodatkowe jsonb;
+CREATE TABLE IF NOT EXISTS t_slowniki (slo_id serial PRIMARY KEY);
+ALTER TABLE t_slowniki ADD COLUMN IF NOT EXISTS slo_kartoteki integer[], ADD COLUMN IF NOT EXISTS slo_multiple boolean,
+    ADD COLUMN IF NOT EXISTS slo_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_slownikiwartosci (slw_id serial PRIMARY KEY);
+ALTER TABLE t_slownikiwartosci ADD COLUMN IF NOT EXISTS slw_idslownika integer,
+    ADD COLUMN IF NOT EXISTS slw_kolejnosc integer, ADD COLUMN IF NOT EXISTS slw_wartosc varchar,
+    ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta varchar,
+    ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta_tlumaczenia varchar;
+CREATE TABLE IF NOT EXISTS t_splaty (spl_id serial PRIMARY KEY);
+ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_anulowana boolean, ADD COLUMN IF NOT EXISTS spl_data timestamp,
+    ADD COLUMN IF NOT EXISTS spl_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS spl_iddanychkontrahenta integer,
+    ADD COLUMN IF NOT EXISTS spl_iddanychsprzedawcy integer, ADD COLUMN IF NOT EXISTS spl_idformyplatnosci integer,
+    ADD COLUMN IF NOT EXISTS spl_idkartyprzedplaconej integer, ADD COLUMN IF NOT EXISTS spl_idkasy integer,
+    ADD COLUMN IF NOT EXISTS spl_idkontabankowego integer, ADD COLUMN IF NOT EXISTS spl_idkursu integer,
+    ADD COLUMN IF NOT EXISTS spl_idpracownika integer, ADD COLUMN IF NOT EXISTS spl_idstanowiska integer,
+    ADD COLUMN IF NOT EXISTS spl_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS spl_idwaluty integer,
+    ADD COLUMN IF NOT EXISTS spl_idwzorcadokumentow integer, ADD COLUMN IF NOT EXISTS spl_kwota numeric,
+    ADD COLUMN IF NOT EXISTS spl_kwotawaluta numeric, ADD COLUMN IF NOT EXISTS spl_miejscewystawienia varchar,
+    ADD COLUMN IF NOT EXISTS spl_numerpelny varchar, ADD COLUMN IF NOT EXISTS spl_numerzewnetrzny varchar,
+    ADD COLUMN IF NOT EXISTS spl_uwagi varchar;
+CREATE TABLE IF NOT EXISTS t_sposobydostawy (sdo_id serial PRIMARY KEY);
+ALTER TABLE t_sposobydostawy ADD COLUMN IF NOT EXISTS sdo_aktywny boolean,
+    ADD COLUMN IF NOT EXISTS sdo_idtowaru integer, ADD COLUMN IF NOT EXISTS sdo_kolejnosc integer,
+    ADD COLUMN IF NOT EXISTS sdo_nazwa varchar, ADD COLUMN IF NOT EXISTS sdo_opis varchar;
+CREATE TABLE IF NOT EXISTS t_statusyterminow (ste_id serial PRIMARY KEY);
+ALTER TABLE t_statusyterminow ADD COLUMN IF NOT EXISTS ste_aktywny boolean,
+    ADD COLUMN IF NOT EXISTS ste_kolejnosc integer, ADD COLUMN IF NOT EXISTS ste_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_stawkivat (sta_id serial PRIMARY KEY);
+ALTER TABLE t_stawkivat ADD COLUMN IF NOT EXISTS sta_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS sta_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS sta_ptu varchar, ADD COLUMN IF NOT EXISTS sta_wartosc integer,
+    ADD COLUMN IF NOT EXISTS sta_zwolniona boolean;
+CREATE TABLE IF NOT EXISTS t_strefy (str_id serial PRIMARY KEY);
+ALTER TABLE t_strefy ADD COLUMN IF NOT EXISTS str_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_tantiemy (tan_id serial PRIMARY KEY);
+ALTER TABLE t_tantiemy ADD COLUMN IF NOT EXISTS tan_nazwa varchar, ADD COLUMN IF NOT EXISTS tan_umowa varchar;
+CREATE TABLE IF NOT EXISTS t_tematywydarzen (twd_id serial PRIMARY KEY);
+ALTER TABLE t_tematywydarzen ADD COLUMN IF NOT EXISTS twd_archiwum boolean,
+    ADD COLUMN IF NOT EXISTS twd_idkategorii integer, ADD COLUMN IF NOT EXISTS twd_kolejnosc integer,
+    ADD COLUMN IF NOT EXISTS twd_nazwa varchar, ADD COLUMN IF NOT EXISTS twd_opis varchar,
+    ADD COLUMN IF NOT EXISTS twd_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS twd_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_tematywydarzenkategorie (ktw_id serial PRIMARY KEY);
+ALTER TABLE t_tematywydarzenkategorie ADD COLUMN IF NOT EXISTS ktw_kolejnosc integer,
+    ADD COLUMN IF NOT EXISTS ktw_nazwa varchar, ADD COLUMN IF NOT EXISTS ktw_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS ktw_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_terminy (ter_id serial PRIMARY KEY);
+ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_do timestamp, ADD COLUMN IF NOT EXISTS ter_idcennika integer,
+    ADD COLUMN IF NOT EXISTS ter_idgrupywydarzen integer, ADD COLUMN IF NOT EXISTS ter_idjezyka integer,
+    ADD COLUMN IF NOT EXISTS ter_idlokalizacji integer, ADD COLUMN IF NOT EXISTS ter_idobiektu integer,
+    ADD COLUMN IF NOT EXISTS ter_idschematukontroli integer, ADD COLUMN IF NOT EXISTS ter_idstatusu integer,
+    ADD COLUMN IF NOT EXISTS ter_idtematuwydarzenia integer, ADD COLUMN IF NOT EXISTS ter_idwydarzenia integer,
+    ADD COLUMN IF NOT EXISTS ter_od timestamp, ADD COLUMN IF NOT EXISTS ter_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS ter_status smallint, ADD COLUMN IF NOT EXISTS ter_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_terminyiloscibiletow ();
+ALTER TABLE t_terminyiloscibiletow ADD COLUMN IF NOT EXISTS til_bilety_niewykupiono bigint,
+    ADD COLUMN IF NOT EXISTS til_bilety_sprawdzono bigint, ADD COLUMN IF NOT EXISTS til_bilety_sprzedano bigint,
+    ADD COLUMN IF NOT EXISTS til_bilety_zamowiono bigint, ADD COLUMN IF NOT EXISTS til_bilety_zarezerwowano bigint,
+    ADD COLUMN IF NOT EXISTS til_idterminu integer, ADD COLUMN IF NOT EXISTS til_karnety_niewykupiono bigint,
+    ADD COLUMN IF NOT EXISTS til_karnety_sprawdzono bigint, ADD COLUMN IF NOT EXISTS til_karnety_sprzedano bigint,
+    ADD COLUMN IF NOT EXISTS til_karnety_zamowiono bigint, ADD COLUMN IF NOT EXISTS til_karnety_zarezerwowano bigint;
+CREATE TABLE IF NOT EXISTS t_terminymiejsca ();
+ALTER TABLE t_terminymiejsca ADD COLUMN IF NOT EXISTS tmi_idmiejsca integer,
+    ADD COLUMN IF NOT EXISTS tmi_idterminu integer, ADD COLUMN IF NOT EXISTS tmi_ilosc integer,
+    ADD COLUMN IF NOT EXISTS tmi_wylaczone boolean;
+CREATE TABLE IF NOT EXISTS t_terminyorganizatorzy ();
+ALTER TABLE t_terminyorganizatorzy ADD COLUMN IF NOT EXISTS tor_idorganizatora integer,
+    ADD COLUMN IF NOT EXISTS tor_idterminu integer;
+CREATE TABLE IF NOT EXISTS t_towary (tow_id serial PRIMARY KEY);
+ALTER TABLE t_towary ADD COLUMN IF NOT EXISTS tow_aktywny integer, ADD COLUMN IF NOT EXISTS tow_cenabrutto numeric,
+    ADD COLUMN IF NOT EXISTS tow_cenasztywna boolean, ADD COLUMN IF NOT EXISTS tow_idjm integer,
+    ADD COLUMN IF NOT EXISTS tow_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS tow_idkategoriizleceniaprzygotowania integer,
+    ADD COLUMN IF NOT EXISTS tow_idrabatow integer[], ADD COLUMN IF NOT EXISTS tow_idstawkivat integer,
+    ADD COLUMN IF NOT EXISTS tow_idtypu integer, ADD COLUMN IF NOT EXISTS tow_idzewnetrzne varchar,
+    ADD COLUMN IF NOT EXISTS tow_jm varchar, ADD COLUMN IF NOT EXISTS tow_kategoriezasilenspv integer[],
+    ADD COLUMN IF NOT EXISTS tow_kodkreskowy varchar, ADD COLUMN IF NOT EXISTS tow_kodykreskowe varchar[],
+    ADD COLUMN IF NOT EXISTS tow_nawage boolean, ADD COLUMN IF NOT EXISTS tow_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS tow_opis varchar, ADD COLUMN IF NOT EXISTS tow_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS tow_precyzja smallint, ADD COLUMN IF NOT EXISTS tow_pytajoilosc boolean,
+    ADD COLUMN IF NOT EXISTS tow_usuniety boolean, ADD COLUMN IF NOT EXISTS tow_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_towarygrupy (tgr_id serial PRIMARY KEY);
+ALTER TABLE t_towarygrupy ADD COLUMN IF NOT EXISTS tgr_idgrupytowarow integer,
+    ADD COLUMN IF NOT EXISTS tgr_idtowaru integer;
+CREATE TABLE IF NOT EXISTS t_towarykategorie (tok_id serial PRIMARY KEY);
+ALTER TABLE t_towarykategorie ADD COLUMN IF NOT EXISTS tok_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_towarymagazyny ();
+ALTER TABLE t_towarymagazyny ADD COLUMN IF NOT EXISTS tom_dostepne numeric,
+    ADD COLUMN IF NOT EXISTS tom_idmagazynu integer, ADD COLUMN IF NOT EXISTS tom_idtowaru integer,
+    ADD COLUMN IF NOT EXISTS tom_stan numeric, ADD COLUMN IF NOT EXISTS tom_zamowione numeric;
+CREATE TABLE IF NOT EXISTS t_wydarzenia (wyd_id serial PRIMARY KEY);
+ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_archiwum boolean,
+    ADD COLUMN IF NOT EXISTS wyd_idsprzedawcy integer, ADD COLUMN IF NOT EXISTS wyd_kolejnosc integer,
+    ADD COLUMN IF NOT EXISTS wyd_kolor varchar, ADD COLUMN IF NOT EXISTS wyd_maxiloscrezerwacji integer,
+    ADD COLUMN IF NOT EXISTS wyd_nazwa varchar, ADD COLUMN IF NOT EXISTS wyd_nazwa_tlumaczenia varchar,
+    ADD COLUMN IF NOT EXISTS wyd_obslugajezykow smallint, ADD COLUMN IF NOT EXISTS wyd_obslugajezykowwymagana boolean,
+    ADD COLUMN IF NOT EXISTS wyd_obslugatematow smallint, ADD COLUMN IF NOT EXISTS wyd_obslugatematowwymagana boolean,
+    ADD COLUMN IF NOT EXISTS wyd_opis varchar, ADD COLUMN IF NOT EXISTS wyd_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS wyd_typwyswietlaniaczasuterminu integer, ADD COLUMN IF NOT EXISTS wyd_uczestnicy smallint,
+    ADD COLUMN IF NOT EXISTS wyd_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_wydarzeniagrupy (wyg_id serial PRIMARY KEY);
+ALTER TABLE t_wydarzeniagrupy ADD COLUMN IF NOT EXISTS wyg_archiwum boolean,
+    ADD COLUMN IF NOT EXISTS wyg_kolejnosc integer, ADD COLUMN IF NOT EXISTS wyg_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS wyg_opis varchar, ADD COLUMN IF NOT EXISTS wyg_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS wyg_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_wydarzeniatantiemy ();
+ALTER TABLE t_wydarzeniatantiemy ADD COLUMN IF NOT EXISTS wta_idtantiemy integer,
+    ADD COLUMN IF NOT EXISTS wta_idwydarzenia integer, ADD COLUMN IF NOT EXISTS wta_umowa varchar,
+    ADD COLUMN IF NOT EXISTS wta_wartosc numeric;
 
 -- Customers with their current data row (kon_iddanych).
-CREATE VIEW v_kontrahenci AS
-    SELECT t_kontrahenci.*, t_kontrahencidane.*
+CREATE OR REPLACE VIEW v_kontrahenci AS
+    SELECT kon_id, kon_idkategorii, kon_email, kon_telefon, kon_usuniety, kod_id, kod_nazwa, kod_imie, kod_nazwisko, kod_adres, kod_kod,
+           kod_miejscowosc, kod_idkraju, kod_nip
     FROM t_kontrahenci LEFT JOIN t_kontrahencidane ON kon_iddanych = kod_id;
 
--- Prices: cena * ilosc at VAT rate stawka (percent); cena_netto tells whether cena is net or gross.
+-- Prices: cena * ilosc at VAT rate stawka (percent); p_odnetto tells whether the price is net or gross.
 -- VAT is rounded to grosze; net = gross - VAT, gross = net + VAT.
-CREATE FUNCTION f_cena_wylicz_vat(cena numeric, ilosc numeric, stawka numeric, cena_netto boolean)
+CREATE OR REPLACE FUNCTION f_cena_wylicz_vat(p_cena numeric, p_ilosc numeric, p_stawka numeric, p_odnetto boolean)
 RETURNS numeric AS $$
-    SELECT CASE WHEN cena_netto THEN ROUND(cena * ilosc * COALESCE(stawka, 0) / 100, 2)
-                ELSE ROUND(cena * ilosc * COALESCE(stawka, 0) / (100 + COALESCE(stawka, 0)), 2) END;
+    SELECT CASE WHEN p_odnetto THEN ROUND(p_cena * p_ilosc * COALESCE(p_stawka, 0) / 100, 2)
+                ELSE ROUND(p_cena * p_ilosc * COALESCE(p_stawka, 0) / (100 + COALESCE(p_stawka, 0)), 2) END;
 $$ LANGUAGE sql IMMUTABLE;
 
-CREATE FUNCTION f_cena_wylicz_netto(cena numeric, ilosc numeric, stawka numeric, cena_netto boolean)
+CREATE OR REPLACE FUNCTION f_cena_wylicz_netto(p_cena numeric, p_ilosc numeric, p_stawka numeric, p_odnetto boolean)
 RETURNS numeric AS $$
-    SELECT CASE WHEN cena_netto THEN ROUND(cena * ilosc, 2)
-                ELSE ROUND(cena * ilosc, 2) - f_cena_wylicz_vat(cena, ilosc, stawka, false) END;
+    SELECT CASE WHEN p_odnetto THEN ROUND(p_cena * p_ilosc, 2)
+                ELSE ROUND(p_cena * p_ilosc, 2) - f_cena_wylicz_vat(p_cena, p_ilosc, p_stawka, false) END;
 $$ LANGUAGE sql IMMUTABLE;
 
-CREATE FUNCTION f_cena_wylicz_brutto(cena numeric, ilosc numeric, stawka numeric, cena_netto boolean)
+CREATE OR REPLACE FUNCTION f_cena_wylicz_brutto(p_cena numeric, p_ilosc numeric, p_stawka numeric, p_odnetto boolean)
 RETURNS numeric AS $$
-    SELECT CASE WHEN cena_netto THEN ROUND(cena * ilosc, 2) + f_cena_wylicz_vat(cena, ilosc, stawka, true)
-                ELSE ROUND(cena * ilosc, 2) END;
+    SELECT CASE WHEN p_odnetto THEN ROUND(p_cena * p_ilosc, 2) + f_cena_wylicz_vat(p_cena, p_ilosc, p_stawka, true)
+                ELSE ROUND(p_cena * p_ilosc, 2) END;
 $$ LANGUAGE sql IMMUTABLE;
 
 -- Barcode of a ticket (1), pass (2), voucher (4, 12), pass card (7)...: the record's own identifier
 -- when it has one, else the type and the id padded with zeros.
-CREATE FUNCTION f_kodkreskowy(typ integer, id integer, identyfikator varchar)
+CREATE OR REPLACE FUNCTION f_kodkreskowy(typ integer, id integer, identyfikator varchar)
 RETURNS varchar AS $$
     SELECT CASE WHEN COALESCE(identyfikator, '') <> '' THEN identyfikator
                 ELSE lpad(typ::text, 2, '0') || lpad(id::text, 10, '0') END;
 $$ LANGUAGE sql IMMUTABLE;
 
 -- Day of the week (extract(dow): 0 = Sunday) and month (1-12) names.
-CREATE FUNCTION f_getstring_dzientygodnia(dzien integer) RETURNS varchar AS $$
+CREATE OR REPLACE FUNCTION f_getstring_dzientygodnia(dzien integer) RETURNS varchar AS $$
     SELECT (ARRAY['niedziela','poniedziałek','wtorek','środa','czwartek','piątek','sobota'])[dzien + 1];
 $$ LANGUAGE sql IMMUTABLE;
 
-CREATE FUNCTION f_getstring_miesiac(miesiac integer) RETURNS varchar AS $$
+CREATE OR REPLACE FUNCTION f_getstring_miesiac(miesiac integer) RETURNS varchar AS $$
     SELECT (ARRAY['styczeń','luty','marzec','kwiecień','maj','czerwiec','lipiec','sierpień','wrzesień',
         'październik','listopad','grudzień'])[miesiac];
 $$ LANGUAGE sql IMMUTABLE;
 
 -- Kind of a document line (dop_typ), as TypPozycjiDokumentu numbers them.
-CREATE FUNCTION f_getstring_typpozycjidokumentu(typ integer) RETURNS varchar AS $$
+CREATE OR REPLACE FUNCTION f_getstring_typpozycjidokumentu(typ integer) RETURNS varchar AS $$
     SELECT CASE typ WHEN 1 THEN 'bilet' WHEN 2 THEN 'towar' WHEN 3 THEN 'pozycja dokumentu kasowego'
         WHEN 4 THEN 'karnet' WHEN 5 THEN 'voucher' WHEN 6 THEN 'minuty' WHEN 7 THEN 'pakiet voucherów'
         WHEN 8 THEN 'darowizna' WHEN 9 THEN 'bilet abonamentowy' WHEN 10 THEN 'depozyt'
@@ -1420,6 +986,6 @@ CREATE FUNCTION f_getstring_typpozycjidokumentu(typ integer) RETURNS varchar AS 
 $$ LANGUAGE sql IMMUTABLE;
 
 -- Voivodeship of a postal code, from the postal code register.
-CREATE FUNCTION f_admin_kod_na_wojewodztwo(kod varchar) RETURNS varchar AS $$
+CREATE OR REPLACE FUNCTION f_admin_kod_na_wojewodztwo(kod varchar) RETURNS varchar AS $$
     SELECT string_agg(DISTINCT kpo_wojewodztwo, ',') FROM t_kodypocztowe WHERE kpo_kod = kod;
 $$ LANGUAGE sql STABLE;
