@@ -29,6 +29,114 @@ INSERT INTO t_akcje (akc_modul, akc_kontroler, akc_akcja, akc_opis, akc_uprawnie
 INSERT INTO t_akcjeuprawnienia (aup_idakcji, aup_idpracownika, aup_uprawnienie)
     SELECT akc_id, 1, 1 FROM t_akcje WHERE akc_modul = 'raporty' AND akc_uprawnienie = 2;
 
+-- reports: groups and the report list (rap_klasa under AlraRel.iKSORIS.Raporty.Raporty.Klasy., rap_wydruk under ...Raporty.Wydruki.)
+INSERT INTO t_raportygrupy (rag_nazwa, rag_kolejnosc) VALUES
+    ('Inne', 1),
+    ('Karty klienta', 2),
+    ('Kasa', 3),
+    ('Kina', 4),
+    ('Towary', 5),
+    ('Rezerwacje', 6),
+    ('Sprzedaż', 7),
+    ('Statystyczne', 8),
+    ('Vouchery', 9),
+    ('Zestawienia', 10);
+INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_klasa, rap_wydruk, rap_kolejnosc)
+    SELECT rag_id, r.nazwa, r.klasa, r.wydruk, r.kolejnosc FROM (VALUES
+    ('Inne', 'Prowizje', 'Inne.Prowizje', 'Raport_KolumnyXR', 1),
+    ('Inne', 'Rejestr VAT', 'Inne.RejestrVAT', 'RejestrVAT.RejestrVATXR', 2),
+    ('Inne', 'Rejestr VAT2', 'Inne.RejestrVAT2', 'RejestrVAT.RejestrVATXR', 3),
+    ('Karty klienta', 'Karty Przedplacone Salda', 'KartyKlienta.KartyPrzedplaconeSalda', 'Raport_WlasnyXR', 4),
+    ('Karty klienta', 'Zestawienie', 'KartyKlienta.Zestawienie', 'Raport_KolumnyXR', 5),
+    ('Kasa', 'Automat', 'Kasa.Automat', NULL, 6),
+    ('Kasa', 'Fiskalny', 'Kasa.Fiskalny', 'Kasa.FiskalnyXR', 7),
+    ('Kasa', 'Kasowy', 'Kasa.Kasowy', NULL, 8),
+    ('Kina', 'Dystrybutorzy', 'Kina.Dystrybutorzy', NULL, 9),
+    ('Kina', 'PISF', 'Kina.PISF', NULL, 10),
+    ('Kina', 'ZAIKS', 'Kina.ZAIKS', NULL, 11),
+    ('Towary', 'Ruch Ze Stanami', 'Towary.RuchZeStanami', 'Raport_KolumnyXR', 12),
+    ('Towary', 'Ruch Ze Stanami Old', 'Towary.RuchZeStanamiOld', 'Raport_KolumnyXR', 13),
+    ('Towary', 'Sprzedaz ZKosztami', 'Towary.SprzedazZKosztami', 'Raport_KolumnyXR', 14),
+    ('Towary', 'Sprzedaz ZKosztami2', 'Towary.SprzedazZKosztami2', 'Raport_KolumnyXR', 15),
+    ('Towary', 'Stan Magazynowy', 'Towary.StanMagazynowy', 'Raport_KolumnyXR', 16),
+    ('Towary', 'Stan Magazynowy Na Dzien', 'Towary.StanMagazynowyNaDzien', 'Raport_KolumnyXR', 17),
+    ('Towary', 'Wiekowanie', 'Towary.Wiekowanie', 'Raport_WlasnyXR', 18),
+    ('Towary', 'Wskazniki', 'Towary.Wskazniki', 'Raport_WlasnyXR', 19),
+    ('Inne', 'Tantiemy', 'Wlasne.Inne.Tantiemy', 'Raport_WlasnyXR', 20),
+    ('Rezerwacje', 'Rezerwacje Ilosci', 'Wlasne.Rezerwacje.RezerwacjeIlosciWlasny', 'Raport_WlasnyXR', 21),
+    ('Sprzedaż', 'Karnety', 'Wlasne.Sprzedaz.Karnety', 'Raport_WlasnyXR', 22),
+    ('Sprzedaż', 'Karnety Terminy', 'Wlasne.Sprzedaz.KarnetyTerminy', 'Raport_WlasnyXR', 23),
+    ('Sprzedaż', 'Rachunek', 'Wlasne.Sprzedaz.Rachunek', 'Raport_WlasnyXR', 24),
+    ('Sprzedaż', 'Sprzedaz Biletow Ilosci Terminow', 'Wlasne.Sprzedaz.SprzedazBiletowIlosciTerminowWlasny', 'Raport_WlasnyXR', 25),
+    ('Sprzedaż', 'Sprzedaz Bilety Porownawczy Dystrybutor', 'Wlasne.Sprzedaz.SprzedazBiletyPorownawczyDystrybutor', 'Raport_WlasnyXR', 26),
+    ('Sprzedaż', 'Sprzedaz Bilety Porownawczy Terminy', 'Wlasne.Sprzedaz.SprzedazBiletyWlasnyPorownawczyTerminy', 'Raport_WlasnyXR', 27),
+    ('Sprzedaż', 'Sprzedaz Calkowita', 'Wlasne.Sprzedaz.SprzedazCalkowitaWlasny', 'Raport_WlasnyXR', 28),
+    ('Sprzedaż', 'Sprzedaz Rezerwacje', 'Wlasne.Sprzedaz.SprzedazRezerwacjeWlasny', 'Raport_WlasnyXR', 29),
+    ('Sprzedaż', 'Sprzedaz Towary', 'Wlasne.Sprzedaz.SprzedazTowaryWlasny', 'Raport_WlasnyXR', 30),
+    ('Sprzedaż', 'Sprzedaz', 'Wlasne.Sprzedaz.SprzedazWlasny', 'Raport_WlasnyXR', 31),
+    ('Sprzedaż', 'WZBilety', 'Wlasne.Sprzedaz.WZBiletyWlasny', 'Raport_WlasnyXR', 32),
+    ('Sprzedaż', 'Abonamenty', 'Wlasne.Sprzedaz.abonamenty', 'Raport_WlasnyXR', 33),
+    ('Statystyczne', 'Frekwencja', 'Wlasne.Statystyczne.Frekwencja', 'Raport_WlasnyXR', 34),
+    ('Statystyczne', 'Frekwencja Procentowa', 'Wlasne.Statystyczne.FrekwencjaProcentowa', 'Wlasne.Statystyczne.FrekwencjaProcentowaXR', 35),
+    ('Statystyczne', 'Kontrola Biletow', 'Wlasne.Statystyczne.KontrolaBiletow', 'Raport_WlasnyXR', 36),
+    ('Statystyczne', 'Kontrola Przepustek', 'Wlasne.Statystyczne.KontrolaPrzepustek', 'Raport_WlasnyXR', 37),
+    ('Vouchery', 'Niewykorzystane', 'Wlasne.Vouchery.Niewykorzystane', 'Raport_WlasnyXR', 38),
+    ('Vouchery', 'Realizacja Bilety', 'Wlasne.Vouchery.RealizacjaBilety', 'Raport_WlasnyXR', 39),
+    ('Vouchery', 'Sprzedaz Pakietow', 'Wlasne.Vouchery.SprzedazPakietow', 'Raport_WlasnyXR', 40),
+    ('Vouchery', 'Sprzedaz Vouchery', 'Wlasne.Vouchery.SprzedazVoucheryWlasny', 'Raport_WlasnyXR', 41),
+    ('Vouchery', 'Sprzedaz Zestawienie', 'Wlasne.Vouchery.SprzedazZestawienie', 'Raport_WlasnyXR', 42),
+    ('Zestawienia', 'Biletow', 'Zestawienia.Biletow', 'Raport_KolumnyXR', 43),
+    ('Zestawienia', 'Dokumentow', 'Zestawienia.Dokumentow', 'Raport_KolumnyXR', 44),
+    ('Zestawienia', 'KPKW', 'Zestawienia.KPKW', 'Raport_KolumnyXR', 45),
+    ('Zestawienia', 'Kontrahentow', 'Zestawienia.Kontrahentow', 'Raport_KolumnyXR', 46),
+    ('Zestawienia', 'Kontrahentow Rezerwacje', 'Zestawienia.KontrahentowRezerwacje', 'Raport_KolumnyXR', 47),
+    ('Zestawienia', 'Kontrahentow Sprzedaz Biletow', 'Zestawienia.KontrahentowSprzedazBiletow', 'Raport_KolumnyXR', 48),
+    ('Zestawienia', 'Kontrahentow Zamowienia Biletow', 'Zestawienia.KontrahentowZamowieniaBiletow', 'Raport_KolumnyXR', 49),
+    ('Zestawienia', 'Rezerwacji', 'Zestawienia.Rezerwacji', 'Raport_KolumnyXR', 50),
+    ('Zestawienia', 'Zamowien', 'Zestawienia.Zamowien', 'Raport_KolumnyXR', 51),
+    ('Zestawienia', 'Zamowienia Transakcje', 'Zestawienia.ZamowieniaTransakcje', 'Raport_KolumnyXR', 52),
+    ('Zestawienia', 'Zwrotow', 'Zestawienia.Zwrotow', NULL, 53),
+    ('Sprzedaż', 'Karnety - liczba', 'Wlasne.Karnety.Karnety', 'Raport_WlasnyXR', 54),
+    ('Sprzedaż', 'Sprzedaz Bilety', 'Wlasne.Sprzedaz.SprzedazBiletyWlasny', 'Raport_WlasnyXR', 55)
+    ) AS r(grupa, nazwa, klasa, wydruk, kolejnosc) JOIN t_raportygrupy ON rag_nazwa = r.grupa;
+-- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
+-- Document types (fixed ids the program and the report functions use).
+INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
+    (1, 'Paragon', 'PA'), (2, 'Faktura VAT', 'FV'), (3, 'Faktura korygująca', 'FK'), (4, 'Zamówienie', 'ZAM'),
+    (5, 'Wydanie biletów bezpłatnych', 'WBB'), (6, 'Korekta biletów bezpłatnych', 'KBB'), (7, 'Wpłata kasjera', 'KP'),
+    (8, 'Wypłata kasjera', 'KW'), (9, 'Przyjęcie zewnętrzne', 'PZ'), (10, 'Wydanie zewnętrzne', 'WZ'), (11, 'Przesunięcie międzymagazynowe', 'MM'),
+    (14, 'Zwrot bezpłatnych', 'ZB'), (15, 'Rozchód wewnętrzny', 'RW'), (16, 'Przychód wewnętrzny', 'PW'),
+    (17, 'Faktura VAT zaliczka', 'FZ'), (18, 'Realizacja voucherów', 'RV'), (19, 'Korekta realizacji voucherów', 'KRV'),
+    (20, 'Korekta paragonu', 'KPA'), (21, 'Korekta DW', 'KDW'), (22, 'Deklaracja darowizny', 'DD'),
+    (23, 'Obrót środków pieniężnych', 'OSP'), (24, 'Rachunek', 'RA'), (25, 'Realizacja bonu SPV', 'RSPV'),
+    (26, 'Korekta realizacji bonu SPV', 'KRSPV'), (27, 'Dowód wydania', 'DW'), (28, 'Nota księgowa', 'NK'),
+    (29, 'Korekta noty księgowej', 'KNK')
+    ON CONFLICT (dot_id) DO NOTHING;
+
+-- Report groups and the reports in them (class relative to AlraRel.iKSORIS.Raporty.Raporty.Klasy.,
+-- printout relative to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.; none where the class builds its own),
+-- each unless the list has it already.
+INSERT INTO t_raportygrupy (rag_nazwa, rag_kolejnosc)
+    SELECT g.nazwa, g.kolejnosc FROM (VALUES ('Kasa', 10), ('Kina', 20), ('Karty klienta', 60), ('Inne', 90)) g (nazwa, kolejnosc)
+    WHERE NOT EXISTS (SELECT 1 FROM t_raportygrupy WHERE rag_nazwa = g.nazwa);
+
+INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_domyslnefiltry, rap_kolejnosc)
+    SELECT rag_id, r.nazwa, r.opis, r.klasa, r.wydruk, r.filtry::text[], r.kolejnosc
+    FROM (VALUES
+        ('Kasa', 'Raport kasowy', 'Rozliczenie gotówki, struktura sprzedaży, sposoby płatności i dokumenty kasowe kasjerów w okresie', 'Kasa.Kasowy', NULL, '{okres,dokument_kasjerzy,dolacz_liste_dokumentow}', 1),
+        ('Kasa', 'Raport automatu', 'Raport kasowy jednego automatu w okresie', 'Kasa.Automat', NULL, '{okres,automat,dolacz_liste_dokumentow}', 2),
+        ('Kasa', 'Raport fiskalny', 'Brutto, netto i VAT paragonów i faktur wg dni, stanowisk, kasjerów i stawek', 'Kasa.Fiskalny', 'Kasa.FiskalnyXR', '{dokument_okres_wystawienia,dokument_kasjerzy,dokument_stanowisko}', 3),
+        ('Kina', 'Raport dla dystrybutorów', 'Sprzedaż i zwroty biletów na seanse netto, VAT i brutto', 'Kina.Dystrybutorzy', NULL, '{dystrybutorzy_grupowanie,termin_okres,organizatorzy,dystrybutorzy_cena,pozycje_grupowanie}', 1),
+        ('Kina', 'Raport PISF', 'Rozliczenie dystrybutorów z należnością dla PISF', 'Kina.PISF', NULL, '{dystrybutorzy_grupowanie,termin_okres,organizatorzy,dystrybutorzy_cena,pozycje_grupowanie}', 2),
+        ('Kina', 'Raport ZAIKS / SFP / STOART', 'Filmy wyświetlone w okresie z wpływami i należnością dla organizacji', 'Kina.ZAIKS', NULL, '{termin_okres,zaiks,dystrybutorzy_cena}', 3),
+        ('Karty klienta', 'Salda kart przedpłaconych', 'Salda początkowe i końcowe, wpłaty, wypłaty, płatności, zwroty i operacje ręczne kart w okresie', 'KartyKlienta.KartyPrzedplaconeSalda', 'Raport_WlasnyXR', '{okres,kartaklienta_przedplacona_niezerowa,kartaklienta_przedplacona_uzyta}', 1),
+        ('Karty klienta', 'Zestawienie kart klienta', 'Lista kart klienta z klientami, saldami i punktami', 'KartyKlienta.Zestawienie', 'Raport_KolumnyXR', '{kartaklienta_kategoria,kartaklienta_status}', 2),
+        ('Inne', 'Prowizje', 'Prowizje pracownika od rezerwacji na terminach, do których był przydzielony', 'Inne.Prowizje', 'Raport_KolumnyXR', '{okres,pracownik}', 1),
+        ('Inne', 'Rejestr VAT', 'Rejestr sprzedaży VAT: faktury, zwroty paragonów i sprzedaż detaliczna wg stawek', 'Inne.RejestrVAT', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 2),
+        ('Inne', 'Rejestr VAT (wg funkcji bazy)', 'Rejestr sprzedaży VAT wyliczany przez bazę danych', 'Inne.RejestrVAT2', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 3)
+    ) r (grupa, nazwa, opis, klasa, wydruk, filtry, kolejnosc)
+    INNER JOIN t_raportygrupy ON rag_nazwa = r.grupa
+    WHERE NOT EXISTS (SELECT 1 FROM t_raporty WHERE rap_klasa = r.klasa);
 -- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
 -- Groups are found by name (another block may hold the same group); rap_klasa is relative to
 -- AlraRel.iKSORIS.Raporty.Raporty.Klasy., rap_wydruk to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.
