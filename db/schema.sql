@@ -464,6 +464,7 @@ CREATE TABLE t_kontrahenci (
     kon_datautworzenia timestamp NOT NULL DEFAULT now(),
     kon_datamodyfikacji timestamp
 );
+ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp;
 
 -- domain: t_kontrahencidane
 -- Versions of a contractor's data (documents keep the id of the version they were issued with);
@@ -524,23 +525,13 @@ CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (
     dof_nazwa varchar NOT NULL,
     dof_gotowka boolean NOT NULL DEFAULT false
 );
+ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czygotowka boolean NOT NULL DEFAULT false;
 
-CREATE TABLE IF NOT EXISTS t_kraje (
-    kra_id serial PRIMARY KEY,
-    kra_nazwa varchar
-);
 
-CREATE TABLE IF NOT EXISTS t_kontrahenci (
-    kon_id serial PRIMARY KEY,
-    kon_ograniczenieprzetwarzania timestamp
-);
 
-CREATE TABLE IF NOT EXISTS t_kontrahencidane (
-    kod_id serial PRIMARY KEY,
-    kod_idkontrahenta integer REFERENCES t_kontrahenci (kon_id),
-    kod_idkraju integer REFERENCES t_kraje (kra_id),
-    kod_nazwa varchar
-);
+
+
+
 
 CREATE TABLE IF NOT EXISTS t_dokumenty (
     dok_id serial PRIMARY KEY,
@@ -556,6 +547,17 @@ CREATE TABLE IF NOT EXISTS t_dokumenty (
     dok_bilans numeric(12,2) NOT NULL DEFAULT 0,
     dok_uwagi varchar
 );
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idpodtypu integer;
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idkasy integer;
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_iddanychsprzedawcy integer;
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_datasprzedazy date;
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_dataobowiazkupodatkowego date;
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_status integer NOT NULL DEFAULT 0;
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_anulowany boolean NOT NULL DEFAULT false;
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_zwrocony boolean NOT NULL DEFAULT false;
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idostatniegodokumentusprzedazy integer;
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_iddokumentusprzedazy integer;
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idtypuzwrotu integer;
 
 -- Documents of one cashier and/or workstation (a null argument does not filter) in a date range.
 CREATE FUNCTION fr_kasowy_dokumenty(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
@@ -658,11 +660,7 @@ CREATE TABLE IF NOT EXISTS t_dokumentypodtypy (
 );
 
 -- dof_czygotowka: a cash payment, counted in the cash-desk balance.
-CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (
-    dof_id serial PRIMARY KEY,
-    dof_nazwa varchar NOT NULL,
-    dof_czygotowka boolean NOT NULL DEFAULT false
-);
+
 
 CREATE TABLE IF NOT EXISTS t_stawkivat (
     sta_id serial PRIMARY KEY,
@@ -684,31 +682,7 @@ CREATE TABLE IF NOT EXISTS t_kasy (
 -- Documents. dok_wartoscbrutto: gross value; dok_bilans: money taken in (negative: paid out);
 -- dok_status 0..4 live states; a paragon that returns goods points at the returned one through
 -- dok_idostatniegodokumentusprzedazy (dok_zwrocony set on the returned one), and so does a correcting invoice.
-CREATE TABLE IF NOT EXISTS t_dokumenty (
-    dok_id serial PRIMARY KEY,
-    dok_numerpelny varchar,
-    dok_idtypudokumentu integer NOT NULL REFERENCES t_dokumentytypy (dot_id),
-    dok_idpodtypu integer,
-    dok_idformyplatnosci integer REFERENCES t_dokumentyformyplatnosci (dof_id),
-    dok_idpracownika integer REFERENCES t_pracownicy (pra_id),
-    dok_idstanowiska integer REFERENCES t_stanowiska (stn_id),
-    dok_idkasy integer REFERENCES t_kasy (kas_id),
-    dok_iddanychkontrahenta integer REFERENCES t_kontrahencidane (kod_id),
-    dok_iddanychsprzedawcy integer REFERENCES t_firmydane (daf_id),
-    dok_datawystawienia date NOT NULL DEFAULT current_date,
-    dok_datasprzedazy date,
-    dok_dataobowiazkupodatkowego date,
-    dok_datautworzenia timestamp NOT NULL DEFAULT now(),
-    dok_status integer NOT NULL DEFAULT 0,
-    dok_anulowany boolean NOT NULL DEFAULT false,
-    dok_zwrocony boolean NOT NULL DEFAULT false,
-    dok_idostatniegodokumentusprzedazy integer,
-    dok_iddokumentusprzedazy integer,
-    dok_idtypuzwrotu integer,
-    dok_wartoscbrutto numeric NOT NULL DEFAULT 0,
-    dok_bilans numeric NOT NULL DEFAULT 0,
-    dok_uwagi text
-);
+
 
 -- Price-list positions (the distributor's price of a ticket).
 CREATE TABLE IF NOT EXISTS t_cennikipozycje (
@@ -959,10 +933,7 @@ RETURNS SETOF tr_kasowy_kasy AS $$
     ORDER BY k.data;
 $$ LANGUAGE sql STABLE;
 
-CREATE OR REPLACE FUNCTION fr_kasowy_kasy(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
-RETURNS SETOF tr_kasowy_kasy AS $$
-    SELECT * FROM fr_kasowy_grupowy_kasy(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
-$$ LANGUAGE sql STABLE;
+
 
 -- Gross value of the documents per payment form and document type.
 CREATE TYPE tr_kasowy_sposobyplatnosci AS (nazwa_formyplatnosci varchar, nazwa_typudokumentu varchar, wartosc numeric);
@@ -977,10 +948,7 @@ RETURNS SETOF tr_kasowy_sposobyplatnosci AS $$
     ORDER BY dof_nazwa, dot_nazwa;
 $$ LANGUAGE sql STABLE;
 
-CREATE OR REPLACE FUNCTION fr_kasowy_sposobyplatnosci(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
-RETURNS SETOF tr_kasowy_sposobyplatnosci AS $$
-    SELECT * FROM fr_kasowy_grupowy_sposobyplatnosci(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
-$$ LANGUAGE sql STABLE;
+
 
 -- Sales structure per document type: value and quantity sold and returned of tickets (line type 1),
 -- goods (2), passes (4), vouchers (5, 7) and subscription tickets (9).
@@ -1011,10 +979,7 @@ RETURNS SETOF tr_kasowy_strukturasprzedazy AS $$
     ORDER BY dot_id;
 $$ LANGUAGE sql STABLE;
 
-CREATE OR REPLACE FUNCTION fr_kasowy_strukturasprzedazy(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
-RETURNS SETOF tr_kasowy_strukturasprzedazy AS $$
-    SELECT * FROM fr_kasowy_grupowy_strukturasprzedazy(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
-$$ LANGUAGE sql STABLE;
+
 
 -- Cash documents (cashier's deposits 7 and withdrawals 8): the money moved (withdrawals negative).
 CREATE TYPE tr_kasowy_dokumentykasowe AS (datadokumentu date, nazwadokumentu varchar, skrotdokumentu varchar,
@@ -1030,10 +995,7 @@ RETURNS SETOF tr_kasowy_dokumentykasowe AS $$
     ORDER BY dok_datautworzenia, dok_id;
 $$ LANGUAGE sql STABLE;
 
-CREATE OR REPLACE FUNCTION fr_kasowy_dokumentykasowe(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
-RETURNS SETOF tr_kasowy_dokumentykasowe AS $$
-    SELECT * FROM fr_kasowy_grupowy_dokumentykasowe(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
-$$ LANGUAGE sql STABLE;
+
 
 -- KP/KW payments (payment document types 7, 8) taken by the cashiers in the period, per document paid.
 CREATE TYPE tr_kasowy_kpkw AS (data timestamp, numer_splaty varchar, numer_dokumentu varchar, data_dokumentu date,
@@ -1052,31 +1014,11 @@ RETURNS SETOF tr_kasowy_kpkw AS $$
     ORDER BY spl_data, spl_id;
 $$ LANGUAGE sql STABLE;
 
-CREATE OR REPLACE FUNCTION fr_kasowy_kpkw(p_idpracownika integer, p_od date, p_do date)
-RETURNS SETOF tr_kasowy_kpkw AS $$
-    SELECT * FROM fr_kasowy_grupowy_kpkw(p_od, p_do, fr_idjakolista(p_idpracownika));
-$$ LANGUAGE sql STABLE;
+
 
 -- Vouchers per series: sold and returned on paragons and invoices, redeemed (18) and redemptions
 -- corrected (19): value and quantity.
-CREATE OR REPLACE FUNCTION fr_kasowy_vouchery(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
-RETURNS TABLE (nazwa varchar, sprzedaz_wartosc numeric, sprzedaz_ilosc numeric, zwroty_wartosc numeric, zwroty_ilosc numeric,
-    realizacja_wartosc numeric, realizacja_ilosc numeric, korekta_wartosc numeric, korekta_ilosc numeric) AS $$
-    SELECT bos_nazwa,
-        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
-        COALESCE(SUM(dop_ilosc) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
-        COALESCE(SUM(dop_zwrot * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
-        COALESCE(SUM(dop_zwrot) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
-        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu = 18), 0),
-        COALESCE(SUM(dop_ilosc) FILTER (WHERE dok_idtypudokumentu = 18), 0),
-        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu = 19), 0),
-        COALESCE(SUM(dop_ilosc) FILTER (WHERE dok_idtypudokumentu = 19), 0)
-    FROM fr_kasowy_dokumenty(fr_idjakolista(p_idpracownika), p_idstanowiska, p_od, p_do)
-        INNER JOIN t_dokumentypozycje ON dop_iddokumentu = dok_id
-        INNER JOIN t_bonyserie ON dop_idseriibonu = bos_id
-    GROUP BY bos_id, bos_nazwa
-    ORDER BY bos_nazwa;
-$$ LANGUAGE sql STABLE;
+
 
 -- Cash taken by the cashiers (NULL: all) on the workstations (NULL: all) per document line, or summed
 -- per day, type and line (p_sumowanie = 1); tickets (line type 1) and goods (2) fold into one line
@@ -1131,31 +1073,7 @@ $$ LANGUAGE sql STABLE;
 
 -- Invoice returns in the period: correcting invoices (3) of an invoice (2), with the gross balance,
 -- and the net, VAT (per rate, rounded) and quantity of the returned lines.
-CREATE OR REPLACE FUNCTION fr_zwroty_faktury(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_formyplatnosci integer[], p_typyzwrotu integer[])
-RETURNS TABLE (numer_korekty varchar, numer_faktury varchar, faktura_datawystawienia date, datagodzina_zwrotu timestamp,
-    stanowisko varchar, forma_platnosci_zwrotu varchar, bilans numeric, netto numeric, vat numeric, ilosc_zwroconych numeric) AS $$
-    SELECT korekta.dok_numerpelny, faktura.dok_numerpelny, faktura.dok_datawystawienia, korekta.dok_datautworzenia,
-        stn_nazwa, dof_nazwa, korekta.dok_bilans, SUM(s.brutto - s.vat), SUM(s.vat), SUM(s.ilosc)
-    FROM t_dokumenty korekta
-        INNER JOIN t_dokumenty faktura ON korekta.dok_idostatniegodokumentusprzedazy = faktura.dok_id
-        INNER JOIN (
-            SELECT dop_iddokumentu, SUM(dop_zwrot) AS ilosc, SUM(dop_zwrot * dop_cenabrutto) AS brutto,
-                ROUND(SUM(dop_zwrot * dop_cenabrutto) * sta_wartosc / (100 + sta_wartosc), 2) AS vat
-            FROM t_dokumentypozycje INNER JOIN t_stawkivat ON dop_idstawkivat = sta_id
-            WHERE dop_zwrot > 0
-            GROUP BY dop_iddokumentu, sta_id, sta_wartosc
-        ) s ON s.dop_iddokumentu = korekta.dok_id
-        LEFT JOIN t_stanowiska ON korekta.dok_idstanowiska = stn_id
-        LEFT JOIN t_dokumentyformyplatnosci ON korekta.dok_idformyplatnosci = dof_id
-    WHERE korekta.dok_idtypudokumentu = 3 AND faktura.dok_idtypudokumentu = 2 AND NOT korekta.dok_anulowany
-      AND date(korekta.dok_datautworzenia) BETWEEN p_od AND p_do
-      AND (p_pracownicy IS NULL OR korekta.dok_idpracownika = ANY (p_pracownicy))
-      AND (p_stanowiska IS NULL OR korekta.dok_idstanowiska = ANY (p_stanowiska))
-      AND (p_formyplatnosci IS NULL OR korekta.dok_idformyplatnosci = ANY (p_formyplatnosci))
-      AND (p_typyzwrotu IS NULL OR korekta.dok_idtypuzwrotu = ANY (p_typyzwrotu))
-    GROUP BY korekta.dok_id, faktura.dok_id, stn_nazwa, dof_nazwa;
-$$ LANGUAGE sql STABLE;
+
 
 -- ----- VAT register (Inne/RejestrVAT2): the rows of Inne/RejestrVAT for the same choices -----
 -- Invoices (2), correcting invoices (3) and paragon corrections (20) per VAT rate; paragon returns
@@ -1298,13 +1216,14 @@ RETURNS TABLE (id_terminu integer, id_rezerwacji integer, rezerwujacy varchar, k
     WHERE pzl_idpracownika = p_idpracownika AND NOT pzl_usuniety AND NOT dok_anulowany
       AND date(ter_od) BETWEEN p_od AND p_do
     GROUP BY pzl_id, ter_id, rez_id, kod_nazwa;
+$$ LANGUAGE sql STABLE;
 -- ===== reports: 12 (listings and goods) =====
 -- Tables, views and functions read by the listings (Zestawienia) and goods (Towary) reports.
 -- Written so that they load whatever other blocks already created: each table is made with its key
 -- only if it is missing, then gets the columns these reports read.
 
 -- VAT rates (sta_wartosc in percent), goods and their dictionaries
-CREATE TABLE IF NOT EXISTS t_stawkivat (sta_id serial PRIMARY KEY);
+
 ALTER TABLE t_stawkivat ADD COLUMN IF NOT EXISTS sta_nazwa varchar, ADD COLUMN IF NOT EXISTS sta_wartosc numeric NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS sta_ptu varchar, ADD COLUMN IF NOT EXISTS sta_zwolniona boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS sta_idzewnetrzne varchar;
@@ -1418,7 +1337,7 @@ CREATE OR REPLACE FUNCTION f_cena_wylicz_vat(p_cena numeric, p_ilosc numeric, p_
 $$ LANGUAGE sql IMMUTABLE;
 
 -- Countries, postal codes, contractors (kon) and their versioned data (kod)
-CREATE TABLE IF NOT EXISTS t_kraje (kra_id serial PRIMARY KEY);
+
 ALTER TABLE t_kraje ADD COLUMN IF NOT EXISTS kra_nazwa varchar, ADD COLUMN IF NOT EXISTS kra_idzewnetrzne varchar,
     ADD COLUMN IF NOT EXISTS kra_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS kra_domyslny boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS kra_maskakodupocztowego varchar, ADD COLUMN IF NOT EXISTS kra_nip_regex varchar;
@@ -1426,13 +1345,13 @@ CREATE TABLE IF NOT EXISTS t_kodypocztowe (kpo_id serial PRIMARY KEY);
 ALTER TABLE t_kodypocztowe ADD COLUMN IF NOT EXISTS kpo_idkraju integer, ADD COLUMN IF NOT EXISTS kpo_kod varchar,
     ADD COLUMN IF NOT EXISTS kpo_wojewodztwo varchar, ADD COLUMN IF NOT EXISTS kpo_powiat varchar, ADD COLUMN IF NOT EXISTS kpo_gmina varchar,
     ADD COLUMN IF NOT EXISTS kpo_miejscowosc varchar, ADD COLUMN IF NOT EXISTS kpo_ulica varchar;
-CREATE TABLE IF NOT EXISTS t_kontrahencikategorie (kok_id serial PRIMARY KEY);
+
 ALTER TABLE t_kontrahencikategorie ADD COLUMN IF NOT EXISTS kok_nazwa varchar, ADD COLUMN IF NOT EXISTS kok_symbol varchar,
     ADD COLUMN IF NOT EXISTS kok_domyslna boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS kok_datautworzenia timestamp DEFAULT now(),
     ADD COLUMN IF NOT EXISTS kok_datamodyfikacji timestamp;
 CREATE TABLE IF NOT EXISTS t_kontrahencisposobydodania (ksd_id serial PRIMARY KEY);
 ALTER TABLE t_kontrahencisposobydodania ADD COLUMN IF NOT EXISTS ksd_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_kontrahenci (kon_id serial PRIMARY KEY);
+
 ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_iddanych integer, ADD COLUMN IF NOT EXISTS kon_idkategorii integer,
     ADD COLUMN IF NOT EXISTS kon_symbol varchar, ADD COLUMN IF NOT EXISTS kon_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kon_login varchar,
     ADD COLUMN IF NOT EXISTS kon_email varchar, ADD COLUMN IF NOT EXISTS kon_telefon varchar, ADD COLUMN IF NOT EXISTS kon_telefonkomorkowy varchar,
@@ -1443,15 +1362,12 @@ ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_iddanych integer, ADD COL
     ADD COLUMN IF NOT EXISTS kon_datamodyfikacji timestamp, ADD COLUMN IF NOT EXISTS kon_usuniety boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS kon_zapomniany timestamp, ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp,
     ADD COLUMN IF NOT EXISTS kon_ukryty timestamp;
-CREATE TABLE IF NOT EXISTS t_kontrahencidane (kod_id serial PRIMARY KEY);
+
 ALTER TABLE t_kontrahencidane ADD COLUMN IF NOT EXISTS kod_idkontrahenta integer, ADD COLUMN IF NOT EXISTS kod_nazwa varchar,
     ADD COLUMN IF NOT EXISTS kod_imie varchar, ADD COLUMN IF NOT EXISTS kod_nazwisko varchar, ADD COLUMN IF NOT EXISTS kod_adres varchar,
     ADD COLUMN IF NOT EXISTS kod_kod varchar, ADD COLUMN IF NOT EXISTS kod_miejscowosc varchar, ADD COLUMN IF NOT EXISTS kod_idkraju integer,
     ADD COLUMN IF NOT EXISTS kod_nip varchar, ADD COLUMN IF NOT EXISTS kod_pesel varchar;
-CREATE OR REPLACE VIEW v_kontrahenci AS
-    SELECT kon_id, kon_idkategorii, kon_email, kon_telefon, kon_usuniety, kod_id, kod_nazwa, kod_imie, kod_nazwisko, kod_adres, kod_kod,
-           kod_miejscowosc, kod_idkraju, kod_nip
-    FROM t_kontrahenci LEFT JOIN t_kontrahencidane ON kon_iddanych = kod_id;
+
 CREATE TABLE IF NOT EXISTS t_adresydostaw (ado_id serial PRIMARY KEY);
 ALTER TABLE t_adresydostaw ADD COLUMN IF NOT EXISTS ado_idkontrahenta integer, ADD COLUMN IF NOT EXISTS ado_imie varchar,
     ADD COLUMN IF NOT EXISTS ado_nazwisko varchar, ADD COLUMN IF NOT EXISTS ado_nazwafirmy varchar, ADD COLUMN IF NOT EXISTS ado_adres varchar,
@@ -1459,19 +1375,19 @@ ALTER TABLE t_adresydostaw ADD COLUMN IF NOT EXISTS ado_idkontrahenta integer, A
     ADD COLUMN IF NOT EXISTS ado_telefon varchar, ADD COLUMN IF NOT EXISTS ado_email varchar, ADD COLUMN IF NOT EXISTS ado_uwagi text;
 
 -- Documents: types, subtypes, payment forms, categories and the lookups the document join reads
-CREATE TABLE IF NOT EXISTS t_dokumentytypy (dot_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentytypy ADD COLUMN IF NOT EXISTS dot_nazwa varchar, ADD COLUMN IF NOT EXISTS dot_skrot varchar,
     ADD COLUMN IF NOT EXISTS dot_edokumenty integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dot_idzewnetrzne varchar;
-CREATE TABLE IF NOT EXISTS t_dokumentypodtypy (dpt_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentypodtypy ADD COLUMN IF NOT EXISTS dpt_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS dpt_nazwa varchar,
     ADD COLUMN IF NOT EXISTS dpt_skrot varchar, ADD COLUMN IF NOT EXISTS dpt_nazwanadokumencie varchar;
-CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (dof_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_nazwa varchar, ADD COLUMN IF NOT EXISTS dof_nazwanadokumencie varchar,
     ADD COLUMN IF NOT EXISTS dof_nazwanaparagonie varchar, ADD COLUMN IF NOT EXISTS dof_czygotowka boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS dof_wybieralna boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS dof_systemowa boolean NOT NULL DEFAULT false;
 CREATE TABLE IF NOT EXISTS t_dokumentykategorie (dka_id serial PRIMARY KEY);
 ALTER TABLE t_dokumentykategorie ADD COLUMN IF NOT EXISTS dka_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_kasy (kas_id serial PRIMARY KEY);
+
 ALTER TABLE t_kasy ADD COLUMN IF NOT EXISTS kas_nazwa varchar, ADD COLUMN IF NOT EXISTS kas_stankoncowy numeric;
 -- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
 -- Tables, view and functions the own reports read (report SQL, standard joins, grouping fields,
@@ -1510,7 +1426,7 @@ ALTER TABLE t_bony ADD COLUMN IF NOT EXISTS bon_datawprowadzenia timestamp,
     ADD COLUMN IF NOT EXISTS bon_idtypu integer, ADD COLUMN IF NOT EXISTS bon_status integer,
     ADD COLUMN IF NOT EXISTS bon_terminwaznoscido timestamp, ADD COLUMN IF NOT EXISTS bon_terminwaznosciod timestamp,
     ADD COLUMN IF NOT EXISTS bon_wartoscbrutto numeric, ADD COLUMN IF NOT EXISTS bon_wartoscdowykorzystania numeric;
-CREATE TABLE IF NOT EXISTS t_bonyserie (bos_id serial PRIMARY KEY);
+
 ALTER TABLE t_bonyserie ADD COLUMN IF NOT EXISTS bos_aktualnaliczbabonow integer,
     ADD COLUMN IF NOT EXISTS bos_aktywny boolean, ADD COLUMN IF NOT EXISTS bos_cenasprzedazybrutto numeric,
     ADD COLUMN IF NOT EXISTS bos_idstawkivat integer, ADD COLUMN IF NOT EXISTS bos_idtypu integer,
@@ -1528,7 +1444,7 @@ ALTER TABLE t_bonyserie ADD COLUMN IF NOT EXISTS bos_aktualnaliczbabonow integer
 CREATE TABLE IF NOT EXISTS t_cenniki (cen_id serial PRIMARY KEY);
 ALTER TABLE t_cenniki ADD COLUMN IF NOT EXISTS cen_nazwa varchar, ADD COLUMN IF NOT EXISTS cen_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS cen_usuniety boolean, ADD COLUMN IF NOT EXISTS cen_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_cennikipozycje (cpo_id serial PRIMARY KEY);
+
 ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric,
     ADD COLUMN IF NOT EXISTS cpo_cenadystrybutor numeric, ADD COLUMN IF NOT EXISTS cpo_idcennika integer,
     ADD COLUMN IF NOT EXISTS cpo_idkategorii integer,
@@ -1547,6 +1463,7 @@ ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric,
     ADD COLUMN IF NOT EXISTS cpo_voucheryopcja smallint, ADD COLUMN IF NOT EXISTS cpo_voucheryserie integer[],
     ADD COLUMN IF NOT EXISTS cpo_wartoscislownikow jsonb;
 CREATE TABLE IF NOT EXISTS t_cennikipozycjegrupybiletow ();
+ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_id serial;
 ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_idgrupybiletow integer,
     ADD COLUMN IF NOT EXISTS cpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS cpb_wartosc numeric;
 CREATE TABLE IF NOT EXISTS t_cykle (cyk_id serial PRIMARY KEY);
@@ -1556,7 +1473,7 @@ ALTER TABLE t_cykle ADD COLUMN IF NOT EXISTS cyk_datawprowadzenia timestamp,
     ADD COLUMN IF NOT EXISTS cyk_idschematustref integer, ADD COLUMN IF NOT EXISTS cyk_idstanowiska integer,
     ADD COLUMN IF NOT EXISTS cyk_idtranspondera integer, ADD COLUMN IF NOT EXISTS cyk_limit numeric,
     ADD COLUMN IF NOT EXISTS cyk_pozostalo numeric, ADD COLUMN IF NOT EXISTS cyk_status integer;
-CREATE TABLE IF NOT EXISTS t_dokumenty (dok_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_anulowany boolean,
     ADD COLUMN IF NOT EXISTS dok_biezacawartosc numeric, ADD COLUMN IF NOT EXISTS dok_bilans numeric,
     ADD COLUMN IF NOT EXISTS dok_datadostawy timestamp, ADD COLUMN IF NOT EXISTS dok_datamodyfikacji timestamp,
@@ -1599,7 +1516,7 @@ ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_anulowany boolean,
     ADD COLUMN IF NOT EXISTS dok_wartoscnetto numeric, ADD COLUMN IF NOT EXISTS dok_wartoscvat numeric,
     ADD COLUMN IF NOT EXISTS dok_wzorzec varchar, ADD COLUMN IF NOT EXISTS dok_wzorzecbiletow integer,
     ADD COLUMN IF NOT EXISTS dok_zaplacono timestamp, ADD COLUMN IF NOT EXISTS dok_zwrocony boolean;
-CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (dof_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czygotowka boolean,
     ADD COLUMN IF NOT EXISTS dof_czykontobankowe boolean, ADD COLUMN IF NOT EXISTS dof_czyopistransakcji boolean,
     ADD COLUMN IF NOT EXISTS dof_czysplata boolean,
@@ -1614,11 +1531,11 @@ ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czygotowka bo
     ADD COLUMN IF NOT EXISTS dof_terminplatnoscimaks integer, ADD COLUMN IF NOT EXISTS dof_typnaparagonie integer,
     ADD COLUMN IF NOT EXISTS dof_uwaginadokumencie varchar, ADD COLUMN IF NOT EXISTS dof_wybieralna boolean,
     ADD COLUMN IF NOT EXISTS dof_zmianadatysplaty integer;
-CREATE TABLE IF NOT EXISTS t_dokumentypodtypy (dpt_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentypodtypy ADD COLUMN IF NOT EXISTS dpt_idtypudokumentu integer,
     ADD COLUMN IF NOT EXISTS dpt_nazwa varchar, ADD COLUMN IF NOT EXISTS dpt_nazwanadokumencie varchar,
     ADD COLUMN IF NOT EXISTS dpt_skrot varchar;
-CREATE TABLE IF NOT EXISTS t_dokumentypozycje (dop_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_aktilosc numeric,
     ADD COLUMN IF NOT EXISTS dop_cenabrutto numeric, ADD COLUMN IF NOT EXISTS dop_cenabruttoprzedrabatem numeric,
     ADD COLUMN IF NOT EXISTS dop_idbiletu integer, ADD COLUMN IF NOT EXISTS dop_idbonu integer,
@@ -1633,7 +1550,7 @@ ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_aktilosc numeric,
     ADD COLUMN IF NOT EXISTS dop_wartoscbrutto numeric, ADD COLUMN IF NOT EXISTS dop_wartoscbruttoprzedrabatem numeric,
     ADD COLUMN IF NOT EXISTS dop_wartoscnetto numeric, ADD COLUMN IF NOT EXISTS dop_wartoscvat numeric,
     ADD COLUMN IF NOT EXISTS dop_zwrot numeric;
-CREATE TABLE IF NOT EXISTS t_dokumentypozycjebilety (dpb_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentypozycjebilety ADD COLUMN IF NOT EXISTS dpb_biletyaktualne integer[],
     ADD COLUMN IF NOT EXISTS dpb_biletysprzedane integer[], ADD COLUMN IF NOT EXISTS dpb_biletyzwrocone integer[],
     ADD COLUMN IF NOT EXISTS dpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dpb_idpozycjidokumentu integer,
@@ -1654,10 +1571,10 @@ ALTER TABLE t_dokumentypozycjepakietyvoucherow ADD COLUMN IF NOT EXISTS dpv_idpo
     ADD COLUMN IF NOT EXISTS dpv_idseriibonu integer, ADD COLUMN IF NOT EXISTS dpv_iloscsprzedanych integer,
     ADD COLUMN IF NOT EXISTS dpv_ilosczwroconych integer, ADD COLUMN IF NOT EXISTS dpv_pakietyaktualne integer[],
     ADD COLUMN IF NOT EXISTS dpv_pakietysprzedane integer[], ADD COLUMN IF NOT EXISTS dpv_pakietyzwrocone integer[];
-CREATE TABLE IF NOT EXISTS t_dokumentysplaty (dos_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentysplaty ADD COLUMN IF NOT EXISTS dos_iddokumentu integer,
     ADD COLUMN IF NOT EXISTS dos_idsplaty integer, ADD COLUMN IF NOT EXISTS dos_kwota numeric;
-CREATE TABLE IF NOT EXISTS t_dokumentytypy (dot_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentytypy ADD COLUMN IF NOT EXISTS dot_edokumenty integer,
     ADD COLUMN IF NOT EXISTS dot_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS dot_nazwa varchar,
     ADD COLUMN IF NOT EXISTS dot_skrot varchar;
@@ -1669,12 +1586,12 @@ ALTER TABLE t_grupymiejsc ADD COLUMN IF NOT EXISTS gmi_idmiejscanienumerowanego 
     ADD COLUMN IF NOT EXISTS gmi_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS gmi_wartoscislownikow jsonb,
     ADD COLUMN IF NOT EXISTS gmi_wylaczonado timestamp, ADD COLUMN IF NOT EXISTS gmi_wylaczonaod timestamp,
     ADD COLUMN IF NOT EXISTS gmi_wylaczonaopis varchar;
-CREATE TABLE IF NOT EXISTS t_grupytowarow (gto_id serial PRIMARY KEY);
+
 ALTER TABLE t_grupytowarow ADD COLUMN IF NOT EXISTS gto_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_jednostkimiary (jmi_id serial PRIMARY KEY);
+
 ALTER TABLE t_jednostkimiary ADD COLUMN IF NOT EXISTS jmi_nazwa varchar,
     ADD COLUMN IF NOT EXISTS jmi_nazwanadokumencie varchar;
-CREATE TABLE IF NOT EXISTS t_jezyki (jez_id serial PRIMARY KEY);
+
 ALTER TABLE t_jezyki ADD COLUMN IF NOT EXISTS jez_aktywny boolean, ADD COLUMN IF NOT EXISTS jez_domyslny boolean,
     ADD COLUMN IF NOT EXISTS jez_kolor varchar, ADD COLUMN IF NOT EXISTS jez_kontrahenci boolean,
     ADD COLUMN IF NOT EXISTS jez_nazwa varchar, ADD COLUMN IF NOT EXISTS jez_nazwadlaklienta varchar,
@@ -1722,7 +1639,7 @@ ALTER TABLE t_kartotekipoladodatkowe ADD COLUMN IF NOT EXISTS kpd_etykieta varch
     ADD COLUMN IF NOT EXISTS kpd_idkartoteki integer, ADD COLUMN IF NOT EXISTS kpd_nazwa varchar,
     ADD COLUMN IF NOT EXISTS kpd_typ varchar, ADD COLUMN IF NOT EXISTS kpd_ukryte boolean,
     ADD COLUMN IF NOT EXISTS kpd_wymagane boolean;
-CREATE TABLE IF NOT EXISTS t_kartyklienta (kkl_id serial PRIMARY KEY);
+
 ALTER TABLE t_kartyklienta ADD COLUMN IF NOT EXISTS kkl_aktywna boolean,
     ADD COLUMN IF NOT EXISTS kkl_dataaktywacji timestamp, ADD COLUMN IF NOT EXISTS kkl_datawprowadzenia timestamp,
     ADD COLUMN IF NOT EXISTS kkl_identyfikator varchar, ADD COLUMN IF NOT EXISTS kkl_idkategorii integer,
@@ -1733,7 +1650,7 @@ ALTER TABLE t_kartyklienta ADD COLUMN IF NOT EXISTS kkl_aktywna boolean,
     ADD COLUMN IF NOT EXISTS kkl_saldo numeric, ADD COLUMN IF NOT EXISTS kkl_stanpunktow integer,
     ADD COLUMN IF NOT EXISTS kkl_wartoscislownikow jsonb, ADD COLUMN IF NOT EXISTS kkl_waznado timestamp,
     ADD COLUMN IF NOT EXISTS kkl_waznaod timestamp;
-CREATE TABLE IF NOT EXISTS t_kartyklientakategorie (kkk_id serial PRIMARY KEY);
+
 ALTER TABLE t_kartyklientakategorie ADD COLUMN IF NOT EXISTS kkk_aktywna boolean,
     ADD COLUMN IF NOT EXISTS kkk_datamodyfikacji timestamp, ADD COLUMN IF NOT EXISTS kkk_datawprowadzenia timestamp,
     ADD COLUMN IF NOT EXISTS kkk_idschematukodowaniatransponderow integer,
@@ -1749,18 +1666,18 @@ ALTER TABLE t_kartyklientakategorie ADD COLUMN IF NOT EXISTS kkk_aktywna boolean
     ADD COLUMN IF NOT EXISTS kkk_punktynastart integer, ADD COLUMN IF NOT EXISTS kkk_rabatowa boolean,
     ADD COLUMN IF NOT EXISTS kkk_typ integer, ADD COLUMN IF NOT EXISTS kkk_waznosc integer,
     ADD COLUMN IF NOT EXISTS kkk_waznoscliczbadni integer;
-CREATE TABLE IF NOT EXISTS t_kartyklientastatusy (kks_id serial PRIMARY KEY);
+
 ALTER TABLE t_kartyklientastatusy ADD COLUMN IF NOT EXISTS kks_aktywny boolean,
     ADD COLUMN IF NOT EXISTS kks_kartaaktywna boolean, ADD COLUMN IF NOT EXISTS kks_kartadoladowania boolean,
     ADD COLUMN IF NOT EXISTS kks_kolejnosc integer, ADD COLUMN IF NOT EXISTS kks_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_kasy (kas_id serial PRIMARY KEY);
+
 ALTER TABLE t_kasy ADD COLUMN IF NOT EXISTS kas_stankoncowy numeric;
-CREATE TABLE IF NOT EXISTS t_kodypocztowe ();
+
 ALTER TABLE t_kodypocztowe ADD COLUMN IF NOT EXISTS kpo_gmina varchar, ADD COLUMN IF NOT EXISTS kpo_idkraju integer,
     ADD COLUMN IF NOT EXISTS kpo_kod varchar, ADD COLUMN IF NOT EXISTS kpo_miejscowosc varchar,
     ADD COLUMN IF NOT EXISTS kpo_powiat varchar, ADD COLUMN IF NOT EXISTS kpo_ulica varchar,
     ADD COLUMN IF NOT EXISTS kpo_wojewodztwo varchar;
-CREATE TABLE IF NOT EXISTS t_kontrahenci (kon_id serial PRIMARY KEY);
+
 ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_datamodyfikacji timestamp,
     ADD COLUMN IF NOT EXISTS kon_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS kon_edokumenty boolean,
     ADD COLUMN IF NOT EXISTS kon_email varchar, ADD COLUMN IF NOT EXISTS kon_iddanych integer,
@@ -1771,7 +1688,7 @@ ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_datamodyfikacji timestamp
     ADD COLUMN IF NOT EXISTS kon_sposobdodania integer, ADD COLUMN IF NOT EXISTS kon_symbol varchar,
     ADD COLUMN IF NOT EXISTS kon_telefon varchar, ADD COLUMN IF NOT EXISTS kon_telefonkomorkowy varchar,
     ADD COLUMN IF NOT EXISTS kon_typ integer[], ADD COLUMN IF NOT EXISTS kon_usuniety boolean;
-CREATE TABLE IF NOT EXISTS t_kontrahencidane (kod_id serial PRIMARY KEY);
+
 ALTER TABLE t_kontrahencidane ADD COLUMN IF NOT EXISTS kod_adres varchar,
     ADD COLUMN IF NOT EXISTS kod_adreskorespondencyjny boolean, ADD COLUMN IF NOT EXISTS kod_idkontrahenta integer,
     ADD COLUMN IF NOT EXISTS kod_idkraju integer, ADD COLUMN IF NOT EXISTS kod_imie varchar,
@@ -1782,15 +1699,15 @@ ALTER TABLE t_kontrahencidane ADD COLUMN IF NOT EXISTS kod_adres varchar,
     ADD COLUMN IF NOT EXISTS kod_nazwisko varchar, ADD COLUMN IF NOT EXISTS kod_nip varchar,
     ADD COLUMN IF NOT EXISTS kod_nipsearch varchar, ADD COLUMN IF NOT EXISTS kod_numerdokumentu varchar,
     ADD COLUMN IF NOT EXISTS kod_pesel varchar, ADD COLUMN IF NOT EXISTS kod_pocztowy varchar;
-CREATE TABLE IF NOT EXISTS t_kontrahencikategorie (kok_id serial PRIMARY KEY);
+
 ALTER TABLE t_kontrahencikategorie ADD COLUMN IF NOT EXISTS kok_datamodyfikacji timestamp,
     ADD COLUMN IF NOT EXISTS kok_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS kok_domyslna boolean,
     ADD COLUMN IF NOT EXISTS kok_nazwa varchar, ADD COLUMN IF NOT EXISTS kok_symbol varchar;
-CREATE TABLE IF NOT EXISTS t_kraje (kra_id serial PRIMARY KEY);
+
 ALTER TABLE t_kraje ADD COLUMN IF NOT EXISTS kra_aktywny boolean, ADD COLUMN IF NOT EXISTS kra_domyslny boolean,
     ADD COLUMN IF NOT EXISTS kra_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kra_maskakodupocztowego varchar,
     ADD COLUMN IF NOT EXISTS kra_nazwa varchar, ADD COLUMN IF NOT EXISTS kra_nip_regex varchar[];
-CREATE TABLE IF NOT EXISTS t_lokalizacje (lok_id serial PRIMARY KEY);
+
 ALTER TABLE t_lokalizacje ADD COLUMN IF NOT EXISTS lok_adres varchar, ADD COLUMN IF NOT EXISTS lok_aktywna boolean,
     ADD COLUMN IF NOT EXISTS lok_kolejnosc integer, ADD COLUMN IF NOT EXISTS lok_miejscowosc varchar,
     ADD COLUMN IF NOT EXISTS lok_nazwa varchar, ADD COLUMN IF NOT EXISTS lok_nazwadlaklienta varchar,
@@ -1825,7 +1742,7 @@ ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_nazwa varchar, ADD COLUMN IF N
 
 -- A return / correction points at the documents it corrects (dok_iddokumentypoprzednie) and has
 -- a return type (dok_idtypuzwrotu).
-CREATE TABLE IF NOT EXISTS t_dokumenty (dok_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS dok_idpodtypu integer,
     ADD COLUMN IF NOT EXISTS dok_idformyplatnosci integer, ADD COLUMN IF NOT EXISTS dok_idkategorii integer,
     ADD COLUMN IF NOT EXISTS dok_numerpelny varchar, ADD COLUMN IF NOT EXISTS dok_datautworzenia timestamp DEFAULT now(),
@@ -1847,7 +1764,7 @@ ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idtypudokumentu integer, AD
     ADD COLUMN IF NOT EXISTS dok_dokumentdowz boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS dok_iddokumentypoprzednie integer[],
     ADD COLUMN IF NOT EXISTS dok_iddokumentynastepne integer[], ADD COLUMN IF NOT EXISTS dok_idtypuzwrotu integer;
 -- dop_typ: 1 ticket, 2 goods; dop_zwrot: quantity returned from the line
-CREATE TABLE IF NOT EXISTS t_dokumentypozycje (dop_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_iddokumentu integer, ADD COLUMN IF NOT EXISTS dop_typ integer,
     ADD COLUMN IF NOT EXISTS dop_nazwa varchar, ADD COLUMN IF NOT EXISTS dop_ilosc numeric NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS dop_zwrot numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_cenabrutto numeric NOT NULL DEFAULT 0,
@@ -1855,7 +1772,7 @@ ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_iddokumentu integer,
     ADD COLUMN IF NOT EXISTS dop_wartoscvat numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_idstawkivat integer,
     ADD COLUMN IF NOT EXISTS dop_idrabatu integer, ADD COLUMN IF NOT EXISTS dop_idtowaru integer, ADD COLUMN IF NOT EXISTS dop_idmagazynu integer,
     ADD COLUMN IF NOT EXISTS dop_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dop_idbonu integer, ADD COLUMN IF NOT EXISTS dop_rozchody integer[];
-CREATE TABLE IF NOT EXISTS t_dokumentypozycjebilety (dpb_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentypozycjebilety ADD COLUMN IF NOT EXISTS dpb_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS dpb_idterminu integer,
     ADD COLUMN IF NOT EXISTS dpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dpb_idrezerwacji integer,
     ADD COLUMN IF NOT EXISTS dpb_iloscsprzedanych numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dpb_ilosczwroconych numeric NOT NULL DEFAULT 0;
@@ -1879,24 +1796,21 @@ CREATE OR REPLACE VIEW t_dokumentytowary AS
     WHERE dop_typ = 2 AND dop_idtowaru IS NOT NULL;
 
 -- Document values per VAT rate
-CREATE OR REPLACE VIEW v_dokumentystawkivat AS
-    SELECT dop_iddokumentu, dop_idstawkivat AS sta_id, SUM(dop_wartoscbrutto) AS wartoscbrutto, SUM(dop_wartoscnetto) AS wartoscnetto,
-           SUM(dop_wartoscvat) AS wartoscvat
-    FROM t_dokumentypozycje GROUP BY dop_iddokumentu, dop_idstawkivat;
+
 
 CREATE OR REPLACE FUNCTION f_json_tonumeric(p json) RETURNS numeric AS $$
     SELECT NULLIF(p #>> '{}', '')::numeric;
 $$ LANGUAGE sql IMMUTABLE;
 
 -- Payments (cash in > 0, out < 0) and their share per document
-CREATE TABLE IF NOT EXISTS t_splaty (spl_id serial PRIMARY KEY);
+
 ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_numerpelny varchar, ADD COLUMN IF NOT EXISTS spl_datautworzenia timestamp DEFAULT now(),
     ADD COLUMN IF NOT EXISTS spl_data timestamp, ADD COLUMN IF NOT EXISTS spl_kwota numeric NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS spl_anulowana boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS spl_idformyplatnosci integer,
     ADD COLUMN IF NOT EXISTS spl_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS spl_iddanychkontrahenta integer,
     ADD COLUMN IF NOT EXISTS spl_idpracownika integer, ADD COLUMN IF NOT EXISTS spl_idstanowiska integer,
     ADD COLUMN IF NOT EXISTS spl_idkasy integer, ADD COLUMN IF NOT EXISTS spl_uwagi text;
-CREATE TABLE IF NOT EXISTS t_dokumentysplaty (dos_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentysplaty ADD COLUMN IF NOT EXISTS dos_idsplaty integer, ADD COLUMN IF NOT EXISTS dos_iddokumentu integer,
     ADD COLUMN IF NOT EXISTS dos_kwota numeric NOT NULL DEFAULT 0;
 -- Online payment transactions of orders (tra_status 6: completed)
@@ -1908,38 +1822,38 @@ ALTER TABLE t_transakcje ADD COLUMN IF NOT EXISTS tra_iddokumentu integer, ADD C
 
 -- Events: dates (terminy) with their event, venue, status, location, group, theme, language,
 -- organisers, dictionaries, staff and ticket counts
-CREATE TABLE IF NOT EXISTS t_wydarzenia (wyd_id serial PRIMARY KEY);
+
 ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_nazwa varchar, ADD COLUMN IF NOT EXISTS wyd_opis text,
     ADD COLUMN IF NOT EXISTS wyd_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS wyd_archiwum boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS wyd_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS wyd_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_obiekty (obi_id serial PRIMARY KEY);
+
 ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_nazwa varchar, ADD COLUMN IF NOT EXISTS obi_opis text,
     ADD COLUMN IF NOT EXISTS obi_archiwum boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS obi_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS obi_wartoscislownikow jsonb;
 CREATE TABLE IF NOT EXISTS t_statusyterminow (ste_id serial PRIMARY KEY);
 ALTER TABLE t_statusyterminow ADD COLUMN IF NOT EXISTS ste_nazwa varchar, ADD COLUMN IF NOT EXISTS ste_kolejnosc integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS ste_aktywny boolean NOT NULL DEFAULT true;
-CREATE TABLE IF NOT EXISTS t_lokalizacje (lok_id serial PRIMARY KEY);
+
 ALTER TABLE t_lokalizacje ADD COLUMN IF NOT EXISTS lok_nazwa varchar, ADD COLUMN IF NOT EXISTS lok_opis text,
     ADD COLUMN IF NOT EXISTS lok_adres varchar, ADD COLUMN IF NOT EXISTS lok_miejscowosc varchar,
     ADD COLUMN IF NOT EXISTS lok_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS lok_aktywna boolean NOT NULL DEFAULT true,
     ADD COLUMN IF NOT EXISTS lok_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS lok_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_wydarzeniagrupy (wyg_id serial PRIMARY KEY);
+
 ALTER TABLE t_wydarzeniagrupy ADD COLUMN IF NOT EXISTS wyg_nazwa varchar, ADD COLUMN IF NOT EXISTS wyg_opis text,
     ADD COLUMN IF NOT EXISTS wyg_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS wyg_archiwum boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS wyg_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS wyg_wartoscislownikow jsonb;
 CREATE TABLE IF NOT EXISTS t_tematywydarzenkategorie (ktw_id serial PRIMARY KEY);
 ALTER TABLE t_tematywydarzenkategorie ADD COLUMN IF NOT EXISTS ktw_nazwa varchar, ADD COLUMN IF NOT EXISTS ktw_kolejnosc integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS ktw_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS ktw_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_tematywydarzen (twd_id serial PRIMARY KEY);
+
 ALTER TABLE t_tematywydarzen ADD COLUMN IF NOT EXISTS twd_nazwa varchar, ADD COLUMN IF NOT EXISTS twd_opis text,
     ADD COLUMN IF NOT EXISTS twd_idkategorii integer, ADD COLUMN IF NOT EXISTS twd_kolejnosc integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS twd_archiwum boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS twd_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS twd_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_jezyki (jez_id serial PRIMARY KEY);
+
 ALTER TABLE t_jezyki ADD COLUMN IF NOT EXISTS jez_nazwa varchar, ADD COLUMN IF NOT EXISTS jez_symbol varchar,
     ADD COLUMN IF NOT EXISTS jez_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS jez_domyslny boolean NOT NULL DEFAULT false;
-CREATE TABLE IF NOT EXISTS t_terminy (ter_id serial PRIMARY KEY);
+
 ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_idwydarzenia integer, ADD COLUMN IF NOT EXISTS ter_idobiektu integer,
     ADD COLUMN IF NOT EXISTS ter_idstatusu integer, ADD COLUMN IF NOT EXISTS ter_idlokalizacji integer,
     ADD COLUMN IF NOT EXISTS ter_idgrupywydarzen integer, ADD COLUMN IF NOT EXISTS ter_idtematuwydarzenia integer,
@@ -1953,7 +1867,7 @@ ALTER TABLE t_terminyiloscibiletow ADD COLUMN IF NOT EXISTS til_idterminu intege
     ADD COLUMN IF NOT EXISTS til_bilety_zamowiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_zarezerwowano integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS til_karnety_sprzedano integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_sprawdzono integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS til_karnety_niewykupiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_zamowiono integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_terminyorganizatorzy (tor_id serial PRIMARY KEY);
+
 ALTER TABLE t_terminyorganizatorzy ADD COLUMN IF NOT EXISTS tor_idterminu integer, ADD COLUMN IF NOT EXISTS tor_idorganizatora integer;
 -- dictionaries (slo_kartoteki: the record kinds they tag) and their values
 CREATE TABLE IF NOT EXISTS t_slowniki (slo_id serial PRIMARY KEY);
@@ -1963,40 +1877,40 @@ CREATE TABLE IF NOT EXISTS t_slownikiwartosci (slw_id serial PRIMARY KEY);
 ALTER TABLE t_slownikiwartosci ADD COLUMN IF NOT EXISTS slw_idslownika integer, ADD COLUMN IF NOT EXISTS slw_wartosc varchar,
     ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta varchar, ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta_tlumaczenia text,
     ADD COLUMN IF NOT EXISTS slw_kolejnosc integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_pracownicyzlecenia (pzl_id serial PRIMARY KEY);
+
 ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_idterminu integer, ADD COLUMN IF NOT EXISTS pzl_idpracownika integer,
     ADD COLUMN IF NOT EXISTS pzl_usuniety boolean NOT NULL DEFAULT false;
 
 -- Price lists, tickets, passes, seats, bookings
-CREATE TABLE IF NOT EXISTS t_cenniki (cen_id serial PRIMARY KEY);
+
 ALTER TABLE t_cenniki ADD COLUMN IF NOT EXISTS cen_nazwa varchar, ADD COLUMN IF NOT EXISTS cen_usuniety boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS cen_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS cen_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_biletykategorie (bka_id serial PRIMARY KEY);
+
 ALTER TABLE t_biletykategorie ADD COLUMN IF NOT EXISTS bka_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_biletygrupy (bgr_id serial PRIMARY KEY);
+
 ALTER TABLE t_biletygrupy ADD COLUMN IF NOT EXISTS bgr_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_cennikipozycje (cpo_id serial PRIMARY KEY);
+
 ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_idcennika integer, ADD COLUMN IF NOT EXISTS cpo_idkategorii integer,
     ADD COLUMN IF NOT EXISTS cpo_nazwa varchar, ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS cpo_idstawkivat integer, ADD COLUMN IF NOT EXISTS cpo_kolejnosc integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS cpo_usunieta boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS cpo_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS cpo_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_cennikipozycjegrupybiletow (cpb_id serial PRIMARY KEY);
+
 ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_idpozycjicennika integer,
     ADD COLUMN IF NOT EXISTS cpb_idgrupybiletow integer, ADD COLUMN IF NOT EXISTS cpb_wartosc numeric;
 CREATE TABLE IF NOT EXISTS t_sektory (sek_id serial PRIMARY KEY);
 ALTER TABLE t_sektory ADD COLUMN IF NOT EXISTS sek_nazwa varchar, ADD COLUMN IF NOT EXISTS sek_kolejnosc integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_grupymiejsc (gmi_id serial PRIMARY KEY);
+
 ALTER TABLE t_grupymiejsc ADD COLUMN IF NOT EXISTS gmi_nazwa varchar, ADD COLUMN IF NOT EXISTS gmi_idobiektu integer,
     ADD COLUMN IF NOT EXISTS gmi_kolejnosc integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_miejsca (mie_id serial PRIMARY KEY);
+
 ALTER TABLE t_miejsca ADD COLUMN IF NOT EXISTS mie_idsektora integer, ADD COLUMN IF NOT EXISTS mie_idgrupymiejsc integer,
     ADD COLUMN IF NOT EXISTS mie_rzad integer, ADD COLUMN IF NOT EXISTS mie_miejsce integer,
     ADD COLUMN IF NOT EXISTS mie_rzadetykieta varchar, ADD COLUMN IF NOT EXISTS mie_etykieta varchar;
 CREATE TABLE IF NOT EXISTS t_rezerwacjekategorie (rek_id serial PRIMARY KEY);
 ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nazwa varchar;
 -- rez_zarezerwowano .. rez_zamowiono: the booking's tickets per status (kept by a trigger on t_bilety)
-CREATE TABLE IF NOT EXISTS t_rezerwacje (rez_id serial PRIMARY KEY);
+
 ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_idterminu integer, ADD COLUMN IF NOT EXISTS rez_idkategorii integer,
     ADD COLUMN IF NOT EXISTS rez_idjezykakontaktu integer, ADD COLUMN IF NOT EXISTS rez_idpracownika integer,
     ADD COLUMN IF NOT EXISTS rez_idodbiorcy integer, ADD COLUMN IF NOT EXISTS rez_idklientarezerwujacego integer,
@@ -2007,14 +1921,14 @@ ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_idterminu integer, ADD COL
     ADD COLUMN IF NOT EXISTS rez_sprawdzono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_zwrocono_kasa integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS rez_zwrocono_rezerwacja integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_niewykupiono integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS rez_zamowiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_karnety (kar_id serial PRIMARY KEY);
+
 ALTER TABLE t_karnety ADD COLUMN IF NOT EXISTS kar_identyfikator integer, ADD COLUMN IF NOT EXISTS kar_idpozycjicennika integer,
     ADD COLUMN IF NOT EXISTS kar_iddanychuczestnika integer, ADD COLUMN IF NOT EXISTS kar_idklientarezerwujacego integer,
     ADD COLUMN IF NOT EXISTS kar_idodbiorcy integer, ADD COLUMN IF NOT EXISTS kar_status integer,
     ADD COLUMN IF NOT EXISTS kar_waznyod timestamp, ADD COLUMN IF NOT EXISTS kar_waznydo timestamp;
 -- bil_status: 0 booked, 1 sold, 2 checked, 3 returned to the till, 4 returned to the booking,
 -- 5 not bought out, 6 ordered, 7 blocked, 8 cancelled, 9 settled
-CREATE TABLE IF NOT EXISTS t_bilety (bil_id serial PRIMARY KEY);
+
 ALTER TABLE t_bilety ADD COLUMN IF NOT EXISTS bil_identyfikator integer, ADD COLUMN IF NOT EXISTS bil_status integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS bil_idterminu integer, ADD COLUMN IF NOT EXISTS bil_idrezerwacji integer, ADD COLUMN IF NOT EXISTS bil_idkarnetu integer,
     ADD COLUMN IF NOT EXISTS bil_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS bil_idpozycjidokumentu integer,
@@ -2092,27 +2006,10 @@ RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, oryginal_datawysta
 $$ LANGUAGE sql STABLE;
 
 -- receipts (1) returned by receipt corrections (20)
-CREATE OR REPLACE FUNCTION fr_zwroty_paragony(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_formyplatnosci integer[], p_typyzwrotow integer[])
-RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, datagodzina_sprzedazy timestamp, id_zwrotu integer, numer_zwrotu varchar,
-    datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, wartosc numeric,
-    wartosc_netto numeric, wartosc_vat numeric, bilans numeric, komentarz text, pozycja varchar, ilosc_na_oryginale numeric,
-    ilosc_zwroconych numeric) AS $$
-    SELECT id_oryginalu, numer_oryginalu, datagodzina_sprzedazy, id_zwrotu, numer_zwrotu, datagodzina_zwrotu, pracownik, stanowisko,
-           forma_platnosci_zwrotu, wartosc, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
-    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[1], ARRAY[20]);
-$$ LANGUAGE sql STABLE;
+
 
 -- VAT invoices (2) corrected by correcting invoices (3)
-CREATE OR REPLACE FUNCTION fr_zwroty_faktury(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_formyplatnosci integer[], p_typyzwrotow integer[])
-RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar, faktura_datawystawienia timestamp,
-    datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, netto numeric, vat numeric,
-    bilans numeric, komentarz text, pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric) AS $$
-    SELECT id_zwrotu, numer_zwrotu, numer_oryginalu, oryginal_datawystawienia, datagodzina_zwrotu, pracownik, stanowisko,
-           forma_platnosci_zwrotu, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
-    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[2], ARRAY[3]);
-$$ LANGUAGE sql STABLE;
+
 
 -- free tickets issued (5) and returned (14)
 CREATE OR REPLACE FUNCTION fr_zwroty_bezplatnych(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
@@ -2152,12 +2049,13 @@ RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar,
     SELECT id_zwrotu, numer_zwrotu, numer_oryginalu, oryginal_datawystawienia, datagodzina_zwrotu, pracownik, stanowisko, bilans,
            komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
     FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[28], ARRAY[29]);
-CREATE TABLE IF NOT EXISTS t_obiekty (obi_id serial PRIMARY KEY);
+$$ LANGUAGE sql STABLE;
+
 ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_archiwum boolean,
     ADD COLUMN IF NOT EXISTS obi_idwizualizacji integer, ADD COLUMN IF NOT EXISTS obi_iloscwizualizacji integer,
     ADD COLUMN IF NOT EXISTS obi_nazwa varchar, ADD COLUMN IF NOT EXISTS obi_opis varchar,
     ADD COLUMN IF NOT EXISTS obi_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS obi_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_pracownicyzlecenia ();
+
 ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_idpracownika integer,
     ADD COLUMN IF NOT EXISTS pzl_idterminu integer, ADD COLUMN IF NOT EXISTS pzl_usuniety boolean;
 CREATE TABLE IF NOT EXISTS t_przepustki (prz_id serial PRIMARY KEY);
@@ -2176,7 +2074,7 @@ CREATE TABLE IF NOT EXISTS t_punktykontroli (pko_id serial PRIMARY KEY);
 ALTER TABLE t_punktykontroli ADD COLUMN IF NOT EXISTS pko_czestoscodswiezania integer,
     ADD COLUMN IF NOT EXISTS pko_idpunktupowiazanego integer, ADD COLUMN IF NOT EXISTS pko_idstrefy integer,
     ADD COLUMN IF NOT EXISTS pko_nazwa varchar, ADD COLUMN IF NOT EXISTS pko_wyjscie boolean;
-CREATE TABLE IF NOT EXISTS t_rabaty (rab_id serial PRIMARY KEY);
+
 ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_aktywny boolean, ADD COLUMN IF NOT EXISTS rab_archiwum boolean,
     ADD COLUMN IF NOT EXISTS rab_dnitygodnia integer[], ADD COLUMN IF NOT EXISTS rab_do timestamp,
     ADD COLUMN IF NOT EXISTS rab_dostepnosci integer[], ADD COLUMN IF NOT EXISTS rab_godzina_do timestamp,
@@ -2189,7 +2087,7 @@ ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_aktywny boolean, ADD COLUMN IF
     ADD COLUMN IF NOT EXISTS rab_rabatowanaliczba integer, ADD COLUMN IF NOT EXISTS rab_typ smallint,
     ADD COLUMN IF NOT EXISTS rab_typypozycji integer[], ADD COLUMN IF NOT EXISTS rab_zawszedostepny boolean,
     ADD COLUMN IF NOT EXISTS rab_zezwalajnanowekody boolean;
-CREATE TABLE IF NOT EXISTS t_rezerwacje (rez_id serial PRIMARY KEY);
+
 ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_anulowana timestamp,
     ADD COLUMN IF NOT EXISTS rez_blokadabiletow boolean, ADD COLUMN IF NOT EXISTS rez_datamodyfikacji timestamp,
     ADD COLUMN IF NOT EXISTS rez_datawprowadzenia timestamp, ADD COLUMN IF NOT EXISTS rez_fakturavat boolean,
@@ -2206,22 +2104,22 @@ ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_anulowana timestamp,
     ADD COLUMN IF NOT EXISTS rez_wykupicdo timestamp, ADD COLUMN IF NOT EXISTS rez_wykupiona timestamp,
     ADD COLUMN IF NOT EXISTS rez_zamowiono integer, ADD COLUMN IF NOT EXISTS rez_zarezerwowano integer,
     ADD COLUMN IF NOT EXISTS rez_zwrocono_kasa integer, ADD COLUMN IF NOT EXISTS rez_zwrocono_rezerwacja integer;
-CREATE TABLE IF NOT EXISTS t_rezerwacjekategorie (rek_id serial PRIMARY KEY);
+
 ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nadmiarowemiejsca smallint,
     ADD COLUMN IF NOT EXISTS rek_nazwa varchar, ADD COLUMN IF NOT EXISTS rek_slownikirezerwacji integer[],
     ADD COLUMN IF NOT EXISTS rek_slownikirezerwacjiwymagane integer[];
-CREATE TABLE IF NOT EXISTS t_sektory (sek_id serial PRIMARY KEY);
+
 ALTER TABLE t_sektory ADD COLUMN IF NOT EXISTS sek_kolejnosc integer, ADD COLUMN IF NOT EXISTS sek_nazwa varchar,
     ADD COLUMN IF NOT EXISTS sek_poladodatkowe jsonb;
-CREATE TABLE IF NOT EXISTS t_slowniki (slo_id serial PRIMARY KEY);
+
 ALTER TABLE t_slowniki ADD COLUMN IF NOT EXISTS slo_kartoteki integer[], ADD COLUMN IF NOT EXISTS slo_multiple boolean,
     ADD COLUMN IF NOT EXISTS slo_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_slownikiwartosci (slw_id serial PRIMARY KEY);
+
 ALTER TABLE t_slownikiwartosci ADD COLUMN IF NOT EXISTS slw_idslownika integer,
     ADD COLUMN IF NOT EXISTS slw_kolejnosc integer, ADD COLUMN IF NOT EXISTS slw_wartosc varchar,
     ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta varchar,
     ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta_tlumaczenia varchar;
-CREATE TABLE IF NOT EXISTS t_splaty (spl_id serial PRIMARY KEY);
+
 ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_anulowana boolean, ADD COLUMN IF NOT EXISTS spl_data timestamp,
     ADD COLUMN IF NOT EXISTS spl_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS spl_iddanychkontrahenta integer,
     ADD COLUMN IF NOT EXISTS spl_iddanychsprzedawcy integer, ADD COLUMN IF NOT EXISTS spl_idformyplatnosci integer,
@@ -2233,14 +2131,14 @@ ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_anulowana boolean, ADD COLUMN 
     ADD COLUMN IF NOT EXISTS spl_kwotawaluta numeric, ADD COLUMN IF NOT EXISTS spl_miejscewystawienia varchar,
     ADD COLUMN IF NOT EXISTS spl_numerpelny varchar, ADD COLUMN IF NOT EXISTS spl_numerzewnetrzny varchar,
     ADD COLUMN IF NOT EXISTS spl_uwagi varchar;
-CREATE TABLE IF NOT EXISTS t_sposobydostawy (sdo_id serial PRIMARY KEY);
+
 ALTER TABLE t_sposobydostawy ADD COLUMN IF NOT EXISTS sdo_aktywny boolean,
     ADD COLUMN IF NOT EXISTS sdo_idtowaru integer, ADD COLUMN IF NOT EXISTS sdo_kolejnosc integer,
     ADD COLUMN IF NOT EXISTS sdo_nazwa varchar, ADD COLUMN IF NOT EXISTS sdo_opis varchar;
-CREATE TABLE IF NOT EXISTS t_statusyterminow (ste_id serial PRIMARY KEY);
+
 ALTER TABLE t_statusyterminow ADD COLUMN IF NOT EXISTS ste_aktywny boolean,
     ADD COLUMN IF NOT EXISTS ste_kolejnosc integer, ADD COLUMN IF NOT EXISTS ste_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_stawkivat (sta_id serial PRIMARY KEY);
+
 ALTER TABLE t_stawkivat ADD COLUMN IF NOT EXISTS sta_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS sta_nazwa varchar,
     ADD COLUMN IF NOT EXISTS sta_ptu varchar, ADD COLUMN IF NOT EXISTS sta_wartosc integer,
     ADD COLUMN IF NOT EXISTS sta_zwolniona boolean;
@@ -2248,16 +2146,16 @@ CREATE TABLE IF NOT EXISTS t_strefy (str_id serial PRIMARY KEY);
 ALTER TABLE t_strefy ADD COLUMN IF NOT EXISTS str_nazwa varchar;
 CREATE TABLE IF NOT EXISTS t_tantiemy (tan_id serial PRIMARY KEY);
 ALTER TABLE t_tantiemy ADD COLUMN IF NOT EXISTS tan_nazwa varchar, ADD COLUMN IF NOT EXISTS tan_umowa varchar;
-CREATE TABLE IF NOT EXISTS t_tematywydarzen (twd_id serial PRIMARY KEY);
+
 ALTER TABLE t_tematywydarzen ADD COLUMN IF NOT EXISTS twd_archiwum boolean,
     ADD COLUMN IF NOT EXISTS twd_idkategorii integer, ADD COLUMN IF NOT EXISTS twd_kolejnosc integer,
     ADD COLUMN IF NOT EXISTS twd_nazwa varchar, ADD COLUMN IF NOT EXISTS twd_opis varchar,
     ADD COLUMN IF NOT EXISTS twd_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS twd_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_tematywydarzenkategorie (ktw_id serial PRIMARY KEY);
+
 ALTER TABLE t_tematywydarzenkategorie ADD COLUMN IF NOT EXISTS ktw_kolejnosc integer,
     ADD COLUMN IF NOT EXISTS ktw_nazwa varchar, ADD COLUMN IF NOT EXISTS ktw_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS ktw_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_terminy (ter_id serial PRIMARY KEY);
+
 ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_do timestamp, ADD COLUMN IF NOT EXISTS ter_idcennika integer,
     ADD COLUMN IF NOT EXISTS ter_idgrupywydarzen integer, ADD COLUMN IF NOT EXISTS ter_idjezyka integer,
     ADD COLUMN IF NOT EXISTS ter_idlokalizacji integer, ADD COLUMN IF NOT EXISTS ter_idobiektu integer,
@@ -2265,7 +2163,7 @@ ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_do timestamp, ADD COLUMN IF N
     ADD COLUMN IF NOT EXISTS ter_idtematuwydarzenia integer, ADD COLUMN IF NOT EXISTS ter_idwydarzenia integer,
     ADD COLUMN IF NOT EXISTS ter_od timestamp, ADD COLUMN IF NOT EXISTS ter_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS ter_status smallint, ADD COLUMN IF NOT EXISTS ter_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_terminyiloscibiletow ();
+
 ALTER TABLE t_terminyiloscibiletow ADD COLUMN IF NOT EXISTS til_bilety_niewykupiono bigint,
     ADD COLUMN IF NOT EXISTS til_bilety_sprawdzono bigint, ADD COLUMN IF NOT EXISTS til_bilety_sprzedano bigint,
     ADD COLUMN IF NOT EXISTS til_bilety_zamowiono bigint, ADD COLUMN IF NOT EXISTS til_bilety_zarezerwowano bigint,
@@ -2276,10 +2174,10 @@ CREATE TABLE IF NOT EXISTS t_terminymiejsca ();
 ALTER TABLE t_terminymiejsca ADD COLUMN IF NOT EXISTS tmi_idmiejsca integer,
     ADD COLUMN IF NOT EXISTS tmi_idterminu integer, ADD COLUMN IF NOT EXISTS tmi_ilosc integer,
     ADD COLUMN IF NOT EXISTS tmi_wylaczone boolean;
-CREATE TABLE IF NOT EXISTS t_terminyorganizatorzy ();
+
 ALTER TABLE t_terminyorganizatorzy ADD COLUMN IF NOT EXISTS tor_idorganizatora integer,
     ADD COLUMN IF NOT EXISTS tor_idterminu integer;
-CREATE TABLE IF NOT EXISTS t_towary (tow_id serial PRIMARY KEY);
+
 ALTER TABLE t_towary ADD COLUMN IF NOT EXISTS tow_aktywny integer, ADD COLUMN IF NOT EXISTS tow_cenabrutto numeric,
     ADD COLUMN IF NOT EXISTS tow_cenasztywna boolean, ADD COLUMN IF NOT EXISTS tow_idjm integer,
     ADD COLUMN IF NOT EXISTS tow_idkategorii integer,
@@ -2292,16 +2190,16 @@ ALTER TABLE t_towary ADD COLUMN IF NOT EXISTS tow_aktywny integer, ADD COLUMN IF
     ADD COLUMN IF NOT EXISTS tow_opis varchar, ADD COLUMN IF NOT EXISTS tow_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS tow_precyzja smallint, ADD COLUMN IF NOT EXISTS tow_pytajoilosc boolean,
     ADD COLUMN IF NOT EXISTS tow_usuniety boolean, ADD COLUMN IF NOT EXISTS tow_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_towarygrupy (tgr_id serial PRIMARY KEY);
+
 ALTER TABLE t_towarygrupy ADD COLUMN IF NOT EXISTS tgr_idgrupytowarow integer,
     ADD COLUMN IF NOT EXISTS tgr_idtowaru integer;
-CREATE TABLE IF NOT EXISTS t_towarykategorie (tok_id serial PRIMARY KEY);
+
 ALTER TABLE t_towarykategorie ADD COLUMN IF NOT EXISTS tok_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_towarymagazyny ();
+
 ALTER TABLE t_towarymagazyny ADD COLUMN IF NOT EXISTS tom_dostepne numeric,
     ADD COLUMN IF NOT EXISTS tom_idmagazynu integer, ADD COLUMN IF NOT EXISTS tom_idtowaru integer,
     ADD COLUMN IF NOT EXISTS tom_stan numeric, ADD COLUMN IF NOT EXISTS tom_zamowione numeric;
-CREATE TABLE IF NOT EXISTS t_wydarzenia (wyd_id serial PRIMARY KEY);
+
 ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_archiwum boolean,
     ADD COLUMN IF NOT EXISTS wyd_idsprzedawcy integer, ADD COLUMN IF NOT EXISTS wyd_kolejnosc integer,
     ADD COLUMN IF NOT EXISTS wyd_kolor varchar, ADD COLUMN IF NOT EXISTS wyd_maxiloscrezerwacji integer,
@@ -2311,7 +2209,7 @@ ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_archiwum boolean,
     ADD COLUMN IF NOT EXISTS wyd_opis varchar, ADD COLUMN IF NOT EXISTS wyd_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS wyd_typwyswietlaniaczasuterminu integer, ADD COLUMN IF NOT EXISTS wyd_uczestnicy smallint,
     ADD COLUMN IF NOT EXISTS wyd_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_wydarzeniagrupy (wyg_id serial PRIMARY KEY);
+
 ALTER TABLE t_wydarzeniagrupy ADD COLUMN IF NOT EXISTS wyg_archiwum boolean,
     ADD COLUMN IF NOT EXISTS wyg_kolejnosc integer, ADD COLUMN IF NOT EXISTS wyg_nazwa varchar,
     ADD COLUMN IF NOT EXISTS wyg_opis varchar, ADD COLUMN IF NOT EXISTS wyg_poladodatkowe jsonb,
@@ -2323,23 +2221,11 @@ ALTER TABLE t_wydarzeniatantiemy ADD COLUMN IF NOT EXISTS wta_idtantiemy integer
 
 -- Prices: cena * ilosc at VAT rate stawka (percent); p_odnetto tells whether the price is net or gross.
 -- VAT is rounded to grosze; net = gross - VAT, gross = net + VAT.
-CREATE OR REPLACE FUNCTION f_cena_wylicz_vat(p_cena numeric, p_ilosc numeric, p_stawka numeric, p_odnetto boolean)
-RETURNS numeric AS $$
-    SELECT CASE WHEN p_odnetto THEN ROUND(p_cena * p_ilosc * COALESCE(p_stawka, 0) / 100, 2)
-                ELSE ROUND(p_cena * p_ilosc * COALESCE(p_stawka, 0) / (100 + COALESCE(p_stawka, 0)), 2) END;
-$$ LANGUAGE sql IMMUTABLE;
 
-CREATE OR REPLACE FUNCTION f_cena_wylicz_netto(p_cena numeric, p_ilosc numeric, p_stawka numeric, p_odnetto boolean)
-RETURNS numeric AS $$
-    SELECT CASE WHEN p_odnetto THEN ROUND(p_cena * p_ilosc, 2)
-                ELSE ROUND(p_cena * p_ilosc, 2) - f_cena_wylicz_vat(p_cena, p_ilosc, p_stawka, false) END;
-$$ LANGUAGE sql IMMUTABLE;
 
-CREATE OR REPLACE FUNCTION f_cena_wylicz_brutto(p_cena numeric, p_ilosc numeric, p_stawka numeric, p_odnetto boolean)
-RETURNS numeric AS $$
-    SELECT CASE WHEN p_odnetto THEN ROUND(p_cena * p_ilosc, 2) + f_cena_wylicz_vat(p_cena, p_ilosc, p_stawka, true)
-                ELSE ROUND(p_cena * p_ilosc, 2) END;
-$$ LANGUAGE sql IMMUTABLE;
+
+
+
 
 -- Barcode of a ticket (1), pass (2), voucher (4, 12), pass card (7)...: the record's own identifier
 -- when it has one, else the type and the id padded with zeros.

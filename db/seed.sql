@@ -100,11 +100,6 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_klasa, rap_wydruk, rap_kolejn
     ('Sprzedaż', 'Sprzedaz Bilety', 'Wlasne.Sprzedaz.SprzedazBiletyWlasny', 'Raport_WlasnyXR', 55)
     ) AS r(grupa, nazwa, klasa, wydruk, kolejnosc) JOIN t_raportygrupy ON rag_nazwa = r.grupa;
 -- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
--- Document types (fixed ids the program and the report functions use).
-INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
-    (1, 'Paragon', 'PA'), (2, 'Faktura VAT', 'FV'), (3, 'Faktura korygująca', 'FK'), (4, 'Zamówienie', 'ZAM'),
-    (5, 'Wydanie biletów bezpłatnych', 'WBB'), (6, 'Korekta biletów bezpłatnych', 'KBB'), (7, 'Wpłata kasjera', 'KP'),
-    (8, 'Wypłata kasjera', 'KW'), (9, 'Przyjęcie zewnętrzne', 'PZ'), (10, 'Wydanie zewnętrzne', 'WZ'), (11, 'Przesunięcie międzymagazynowe', 'MM'),
 -- ===== reports: 12 (listings and goods) =====
 -- Document types and payment forms as the program's enums number them, a default return type,
 -- stock ageing bands, and the listings and goods reports in the report list.
@@ -141,7 +136,7 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, 
         ('Inne', 'Prowizje', 'Prowizje pracownika od rezerwacji na terminach, do których był przydzielony', 'Inne.Prowizje', 'Raport_KolumnyXR', '{okres,pracownik}', 1),
         ('Inne', 'Rejestr VAT', 'Rejestr sprzedaży VAT: faktury, zwroty paragonów i sprzedaż detaliczna wg stawek', 'Inne.RejestrVAT', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 2),
         ('Inne', 'Rejestr VAT (wg funkcji bazy)', 'Rejestr sprzedaży VAT wyliczany przez bazę danych', 'Inne.RejestrVAT2', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 3)
-    ) r (grupa, nazwa, opis, klasa, wydruk, filtry, kolejnosc)
+    ) r (grupa, nazwa, opis, klasa, wydruk, filtry, kolejnosc) JOIN t_raportygrupy ON rag_nazwa = r.grupa
     ON CONFLICT DO NOTHING;
 SELECT setval(pg_get_serial_sequence('t_dokumentytypy', 'dot_id'), (SELECT MAX(dot_id) FROM t_dokumentytypy));
 INSERT INTO t_dokumentyformyplatnosci (dof_id, dof_nazwa, dof_czygotowka) VALUES
