@@ -1579,7 +1579,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
                             string format = DokumentWzorzec.GetFormat(posNode);
                             if (string.IsNullOrEmpty(format))
                             {
-                                format = AlraRel.iKSORIS.Common.Config.DateFormatDokument;
+                                format = AlraRel.iKSORIS.Config.DateFormatDokument;
                             }
                             else
                             {
