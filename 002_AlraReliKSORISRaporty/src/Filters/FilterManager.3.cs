@@ -414,7 +414,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
                     Group = grupa,
                     GroupDisplayName = grupa_display_name,
                     DisplayName = "{sposob_dodania}".Translate("Sposób dodania"),
-                    Data = Kontrahent.SposobyDodania,
+                    Data = System.Enum.GetValues(typeof(KONTRAHENT_SPOSOBDODANIA)).Cast<KONTRAHENT_SPOSOBDODANIA>().Select(s => new BaseObject { Id = (int)s, Nazwa = s.ToString() }).ToList(),
                     SQL = tb_k + ".kon_sposobdodania =ANY($1)"
                 }));
             }
