@@ -67,7 +67,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.DokumentyLinePrinter
             switch (dokument.IdTypuDokumentu)
             {
                 case Config.TYP_DOKUMENTU_PARAGON:
-                    if (dokument.IdPodtypuDokumentu == (int)Enums.PodtypDokumentu.Paragon_oddanie_biletu_zwolnionego_od_opłaty)
+                    if (dokument.IdPodtypuDokumentu == (int)DokumentyPodtypEnum.PARAGON_BEZPLATNY)
                         dok = new Rodzaje.DokumentLP_ParagonBezplatny(dokument, wzorzec);
                     else dok = new Rodzaje.DokumentLP_Paragon(dokument, wzorzec);
                     break;
@@ -79,7 +79,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.DokumentyLinePrinter
                 case Config.TYP_DOKUMENTU_KOREKTA:
                     // A data-only correction gets its own layout whatever the company's VAT
                     // status. Only value corrections are split into VAT and non-VAT variants.
-                    if (dokument.TypKorekty == (int)Enums.TypKorektyFaktury.KorektaDanych)
+                    if (dokument.TypKorekty == Dokument.ID_TYP_KOREKTY_AKTUALNE_WRTOSCI)
                         dok = new Rodzaje.DokumentLP_FakturaKorygujacaDane(dokument, wzorzec);
                     else if (DaneFirmy.Aktualne.PlatnikVat)
                         dok = new Rodzaje.DokumentLP_FakturaKorygujaca(dokument, wzorzec);
