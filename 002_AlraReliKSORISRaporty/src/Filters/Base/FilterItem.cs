@@ -24,6 +24,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
 
             panelFiltr = new SimplePanel();
             panelFiltr.Dock = DockStyle.Fill;
+            panelFiltr.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
 
             Padding = new Padding(2);
             Controls.Add(panelFiltr);
