@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using AlraRel.iKSORIS.Common;
+using AlraRel.iKSORIS.Raporty.Filters;
+using AlraRel.iKSORIS.Raporty.Filters.Implementations;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests.Part002Filters
+{
+    [Collection("WinForms")]
+    public class MultiSelectFilterTests
+    {
+        private static MultiSelectFilter Filtr(bool wymagany)
+        {
+            var filtr = new MultiSelectFilter
+            {
+                DataName = "t_typy",
+                FilterType = FILTER_TYPE.MULTISELECT,
+                Settings = new MultiSelectFilterSettings
+                {
+                    DisplayName = "Typ",
+                    GroupDisplayName = "Dokument",
+                    Required = wymagany,
+                    SQL = "dok_idtypudokumentu=ANY($1)",
+                    Data = new List<BaseObject>
+                    {
+                        new BaseObject { Id = 1, Nazwa = "Paragon" },
+                        new BaseObject { Id = 2, Nazwa = "Faktura" },
+                        new BaseObject { Id = 3, Nazwa = "WZ" }
+                    }
+                }
+            };
+            filtr.UpdateSettings();
+            return filtr;
+        }
+
+        [Fact]
+        public void GetFilterData_SelectedIdsGoToParamsSqlHeaderAndJson()
+        {
+            MultiSelectFilter filtr = Filtr(false);
+            filtr.UpdateValuesJSON(JObject.Parse("{ 't_typy': { 'ids': [1, 3] } }"));
+            var data = new FilterData();
+
+            filtr.GetFilterData(data);
+
+            Assert.Equal(new List<int> { 1, 3 }, data.DBParams.GetIntegerListToObject("t_typy"));
+            Assert.Equal("dok_idtypudokumentu=ANY(:t_typy)", data.SQL["t_typy"]);
+            Assert.True(data.HeaderParams.ContainsKey("Dokument - Typ"));
+            Assert.Equal("{\"ids\":[1,3]}", data.JSONSettings["t_typy"].ToString(Newtonsoft.Json.Formatting.None));
+        }
+
+        [Fact]
+        public void GetFilterData_NothingSelectedAddsNothing()
+        {
+            MultiSelectFilter filtr = Filtr(false);
+            filtr.UpdateValuesJSON(new JObject());
+            var data = new FilterData();
+
+            filtr.GetFilterData(data);
+
+            Assert.Empty(data.DBParams);
+            Assert.Empty(data.SQL);
+            Assert.Empty(data.JSONSettings);
+        }
+
+        [Fact]
+        public void CheckRequired_ThrowsUntilRequiredFilterIsSet()
+        {
+            MultiSelectFilter filtr = Filtr(true);
+            filtr.UpdateValuesJSON(new JObject());
+
+            Assert.Throws<AlraRel.iKSORIS.Common.Exceptions.iKsorisException>(() => filtr.CheckRequired());
+
+            filtr.UpdateValuesJSON(JObject.Parse("{ 't_typy': { 'ids': [2] } }"));
+            filtr.CheckRequired();
+        }
+    }
+}
