@@ -1,10 +1,12 @@
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common;
+using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Exceptions;
 using AlraRel.iKSORIS.Common.WiadomosciWewnetrzne;
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -12,14 +14,15 @@ using System.Windows.Forms;
 namespace AlraRel.iKSORIS.CommonForms.WiadmosciWewnetrzne
 {
     /// <summary>
-    /// Wiadomości wewnętrzne wysłane do zalogowanego pracownika (bezpośrednio lub do jego grupy);
-    /// wybranie wiadomości pokazuje jej treść i oznacza ją jako odczytaną.
+    /// Wiadomości wewnętrzne, które dotarły do zalogowanego pracownika (t_wiadomosciwewnetrzneadresaci),
+    /// nieodczytane pogrubione; wybranie wiadomości pokazuje jej treść i oznacza ją jako odczytaną.
     /// </summary>
     public class WiadomosciWewnetrzneForm : Form
     {
         private readonly ListView listWiadomosci = new ListView();
         private readonly TextBox tbTresc = new TextBox();
         private List<WiadomoscWewnetrzna> _Wiadomosci = new List<WiadomoscWewnetrzna>();
+        private Dictionary<int, bool> _Odczytane = new Dictionary<int, bool>();
 
         public WiadomosciWewnetrzneForm()
         {
@@ -53,14 +56,25 @@ namespace AlraRel.iKSORIS.CommonForms.WiadmosciWewnetrzne
         {
             try
             {
+                // wiadomości, które dotarły do zalogowanego pracownika, i daty ich odczytania
+                var qb = new DBQueryBuilder();
+                qb.AppendSelect("wwa_idwiadomosci, wwa_dataodczytania");
+                qb.AppendFrom("t_wiadomosciwewnetrzneadresaci");
+                qb.AppendWhere("wwa_idpracownika = :IdPracownika");
+                qb.SetParamValue("IdPracownika", DBHelper.ParseIdToDB(Pracownik.Zalogowany.Id));
+                var adresaci = (DataSet)iDB.instance.Query(qb.GetQuery(), "Adresaci").Result;
+                _Odczytane = new Dictionary<int, bool>();
+                if (adresaci.Tables.Contains("Adresaci"))
+                {
+                    foreach (DataRow row in adresaci.Tables["Adresaci"].Rows)
+                        _Odczytane[DBHelper.GetIntVal("wwa_idwiadomosci", row)] = !row.IsNull("wwa_dataodczytania");
+                }
+
                 var filtr = new DBFilterData();
                 filtr.Add("Wyslane", true);
                 filtr.Add("Usunieta", false);
-                int idPracownika = Pracownik.Zalogowany.Id;
-                int idGrupy = Pracownik.Zalogowany.IdGrupy;
                 _Wiadomosci = WiadomoscWewnetrzna.GetData(filtr)
-                    .Where(w => w.PracownicyDoIds.Contains(idPracownika) || w.PracownicyDwIds.Contains(idPracownika) || w.PracownicyUdwIds.Contains(idPracownika)
-                             || w.GrupyDoIds.Contains(idGrupy) || w.GrupyDwIds.Contains(idGrupy) || w.GrupyUdwIds.Contains(idGrupy))
+                    .Where(w => _Odczytane.ContainsKey(w.Id))
                     .OrderByDescending(w => w.DataWyslania)
                     .ToList();
 
@@ -70,6 +84,8 @@ namespace AlraRel.iKSORIS.CommonForms.WiadmosciWewnetrzne
                     var item = new ListViewItem(wiadomosc.DataWyslania.HasValue ? wiadomosc.DataWyslania.Value.ToString("yyyy-MM-dd HH:mm") : string.Empty);
                     item.SubItems.Add(wiadomosc.NadawcaImieNazwisko);
                     item.SubItems.Add(wiadomosc.Temat);
+                    if (!_Odczytane[wiadomosc.Id])
+                        item.Font = new Font(listWiadomosci.Font, FontStyle.Bold);
                     listWiadomosci.Items.Add(item);
                 }
             }
@@ -86,9 +102,13 @@ namespace AlraRel.iKSORIS.CommonForms.WiadmosciWewnetrzne
                 return;
             var wiadomosc = _Wiadomosci[listWiadomosci.SelectedIndices[0]];
             tbTresc.Text = wiadomosc.GetTresc();
+            if (_Odczytane[wiadomosc.Id])
+                return;
             try
             {
                 wiadomosc.Odczytaj();
+                _Odczytane[wiadomosc.Id] = true;
+                listWiadomosci.SelectedItems[0].Font = listWiadomosci.Font;
             }
             catch (iKsorisException exc)
             {

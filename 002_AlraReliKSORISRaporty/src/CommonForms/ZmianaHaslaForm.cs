@@ -17,9 +17,16 @@ namespace AlraRel.iKSORIS.CommonForms.Pracownicy
         private readonly TextBox tbPowtorzHaslo = new TextBox();
         private readonly Button btnZmien = new Button();
         private readonly Button btnAnuluj = new Button();
+        private readonly Label labelKomunikat = new Label();
 
         public ZmianaHaslaForm()
         {
+            tbStareHaslo.Name = "tbStareHaslo";
+            tbNoweHaslo.Name = "tbNoweHaslo";
+            tbPowtorzHaslo.Name = "tbPowtorzHaslo";
+            btnZmien.Name = "btnZmien";
+            btnAnuluj.Name = "btnAnuluj";
+            labelKomunikat.Name = "labelKomunikat";
             Text = "{zmiana_hasla}".Translate("Zmiana hasła");
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
@@ -31,6 +38,11 @@ namespace AlraRel.iKSORIS.CommonForms.Pracownicy
             DodajPole("{stare_haslo}".Translate("Stare hasło"), tbStareHaslo, ref y);
             DodajPole("{nowe_haslo}".Translate("Nowe hasło"), tbNoweHaslo, ref y);
             DodajPole("{powtorz_haslo}".Translate("Powtórz hasło"), tbPowtorzHaslo, ref y);
+
+            labelKomunikat.Location = new Point(12, 124);
+            labelKomunikat.Size = new Size(180, 30);
+            labelKomunikat.ForeColor = Color.DarkRed;
+            Controls.Add(labelKomunikat);
 
             btnZmien.Text = "{zmien}".Translate("Zmień");
             btnZmien.Location = new Point(200, 120);
@@ -60,13 +72,12 @@ namespace AlraRel.iKSORIS.CommonForms.Pracownicy
         {
             if (tbNoweHaslo.Text != tbPowtorzHaslo.Text)
             {
-                MessageBox.Show(this, "{hasla_nie_sa_zgodne}".Translate("Hasła nie są zgodne"), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                labelKomunikat.Text = "{hasla_nie_sa_zgodne}".Translate("Hasła nie są zgodne");
                 return;
             }
             try
             {
                 Pracownik.Zalogowany.ZmienHaslo(tbStareHaslo.Text, tbNoweHaslo.Text);
-                MessageBox.Show(this, "{haslo_zostalo_zmienione}".Translate("Hasło zostało zmienione"), Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 DialogResult = DialogResult.OK;
             }
             catch (iKsorisException exc)

@@ -21,6 +21,14 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
 
         public DatabasePropertiesForm(string message)
         {
+            tbSerwer.Name = "tbSerwer";
+            tbPort.Name = "tbPort";
+            tbBaza.Name = "tbBaza";
+            tbLogin.Name = "tbLogin";
+            tbHaslo.Name = "tbHaslo";
+            cbSSL.Name = "cbSSL";
+            btnOK.Name = "btnOK";
+            btnAnuluj.Name = "btnAnuluj";
             Text = "Ustawienia bazy danych";
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;

@@ -18,9 +18,16 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
         private readonly CheckBox cbPubliczny = new CheckBox();
         private readonly Button btnZapisz = new Button();
         private readonly Button btnAnuluj = new Button();
+        private readonly Label labelKomunikat = new Label();
 
         public SzablonRaportuForm(SzablonRaportu szablon)
         {
+            tbNazwa.Name = "tbNazwa";
+            tbUwagi.Name = "tbUwagi";
+            cbPubliczny.Name = "cbPubliczny";
+            btnZapisz.Name = "btnZapisz";
+            btnAnuluj.Name = "btnAnuluj";
+            labelKomunikat.Name = "labelKomunikat";
             _Szablon = szablon;
 
             Text = "{szablon_raportu}".Translate("Szablon raportu");
@@ -49,6 +56,11 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
             cbPubliczny.Checked = szablon.Publiczny;
             Controls.Add(cbPubliczny);
 
+            labelKomunikat.Location = new Point(12, 190);
+            labelKomunikat.Size = new Size(210, 30);
+            labelKomunikat.ForeColor = Color.DarkRed;
+            Controls.Add(labelKomunikat);
+
             btnZapisz.Text = "{zapisz}".Translate("Zapisz");
             btnZapisz.Location = new Point(230, 190);
             btnZapisz.Click += BtnZapisz_Click;
@@ -67,7 +79,7 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
         {
             if (string.IsNullOrWhiteSpace(tbNazwa.Text))
             {
-                MessageBox.Show(this, "{podaj_nazwe}".Translate("Podaj nazwę"), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                labelKomunikat.Text = "{podaj_nazwe}".Translate("Podaj nazwę");
                 return;
             }
             try
