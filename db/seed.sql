@@ -99,3 +99,125 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_klasa, rap_wydruk, rap_kolejn
     ('Sprzedaż', 'Karnety - liczba', 'Wlasne.Karnety.Karnety', 'Raport_WlasnyXR', 54),
     ('Sprzedaż', 'Sprzedaz Bilety', 'Wlasne.Sprzedaz.SprzedazBiletyWlasny', 'Raport_WlasnyXR', 55)
     ) AS r(grupa, nazwa, klasa, wydruk, kolejnosc) JOIN t_raportygrupy ON rag_nazwa = r.grupa;
+-- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
+-- ===== reports: 12 (listings and goods) =====
+-- Document types and payment forms as the program's enums number them, a default return type,
+-- stock ageing bands, and the listings and goods reports in the report list.
+INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
+    (1, 'Paragon', 'PA'), (2, 'Faktura VAT', 'FV'), (3, 'Faktura korygująca', 'FK'), (4, 'Zamówienie', 'ZAM'),
+    (5, 'Wydanie biletów bezpłatnych', 'WBB'), (6, 'Korekta biletów bezpłatnych', 'KBB'), (7, 'Wpłata kasjera', 'KP'),
+    (8, 'Wypłata kasjera', 'KW'), (9, 'Przyjęcie zewnętrzne', 'PZ'), (10, 'Wydanie zewnętrzne', 'WZ'), (11, 'Przesunięcie', 'MM'),
+    (14, 'Zwrot bezpłatnych', 'ZB'), (15, 'Rozchód wewnętrzny', 'RW'), (16, 'Przychód wewnętrzny', 'PW'),
+    (17, 'Faktura VAT zaliczka', 'FZ'), (18, 'Realizacja voucherów', 'RV'), (19, 'Korekta realizacji voucherów', 'KRV'),
+    (20, 'Korekta paragonu', 'KPA'), (21, 'Korekta DW', 'KDW'), (22, 'Deklaracja darowizny', 'DD'),
+    (23, 'Obrót środków pieniężnych', 'OSP'), (24, 'Rachunek', 'RA'), (25, 'Realizacja bonu SPV', 'RSPV'),
+    (26, 'Korekta realizacji bonu SPV', 'KRSPV'), (27, 'Dowód wydania', 'DW'), (28, 'Nota księgowa', 'NK'),
+    (29, 'Korekta noty księgowej', 'KNK')
+    ON CONFLICT (dot_id) DO NOTHING;
+
+-- Report groups and the reports in them (class relative to AlraRel.iKSORIS.Raporty.Raporty.Klasy.,
+-- printout relative to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.; none where the class builds its own),
+-- each unless the list has it already.
+INSERT INTO t_raportygrupy (rag_nazwa, rag_kolejnosc)
+    SELECT g.nazwa, g.kolejnosc FROM (VALUES ('Kasa', 10), ('Kina', 20), ('Karty klienta', 60), ('Inne', 90)) g (nazwa, kolejnosc)
+    WHERE NOT EXISTS (SELECT 1 FROM t_raportygrupy WHERE rag_nazwa = g.nazwa);
+
+INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_domyslnefiltry, rap_kolejnosc)
+    SELECT rag_id, r.nazwa, r.opis, r.klasa, r.wydruk, r.filtry::text[], r.kolejnosc
+    FROM (VALUES
+        ('Kasa', 'Raport kasowy', 'Rozliczenie gotówki, struktura sprzedaży, sposoby płatności i dokumenty kasowe kasjerów w okresie', 'Kasa.Kasowy', NULL, '{okres,dokument_kasjerzy,dolacz_liste_dokumentow}', 1),
+        ('Kasa', 'Raport automatu', 'Raport kasowy jednego automatu w okresie', 'Kasa.Automat', NULL, '{okres,automat,dolacz_liste_dokumentow}', 2),
+        ('Kasa', 'Raport fiskalny', 'Brutto, netto i VAT paragonów i faktur wg dni, stanowisk, kasjerów i stawek', 'Kasa.Fiskalny', 'Kasa.FiskalnyXR', '{dokument_okres_wystawienia,dokument_kasjerzy,dokument_stanowisko}', 3),
+        ('Kina', 'Raport dla dystrybutorów', 'Sprzedaż i zwroty biletów na seanse netto, VAT i brutto', 'Kina.Dystrybutorzy', NULL, '{dystrybutorzy_grupowanie,termin_okres,organizatorzy,dystrybutorzy_cena,pozycje_grupowanie}', 1),
+        ('Kina', 'Raport PISF', 'Rozliczenie dystrybutorów z należnością dla PISF', 'Kina.PISF', NULL, '{dystrybutorzy_grupowanie,termin_okres,organizatorzy,dystrybutorzy_cena,pozycje_grupowanie}', 2),
+        ('Kina', 'Raport ZAIKS / SFP / STOART', 'Filmy wyświetlone w okresie z wpływami i należnością dla organizacji', 'Kina.ZAIKS', NULL, '{termin_okres,zaiks,dystrybutorzy_cena}', 3),
+        ('Karty klienta', 'Salda kart przedpłaconych', 'Salda początkowe i końcowe, wpłaty, wypłaty, płatności, zwroty i operacje ręczne kart w okresie', 'KartyKlienta.KartyPrzedplaconeSalda', 'Raport_WlasnyXR', '{okres,kartaklienta_przedplacona_niezerowa,kartaklienta_przedplacona_uzyta}', 1),
+        ('Karty klienta', 'Zestawienie kart klienta', 'Lista kart klienta z klientami, saldami i punktami', 'KartyKlienta.Zestawienie', 'Raport_KolumnyXR', '{kartaklienta_kategoria,kartaklienta_status}', 2),
+        ('Inne', 'Prowizje', 'Prowizje pracownika od rezerwacji na terminach, do których był przydzielony', 'Inne.Prowizje', 'Raport_KolumnyXR', '{okres,pracownik}', 1),
+        ('Inne', 'Rejestr VAT', 'Rejestr sprzedaży VAT: faktury, zwroty paragonów i sprzedaż detaliczna wg stawek', 'Inne.RejestrVAT', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 2),
+        ('Inne', 'Rejestr VAT (wg funkcji bazy)', 'Rejestr sprzedaży VAT wyliczany przez bazę danych', 'Inne.RejestrVAT2', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 3)
+    ) r (grupa, nazwa, opis, klasa, wydruk, filtry, kolejnosc) JOIN t_raportygrupy ON rag_nazwa = r.grupa
+    ON CONFLICT DO NOTHING;
+SELECT setval(pg_get_serial_sequence('t_dokumentytypy', 'dot_id'), (SELECT MAX(dot_id) FROM t_dokumentytypy));
+INSERT INTO t_dokumentyformyplatnosci (dof_id, dof_nazwa, dof_czygotowka) VALUES
+    (1, 'Gotówka', true), (2, 'Karta', false), (3, 'Przelew', false), (4, 'Zapłacono przelewem', false), (5, 'Bezpłatne', false),
+    (6, 'Przedpłata', false), (8, 'Dokument magazynowy', false), (10, 'Kredyt', false), (11, 'Karta przedpłacona', false),
+    (12, 'Karta SPV', false)
+    ON CONFLICT DO NOTHING;
+SELECT setval(pg_get_serial_sequence('t_dokumentyformyplatnosci', 'dof_id'), (SELECT MAX(dof_id) FROM t_dokumentyformyplatnosci));
+INSERT INTO t_zwrotytypy (zty_nazwa, zty_skrot, zty_domyslny)
+    SELECT 'Zwrot', 'ZW', true WHERE NOT EXISTS (SELECT 1 FROM t_zwrotytypy);
+INSERT INTO t_towarymagazynywiekowanie (tmw_nazwa, tmw_dni_od, tmw_dni_do)
+    SELECT n, o, d FROM (VALUES ('do 30 dni', 0, 30), ('31-90 dni', 31, 90), ('91-180 dni', 91, 180), ('181-365 dni', 181, 365),
+        ('ponad rok', 366, 100000)) w(n, o, d)
+    WHERE NOT EXISTS (SELECT 1 FROM t_towarymagazynywiekowanie);
+
+INSERT INTO t_raportygrupy (rag_nazwa, rag_kolejnosc)
+    SELECT n, k FROM (VALUES ('Zestawienia', 50), ('Towary', 60)) g(n, k)
+    WHERE NOT EXISTS (SELECT 1 FROM t_raportygrupy WHERE rag_nazwa = g.n);
+INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_kolejnosc)
+    SELECT rag_id, r.nazwa, r.opis, r.klasa, r.wydruk, r.kolejnosc
+    FROM (VALUES
+        ('Zestawienia', 'Zestawienie biletów', 'Bilety terminów z miejscami, uczestnikami i rezerwacjami', 'Zestawienia.Biletow', 'Raport_KolumnyXR', 1),
+        ('Zestawienia', 'Zestawienie dokumentów', 'Dokumenty z nabywcą, odbiorcą i klientem', 'Zestawienia.Dokumentow', 'Raport_KolumnyXR', 2),
+        ('Zestawienia', 'KP/KW', 'Wpłaty i wypłaty gotówkowe z dokumentami', 'Zestawienia.KPKW', 'Raport_KolumnyXR', 3),
+        ('Zestawienia', 'Zestawienie kontrahentów', 'Kontrahenci z danymi kontaktowymi', 'Zestawienia.Kontrahentow', 'Raport_KolumnyXR', 4),
+        ('Zestawienia', 'Kontrahenci - rezerwacje', 'Kontrahenci z liczbą rezerwacji i zarezerwowanych biletów', 'Zestawienia.KontrahentowRezerwacje', 'Raport_KolumnyXR', 5),
+        ('Zestawienia', 'Kontrahenci - sprzedaż biletów', 'Kontrahenci z liczbą i wartością kupionych biletów', 'Zestawienia.KontrahentowSprzedazBiletow', 'Raport_KolumnyXR', 6),
+        ('Zestawienia', 'Kontrahenci - zamówienia biletów', 'Kontrahenci z liczbą i wartością zamówionych biletów', 'Zestawienia.KontrahentowZamowieniaBiletow', 'Raport_KolumnyXR', 7),
+        ('Zestawienia', 'Zestawienie rezerwacji', 'Rezerwacje z terminem, odbiorcą i klientem', 'Zestawienia.Rezerwacji', 'Raport_KolumnyXR', 8),
+        ('Zestawienia', 'Zestawienie zamówień', 'Zamówienia z nabywcą i adresem dostawy', 'Zestawienia.Zamowien', 'Raport_KolumnyXR', 9),
+        ('Zestawienia', 'Zamówienia - transakcje', 'Opłacone zamówienia z transakcjami i dokumentami sprzedaży', 'Zestawienia.ZamowieniaTransakcje', 'Raport_KolumnyXR', 10),
+        ('Zestawienia', 'Zestawienie zwrotów', 'Zwroty paragonów, faktur, biletów bezpłatnych, voucherów, WZ i not', 'Zestawienia.Zwrotow', NULL, 11),
+        ('Towary', 'Ruch towarów ze stanami', 'Stan początkowy, przychody, rozchody i stan końcowy w okresie', 'Towary.RuchZeStanami', 'Raport_KolumnyXR', 1),
+        ('Towary', 'Ruch towarów ze stanami (wg dokumentów)', 'Rozchody według towarów na dokumentach', 'Towary.RuchZeStanamiOld', 'Raport_KolumnyXR', 2),
+        ('Towary', 'Sprzedaż z kosztami', 'Sprzedaż towarów z kosztem zakupu i marżą', 'Towary.SprzedazZKosztami', 'Raport_KolumnyXR', 3),
+        ('Towary', 'Sprzedaż z kosztami (wg partii)', 'Sprzedaż towarów z kosztem partii i marżą', 'Towary.SprzedazZKosztami2', 'Raport_KolumnyXR', 4),
+        ('Towary', 'Stan magazynowy', 'Aktualne stany towarów z wartością zakupu i sprzedaży', 'Towary.StanMagazynowy', 'Raport_KolumnyXR', 5),
+        ('Towary', 'Stan magazynowy na dzień', 'Stany towarów na wybrany dzień (przychody - rozchody)', 'Towary.StanMagazynowyNaDzien', 'Raport_KolumnyXR', 6),
+        ('Towary', 'Wiekowanie towarów', 'Stan na dzień według wieku partii', 'Towary.Wiekowanie', 'Raport_WlasnyXR', 7),
+        ('Towary', 'Wskaźniki', 'Bilety, towary i dokumenty sprzedaży: liczby, wartości, koszyk średni', 'Towary.Wskazniki', NULL, 8)
+    ) r(grupa, nazwa, opis, klasa, wydruk, kolejnosc)
+    INNER JOIN t_raportygrupy ON rag_nazwa = r.grupa
+    WHERE NOT EXISTS (SELECT 1 FROM t_raporty WHERE rap_klasa = r.klasa);
+-- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
+-- Groups are found by name (another block may hold the same group); rap_klasa is relative to
+-- AlraRel.iKSORIS.Raporty.Raporty.Klasy., rap_wydruk to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.
+INSERT INTO t_raportygrupy (rag_nazwa, rag_opis, rag_kolejnosc)
+    SELECT g.nazwa, g.opis, g.kolejnosc FROM (VALUES
+        ('Sprzedaż', 'Sprzedaż biletów, karnetów, towarów i rachunki', 10),
+        ('Rezerwacje', 'Rezerwacje biletów', 20),
+        ('Statystyczne', 'Frekwencja i kontrola wejść', 30),
+        ('Vouchery', 'Sprzedaż i realizacja voucherów', 40),
+        ('Inne', 'Pozostałe raporty', 90)) AS g (nazwa, opis, kolejnosc)
+    WHERE NOT EXISTS (SELECT 1 FROM t_raportygrupy WHERE rag_nazwa = g.nazwa);
+
+INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_kolejnosc)
+    SELECT (SELECT rag_id FROM t_raportygrupy WHERE rag_nazwa = r.grupa ORDER BY rag_id LIMIT 1),
+        r.nazwa, r.opis, r.klasa, r.wydruk, r.kolejnosc
+    FROM (VALUES
+        ('Sprzedaż', 'Sprzedaż biletów', 'Sprzedaż, zwroty i różnica biletów wg wybranych pól', 'Wlasne.Sprzedaz.SprzedazBiletyWlasny', 'Raport_WlasnyXR', 1),
+        ('Sprzedaż', 'Sprzedaż całkowita', 'Wszystkie pozycje dokumentów sprzedaży', 'Wlasne.Sprzedaz.SprzedazCalkowitaWlasny', 'Raport_WlasnyXR', 2),
+        ('Sprzedaż', 'Sprzedaż towarów', 'Pozycje towarowe dokumentów sprzedaży', 'Wlasne.Sprzedaz.SprzedazTowaryWlasny', 'Raport_WlasnyXR', 3),
+        ('Sprzedaż', 'Sprzedaż karnetów', 'Sprzedaż i zwroty karnetów', 'Wlasne.Sprzedaz.Karnety', 'Raport_WlasnyXR', 4),
+        ('Sprzedaż', 'Karnety - terminy', 'Wartość karnetów rozłożona na terminy', 'Wlasne.Sprzedaz.KarnetyTerminy', 'Raport_WlasnyXR', 5),
+        ('Sprzedaż', 'Abonamenty', 'Sprzedaż biletów abonamentowych', 'Wlasne.Sprzedaz.Abonamenty', 'Raport_WlasnyXR', 6),
+        ('Sprzedaż', 'Rachunki', 'Rachunki (cykle)', 'Wlasne.Sprzedaz.Rachunek', 'Raport_WlasnyXR', 7),
+        ('Sprzedaż', 'Sprzedaż biletów - liczba terminów', 'Sprzedaż biletów i liczba terminów', 'Wlasne.Sprzedaz.SprzedazBiletowIlosciTerminowWlasny', 'Raport_WlasnyXR', 8),
+        ('Sprzedaż', 'Sprzedaż biletów - ceny dystrybutora', 'Sprzedaż biletów w cenach sprzedaży i dystrybutora', 'Wlasne.Sprzedaz.SprzedazBiletyPorownawczyDystrybutor', 'Raport_WlasnyXR', 9),
+        ('Sprzedaż', 'Sprzedaż biletów - porównanie okresów', 'Sprzedaż biletów w dwóch okresach', 'Wlasne.Sprzedaz.SprzedazBiletyWlasnyPorownawczyTerminy', 'Raport_WlasnyXR', 10),
+        ('Sprzedaż', 'Sprzedaż rezerwacji', 'Sprzedaż biletów z rezerwacji', 'Wlasne.Sprzedaz.SprzedazRezerwacjeWlasny', 'Raport_WlasnyXR', 11),
+        ('Sprzedaż', 'WZ - bilety', 'Bilety wydane na dokumentach WZ', 'Wlasne.Sprzedaz.WZBiletyWlasny', 'Raport_WlasnyXR', 12),
+        ('Rezerwacje', 'Rezerwacje - ilości', 'Liczba rezerwacji i biletów w rezerwacjach', 'Wlasne.Rezerwacje.RezerwacjeIlosciWlasny', 'Raport_WlasnyXR', 1),
+        ('Statystyczne', 'Frekwencja', 'Bilety wg statusów', 'Wlasne.Statystyczne.Frekwencja', 'Raport_WlasnyXR', 1),
+        ('Statystyczne', 'Frekwencja procentowa', 'Sprzedane bilety wobec liczby miejsc', 'Wlasne.Statystyczne.FrekwencjaProcentowa', 'Wlasne.Statystyczne.FrekwencjaProcentowaXR', 2),
+        ('Statystyczne', 'Kontrola biletów', 'Wejścia i wyjścia na bilety', 'Wlasne.Statystyczne.KontrolaBiletow', 'Raport_WlasnyXR', 3),
+        ('Statystyczne', 'Kontrola przepustek', 'Wejścia i wyjścia na przepustki', 'Wlasne.Statystyczne.KontrolaPrzepustek', 'Raport_WlasnyXR', 4),
+        ('Statystyczne', 'Karnety - zestawienie', 'Liczba karnetów', 'Wlasne.Karnety.Karnety', 'Raport_GrupowanieXR', 5),
+        ('Vouchery', 'Vouchery niewykorzystane', 'Vouchery sprzedane i niezrealizowane na dzień', 'Wlasne.Vouchery.Niewykorzystane', 'Raport_WlasnyXR', 1),
+        ('Vouchery', 'Realizacja voucherów - bilety', 'Bilety opłacone voucherami', 'Wlasne.Vouchery.RealizacjaBilety', 'Raport_WlasnyXR', 2),
+        ('Vouchery', 'Sprzedaż pakietów voucherów', 'Sprzedaż i zwroty pakietów voucherów', 'Wlasne.Vouchery.SprzedazPakietow', 'Raport_WlasnyXR', 3),
+        ('Vouchery', 'Sprzedaż voucherów', 'Sprzedaż i zwroty voucherów', 'Wlasne.Vouchery.SprzedazVoucheryWlasny', 'Raport_WlasnyXR', 4),
+        ('Vouchery', 'Zestawienie sprzedaży voucherów', 'Sprzedane i zwrócone vouchery', 'Wlasne.Vouchery.SprzedazZestawienie', 'Raport_WlasnyXR', 5),
+        ('Inne', 'Tantiemy', 'Tantiemy od sprzedaży biletów wg wydarzeń', 'Wlasne.Inne.Tantiemy', 'Raport_WlasnyXR', 1)
+    ) AS r (grupa, nazwa, opis, klasa, wydruk, kolejnosc);
