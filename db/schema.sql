@@ -492,7 +492,7 @@ CREATE TABLE t_kontrahencidane (
 -- cash report
 -- Documents as the cash report (Raporty.RKasowy) reads them: its document list joins these tables
 -- itself; its other sections call the fr_kasowy_* / fr_zwroty_* functions below, which are
--- computed from the same documents. Cash means a payment form with dof_gotowka.
+-- computed from the same documents. Cash means a payment form with dof_czygotowka.
 
 -- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
 -- Tables, views and functions read by the reports Kasa/Automat, Kasa/Fiskalny, Kasa/Kasowy (005 RKasowy),
@@ -523,7 +523,7 @@ CREATE TABLE IF NOT EXISTS t_dokumentytypy (
 CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (
     dof_id integer PRIMARY KEY,
     dof_nazwa varchar NOT NULL,
-    dof_gotowka boolean NOT NULL DEFAULT false
+    dof_czygotowka boolean NOT NULL DEFAULT false
 );
 ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czygotowka boolean NOT NULL DEFAULT false;
 
@@ -575,7 +575,7 @@ RETURNS TABLE (data date, stanpoprzedni numeric, wplywy numeric, zwroty numeric,
                stan_fiskalny numeric, status integer, komunikat varchar) LANGUAGE sql STABLE AS $$
     WITH gotowka AS (
         SELECT d.* FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, '-infinity', data_do) d
-        JOIN t_dokumentyformyplatnosci ON dof_id = d.dok_idformyplatnosci WHERE dof_gotowka
+        JOIN t_dokumentyformyplatnosci ON dof_id = d.dok_idformyplatnosci WHERE dof_czygotowka
     ), dni AS (
         SELECT dok_datawystawienia AS dzien,
                coalesce(sum(dok_wartoscbrutto) FILTER (WHERE dok_wartoscbrutto > 0), 0) AS wplywy,
@@ -626,14 +626,6 @@ CREATE FUNCTION fr_kasowy_kpkw(id_pracownika integer, data_od date, data_do date
 RETURNS TABLE (data_dokumentu date, numer_dokumentu varchar, numer_splaty varchar, nazwa_formy_platnosci varchar, kwota numeric)
 LANGUAGE sql STABLE AS $$
     SELECT NULL::date, NULL::varchar, NULL::varchar, NULL::varchar, 0::numeric WHERE false
-$$;
-
-CREATE FUNCTION fr_zwroty_paragony(data_od date, data_do date, pracownicy integer[], stanowiska integer[],
-                                   formy_platnosci integer[], typ_zwrotu integer)
-RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, id_zwrotu integer, numer_zwrotu varchar, pracownik varchar,
-               stanowisko varchar, datagodzina_zwrotu timestamp, forma_platnosci_zwrotu varchar, bilans numeric,
-               wartosc numeric, ilosc_zwroconych numeric) LANGUAGE sql STABLE AS $$
-    SELECT 0, NULL::varchar, 0, NULL::varchar, NULL::varchar, NULL::varchar, NULL::timestamp, NULL::varchar, 0::numeric, 0::numeric, 0::numeric WHERE false
 $$;
 
 CREATE FUNCTION fr_zwroty_faktury(data_od date, data_do date, pracownicy integer[], stanowiska integer[],
@@ -1053,14 +1045,17 @@ $$ LANGUAGE sql STABLE;
 CREATE OR REPLACE FUNCTION fr_zwroty_paragony(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
     p_formyplatnosci integer[], p_typyzwrotu integer[])
 RETURNS TABLE (numer_oryginalu varchar, numer_zwrotu varchar, datagodzina_zwrotu timestamp, stanowisko varchar,
-    forma_platnosci_zwrotu varchar, bilans numeric, ilosc_zwroconych numeric, wartosc numeric) AS $$
+    forma_platnosci_zwrotu varchar, bilans numeric, ilosc_zwroconych numeric, wartosc numeric,
+    id_oryginalu integer, id_zwrotu integer, pracownik varchar) AS $$
     SELECT par_zwrotu.dok_numerpelny, par_nowy.dok_numerpelny, par_nowy.dok_datautworzenia, stn_nazwa, dof_nazwa,
-        par_nowy.dok_bilans, SUM(dop_zwrot), SUM(dop_zwrot * dop_cenabrutto)
+        par_nowy.dok_bilans, SUM(dop_zwrot), SUM(dop_zwrot * dop_cenabrutto),
+        par_zwrotu.dok_id, par_nowy.dok_id, (pra_imie || ' ' || pra_nazwisko)::varchar
     FROM t_dokumenty par_nowy
         INNER JOIN t_dokumenty par_zwrotu ON par_nowy.dok_idostatniegodokumentusprzedazy = par_zwrotu.dok_id
         INNER JOIN t_dokumentypozycje ON dop_iddokumentu = par_nowy.dok_id AND dop_zwrot > 0
         LEFT JOIN t_stanowiska ON par_nowy.dok_idstanowiska = stn_id
         LEFT JOIN t_dokumentyformyplatnosci ON par_nowy.dok_idformyplatnosci = dof_id
+        LEFT JOIN t_pracownicy ON par_nowy.dok_idpracownika = pra_id
     WHERE par_nowy.dok_idtypudokumentu = 1 AND par_zwrotu.dok_idtypudokumentu = 1 AND par_zwrotu.dok_zwrocony
       AND NOT par_nowy.dok_anulowany
       AND date(par_nowy.dok_datautworzenia) BETWEEN p_od AND p_do
@@ -1068,7 +1063,7 @@ RETURNS TABLE (numer_oryginalu varchar, numer_zwrotu varchar, datagodzina_zwrotu
       AND (p_stanowiska IS NULL OR par_nowy.dok_idstanowiska = ANY (p_stanowiska))
       AND (p_formyplatnosci IS NULL OR par_nowy.dok_idformyplatnosci = ANY (p_formyplatnosci))
       AND (p_typyzwrotu IS NULL OR par_nowy.dok_idtypuzwrotu = ANY (p_typyzwrotu))
-    GROUP BY par_nowy.dok_id, par_zwrotu.dok_numerpelny, stn_nazwa, dof_nazwa;
+    GROUP BY par_nowy.dok_id, par_zwrotu.dok_id, par_zwrotu.dok_numerpelny, stn_nazwa, dof_nazwa, pra_imie, pra_nazwisko;
 $$ LANGUAGE sql STABLE;
 
 -- Invoice returns in the period: correcting invoices (3) of an invoice (2), with the gross balance,
