@@ -565,6 +565,9 @@ ALTER TABLE t_kontrahencikategorie ADD COLUMN IF NOT EXISTS kok_nazwa varchar, A
     ADD COLUMN IF NOT EXISTS kok_datamodyfikacji timestamp;
 CREATE TABLE IF NOT EXISTS t_kontrahencisposobydodania (ksd_id serial PRIMARY KEY);
 ALTER TABLE t_kontrahencisposobydodania ADD COLUMN IF NOT EXISTS ksd_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_kontrahencitypy (kot_id serial PRIMARY KEY);
+ALTER TABLE t_kontrahencitypy ADD COLUMN IF NOT EXISTS kot_nazwa varchar, ADD COLUMN IF NOT EXISTS kot_formularzstandardowy integer,
+    ADD COLUMN IF NOT EXISTS kot_filtrstandardowy integer, ADD COLUMN IF NOT EXISTS kot_filtrdomyslny boolean NOT NULL DEFAULT false;
 CREATE TABLE IF NOT EXISTS t_kontrahenci (kon_id serial PRIMARY KEY);
 ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_iddanych integer, ADD COLUMN IF NOT EXISTS kon_idkategorii integer,
     ADD COLUMN IF NOT EXISTS kon_symbol varchar, ADD COLUMN IF NOT EXISTS kon_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kon_login varchar,
@@ -580,7 +583,9 @@ CREATE TABLE IF NOT EXISTS t_kontrahencidane (kod_id serial PRIMARY KEY);
 ALTER TABLE t_kontrahencidane ADD COLUMN IF NOT EXISTS kod_idkontrahenta integer, ADD COLUMN IF NOT EXISTS kod_nazwa varchar,
     ADD COLUMN IF NOT EXISTS kod_imie varchar, ADD COLUMN IF NOT EXISTS kod_nazwisko varchar, ADD COLUMN IF NOT EXISTS kod_adres varchar,
     ADD COLUMN IF NOT EXISTS kod_kod varchar, ADD COLUMN IF NOT EXISTS kod_miejscowosc varchar, ADD COLUMN IF NOT EXISTS kod_idkraju integer,
-    ADD COLUMN IF NOT EXISTS kod_nip varchar, ADD COLUMN IF NOT EXISTS kod_pesel varchar;
+    ADD COLUMN IF NOT EXISTS kod_nip varchar, ADD COLUMN IF NOT EXISTS kod_pesel varchar, ADD COLUMN IF NOT EXISTS kod_knazwa varchar,
+    ADD COLUMN IF NOT EXISTS kod_kadres varchar, ADD COLUMN IF NOT EXISTS kod_kkod varchar, ADD COLUMN IF NOT EXISTS kod_kmiejscowosc varchar,
+    ADD COLUMN IF NOT EXISTS kod_kidkraju integer;
 CREATE OR REPLACE VIEW v_kontrahenci AS
     SELECT kon_id, kon_idkategorii, kon_email, kon_telefon, kon_usuniety, kod_id, kod_nazwa, kod_imie, kod_nazwisko, kod_adres, kod_kod,
            kod_miejscowosc, kod_idkraju, kod_nip
@@ -601,7 +606,8 @@ ALTER TABLE t_dokumentypodtypy ADD COLUMN IF NOT EXISTS dpt_idtypudokumentu inte
 CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (dof_id serial PRIMARY KEY);
 ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_nazwa varchar, ADD COLUMN IF NOT EXISTS dof_nazwanadokumencie varchar,
     ADD COLUMN IF NOT EXISTS dof_nazwanaparagonie varchar, ADD COLUMN IF NOT EXISTS dof_czygotowka boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS dof_wybieralna boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS dof_systemowa boolean NOT NULL DEFAULT false;
+    ADD COLUMN IF NOT EXISTS dof_wybieralna boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS dof_systemowa boolean NOT NULL DEFAULT false,
+    ADD COLUMN IF NOT EXISTS dof_czysplata boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS dof_dostepnosci integer[];
 CREATE TABLE IF NOT EXISTS t_dokumentykategorie (dka_id serial PRIMARY KEY);
 ALTER TABLE t_dokumentykategorie ADD COLUMN IF NOT EXISTS dka_nazwa varchar;
 CREATE TABLE IF NOT EXISTS t_kasy (kas_id serial PRIMARY KEY);
@@ -625,7 +631,9 @@ ALTER TABLE t_zwrotytypy ADD COLUMN IF NOT EXISTS zty_nazwa varchar, ADD COLUMN 
 CREATE TABLE IF NOT EXISTS t_rabaty (rab_id serial PRIMARY KEY);
 ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_nazwa varchar, ADD COLUMN IF NOT EXISTS rab_opis text,
     ADD COLUMN IF NOT EXISTS rab_procent numeric, ADD COLUMN IF NOT EXISTS rab_kwota numeric,
-    ADD COLUMN IF NOT EXISTS rab_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS rab_archiwum boolean NOT NULL DEFAULT false;
+    ADD COLUMN IF NOT EXISTS rab_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS rab_archiwum boolean NOT NULL DEFAULT false,
+    ADD COLUMN IF NOT EXISTS rab_typ integer, ADD COLUMN IF NOT EXISTS rab_typypozycji integer[],
+    ADD COLUMN IF NOT EXISTS rab_zawszedostepny boolean NOT NULL DEFAULT true;
 
 -- A return / correction points at the documents it corrects (dok_iddokumentypoprzednie) and has
 -- a return type (dok_idtypuzwrotu).
@@ -783,7 +791,7 @@ CREATE TABLE IF NOT EXISTS t_cennikipozycje (cpo_id serial PRIMARY KEY);
 ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_idcennika integer, ADD COLUMN IF NOT EXISTS cpo_idkategorii integer,
     ADD COLUMN IF NOT EXISTS cpo_nazwa varchar, ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS cpo_idstawkivat integer, ADD COLUMN IF NOT EXISTS cpo_kolejnosc integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS cpo_usunieta boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS cpo_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS cpo_usunieta boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS cpo_rabaty integer[], ADD COLUMN IF NOT EXISTS cpo_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS cpo_wartoscislownikow jsonb;
 CREATE TABLE IF NOT EXISTS t_cennikipozycjegrupybiletow (cpb_id serial PRIMARY KEY);
 ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_idpozycjicennika integer,
@@ -798,7 +806,8 @@ ALTER TABLE t_miejsca ADD COLUMN IF NOT EXISTS mie_idsektora integer, ADD COLUMN
     ADD COLUMN IF NOT EXISTS mie_rzad integer, ADD COLUMN IF NOT EXISTS mie_miejsce integer,
     ADD COLUMN IF NOT EXISTS mie_rzadetykieta varchar, ADD COLUMN IF NOT EXISTS mie_etykieta varchar;
 CREATE TABLE IF NOT EXISTS t_rezerwacjekategorie (rek_id serial PRIMARY KEY);
-ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nazwa varchar;
+ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nazwa varchar, ADD COLUMN IF NOT EXISTS rek_nadmiarowemiejsca smallint,
+    ADD COLUMN IF NOT EXISTS rek_slownikirezerwacji integer[], ADD COLUMN IF NOT EXISTS rek_slownikirezerwacjiwymagane integer[];
 -- rez_zarezerwowano .. rez_zamowiono: the booking's tickets per status (kept by a trigger on t_bilety)
 CREATE TABLE IF NOT EXISTS t_rezerwacje (rez_id serial PRIMARY KEY);
 ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_idterminu integer, ADD COLUMN IF NOT EXISTS rez_idkategorii integer,
@@ -863,6 +872,34 @@ CREATE OR REPLACE FUNCTION f_getstring_statusbiletu(p_status integer) RETURNS va
         WHEN 3 THEN 'Zwrócony do kasy' WHEN 4 THEN 'Zwrócony do rezerwacji' WHEN 5 THEN 'Niewykupiony'
         WHEN 6 THEN 'Zamówiony' WHEN 7 THEN 'Zablokowany' WHEN 8 THEN 'Anulowany' WHEN 9 THEN 'Rozliczony' ELSE '-' END::varchar;
 $$ LANGUAGE sql IMMUTABLE;
+
+-- Lookups the filter catalogue reads at start (FilterManager.Initialize) for these reports' filters
+CREATE TABLE IF NOT EXISTS t_kartotekipoladodatkowe (kpd_id serial PRIMARY KEY);
+ALTER TABLE t_kartotekipoladodatkowe ADD COLUMN IF NOT EXISTS kpd_idkartoteki integer, ADD COLUMN IF NOT EXISTS kpd_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS kpd_etykieta varchar, ADD COLUMN IF NOT EXISTS kpd_typ varchar,
+    ADD COLUMN IF NOT EXISTS kpd_wymagane boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS kpd_ukryte boolean NOT NULL DEFAULT false;
+CREATE TABLE IF NOT EXISTS t_kartyklientakategorie (kkk_id serial PRIMARY KEY);
+ALTER TABLE t_kartyklientakategorie ADD COLUMN IF NOT EXISTS kkk_nazwa varchar, ADD COLUMN IF NOT EXISTS kkk_typ integer,
+    ADD COLUMN IF NOT EXISTS kkk_aktywna boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS kkk_iduslugipiu integer,
+    ADD COLUMN IF NOT EXISTS kkk_piu_idkategoriikart integer[];
+CREATE TABLE IF NOT EXISTS t_kartyklientastatusy (kks_id serial PRIMARY KEY);
+ALTER TABLE t_kartyklientastatusy ADD COLUMN IF NOT EXISTS kks_nazwa varchar, ADD COLUMN IF NOT EXISTS kks_kolejnosc integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS kks_aktywny boolean NOT NULL DEFAULT true;
+CREATE TABLE IF NOT EXISTS t_karnetydefinicje (kdf_id serial PRIMARY KEY);
+ALTER TABLE t_karnetydefinicje ADD COLUMN IF NOT EXISTS kdf_nazwa varchar, ADD COLUMN IF NOT EXISTS kdf_rodzajkarnetu smallint,
+    ADD COLUMN IF NOT EXISTS kdf_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS kdf_usunieta boolean NOT NULL DEFAULT false;
+CREATE TABLE IF NOT EXISTS t_strefy (str_id serial PRIMARY KEY);
+ALTER TABLE t_strefy ADD COLUMN IF NOT EXISTS str_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_punktykontroli (pko_id serial PRIMARY KEY);
+ALTER TABLE t_punktykontroli ADD COLUMN IF NOT EXISTS pko_nazwa varchar, ADD COLUMN IF NOT EXISTS pko_idstrefy integer;
+CREATE TABLE IF NOT EXISTS t_przepustkikategorie (prk_id serial PRIMARY KEY);
+ALTER TABLE t_przepustkikategorie ADD COLUMN IF NOT EXISTS prk_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_kontabankowe (kba_id serial PRIMARY KEY);
+ALTER TABLE t_kontabankowe ADD COLUMN IF NOT EXISTS kba_nazwa varchar, ADD COLUMN IF NOT EXISTS kba_blokada boolean NOT NULL DEFAULT false;
+CREATE TABLE IF NOT EXISTS t_bonyserie (bos_id serial PRIMARY KEY);
+ALTER TABLE t_bonyserie ADD COLUMN IF NOT EXISTS bos_nazwa varchar, ADD COLUMN IF NOT EXISTS bos_idtypu integer,
+    ADD COLUMN IF NOT EXISTS bos_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS bos_aktywny boolean NOT NULL DEFAULT true,
+    ADD COLUMN IF NOT EXISTS bos_usunieta boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS bos_waznoscdodata timestamp;
 
 -- Returns listing: one row per line of each return (correction) document made in the period,
 -- with the document it corrects. A return is a document of one of p_typyzwrotu whose
