@@ -5,6 +5,7 @@
 INSERT INTO t_dokumentytypy (dot_id, dot_nazwa) VALUES (1, 'Paragon'), (18, 'Realizacja voucherów'), (20, 'Korekta paragonu')
     ON CONFLICT DO NOTHING;
 INSERT INTO t_dokumentyformyplatnosci (dof_id, dof_nazwa) VALUES (1, 'Gotówka') ON CONFLICT DO NOTHING;
+INSERT INTO t_stanowiska (stn_id, stn_nazwa) VALUES (101, 'Kasa');
 INSERT INTO t_stawkivat (sta_id, sta_nazwa, sta_wartosc) VALUES (8, '8%', 8);
 INSERT INTO t_obiekty (obi_id, obi_nazwa) VALUES (1, 'Sala');
 INSERT INTO t_statusyterminow (ste_id, ste_nazwa) VALUES (1, 'Aktywny');
@@ -28,15 +29,15 @@ INSERT INTO t_wydarzeniatantiemy (wta_idwydarzenia, wta_idtantiemy, wta_wartosc)
 
 -- documents: receipts on 10 and 11 February, a receipt correction (return) on the 12th, a voucher redemption
 INSERT INTO t_dokumenty (dok_id, dok_idtypudokumentu, dok_idformyplatnosci, dok_numerpelny, dok_datautworzenia, dok_datawystawienia,
-        dok_datasprzedazy, dok_anulowany, dok_idpracownika) VALUES
-    (1, 1, 1, 'PA/1/2026', '2026-02-10 10:00', '2026-02-10', '2026-02-10', false, 1),
-    (2, 1, 1, 'PA/2/2026', '2026-02-11 12:00', '2026-02-11', '2026-02-11', false, 1),
-    (3, 20, 1, 'KPA/1/2026', '2026-02-12 09:00', '2026-02-12', '2026-02-12', false, 1),
-    (4, 1, 1, 'PA/3/2026', '2026-02-11 13:00', '2026-02-11', '2026-02-11', false, 1),
-    (5, 1, 1, 'PA/4/2026', '2026-02-10 11:00', '2026-02-10', '2026-02-10', false, 1),
-    (6, 1, 1, 'PA/5/2026', '2026-02-10 12:00', '2026-02-10', '2026-02-10', false, 1),
-    (7, 18, 1, 'RV/1/2026', '2026-02-11 14:00', '2026-02-11', '2026-02-11', false, 1),
-    (8, 1, 1, 'PA/6/2026', '2026-02-11 15:00', '2026-02-11', '2026-02-11', false, 1);
+        dok_datasprzedazy, dok_anulowany, dok_idpracownika, dok_idstanowiska) VALUES
+    (1, 1, 1, 'PA/1/2026', '2026-02-10 10:00', '2026-02-10', '2026-02-10', false, 1, 101),
+    (2, 1, 1, 'PA/2/2026', '2026-02-11 12:00', '2026-02-11', '2026-02-11', false, 1, 101),
+    (3, 20, 1, 'KPA/1/2026', '2026-02-12 09:00', '2026-02-12', '2026-02-12', false, 1, 101),
+    (4, 1, 1, 'PA/3/2026', '2026-02-11 13:00', '2026-02-11', '2026-02-11', false, 1, 101),
+    (5, 1, 1, 'PA/4/2026', '2026-02-10 11:00', '2026-02-10', '2026-02-10', false, 1, 101),
+    (6, 1, 1, 'PA/5/2026', '2026-02-10 12:00', '2026-02-10', '2026-02-10', false, 1, 101),
+    (7, 18, 1, 'RV/1/2026', '2026-02-11 14:00', '2026-02-11', '2026-02-11', false, 1, 101),
+    (8, 1, 1, 'PA/6/2026', '2026-02-11 15:00', '2026-02-11', '2026-02-11', false, 1, 101);
 -- lines (dop_typ 1 ticket, 2 goods, 4 pass, 5 voucher, 7 voucher package, 9 subscription ticket)
 INSERT INTO t_dokumentypozycje (dop_id, dop_iddokumentu, dop_typ, dop_nazwa, dop_ilosc, dop_zwrot, dop_cenabrutto, dop_idstawkivat,
         dop_idpozycjicennika, dop_idtowaru, dop_idseriibonu, dop_idbonu) VALUES
@@ -91,7 +92,6 @@ INSERT INTO t_dokumentypozycjepakietyvoucherow (dpv_idpozycjidokumentu, dpv_idse
 -- control: entry and exit on ticket 1, entry on ticket 4 (and a refused one), staff passes
 INSERT INTO t_strefy (str_id, str_nazwa) VALUES (1, 'Widownia');
 INSERT INTO t_punktykontroli (pko_id, pko_nazwa, pko_idstrefy) VALUES (1, 'Bramka 1', 1);
-INSERT INTO t_stanowiska (stn_id, stn_nazwa) VALUES (101, 'Kontrola');
 INSERT INTO t_przepustkikategorie (prk_id, prk_nazwa) VALUES (1, 'Obsługa'), (2, 'Media');
 INSERT INTO t_przepustki (prz_id, prz_idkategorii, prz_imie, prz_nazwisko) VALUES (1, 1, 'Jan', 'Nowak'), (2, 2, 'Anna', 'Lis');
 INSERT INTO t_biletykontrola (bik_idbiletu, bik_idprzepustki, bik_idpunktukontroli, bik_idstrefy, bik_idstanowiska, bik_typwejscia,
