@@ -183,6 +183,7 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, 
 -- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
 -- Groups are found by name (another block may hold the same group); rap_klasa is relative to
 -- AlraRel.iKSORIS.Raporty.Raporty.Klasy., rap_wydruk to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.
+-- A report already in the list (same class, in any letter case) gets these names and printout.
 INSERT INTO t_raportygrupy (rag_nazwa, rag_opis, rag_kolejnosc)
     SELECT g.nazwa, g.opis, g.kolejnosc FROM (VALUES
         ('Sprzedaż', 'Sprzedaż biletów, karnetów, towarów i rachunki', 10),
@@ -192,10 +193,7 @@ INSERT INTO t_raportygrupy (rag_nazwa, rag_opis, rag_kolejnosc)
         ('Inne', 'Pozostałe raporty', 90)) AS g (nazwa, opis, kolejnosc)
     WHERE NOT EXISTS (SELECT 1 FROM t_raportygrupy WHERE rag_nazwa = g.nazwa);
 
-INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_kolejnosc)
-    SELECT (SELECT rag_id FROM t_raportygrupy WHERE rag_nazwa = r.grupa ORDER BY rag_id LIMIT 1),
-        r.nazwa, r.opis, r.klasa, r.wydruk, r.kolejnosc
-    FROM (VALUES
+WITH r (grupa, nazwa, opis, klasa, wydruk, kolejnosc) AS (VALUES
         ('Sprzedaż', 'Sprzedaż biletów', 'Sprzedaż, zwroty i różnica biletów wg wybranych pól', 'Wlasne.Sprzedaz.SprzedazBiletyWlasny', 'Raport_WlasnyXR', 1),
         ('Sprzedaż', 'Sprzedaż całkowita', 'Wszystkie pozycje dokumentów sprzedaży', 'Wlasne.Sprzedaz.SprzedazCalkowitaWlasny', 'Raport_WlasnyXR', 2),
         ('Sprzedaż', 'Sprzedaż towarów', 'Pozycje towarowe dokumentów sprzedaży', 'Wlasne.Sprzedaz.SprzedazTowaryWlasny', 'Raport_WlasnyXR', 3),
@@ -220,4 +218,13 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, 
         ('Vouchery', 'Sprzedaż voucherów', 'Sprzedaż i zwroty voucherów', 'Wlasne.Vouchery.SprzedazVoucheryWlasny', 'Raport_WlasnyXR', 4),
         ('Vouchery', 'Zestawienie sprzedaży voucherów', 'Sprzedane i zwrócone vouchery', 'Wlasne.Vouchery.SprzedazZestawienie', 'Raport_WlasnyXR', 5),
         ('Inne', 'Tantiemy', 'Tantiemy od sprzedaży biletów wg wydarzeń', 'Wlasne.Inne.Tantiemy', 'Raport_WlasnyXR', 1)
-    ) AS r (grupa, nazwa, opis, klasa, wydruk, kolejnosc);
+), zmienione AS (
+    UPDATE t_raporty SET rap_idgrupy = (SELECT rag_id FROM t_raportygrupy WHERE rag_nazwa = r.grupa ORDER BY rag_id LIMIT 1),
+        rap_nazwa = r.nazwa, rap_opis = r.opis, rap_klasa = r.klasa, rap_wydruk = r.wydruk, rap_kolejnosc = r.kolejnosc
+    FROM r WHERE lower(rap_klasa) = lower(r.klasa)
+    RETURNING r.klasa)
+INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_kolejnosc)
+    SELECT (SELECT rag_id FROM t_raportygrupy WHERE rag_nazwa = r.grupa ORDER BY rag_id LIMIT 1), r.nazwa, r.opis, r.klasa, r.wydruk, r.kolejnosc
+    FROM r WHERE r.klasa NOT IN (SELECT klasa FROM zmienione);
+-- SprzedazWlasny is the base of the sales reports (no lines of its own to select from): not a report to run.
+UPDATE t_raporty SET rap_aktywny = false WHERE rap_klasa = 'Wlasne.Sprzedaz.SprzedazWlasny';
