@@ -488,10 +488,6 @@ CREATE TABLE t_kontrahencidane (
     kod_kmiejscowosc varchar,
     kod_kidkraju integer REFERENCES t_kraje (kra_id)
 );
--- cash report
--- Documents as the cash report (Raporty.RKasowy) reads them: its document list joins these tables
--- itself; its other sections call the fr_kasowy_* / fr_zwroty_* functions below, which are
--- computed from the same documents. Cash means a payment form with dof_gotowka.
 
 -- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
 -- Tables, views and functions read by the reports Kasa/Automat, Kasa/Fiskalny, Kasa/Kasowy (005 RKasowy),
@@ -508,9 +504,11 @@ CREATE TABLE IF NOT EXISTS t_kontrahencikategorie (
 );
 ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp;
 
--- A contractor with its current data.
+-- A contractor with its current data (the columns the listings' block below gives this view too).
 CREATE OR REPLACE VIEW v_kontrahenci AS
-    SELECT * FROM t_kontrahenci LEFT JOIN t_kontrahencidane ON kon_iddanych = kod_id;
+    SELECT kon_id, kon_idkategorii, kon_email, kon_telefon, kon_usuniety, kod_id, kod_nazwa, kod_imie, kod_nazwisko, kod_adres, kod_kod,
+           kod_miejscowosc, kod_idkraju, kod_nip
+    FROM t_kontrahenci LEFT JOIN t_kontrahencidane ON kon_iddanych = kod_id;
 
 -- Documents: types, subtypes, payment forms, VAT rates.
 CREATE TABLE IF NOT EXISTS t_dokumentytypy (
@@ -519,136 +517,6 @@ CREATE TABLE IF NOT EXISTS t_dokumentytypy (
     dot_skrot varchar
 );
 
-CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (
-    dof_id integer PRIMARY KEY,
-    dof_nazwa varchar NOT NULL,
-    dof_gotowka boolean NOT NULL DEFAULT false
-);
-
-CREATE TABLE IF NOT EXISTS t_kraje (
-    kra_id serial PRIMARY KEY,
-    kra_nazwa varchar
-);
-
-CREATE TABLE IF NOT EXISTS t_kontrahenci (
-    kon_id serial PRIMARY KEY,
-    kon_ograniczenieprzetwarzania timestamp
-);
-
-CREATE TABLE IF NOT EXISTS t_kontrahencidane (
-    kod_id serial PRIMARY KEY,
-    kod_idkontrahenta integer REFERENCES t_kontrahenci (kon_id),
-    kod_idkraju integer REFERENCES t_kraje (kra_id),
-    kod_nazwa varchar
-);
-
-CREATE TABLE IF NOT EXISTS t_dokumenty (
-    dok_id serial PRIMARY KEY,
-    dok_idtypudokumentu integer NOT NULL REFERENCES t_dokumentytypy (dot_id),
-    dok_idformyplatnosci integer NOT NULL REFERENCES t_dokumentyformyplatnosci (dof_id),
-    dok_idstanowiska integer NOT NULL REFERENCES t_stanowiska (stn_id),
-    dok_idpracownika integer REFERENCES t_pracownicy (pra_id),
-    dok_iddanychkontrahenta integer REFERENCES t_kontrahencidane (kod_id),
-    dok_numerpelny varchar,
-    dok_datawystawienia date NOT NULL,
-    dok_datautworzenia timestamp NOT NULL DEFAULT now(),
-    dok_wartoscbrutto numeric(12,2) NOT NULL DEFAULT 0,
-    dok_bilans numeric(12,2) NOT NULL DEFAULT 0,
-    dok_uwagi varchar
-);
-
--- Documents of one cashier and/or workstation (a null argument does not filter) in a date range.
-CREATE FUNCTION fr_kasowy_dokumenty(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS SETOF t_dokumenty LANGUAGE sql STABLE AS $$
-    SELECT * FROM t_dokumenty
-    WHERE dok_datawystawienia BETWEEN data_od AND data_do
-      AND (id_pracownika IS NULL OR dok_idpracownika = id_pracownika)
-      AND (id_stanowiska IS NULL OR dok_idstanowiska = id_stanowiska)
-$$;
-
--- Cash per day: the balance before the day, cash in, cash out, the balance after, and the cash
--- of fiscal receipts (receipts and their corrections); status 0 = no error.
-CREATE FUNCTION fr_kasowy_kasy(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS TABLE (data date, stanpoprzedni numeric, wplywy numeric, zwroty numeric, stankoncowy numeric,
-               stan_fiskalny numeric, status integer, komunikat varchar) LANGUAGE sql STABLE AS $$
-    WITH gotowka AS (
-        SELECT d.* FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, '-infinity', data_do) d
-        JOIN t_dokumentyformyplatnosci ON dof_id = d.dok_idformyplatnosci WHERE dof_gotowka
-    ), dni AS (
-        SELECT dok_datawystawienia AS dzien,
-               coalesce(sum(dok_wartoscbrutto) FILTER (WHERE dok_wartoscbrutto > 0), 0) AS wplywy,
-               coalesce(-sum(dok_wartoscbrutto) FILTER (WHERE dok_wartoscbrutto < 0), 0) AS zwroty,
-               coalesce(sum(dok_wartoscbrutto) FILTER (WHERE dok_idtypudokumentu IN (1, 20)), 0) AS fiskalny
-        FROM gotowka WHERE dok_datawystawienia >= data_od GROUP BY dok_datawystawienia
-    )
-    SELECT dzien, p.stan, wplywy, zwroty, p.stan + wplywy - zwroty, fiskalny, 0, NULL::varchar
-    FROM dni, LATERAL (SELECT coalesce(sum(dok_wartoscbrutto), 0) AS stan FROM gotowka
-                       WHERE dok_datawystawienia < dzien) p
-    ORDER BY dzien
-$$;
-
-CREATE FUNCTION fr_kasowy_sposobyplatnosci(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS TABLE (nazwa_formyplatnosci varchar, nazwa_typudokumentu varchar, wartosc numeric) LANGUAGE sql STABLE AS $$
-    SELECT dof_nazwa, dot_nazwa, sum(dok_wartoscbrutto)
-    FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, data_od, data_do)
-    JOIN t_dokumentyformyplatnosci ON dof_id = dok_idformyplatnosci
-    JOIN t_dokumentytypy ON dot_id = dok_idtypudokumentu
-    GROUP BY dof_nazwa, dot_nazwa ORDER BY dof_nazwa, dot_nazwa
-$$;
-
--- Cash documents: deposits (7) and withdrawals (8).
-CREATE FUNCTION fr_kasowy_dokumentykasowe(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS TABLE (datadokumentu date, nazwadokumentu varchar, skrotdokumentu varchar, numerpelny varchar,
-               kwota numeric, nazwakontrahenta varchar, uwagi varchar) LANGUAGE sql STABLE AS $$
-    SELECT dok_datawystawienia, dot_nazwa, dot_skrot, dok_numerpelny, dok_wartoscbrutto, kod_nazwa, dok_uwagi
-    FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, data_od, data_do)
-    JOIN t_dokumentytypy ON dot_id = dok_idtypudokumentu
-    LEFT JOIN t_kontrahencidane ON kod_id = dok_iddanychkontrahenta
-    WHERE dok_idtypudokumentu IN (7, 8) ORDER BY dok_id
-$$;
-
--- The sections below read document lines, split payments, returns and vouchers, which this schema
--- does not hold: they return no rows (the report then prints its "none" text).
-CREATE FUNCTION fr_kasowy_strukturasprzedazy(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS TABLE (typdokumentu varchar,
-               bilety_sprzedaz_ilosc numeric, bilety_sprzedaz_wartosc numeric, bilety_zwrot_ilosc numeric, bilety_zwrot_wartosc numeric,
-               towary_sprzedaz_ilosc numeric, towary_sprzedaz_wartosc numeric, towary_zwrot_ilosc numeric, towary_zwrot_wartosc numeric,
-               vouchery_sprzedaz_ilosc numeric, vouchery_sprzedaz_wartosc numeric, vouchery_zwrot_ilosc numeric, vouchery_zwrot_wartosc numeric,
-               karnety_sprzedaz_ilosc numeric, karnety_sprzedaz_wartosc numeric, karnety_zwrot_ilosc numeric, karnety_zwrot_wartosc numeric,
-               abonamenty_sprzedaz_ilosc numeric, abonamenty_sprzedaz_wartosc numeric, abonamenty_zwrot_ilosc numeric, abonamenty_zwrot_wartosc numeric)
-LANGUAGE sql STABLE AS $$
-    SELECT NULL::varchar, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 WHERE false
-$$;
-
-CREATE FUNCTION fr_kasowy_kpkw(id_pracownika integer, data_od date, data_do date)
-RETURNS TABLE (data_dokumentu date, numer_dokumentu varchar, numer_splaty varchar, nazwa_formy_platnosci varchar, kwota numeric)
-LANGUAGE sql STABLE AS $$
-    SELECT NULL::date, NULL::varchar, NULL::varchar, NULL::varchar, 0::numeric WHERE false
-$$;
-
-CREATE FUNCTION fr_zwroty_paragony(data_od date, data_do date, pracownicy integer[], stanowiska integer[],
-                                   formy_platnosci integer[], typ_zwrotu integer)
-RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, id_zwrotu integer, numer_zwrotu varchar, pracownik varchar,
-               stanowisko varchar, datagodzina_zwrotu timestamp, forma_platnosci_zwrotu varchar, bilans numeric,
-               wartosc numeric, ilosc_zwroconych numeric) LANGUAGE sql STABLE AS $$
-    SELECT 0, NULL::varchar, 0, NULL::varchar, NULL::varchar, NULL::varchar, NULL::timestamp, NULL::varchar, 0::numeric, 0::numeric, 0::numeric WHERE false
-$$;
-
-CREATE FUNCTION fr_zwroty_faktury(data_od date, data_do date, pracownicy integer[], stanowiska integer[],
-                                  formy_platnosci integer[], typy_zwrotow integer[])
-RETURNS TABLE (id_korekty integer, numer_korekty varchar, datagodzina_zwrotu timestamp, id_faktury integer, numer_faktury varchar,
-               faktura_datawystawienia date, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, bilans numeric,
-               netto numeric, vat numeric, kontrahent varchar, ilosc_zwroconych numeric) LANGUAGE sql STABLE AS $$
-    SELECT 0, NULL::varchar, NULL::timestamp, 0, NULL::varchar, NULL::date, NULL::varchar, NULL::varchar, NULL::varchar,
-           0::numeric, 0::numeric, 0::numeric, NULL::varchar, 0::numeric WHERE false
-$$;
-
-CREATE FUNCTION fr_kasowy_vouchery(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS TABLE (nazwa varchar, sprzedaz_ilosc numeric, sprzedaz_wartosc numeric, zwroty_ilosc numeric, zwroty_wartosc numeric,
-               realizacja_ilosc numeric, realizacja_wartosc numeric, korekta_ilosc numeric, korekta_wartosc numeric)
-LANGUAGE sql STABLE AS $$
-    SELECT NULL::varchar, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric WHERE false
-$$;
 CREATE TABLE IF NOT EXISTS t_dokumentypodtypy (
     dpt_id integer PRIMARY KEY,
     dpt_idtypudokumentu integer REFERENCES t_dokumentytypy (dot_id),
@@ -724,7 +592,7 @@ CREATE TABLE IF NOT EXISTS t_bonyserie (
 );
 
 -- Document lines. dop_typ: 1 ticket, 2 goods, 4 pass, 5 voucher, 7 voucher pack, 9 subscription ticket;
--- dop_ilosc sold, dop_zwrot returned of it.
+-- dop_ilosc sold, dop_zwrot returned of it; dop_wartosc*: the line's values.
 CREATE TABLE IF NOT EXISTS t_dokumentypozycje (
     dop_id serial PRIMARY KEY,
     dop_iddokumentu integer NOT NULL REFERENCES t_dokumenty (dok_id),
@@ -733,6 +601,9 @@ CREATE TABLE IF NOT EXISTS t_dokumentypozycje (
     dop_ilosc numeric NOT NULL DEFAULT 1,
     dop_zwrot numeric NOT NULL DEFAULT 0,
     dop_cenabrutto numeric NOT NULL DEFAULT 0,
+    dop_wartoscbrutto numeric,
+    dop_wartoscnetto numeric,
+    dop_wartoscvat numeric,
     dop_idstawkivat integer REFERENCES t_stawkivat (sta_id),
     dop_idpozycjicennika integer REFERENCES t_cennikipozycje (cpo_id),
     dop_idseriibonu integer REFERENCES t_bonyserie (bos_id)
@@ -890,16 +761,13 @@ CREATE TABLE IF NOT EXISTS t_kartyklientahistoria (
     kkh_datawprowadzenia timestamp NOT NULL DEFAULT now()
 );
 
--- Gross, VAT and net of each document per VAT rate, from its lines with a positive price (VAT rounded
--- to grosze, net the rest: 123.00 at 23 % gives 23.00 VAT and 100.00 net).
+-- Gross, net and VAT of each document per VAT rate: the sums of its lines' values (the columns the
+-- listings' block below gives this view too, then the rate's value and name).
 CREATE OR REPLACE VIEW v_dokumentystawkivat AS
-    SELECT dop_iddokumentu, sta_id, sta_wartosc, sta_nazwa,
-        SUM(dop_cenabrutto * dop_ilosc) AS wartoscbrutto,
-        ROUND(SUM(dop_cenabrutto * dop_ilosc) * sta_wartosc / (100 + sta_wartosc), 2) AS wartoscvat,
-        SUM(dop_cenabrutto * dop_ilosc) - ROUND(SUM(dop_cenabrutto * dop_ilosc) * sta_wartosc / (100 + sta_wartosc), 2) AS wartoscnetto
-    FROM t_dokumentypozycje INNER JOIN t_stawkivat ON dop_idstawkivat = sta_id
-    WHERE dop_cenabrutto > 0
-    GROUP BY dop_iddokumentu, sta_id, sta_wartosc, sta_nazwa;
+    SELECT dop_iddokumentu, dop_idstawkivat AS sta_id, SUM(dop_wartoscbrutto) AS wartoscbrutto, SUM(dop_wartoscnetto) AS wartoscnetto,
+           SUM(dop_wartoscvat) AS wartoscvat, sta_wartosc, sta_nazwa
+    FROM t_dokumentypozycje LEFT JOIN t_stawkivat ON dop_idstawkivat = sta_id
+    GROUP BY dop_iddokumentu, dop_idstawkivat, sta_wartosc, sta_nazwa;
 
 -- A card number as a number, for sorting: its digits (the first 18), or NULL without any.
 CREATE OR REPLACE FUNCTION f_string_tobigint(s varchar) RETURNS bigint AS $$
@@ -1106,56 +974,8 @@ RETURNS TABLE (data date, typ varchar, pozycja varchar, wartosc_brutto numeric, 
     ORDER BY l.data, l.iddokumentu, l.typ, l.pozycja;
 $$ LANGUAGE sql STABLE;
 
--- Paragon returns in the period: the new paragon (by its creation time, workstation, cashier,
--- payment form and return type; NULL lists: any) that returns lines of an earlier paragon.
-CREATE OR REPLACE FUNCTION fr_zwroty_paragony(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_formyplatnosci integer[], p_typyzwrotu integer[])
-RETURNS TABLE (numer_oryginalu varchar, numer_zwrotu varchar, datagodzina_zwrotu timestamp, stanowisko varchar,
-    forma_platnosci_zwrotu varchar, bilans numeric, ilosc_zwroconych numeric, wartosc numeric) AS $$
-    SELECT par_zwrotu.dok_numerpelny, par_nowy.dok_numerpelny, par_nowy.dok_datautworzenia, stn_nazwa, dof_nazwa,
-        par_nowy.dok_bilans, SUM(dop_zwrot), SUM(dop_zwrot * dop_cenabrutto)
-    FROM t_dokumenty par_nowy
-        INNER JOIN t_dokumenty par_zwrotu ON par_nowy.dok_idostatniegodokumentusprzedazy = par_zwrotu.dok_id
-        INNER JOIN t_dokumentypozycje ON dop_iddokumentu = par_nowy.dok_id AND dop_zwrot > 0
-        LEFT JOIN t_stanowiska ON par_nowy.dok_idstanowiska = stn_id
-        LEFT JOIN t_dokumentyformyplatnosci ON par_nowy.dok_idformyplatnosci = dof_id
-    WHERE par_nowy.dok_idtypudokumentu = 1 AND par_zwrotu.dok_idtypudokumentu = 1 AND par_zwrotu.dok_zwrocony
-      AND NOT par_nowy.dok_anulowany
-      AND date(par_nowy.dok_datautworzenia) BETWEEN p_od AND p_do
-      AND (p_pracownicy IS NULL OR par_nowy.dok_idpracownika = ANY (p_pracownicy))
-      AND (p_stanowiska IS NULL OR par_nowy.dok_idstanowiska = ANY (p_stanowiska))
-      AND (p_formyplatnosci IS NULL OR par_nowy.dok_idformyplatnosci = ANY (p_formyplatnosci))
-      AND (p_typyzwrotu IS NULL OR par_nowy.dok_idtypuzwrotu = ANY (p_typyzwrotu))
-    GROUP BY par_nowy.dok_id, par_zwrotu.dok_numerpelny, stn_nazwa, dof_nazwa;
-$$ LANGUAGE sql STABLE;
-
--- Invoice returns in the period: correcting invoices (3) of an invoice (2), with the gross balance,
--- and the net, VAT (per rate, rounded) and quantity of the returned lines.
-CREATE OR REPLACE FUNCTION fr_zwroty_faktury(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_formyplatnosci integer[], p_typyzwrotu integer[])
-RETURNS TABLE (numer_korekty varchar, numer_faktury varchar, faktura_datawystawienia date, datagodzina_zwrotu timestamp,
-    stanowisko varchar, forma_platnosci_zwrotu varchar, bilans numeric, netto numeric, vat numeric, ilosc_zwroconych numeric) AS $$
-    SELECT korekta.dok_numerpelny, faktura.dok_numerpelny, faktura.dok_datawystawienia, korekta.dok_datautworzenia,
-        stn_nazwa, dof_nazwa, korekta.dok_bilans, SUM(s.brutto - s.vat), SUM(s.vat), SUM(s.ilosc)
-    FROM t_dokumenty korekta
-        INNER JOIN t_dokumenty faktura ON korekta.dok_idostatniegodokumentusprzedazy = faktura.dok_id
-        INNER JOIN (
-            SELECT dop_iddokumentu, SUM(dop_zwrot) AS ilosc, SUM(dop_zwrot * dop_cenabrutto) AS brutto,
-                ROUND(SUM(dop_zwrot * dop_cenabrutto) * sta_wartosc / (100 + sta_wartosc), 2) AS vat
-            FROM t_dokumentypozycje INNER JOIN t_stawkivat ON dop_idstawkivat = sta_id
-            WHERE dop_zwrot > 0
-            GROUP BY dop_iddokumentu, sta_id, sta_wartosc
-        ) s ON s.dop_iddokumentu = korekta.dok_id
-        LEFT JOIN t_stanowiska ON korekta.dok_idstanowiska = stn_id
-        LEFT JOIN t_dokumentyformyplatnosci ON korekta.dok_idformyplatnosci = dof_id
-    WHERE korekta.dok_idtypudokumentu = 3 AND faktura.dok_idtypudokumentu = 2 AND NOT korekta.dok_anulowany
-      AND date(korekta.dok_datautworzenia) BETWEEN p_od AND p_do
-      AND (p_pracownicy IS NULL OR korekta.dok_idpracownika = ANY (p_pracownicy))
-      AND (p_stanowiska IS NULL OR korekta.dok_idstanowiska = ANY (p_stanowiska))
-      AND (p_formyplatnosci IS NULL OR korekta.dok_idformyplatnosci = ANY (p_formyplatnosci))
-      AND (p_typyzwrotu IS NULL OR korekta.dok_idtypuzwrotu = ANY (p_typyzwrotu))
-    GROUP BY korekta.dok_id, faktura.dok_id, stn_nazwa, dof_nazwa;
-$$ LANGUAGE sql STABLE;
+-- Paragon and invoice returns (fr_zwroty_paragony, fr_zwroty_faktury): the functions of the returns
+-- listing (block "reports: 12" below), which the cash report shares.
 
 -- ----- VAT register (Inne/RejestrVAT2): the rows of Inne/RejestrVAT for the same choices -----
 -- Invoices (2), correcting invoices (3) and paragon corrections (20) per VAT rate; paragon returns
@@ -1298,6 +1118,8 @@ RETURNS TABLE (id_terminu integer, id_rezerwacji integer, rezerwujacy varchar, k
     WHERE pzl_idpracownika = p_idpracownika AND NOT pzl_usuniety AND NOT dok_anulowany
       AND date(ter_od) BETWEEN p_od AND p_do
     GROUP BY pzl_id, ter_id, rez_id, kod_nazwa;
+$$ LANGUAGE sql STABLE;
+
 -- ===== reports: 12 (listings and goods) =====
 -- Tables, views and functions read by the listings (Zestawienia) and goods (Towary) reports.
 -- Written so that they load whatever other blocks already created: each table is made with its key
@@ -1473,6 +1295,362 @@ CREATE TABLE IF NOT EXISTS t_dokumentykategorie (dka_id serial PRIMARY KEY);
 ALTER TABLE t_dokumentykategorie ADD COLUMN IF NOT EXISTS dka_nazwa varchar;
 CREATE TABLE IF NOT EXISTS t_kasy (kas_id serial PRIMARY KEY);
 ALTER TABLE t_kasy ADD COLUMN IF NOT EXISTS kas_nazwa varchar, ADD COLUMN IF NOT EXISTS kas_stankoncowy numeric;
+CREATE TABLE IF NOT EXISTS t_moduly (mod_id serial PRIMARY KEY);
+ALTER TABLE t_moduly ADD COLUMN IF NOT EXISTS mod_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_numeracje (num_id serial PRIMARY KEY);
+ALTER TABLE t_numeracje ADD COLUMN IF NOT EXISTS num_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_sposobydostawy (sdo_id serial PRIMARY KEY);
+ALTER TABLE t_sposobydostawy ADD COLUMN IF NOT EXISTS sdo_nazwa varchar, ADD COLUMN IF NOT EXISTS sdo_opis text,
+    ADD COLUMN IF NOT EXISTS sdo_idtowaru integer, ADD COLUMN IF NOT EXISTS sdo_kolejnosc integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS sdo_aktywny boolean NOT NULL DEFAULT true;
+CREATE TABLE IF NOT EXISTS t_jpk_kody (jko_id serial PRIMARY KEY);
+ALTER TABLE t_jpk_kody ADD COLUMN IF NOT EXISTS jko_nazwa varchar, ADD COLUMN IF NOT EXISTS jko_opis text,
+    ADD COLUMN IF NOT EXISTS jko_typ integer, ADD COLUMN IF NOT EXISTS jko_idzewnetrzne varchar;
+CREATE TABLE IF NOT EXISTS t_zwrotytypy (zty_id serial PRIMARY KEY);
+ALTER TABLE t_zwrotytypy ADD COLUMN IF NOT EXISTS zty_nazwa varchar, ADD COLUMN IF NOT EXISTS zty_skrot varchar,
+    ADD COLUMN IF NOT EXISTS zty_uwaginadokumencie text, ADD COLUMN IF NOT EXISTS zty_domyslny boolean NOT NULL DEFAULT false,
+    ADD COLUMN IF NOT EXISTS zty_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS zty_usuniety timestamp,
+    ADD COLUMN IF NOT EXISTS zty_schematyprowizjizwrotow integer[], ADD COLUMN IF NOT EXISTS zty_schematprowizjizwrotow_wymagany boolean NOT NULL DEFAULT false;
+CREATE TABLE IF NOT EXISTS t_rabaty (rab_id serial PRIMARY KEY);
+ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_nazwa varchar, ADD COLUMN IF NOT EXISTS rab_opis text,
+    ADD COLUMN IF NOT EXISTS rab_procent numeric, ADD COLUMN IF NOT EXISTS rab_kwota numeric,
+    ADD COLUMN IF NOT EXISTS rab_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS rab_archiwum boolean NOT NULL DEFAULT false;
+
+-- A return / correction points at the documents it corrects (dok_iddokumentypoprzednie) and has
+-- a return type (dok_idtypuzwrotu).
+CREATE TABLE IF NOT EXISTS t_dokumenty (dok_id serial PRIMARY KEY);
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS dok_idpodtypu integer,
+    ADD COLUMN IF NOT EXISTS dok_idformyplatnosci integer, ADD COLUMN IF NOT EXISTS dok_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS dok_numerpelny varchar, ADD COLUMN IF NOT EXISTS dok_datautworzenia timestamp DEFAULT now(),
+    ADD COLUMN IF NOT EXISTS dok_datawystawienia timestamp, ADD COLUMN IF NOT EXISTS dok_datasprzedazy timestamp,
+    ADD COLUMN IF NOT EXISTS dok_dataobowiazkupodatkowego timestamp, ADD COLUMN IF NOT EXISTS dok_terminplatnosci timestamp,
+    ADD COLUMN IF NOT EXISTS dok_wartoscbrutto numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dok_wartoscnetto numeric NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS dok_wartoscvat numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dok_bilans numeric NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS dok_anulowany boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS dok_splacone boolean NOT NULL DEFAULT false,
+    ADD COLUMN IF NOT EXISTS dok_status integer, ADD COLUMN IF NOT EXISTS dok_komentarz text, ADD COLUMN IF NOT EXISTS dok_uwagi text,
+    ADD COLUMN IF NOT EXISTS dok_idpracownika integer, ADD COLUMN IF NOT EXISTS dok_idstanowiska integer, ADD COLUMN IF NOT EXISTS dok_idkasy integer,
+    ADD COLUMN IF NOT EXISTS dok_idnumeracji integer, ADD COLUMN IF NOT EXISTS dok_idsposobudostawy integer,
+    ADD COLUMN IF NOT EXISTS dok_iddanychsprzedawcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychwystawcy integer,
+    ADD COLUMN IF NOT EXISTS dok_iddanychkontrahenta integer, ADD COLUMN IF NOT EXISTS dok_iddanychodbiorcy integer,
+    ADD COLUMN IF NOT EXISTS dok_idklienta integer, ADD COLUMN IF NOT EXISTS dok_iddokumentusprzedazy integer,
+    ADD COLUMN IF NOT EXISTS dok_idadresudostawy integer, ADD COLUMN IF NOT EXISTS dok_punktodbioru varchar,
+    ADD COLUMN IF NOT EXISTS dok_paragon_nip_wartosc varchar, ADD COLUMN IF NOT EXISTS dok_jpk_kody integer[],
+    ADD COLUMN IF NOT EXISTS dok_statystyka_idkraju integer, ADD COLUMN IF NOT EXISTS dok_statystyka_kodpocztowy varchar,
+    ADD COLUMN IF NOT EXISTS dok_fakturadoparagonu boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS dok_paragonzerujacyprzedfaktura boolean NOT NULL DEFAULT false,
+    ADD COLUMN IF NOT EXISTS dok_dokumentdowz boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS dok_iddokumentypoprzednie integer[],
+    ADD COLUMN IF NOT EXISTS dok_iddokumentynastepne integer[], ADD COLUMN IF NOT EXISTS dok_idtypuzwrotu integer;
+-- dop_typ: 1 ticket, 2 goods; dop_zwrot: quantity returned from the line
+CREATE TABLE IF NOT EXISTS t_dokumentypozycje (dop_id serial PRIMARY KEY);
+ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_iddokumentu integer, ADD COLUMN IF NOT EXISTS dop_typ integer,
+    ADD COLUMN IF NOT EXISTS dop_nazwa varchar, ADD COLUMN IF NOT EXISTS dop_ilosc numeric NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS dop_zwrot numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_cenabrutto numeric NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS dop_wartoscbrutto numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_wartoscnetto numeric NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS dop_wartoscvat numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_idstawkivat integer,
+    ADD COLUMN IF NOT EXISTS dop_idrabatu integer, ADD COLUMN IF NOT EXISTS dop_idtowaru integer, ADD COLUMN IF NOT EXISTS dop_idmagazynu integer,
+    ADD COLUMN IF NOT EXISTS dop_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dop_idbonu integer, ADD COLUMN IF NOT EXISTS dop_rozchody integer[];
+CREATE TABLE IF NOT EXISTS t_dokumentypozycjebilety (dpb_id serial PRIMARY KEY);
+ALTER TABLE t_dokumentypozycjebilety ADD COLUMN IF NOT EXISTS dpb_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS dpb_idterminu integer,
+    ADD COLUMN IF NOT EXISTS dpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dpb_idrezerwacji integer,
+    ADD COLUMN IF NOT EXISTS dpb_iloscsprzedanych numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dpb_ilosczwroconych numeric NOT NULL DEFAULT 0;
+
+-- Goods on documents: quantity and sale values of each goods line, with the stock (purchase) value
+-- of what was issued for it. A line that took goods into stock (made a batch) counts negative.
+CREATE OR REPLACE VIEW t_dokumentytowary AS
+    SELECT dop_id AS dto_id, dop_iddokumentu AS dto_iddokumentu, dop_idtowaru AS dto_idtowaru, dop_idmagazynu AS dto_idmagazynu,
+           CASE WHEN przyjecie.ilosc IS NOT NULL THEN -ABS(dop_ilosc) ELSE dop_ilosc END AS dto_ilosc,
+           dop_wartoscnetto AS dto_wartoscsprzedazynetto, dop_wartoscvat AS dto_wartoscsprzedazyvat,
+           dop_wartoscbrutto AS dto_wartoscsprzedazybrutto, koszt.netto AS dto_wartoscmagazynowanetto,
+           f_cena_wylicz_vat(koszt.netto, 1, sta_wartosc, true) AS dto_wartoscmagazynowavat,
+           f_cena_wylicz_brutto(koszt.netto, 1, sta_wartosc, true) AS dto_wartoscmagazynowabrutto
+    FROM t_dokumentypozycje
+    LEFT JOIN t_stawkivat ON dop_idstawkivat = sta_id
+    CROSS JOIN LATERAL (SELECT SUM(top_ilosc) AS ilosc, SUM(top_ilosc * top_cenanetto) AS netto FROM t_towarymagazynypartie
+                        WHERE top_idpozycjidokumentu = dop_id OR top_idpozycjidokumentusprzedazy = dop_id) przyjecie
+    CROSS JOIN LATERAL (SELECT COALESCE(SUM(tor_ilosc * tor_cenanetto), 0) - COALESCE(przyjecie.netto, 0) AS netto
+                        FROM t_towarymagazynyrozchody
+                        WHERE tor_idpozycjidokumentu = dop_id OR tor_idpozycjidokumentusprzedazy = dop_id) koszt
+    WHERE dop_typ = 2 AND dop_idtowaru IS NOT NULL;
+
+-- Document values per VAT rate
+CREATE OR REPLACE VIEW v_dokumentystawkivat AS
+    SELECT dop_iddokumentu, dop_idstawkivat AS sta_id, SUM(dop_wartoscbrutto) AS wartoscbrutto, SUM(dop_wartoscnetto) AS wartoscnetto,
+           SUM(dop_wartoscvat) AS wartoscvat, sta_wartosc, sta_nazwa
+    FROM t_dokumentypozycje LEFT JOIN t_stawkivat ON dop_idstawkivat = sta_id
+    GROUP BY dop_iddokumentu, dop_idstawkivat, sta_wartosc, sta_nazwa;
+
+CREATE OR REPLACE FUNCTION f_json_tonumeric(p json) RETURNS numeric AS $$
+    SELECT NULLIF(p #>> '{}', '')::numeric;
+$$ LANGUAGE sql IMMUTABLE;
+
+-- Payments (cash in > 0, out < 0) and their share per document
+CREATE TABLE IF NOT EXISTS t_splaty (spl_id serial PRIMARY KEY);
+ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_numerpelny varchar, ADD COLUMN IF NOT EXISTS spl_datautworzenia timestamp DEFAULT now(),
+    ADD COLUMN IF NOT EXISTS spl_data timestamp, ADD COLUMN IF NOT EXISTS spl_kwota numeric NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS spl_anulowana boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS spl_idformyplatnosci integer,
+    ADD COLUMN IF NOT EXISTS spl_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS spl_iddanychkontrahenta integer,
+    ADD COLUMN IF NOT EXISTS spl_idpracownika integer, ADD COLUMN IF NOT EXISTS spl_idstanowiska integer,
+    ADD COLUMN IF NOT EXISTS spl_idkasy integer, ADD COLUMN IF NOT EXISTS spl_uwagi text;
+CREATE TABLE IF NOT EXISTS t_dokumentysplaty (dos_id serial PRIMARY KEY);
+ALTER TABLE t_dokumentysplaty ADD COLUMN IF NOT EXISTS dos_idsplaty integer, ADD COLUMN IF NOT EXISTS dos_iddokumentu integer,
+    ADD COLUMN IF NOT EXISTS dos_kwota numeric NOT NULL DEFAULT 0;
+-- Online payment transactions of orders (tra_status 6: completed)
+CREATE TABLE IF NOT EXISTS t_transakcje (tra_id serial PRIMARY KEY);
+ALTER TABLE t_transakcje ADD COLUMN IF NOT EXISTS tra_iddokumentu integer, ADD COLUMN IF NOT EXISTS tra_status integer,
+    ADD COLUMN IF NOT EXISTS tra_kwota numeric, ADD COLUMN IF NOT EXISTS tra_datawprowadzenia timestamp DEFAULT now(),
+    ADD COLUMN IF NOT EXISTS tra_datazakonczenia timestamp, ADD COLUMN IF NOT EXISTS tra_identyfikatoroperatora varchar,
+    ADD COLUMN IF NOT EXISTS tra_kanalplatnosci varchar, ADD COLUMN IF NOT EXISTS tra_kanalplatnoscinazwa varchar;
+
+-- Events: dates (terminy) with their event, venue, status, location, group, theme, language,
+-- organisers, dictionaries, staff and ticket counts
+CREATE TABLE IF NOT EXISTS t_wydarzenia (wyd_id serial PRIMARY KEY);
+ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_nazwa varchar, ADD COLUMN IF NOT EXISTS wyd_opis text,
+    ADD COLUMN IF NOT EXISTS wyd_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS wyd_archiwum boolean NOT NULL DEFAULT false,
+    ADD COLUMN IF NOT EXISTS wyd_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS wyd_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_obiekty (obi_id serial PRIMARY KEY);
+ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_nazwa varchar, ADD COLUMN IF NOT EXISTS obi_opis text,
+    ADD COLUMN IF NOT EXISTS obi_archiwum boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS obi_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS obi_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_statusyterminow (ste_id serial PRIMARY KEY);
+ALTER TABLE t_statusyterminow ADD COLUMN IF NOT EXISTS ste_nazwa varchar, ADD COLUMN IF NOT EXISTS ste_kolejnosc integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS ste_aktywny boolean NOT NULL DEFAULT true;
+CREATE TABLE IF NOT EXISTS t_lokalizacje (lok_id serial PRIMARY KEY);
+ALTER TABLE t_lokalizacje ADD COLUMN IF NOT EXISTS lok_nazwa varchar, ADD COLUMN IF NOT EXISTS lok_opis text,
+    ADD COLUMN IF NOT EXISTS lok_adres varchar, ADD COLUMN IF NOT EXISTS lok_miejscowosc varchar,
+    ADD COLUMN IF NOT EXISTS lok_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS lok_aktywna boolean NOT NULL DEFAULT true,
+    ADD COLUMN IF NOT EXISTS lok_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS lok_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_wydarzeniagrupy (wyg_id serial PRIMARY KEY);
+ALTER TABLE t_wydarzeniagrupy ADD COLUMN IF NOT EXISTS wyg_nazwa varchar, ADD COLUMN IF NOT EXISTS wyg_opis text,
+    ADD COLUMN IF NOT EXISTS wyg_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS wyg_archiwum boolean NOT NULL DEFAULT false,
+    ADD COLUMN IF NOT EXISTS wyg_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS wyg_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_tematywydarzenkategorie (ktw_id serial PRIMARY KEY);
+ALTER TABLE t_tematywydarzenkategorie ADD COLUMN IF NOT EXISTS ktw_nazwa varchar, ADD COLUMN IF NOT EXISTS ktw_kolejnosc integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS ktw_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS ktw_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_tematywydarzen (twd_id serial PRIMARY KEY);
+ALTER TABLE t_tematywydarzen ADD COLUMN IF NOT EXISTS twd_nazwa varchar, ADD COLUMN IF NOT EXISTS twd_opis text,
+    ADD COLUMN IF NOT EXISTS twd_idkategorii integer, ADD COLUMN IF NOT EXISTS twd_kolejnosc integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS twd_archiwum boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS twd_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS twd_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_jezyki (jez_id serial PRIMARY KEY);
+ALTER TABLE t_jezyki ADD COLUMN IF NOT EXISTS jez_nazwa varchar, ADD COLUMN IF NOT EXISTS jez_symbol varchar,
+    ADD COLUMN IF NOT EXISTS jez_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS jez_domyslny boolean NOT NULL DEFAULT false;
+CREATE TABLE IF NOT EXISTS t_terminy (ter_id serial PRIMARY KEY);
+ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_idwydarzenia integer, ADD COLUMN IF NOT EXISTS ter_idobiektu integer,
+    ADD COLUMN IF NOT EXISTS ter_idstatusu integer, ADD COLUMN IF NOT EXISTS ter_idlokalizacji integer,
+    ADD COLUMN IF NOT EXISTS ter_idgrupywydarzen integer, ADD COLUMN IF NOT EXISTS ter_idtematuwydarzenia integer,
+    ADD COLUMN IF NOT EXISTS ter_idjezyka integer, ADD COLUMN IF NOT EXISTS ter_idcennika integer,
+    ADD COLUMN IF NOT EXISTS ter_od timestamp, ADD COLUMN IF NOT EXISTS ter_do timestamp, ADD COLUMN IF NOT EXISTS ter_status integer,
+    ADD COLUMN IF NOT EXISTS ter_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS ter_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_terminyiloscibiletow (til_id serial PRIMARY KEY);
+ALTER TABLE t_terminyiloscibiletow ADD COLUMN IF NOT EXISTS til_idterminu integer,
+    ADD COLUMN IF NOT EXISTS til_bilety_zarezerwowano integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_bilety_sprzedano integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS til_bilety_sprawdzono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_bilety_niewykupiono integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS til_bilety_zamowiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_zarezerwowano integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS til_karnety_sprzedano integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_sprawdzono integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS til_karnety_niewykupiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_zamowiono integer NOT NULL DEFAULT 0;
+CREATE TABLE IF NOT EXISTS t_terminyorganizatorzy (tor_id serial PRIMARY KEY);
+ALTER TABLE t_terminyorganizatorzy ADD COLUMN IF NOT EXISTS tor_idterminu integer, ADD COLUMN IF NOT EXISTS tor_idorganizatora integer;
+-- dictionaries (slo_kartoteki: the record kinds they tag) and their values
+CREATE TABLE IF NOT EXISTS t_slowniki (slo_id serial PRIMARY KEY);
+ALTER TABLE t_slowniki ADD COLUMN IF NOT EXISTS slo_nazwa varchar, ADD COLUMN IF NOT EXISTS slo_kartoteki integer[] NOT NULL DEFAULT '{}',
+    ADD COLUMN IF NOT EXISTS slo_multiple boolean NOT NULL DEFAULT false;
+CREATE TABLE IF NOT EXISTS t_slownikiwartosci (slw_id serial PRIMARY KEY);
+ALTER TABLE t_slownikiwartosci ADD COLUMN IF NOT EXISTS slw_idslownika integer, ADD COLUMN IF NOT EXISTS slw_wartosc varchar,
+    ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta varchar, ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta_tlumaczenia text,
+    ADD COLUMN IF NOT EXISTS slw_kolejnosc integer NOT NULL DEFAULT 0;
+CREATE TABLE IF NOT EXISTS t_pracownicyzlecenia (pzl_id serial PRIMARY KEY);
+ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_idterminu integer, ADD COLUMN IF NOT EXISTS pzl_idpracownika integer,
+    ADD COLUMN IF NOT EXISTS pzl_usuniety boolean NOT NULL DEFAULT false;
+
+-- Price lists, tickets, passes, seats, bookings
+CREATE TABLE IF NOT EXISTS t_cenniki (cen_id serial PRIMARY KEY);
+ALTER TABLE t_cenniki ADD COLUMN IF NOT EXISTS cen_nazwa varchar, ADD COLUMN IF NOT EXISTS cen_usuniety boolean NOT NULL DEFAULT false,
+    ADD COLUMN IF NOT EXISTS cen_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS cen_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_biletykategorie (bka_id serial PRIMARY KEY);
+ALTER TABLE t_biletykategorie ADD COLUMN IF NOT EXISTS bka_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_biletygrupy (bgr_id serial PRIMARY KEY);
+ALTER TABLE t_biletygrupy ADD COLUMN IF NOT EXISTS bgr_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_cennikipozycje (cpo_id serial PRIMARY KEY);
+ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_idcennika integer, ADD COLUMN IF NOT EXISTS cpo_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS cpo_nazwa varchar, ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS cpo_idstawkivat integer, ADD COLUMN IF NOT EXISTS cpo_kolejnosc integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS cpo_usunieta boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS cpo_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS cpo_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_cennikipozycjegrupybiletow (cpb_id serial PRIMARY KEY);
+ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_idpozycjicennika integer,
+    ADD COLUMN IF NOT EXISTS cpb_idgrupybiletow integer, ADD COLUMN IF NOT EXISTS cpb_wartosc numeric;
+CREATE TABLE IF NOT EXISTS t_sektory (sek_id serial PRIMARY KEY);
+ALTER TABLE t_sektory ADD COLUMN IF NOT EXISTS sek_nazwa varchar, ADD COLUMN IF NOT EXISTS sek_kolejnosc integer NOT NULL DEFAULT 0;
+CREATE TABLE IF NOT EXISTS t_grupymiejsc (gmi_id serial PRIMARY KEY);
+ALTER TABLE t_grupymiejsc ADD COLUMN IF NOT EXISTS gmi_nazwa varchar, ADD COLUMN IF NOT EXISTS gmi_idobiektu integer,
+    ADD COLUMN IF NOT EXISTS gmi_kolejnosc integer NOT NULL DEFAULT 0;
+CREATE TABLE IF NOT EXISTS t_miejsca (mie_id serial PRIMARY KEY);
+ALTER TABLE t_miejsca ADD COLUMN IF NOT EXISTS mie_idsektora integer, ADD COLUMN IF NOT EXISTS mie_idgrupymiejsc integer,
+    ADD COLUMN IF NOT EXISTS mie_rzad integer, ADD COLUMN IF NOT EXISTS mie_miejsce integer,
+    ADD COLUMN IF NOT EXISTS mie_rzadetykieta varchar, ADD COLUMN IF NOT EXISTS mie_etykieta varchar;
+CREATE TABLE IF NOT EXISTS t_rezerwacjekategorie (rek_id serial PRIMARY KEY);
+ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nazwa varchar;
+-- rez_zarezerwowano .. rez_zamowiono: the booking's tickets per status (kept by a trigger on t_bilety)
+CREATE TABLE IF NOT EXISTS t_rezerwacje (rez_id serial PRIMARY KEY);
+ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_idterminu integer, ADD COLUMN IF NOT EXISTS rez_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS rez_idjezykakontaktu integer, ADD COLUMN IF NOT EXISTS rez_idpracownika integer,
+    ADD COLUMN IF NOT EXISTS rez_idodbiorcy integer, ADD COLUMN IF NOT EXISTS rez_idklientarezerwujacego integer,
+    ADD COLUMN IF NOT EXISTS rez_idnabywcy integer, ADD COLUMN IF NOT EXISTS rez_idplatnika integer,
+    ADD COLUMN IF NOT EXISTS rez_datawprowadzenia timestamp DEFAULT now(), ADD COLUMN IF NOT EXISTS rez_datautworzenia timestamp DEFAULT now(),
+    ADD COLUMN IF NOT EXISTS rez_anulowana timestamp, ADD COLUMN IF NOT EXISTS rez_osobakontaktowa varchar, ADD COLUMN IF NOT EXISTS rez_uwagi text,
+    ADD COLUMN IF NOT EXISTS rez_zarezerwowano integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_sprzedano integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS rez_sprawdzono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_zwrocono_kasa integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS rez_zwrocono_rezerwacja integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_niewykupiono integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS rez_zamowiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_karnety (kar_id serial PRIMARY KEY);
+ALTER TABLE t_karnety ADD COLUMN IF NOT EXISTS kar_identyfikator integer, ADD COLUMN IF NOT EXISTS kar_idpozycjicennika integer,
+    ADD COLUMN IF NOT EXISTS kar_iddanychuczestnika integer, ADD COLUMN IF NOT EXISTS kar_idklientarezerwujacego integer,
+    ADD COLUMN IF NOT EXISTS kar_idodbiorcy integer, ADD COLUMN IF NOT EXISTS kar_status integer,
+    ADD COLUMN IF NOT EXISTS kar_waznyod timestamp, ADD COLUMN IF NOT EXISTS kar_waznydo timestamp;
+-- bil_status: 0 booked, 1 sold, 2 checked, 3 returned to the till, 4 returned to the booking,
+-- 5 not bought out, 6 ordered, 7 blocked, 8 cancelled, 9 settled
+CREATE TABLE IF NOT EXISTS t_bilety (bil_id serial PRIMARY KEY);
+ALTER TABLE t_bilety ADD COLUMN IF NOT EXISTS bil_identyfikator integer, ADD COLUMN IF NOT EXISTS bil_status integer NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS bil_idterminu integer, ADD COLUMN IF NOT EXISTS bil_idrezerwacji integer, ADD COLUMN IF NOT EXISTS bil_idkarnetu integer,
+    ADD COLUMN IF NOT EXISTS bil_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS bil_idpozycjidokumentu integer,
+    ADD COLUMN IF NOT EXISTS bil_iddanychuczestnika integer, ADD COLUMN IF NOT EXISTS bil_idmiejsca integer,
+    ADD COLUMN IF NOT EXISTS bil_idgrupymiejsc integer, ADD COLUMN IF NOT EXISTS bil_datautworzenia timestamp DEFAULT now(),
+    ADD COLUMN IF NOT EXISTS bil_datamodyfikacji timestamp;
+
+CREATE OR REPLACE FUNCTION f_rezerwacje_przelicz(p_idrezerwacji integer) RETURNS void AS $$
+BEGIN
+    UPDATE t_rezerwacje SET
+        rez_zarezerwowano = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 0),
+        rez_sprzedano = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 1),
+        rez_sprawdzono = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 2),
+        rez_zwrocono_kasa = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 3),
+        rez_zwrocono_rezerwacja = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 4),
+        rez_niewykupiono = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 5),
+        rez_zamowiono = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 6)
+    WHERE rez_id = p_idrezerwacji;
+END; $$ LANGUAGE plpgsql;
+
+CREATE OR REPLACE FUNCTION f_bilety_rezerwacja() RETURNS trigger AS $$
+BEGIN
+    IF TG_OP <> 'DELETE' AND NEW.bil_idrezerwacji IS NOT NULL THEN
+        PERFORM f_rezerwacje_przelicz(NEW.bil_idrezerwacji);
+    END IF;
+    IF TG_OP <> 'INSERT' AND OLD.bil_idrezerwacji IS NOT NULL THEN
+        PERFORM f_rezerwacje_przelicz(OLD.bil_idrezerwacji);
+    END IF;
+    RETURN NULL;
+END; $$ LANGUAGE plpgsql;
+
+CREATE OR REPLACE TRIGGER tr_bilety_rezerwacja AFTER INSERT OR UPDATE OR DELETE ON t_bilety
+    FOR EACH ROW EXECUTE FUNCTION f_bilety_rezerwacja();
+
+-- Barcode of a ticket (typ 1) or pass (typ 2): type digit, id on 9 digits, identifier
+CREATE OR REPLACE FUNCTION f_kodkreskowy(p_typ integer, p_id integer, p_identyfikator integer) RETURNS varchar AS $$
+    SELECT p_typ::text || lpad(p_id::text, 9, '0') || COALESCE(p_identyfikator::text, '');
+$$ LANGUAGE sql IMMUTABLE;
+
+CREATE OR REPLACE FUNCTION f_getstring_statusbiletu(p_status integer) RETURNS varchar AS $$
+    SELECT CASE p_status WHEN 0 THEN 'Zarezerwowany' WHEN 1 THEN 'Sprzedany' WHEN 2 THEN 'Sprawdzony'
+        WHEN 3 THEN 'Zwrócony do kasy' WHEN 4 THEN 'Zwrócony do rezerwacji' WHEN 5 THEN 'Niewykupiony'
+        WHEN 6 THEN 'Zamówiony' WHEN 7 THEN 'Zablokowany' WHEN 8 THEN 'Anulowany' WHEN 9 THEN 'Rozliczony' ELSE '-' END::varchar;
+$$ LANGUAGE sql IMMUTABLE;
+
+-- Returns listing: one row per line of each return (correction) document made in the period,
+-- with the document it corrects. A return is a document of one of p_typyzwrotu whose
+-- dok_iddokumentypoprzednie holds the original (of one of p_typyoryginalu). Null filters keep all.
+CREATE OR REPLACE FUNCTION fr_zwroty_pozycje(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
+    p_formyplatnosci integer[], p_typyzwrotow integer[], p_typyoryginalu integer[], p_typyzwrotu integer[])
+RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, oryginal_datawystawienia timestamp, datagodzina_sprzedazy timestamp,
+    id_zwrotu integer, numer_zwrotu varchar, datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar,
+    forma_platnosci_zwrotu varchar, wartosc numeric, wartosc_netto numeric, wartosc_vat numeric, bilans numeric, komentarz text,
+    pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, voucher_id integer, kontrahent varchar) AS $$
+    SELECT o.dok_id, o.dok_numerpelny, o.dok_datawystawienia, COALESCE(o.dok_datasprzedazy, o.dok_datautworzenia),
+           z.dok_id, z.dok_numerpelny, z.dok_datautworzenia, (COALESCE(pra_imie, '') || ' ' || COALESCE(pra_nazwisko, ''))::varchar,
+           stn_nazwa, dof_nazwa, z.dok_wartoscbrutto, z.dok_wartoscnetto, z.dok_wartoscvat, z.dok_bilans, z.dok_komentarz,
+           zp.dop_nazwa,
+           (SELECT SUM(op.dop_ilosc) FROM t_dokumentypozycje op WHERE op.dop_iddokumentu = o.dok_id AND op.dop_nazwa = zp.dop_nazwa),
+           ABS(zp.dop_ilosc), zp.dop_idbonu,
+           (SELECT kod_nazwa FROM t_kontrahencidane WHERE kod_id = z.dok_iddanychkontrahenta)
+    FROM t_dokumenty z
+    INNER JOIN t_dokumenty o ON o.dok_id = ANY (z.dok_iddokumentypoprzednie) AND o.dok_id <> z.dok_id
+    LEFT JOIN t_dokumentypozycje zp ON zp.dop_iddokumentu = z.dok_id
+    LEFT JOIN t_pracownicy ON z.dok_idpracownika = pra_id
+    LEFT JOIN t_stanowiska ON z.dok_idstanowiska = stn_id
+    LEFT JOIN t_dokumentyformyplatnosci ON z.dok_idformyplatnosci = dof_id
+    WHERE z.dok_idtypudokumentu = ANY (p_typyzwrotu) AND o.dok_idtypudokumentu = ANY (p_typyoryginalu)
+      AND COALESCE(z.dok_anulowany, false) = false
+      AND (p_od IS NULL OR date(z.dok_datautworzenia) >= p_od) AND (p_do IS NULL OR date(z.dok_datautworzenia) <= p_do)
+      AND (p_pracownicy IS NULL OR z.dok_idpracownika = ANY (p_pracownicy))
+      AND (p_stanowiska IS NULL OR z.dok_idstanowiska = ANY (p_stanowiska))
+      AND (p_formyplatnosci IS NULL OR z.dok_idformyplatnosci = ANY (p_formyplatnosci))
+      AND (p_typyzwrotow IS NULL OR z.dok_idtypuzwrotu = ANY (p_typyzwrotow))
+    ORDER BY z.dok_datautworzenia, z.dok_id, zp.dop_id;
+$$ LANGUAGE sql STABLE;
+
+-- receipts (1) returned by receipt corrections (20)
+CREATE OR REPLACE FUNCTION fr_zwroty_paragony(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
+    p_formyplatnosci integer[], p_typyzwrotow integer[])
+RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, datagodzina_sprzedazy timestamp, id_zwrotu integer, numer_zwrotu varchar,
+    datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, wartosc numeric,
+    wartosc_netto numeric, wartosc_vat numeric, bilans numeric, komentarz text, pozycja varchar, ilosc_na_oryginale numeric,
+    ilosc_zwroconych numeric) AS $$
+    SELECT id_oryginalu, numer_oryginalu, datagodzina_sprzedazy, id_zwrotu, numer_zwrotu, datagodzina_zwrotu, pracownik, stanowisko,
+           forma_platnosci_zwrotu, wartosc, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
+    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[1], ARRAY[20]);
+$$ LANGUAGE sql STABLE;
+
+-- VAT invoices (2) corrected by correcting invoices (3); the invoice id and the contractor for the cash report
+CREATE OR REPLACE FUNCTION fr_zwroty_faktury(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
+    p_formyplatnosci integer[], p_typyzwrotow integer[])
+RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar, faktura_datawystawienia timestamp,
+    datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, netto numeric, vat numeric,
+    bilans numeric, komentarz text, pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, id_faktury integer,
+    kontrahent varchar) AS $$
+    SELECT id_zwrotu, numer_zwrotu, numer_oryginalu, oryginal_datawystawienia, datagodzina_zwrotu, pracownik, stanowisko,
+           forma_platnosci_zwrotu, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych,
+           id_oryginalu, kontrahent
+    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[2], ARRAY[3]);
+$$ LANGUAGE sql STABLE;
+
+-- free tickets issued (5) and returned (14)
+CREATE OR REPLACE FUNCTION fr_zwroty_bezplatnych(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
+    p_typyzwrotow integer[])
+RETURNS TABLE (id_zwrotu integer, numer_zwrotu varchar, datagodzina_zwrotu timestamp, numer_oryginalu varchar,
+    oryginal_datawystawienia timestamp, pracownik varchar, stanowisko varchar, pozycja varchar, ilosc_zwroconych numeric) AS $$
+    SELECT id_zwrotu, numer_zwrotu, datagodzina_zwrotu, numer_oryginalu, oryginal_datawystawienia, pracownik, stanowisko, pozycja,
+           ilosc_zwroconych
+    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, NULL, p_typyzwrotow, ARRAY[5], ARRAY[14]);
+$$ LANGUAGE sql STABLE;
+
+-- voucher redemptions (18) and their corrections (19)
+CREATE OR REPLACE FUNCTION fr_zwroty_rv(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[], p_typyzwrotow integer[])
+RETURNS TABLE (krv_id integer, krv_numer varchar, krv_datagodzina timestamp, rv_numer varchar, rv_datawystawienia timestamp,
+    voucher_id integer, pracownik varchar, stanowisko varchar, bilans numeric, komentarz text, pozycja varchar) AS $$
+    SELECT id_zwrotu, numer_zwrotu, datagodzina_zwrotu, numer_oryginalu, oryginal_datawystawienia, voucher_id, pracownik, stanowisko,
+           bilans, komentarz, pozycja
+    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, NULL, p_typyzwrotow, ARRAY[18], ARRAY[19]);
+$$ LANGUAGE sql STABLE;
+
+-- goods issues (10) and the issue documents correcting them (10, 21)
+CREATE OR REPLACE FUNCTION fr_zwroty_wz(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[], p_typyzwrotow integer[])
+RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_wz varchar, wz_datawystawienia timestamp, datagodzina_zwrotu timestamp,
+    pracownik varchar, stanowisko varchar, netto numeric, vat numeric, bilans numeric, komentarz text, pozycja varchar,
+    ilosc_na_oryginale numeric, ilosc_zwroconych numeric) AS $$
+    SELECT id_zwrotu, numer_zwrotu, numer_oryginalu, oryginal_datawystawienia, datagodzina_zwrotu, pracownik, stanowisko,
+           wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
+    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, NULL, p_typyzwrotow, ARRAY[10], ARRAY[10, 21]);
+$$ LANGUAGE sql STABLE;
+
+-- accounting notes (28) and their corrections (29)
+CREATE OR REPLACE FUNCTION fr_zwroty_noty(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
+    p_formyplatnosci integer[], p_typyzwrotow integer[])
+RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar, faktura_datawystawienia timestamp,
+    datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar, bilans numeric, komentarz text, pozycja varchar,
+    ilosc_na_oryginale numeric, ilosc_zwroconych numeric) AS $$
+    SELECT id_zwrotu, numer_zwrotu, numer_oryginalu, oryginal_datawystawienia, datagodzina_zwrotu, pracownik, stanowisko, bilans,
+           komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
+    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[28], ARRAY[29]);
+$$ LANGUAGE sql STABLE;
+
 -- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
 -- Tables, view and functions the own reports read (report SQL, standard joins, grouping fields,
 -- filter templates) with the columns that SQL and the domain objects behind the filters use.
@@ -1806,352 +1984,6 @@ CREATE TABLE IF NOT EXISTS t_moduly (mod_id serial PRIMARY KEY);
 ALTER TABLE t_moduly ADD COLUMN IF NOT EXISTS mod_nazwa varchar;
 CREATE TABLE IF NOT EXISTS t_numeracje (num_id serial PRIMARY KEY);
 ALTER TABLE t_numeracje ADD COLUMN IF NOT EXISTS num_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_sposobydostawy (sdo_id serial PRIMARY KEY);
-ALTER TABLE t_sposobydostawy ADD COLUMN IF NOT EXISTS sdo_nazwa varchar, ADD COLUMN IF NOT EXISTS sdo_opis text,
-    ADD COLUMN IF NOT EXISTS sdo_idtowaru integer, ADD COLUMN IF NOT EXISTS sdo_kolejnosc integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS sdo_aktywny boolean NOT NULL DEFAULT true;
-CREATE TABLE IF NOT EXISTS t_jpk_kody (jko_id serial PRIMARY KEY);
-ALTER TABLE t_jpk_kody ADD COLUMN IF NOT EXISTS jko_nazwa varchar, ADD COLUMN IF NOT EXISTS jko_opis text,
-    ADD COLUMN IF NOT EXISTS jko_typ integer, ADD COLUMN IF NOT EXISTS jko_idzewnetrzne varchar;
-CREATE TABLE IF NOT EXISTS t_zwrotytypy (zty_id serial PRIMARY KEY);
-ALTER TABLE t_zwrotytypy ADD COLUMN IF NOT EXISTS zty_nazwa varchar, ADD COLUMN IF NOT EXISTS zty_skrot varchar,
-    ADD COLUMN IF NOT EXISTS zty_uwaginadokumencie text, ADD COLUMN IF NOT EXISTS zty_domyslny boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS zty_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS zty_usuniety timestamp,
-    ADD COLUMN IF NOT EXISTS zty_schematyprowizjizwrotow integer[], ADD COLUMN IF NOT EXISTS zty_schematprowizjizwrotow_wymagany boolean NOT NULL DEFAULT false;
-CREATE TABLE IF NOT EXISTS t_rabaty (rab_id serial PRIMARY KEY);
-ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_nazwa varchar, ADD COLUMN IF NOT EXISTS rab_opis text,
-    ADD COLUMN IF NOT EXISTS rab_procent numeric, ADD COLUMN IF NOT EXISTS rab_kwota numeric,
-    ADD COLUMN IF NOT EXISTS rab_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS rab_archiwum boolean NOT NULL DEFAULT false;
-
--- A return / correction points at the documents it corrects (dok_iddokumentypoprzednie) and has
--- a return type (dok_idtypuzwrotu).
-CREATE TABLE IF NOT EXISTS t_dokumenty (dok_id serial PRIMARY KEY);
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS dok_idpodtypu integer,
-    ADD COLUMN IF NOT EXISTS dok_idformyplatnosci integer, ADD COLUMN IF NOT EXISTS dok_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS dok_numerpelny varchar, ADD COLUMN IF NOT EXISTS dok_datautworzenia timestamp DEFAULT now(),
-    ADD COLUMN IF NOT EXISTS dok_datawystawienia timestamp, ADD COLUMN IF NOT EXISTS dok_datasprzedazy timestamp,
-    ADD COLUMN IF NOT EXISTS dok_dataobowiazkupodatkowego timestamp, ADD COLUMN IF NOT EXISTS dok_terminplatnosci timestamp,
-    ADD COLUMN IF NOT EXISTS dok_wartoscbrutto numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dok_wartoscnetto numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS dok_wartoscvat numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dok_bilans numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS dok_anulowany boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS dok_splacone boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS dok_status integer, ADD COLUMN IF NOT EXISTS dok_komentarz text, ADD COLUMN IF NOT EXISTS dok_uwagi text,
-    ADD COLUMN IF NOT EXISTS dok_idpracownika integer, ADD COLUMN IF NOT EXISTS dok_idstanowiska integer, ADD COLUMN IF NOT EXISTS dok_idkasy integer,
-    ADD COLUMN IF NOT EXISTS dok_idnumeracji integer, ADD COLUMN IF NOT EXISTS dok_idsposobudostawy integer,
-    ADD COLUMN IF NOT EXISTS dok_iddanychsprzedawcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychwystawcy integer,
-    ADD COLUMN IF NOT EXISTS dok_iddanychkontrahenta integer, ADD COLUMN IF NOT EXISTS dok_iddanychodbiorcy integer,
-    ADD COLUMN IF NOT EXISTS dok_idklienta integer, ADD COLUMN IF NOT EXISTS dok_iddokumentusprzedazy integer,
-    ADD COLUMN IF NOT EXISTS dok_idadresudostawy integer, ADD COLUMN IF NOT EXISTS dok_punktodbioru varchar,
-    ADD COLUMN IF NOT EXISTS dok_paragon_nip_wartosc varchar, ADD COLUMN IF NOT EXISTS dok_jpk_kody integer[],
-    ADD COLUMN IF NOT EXISTS dok_statystyka_idkraju integer, ADD COLUMN IF NOT EXISTS dok_statystyka_kodpocztowy varchar,
-    ADD COLUMN IF NOT EXISTS dok_fakturadoparagonu boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS dok_paragonzerujacyprzedfaktura boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS dok_dokumentdowz boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS dok_iddokumentypoprzednie integer[],
-    ADD COLUMN IF NOT EXISTS dok_iddokumentynastepne integer[], ADD COLUMN IF NOT EXISTS dok_idtypuzwrotu integer;
--- dop_typ: 1 ticket, 2 goods; dop_zwrot: quantity returned from the line
-CREATE TABLE IF NOT EXISTS t_dokumentypozycje (dop_id serial PRIMARY KEY);
-ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_iddokumentu integer, ADD COLUMN IF NOT EXISTS dop_typ integer,
-    ADD COLUMN IF NOT EXISTS dop_nazwa varchar, ADD COLUMN IF NOT EXISTS dop_ilosc numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS dop_zwrot numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_cenabrutto numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS dop_wartoscbrutto numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_wartoscnetto numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS dop_wartoscvat numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_idstawkivat integer,
-    ADD COLUMN IF NOT EXISTS dop_idrabatu integer, ADD COLUMN IF NOT EXISTS dop_idtowaru integer, ADD COLUMN IF NOT EXISTS dop_idmagazynu integer,
-    ADD COLUMN IF NOT EXISTS dop_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dop_idbonu integer, ADD COLUMN IF NOT EXISTS dop_rozchody integer[];
-CREATE TABLE IF NOT EXISTS t_dokumentypozycjebilety (dpb_id serial PRIMARY KEY);
-ALTER TABLE t_dokumentypozycjebilety ADD COLUMN IF NOT EXISTS dpb_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS dpb_idterminu integer,
-    ADD COLUMN IF NOT EXISTS dpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dpb_idrezerwacji integer,
-    ADD COLUMN IF NOT EXISTS dpb_iloscsprzedanych numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dpb_ilosczwroconych numeric NOT NULL DEFAULT 0;
-
--- Goods on documents: quantity and sale values of each goods line, with the stock (purchase) value
--- of what was issued for it. A line that took goods into stock (made a batch) counts negative.
-CREATE OR REPLACE VIEW t_dokumentytowary AS
-    SELECT dop_id AS dto_id, dop_iddokumentu AS dto_iddokumentu, dop_idtowaru AS dto_idtowaru, dop_idmagazynu AS dto_idmagazynu,
-           CASE WHEN przyjecie.ilosc IS NOT NULL THEN -ABS(dop_ilosc) ELSE dop_ilosc END AS dto_ilosc,
-           dop_wartoscnetto AS dto_wartoscsprzedazynetto, dop_wartoscvat AS dto_wartoscsprzedazyvat,
-           dop_wartoscbrutto AS dto_wartoscsprzedazybrutto, koszt.netto AS dto_wartoscmagazynowanetto,
-           f_cena_wylicz_vat(koszt.netto, 1, sta_wartosc, true) AS dto_wartoscmagazynowavat,
-           f_cena_wylicz_brutto(koszt.netto, 1, sta_wartosc, true) AS dto_wartoscmagazynowabrutto
-    FROM t_dokumentypozycje
-    LEFT JOIN t_stawkivat ON dop_idstawkivat = sta_id
-    CROSS JOIN LATERAL (SELECT SUM(top_ilosc) AS ilosc, SUM(top_ilosc * top_cenanetto) AS netto FROM t_towarymagazynypartie
-                        WHERE top_idpozycjidokumentu = dop_id OR top_idpozycjidokumentusprzedazy = dop_id) przyjecie
-    CROSS JOIN LATERAL (SELECT COALESCE(SUM(tor_ilosc * tor_cenanetto), 0) - COALESCE(przyjecie.netto, 0) AS netto
-                        FROM t_towarymagazynyrozchody
-                        WHERE tor_idpozycjidokumentu = dop_id OR tor_idpozycjidokumentusprzedazy = dop_id) koszt
-    WHERE dop_typ = 2 AND dop_idtowaru IS NOT NULL;
-
--- Document values per VAT rate
-CREATE OR REPLACE VIEW v_dokumentystawkivat AS
-    SELECT dop_iddokumentu, dop_idstawkivat AS sta_id, SUM(dop_wartoscbrutto) AS wartoscbrutto, SUM(dop_wartoscnetto) AS wartoscnetto,
-           SUM(dop_wartoscvat) AS wartoscvat
-    FROM t_dokumentypozycje GROUP BY dop_iddokumentu, dop_idstawkivat;
-
-CREATE OR REPLACE FUNCTION f_json_tonumeric(p json) RETURNS numeric AS $$
-    SELECT NULLIF(p #>> '{}', '')::numeric;
-$$ LANGUAGE sql IMMUTABLE;
-
--- Payments (cash in > 0, out < 0) and their share per document
-CREATE TABLE IF NOT EXISTS t_splaty (spl_id serial PRIMARY KEY);
-ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_numerpelny varchar, ADD COLUMN IF NOT EXISTS spl_datautworzenia timestamp DEFAULT now(),
-    ADD COLUMN IF NOT EXISTS spl_data timestamp, ADD COLUMN IF NOT EXISTS spl_kwota numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS spl_anulowana boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS spl_idformyplatnosci integer,
-    ADD COLUMN IF NOT EXISTS spl_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS spl_iddanychkontrahenta integer,
-    ADD COLUMN IF NOT EXISTS spl_idpracownika integer, ADD COLUMN IF NOT EXISTS spl_idstanowiska integer,
-    ADD COLUMN IF NOT EXISTS spl_idkasy integer, ADD COLUMN IF NOT EXISTS spl_uwagi text;
-CREATE TABLE IF NOT EXISTS t_dokumentysplaty (dos_id serial PRIMARY KEY);
-ALTER TABLE t_dokumentysplaty ADD COLUMN IF NOT EXISTS dos_idsplaty integer, ADD COLUMN IF NOT EXISTS dos_iddokumentu integer,
-    ADD COLUMN IF NOT EXISTS dos_kwota numeric NOT NULL DEFAULT 0;
--- Online payment transactions of orders (tra_status 6: completed)
-CREATE TABLE IF NOT EXISTS t_transakcje (tra_id serial PRIMARY KEY);
-ALTER TABLE t_transakcje ADD COLUMN IF NOT EXISTS tra_iddokumentu integer, ADD COLUMN IF NOT EXISTS tra_status integer,
-    ADD COLUMN IF NOT EXISTS tra_kwota numeric, ADD COLUMN IF NOT EXISTS tra_datawprowadzenia timestamp DEFAULT now(),
-    ADD COLUMN IF NOT EXISTS tra_datazakonczenia timestamp, ADD COLUMN IF NOT EXISTS tra_identyfikatoroperatora varchar,
-    ADD COLUMN IF NOT EXISTS tra_kanalplatnosci varchar, ADD COLUMN IF NOT EXISTS tra_kanalplatnoscinazwa varchar;
-
--- Events: dates (terminy) with their event, venue, status, location, group, theme, language,
--- organisers, dictionaries, staff and ticket counts
-CREATE TABLE IF NOT EXISTS t_wydarzenia (wyd_id serial PRIMARY KEY);
-ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_nazwa varchar, ADD COLUMN IF NOT EXISTS wyd_opis text,
-    ADD COLUMN IF NOT EXISTS wyd_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS wyd_archiwum boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS wyd_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS wyd_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_obiekty (obi_id serial PRIMARY KEY);
-ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_nazwa varchar, ADD COLUMN IF NOT EXISTS obi_opis text,
-    ADD COLUMN IF NOT EXISTS obi_archiwum boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS obi_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS obi_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_statusyterminow (ste_id serial PRIMARY KEY);
-ALTER TABLE t_statusyterminow ADD COLUMN IF NOT EXISTS ste_nazwa varchar, ADD COLUMN IF NOT EXISTS ste_kolejnosc integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS ste_aktywny boolean NOT NULL DEFAULT true;
-CREATE TABLE IF NOT EXISTS t_lokalizacje (lok_id serial PRIMARY KEY);
-ALTER TABLE t_lokalizacje ADD COLUMN IF NOT EXISTS lok_nazwa varchar, ADD COLUMN IF NOT EXISTS lok_opis text,
-    ADD COLUMN IF NOT EXISTS lok_adres varchar, ADD COLUMN IF NOT EXISTS lok_miejscowosc varchar,
-    ADD COLUMN IF NOT EXISTS lok_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS lok_aktywna boolean NOT NULL DEFAULT true,
-    ADD COLUMN IF NOT EXISTS lok_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS lok_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_wydarzeniagrupy (wyg_id serial PRIMARY KEY);
-ALTER TABLE t_wydarzeniagrupy ADD COLUMN IF NOT EXISTS wyg_nazwa varchar, ADD COLUMN IF NOT EXISTS wyg_opis text,
-    ADD COLUMN IF NOT EXISTS wyg_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS wyg_archiwum boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS wyg_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS wyg_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_tematywydarzenkategorie (ktw_id serial PRIMARY KEY);
-ALTER TABLE t_tematywydarzenkategorie ADD COLUMN IF NOT EXISTS ktw_nazwa varchar, ADD COLUMN IF NOT EXISTS ktw_kolejnosc integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS ktw_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS ktw_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_tematywydarzen (twd_id serial PRIMARY KEY);
-ALTER TABLE t_tematywydarzen ADD COLUMN IF NOT EXISTS twd_nazwa varchar, ADD COLUMN IF NOT EXISTS twd_opis text,
-    ADD COLUMN IF NOT EXISTS twd_idkategorii integer, ADD COLUMN IF NOT EXISTS twd_kolejnosc integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS twd_archiwum boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS twd_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS twd_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_jezyki (jez_id serial PRIMARY KEY);
-ALTER TABLE t_jezyki ADD COLUMN IF NOT EXISTS jez_nazwa varchar, ADD COLUMN IF NOT EXISTS jez_symbol varchar,
-    ADD COLUMN IF NOT EXISTS jez_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS jez_domyslny boolean NOT NULL DEFAULT false;
-CREATE TABLE IF NOT EXISTS t_terminy (ter_id serial PRIMARY KEY);
-ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_idwydarzenia integer, ADD COLUMN IF NOT EXISTS ter_idobiektu integer,
-    ADD COLUMN IF NOT EXISTS ter_idstatusu integer, ADD COLUMN IF NOT EXISTS ter_idlokalizacji integer,
-    ADD COLUMN IF NOT EXISTS ter_idgrupywydarzen integer, ADD COLUMN IF NOT EXISTS ter_idtematuwydarzenia integer,
-    ADD COLUMN IF NOT EXISTS ter_idjezyka integer, ADD COLUMN IF NOT EXISTS ter_idcennika integer,
-    ADD COLUMN IF NOT EXISTS ter_od timestamp, ADD COLUMN IF NOT EXISTS ter_do timestamp, ADD COLUMN IF NOT EXISTS ter_status integer,
-    ADD COLUMN IF NOT EXISTS ter_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS ter_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_terminyiloscibiletow (til_id serial PRIMARY KEY);
-ALTER TABLE t_terminyiloscibiletow ADD COLUMN IF NOT EXISTS til_idterminu integer,
-    ADD COLUMN IF NOT EXISTS til_bilety_zarezerwowano integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_bilety_sprzedano integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS til_bilety_sprawdzono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_bilety_niewykupiono integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS til_bilety_zamowiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_zarezerwowano integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS til_karnety_sprzedano integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_sprawdzono integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS til_karnety_niewykupiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_zamowiono integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_terminyorganizatorzy (tor_id serial PRIMARY KEY);
-ALTER TABLE t_terminyorganizatorzy ADD COLUMN IF NOT EXISTS tor_idterminu integer, ADD COLUMN IF NOT EXISTS tor_idorganizatora integer;
--- dictionaries (slo_kartoteki: the record kinds they tag) and their values
-CREATE TABLE IF NOT EXISTS t_slowniki (slo_id serial PRIMARY KEY);
-ALTER TABLE t_slowniki ADD COLUMN IF NOT EXISTS slo_nazwa varchar, ADD COLUMN IF NOT EXISTS slo_kartoteki integer[] NOT NULL DEFAULT '{}',
-    ADD COLUMN IF NOT EXISTS slo_multiple boolean NOT NULL DEFAULT false;
-CREATE TABLE IF NOT EXISTS t_slownikiwartosci (slw_id serial PRIMARY KEY);
-ALTER TABLE t_slownikiwartosci ADD COLUMN IF NOT EXISTS slw_idslownika integer, ADD COLUMN IF NOT EXISTS slw_wartosc varchar,
-    ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta varchar, ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta_tlumaczenia text,
-    ADD COLUMN IF NOT EXISTS slw_kolejnosc integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_pracownicyzlecenia (pzl_id serial PRIMARY KEY);
-ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_idterminu integer, ADD COLUMN IF NOT EXISTS pzl_idpracownika integer,
-    ADD COLUMN IF NOT EXISTS pzl_usuniety boolean NOT NULL DEFAULT false;
-
--- Price lists, tickets, passes, seats, bookings
-CREATE TABLE IF NOT EXISTS t_cenniki (cen_id serial PRIMARY KEY);
-ALTER TABLE t_cenniki ADD COLUMN IF NOT EXISTS cen_nazwa varchar, ADD COLUMN IF NOT EXISTS cen_usuniety boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS cen_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS cen_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_biletykategorie (bka_id serial PRIMARY KEY);
-ALTER TABLE t_biletykategorie ADD COLUMN IF NOT EXISTS bka_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_biletygrupy (bgr_id serial PRIMARY KEY);
-ALTER TABLE t_biletygrupy ADD COLUMN IF NOT EXISTS bgr_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_cennikipozycje (cpo_id serial PRIMARY KEY);
-ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_idcennika integer, ADD COLUMN IF NOT EXISTS cpo_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS cpo_nazwa varchar, ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS cpo_idstawkivat integer, ADD COLUMN IF NOT EXISTS cpo_kolejnosc integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS cpo_usunieta boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS cpo_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS cpo_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_cennikipozycjegrupybiletow (cpb_id serial PRIMARY KEY);
-ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_idpozycjicennika integer,
-    ADD COLUMN IF NOT EXISTS cpb_idgrupybiletow integer, ADD COLUMN IF NOT EXISTS cpb_wartosc numeric;
-CREATE TABLE IF NOT EXISTS t_sektory (sek_id serial PRIMARY KEY);
-ALTER TABLE t_sektory ADD COLUMN IF NOT EXISTS sek_nazwa varchar, ADD COLUMN IF NOT EXISTS sek_kolejnosc integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_grupymiejsc (gmi_id serial PRIMARY KEY);
-ALTER TABLE t_grupymiejsc ADD COLUMN IF NOT EXISTS gmi_nazwa varchar, ADD COLUMN IF NOT EXISTS gmi_idobiektu integer,
-    ADD COLUMN IF NOT EXISTS gmi_kolejnosc integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_miejsca (mie_id serial PRIMARY KEY);
-ALTER TABLE t_miejsca ADD COLUMN IF NOT EXISTS mie_idsektora integer, ADD COLUMN IF NOT EXISTS mie_idgrupymiejsc integer,
-    ADD COLUMN IF NOT EXISTS mie_rzad integer, ADD COLUMN IF NOT EXISTS mie_miejsce integer,
-    ADD COLUMN IF NOT EXISTS mie_rzadetykieta varchar, ADD COLUMN IF NOT EXISTS mie_etykieta varchar;
-CREATE TABLE IF NOT EXISTS t_rezerwacjekategorie (rek_id serial PRIMARY KEY);
-ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nazwa varchar;
--- rez_zarezerwowano .. rez_zamowiono: the booking's tickets per status (kept by a trigger on t_bilety)
-CREATE TABLE IF NOT EXISTS t_rezerwacje (rez_id serial PRIMARY KEY);
-ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_idterminu integer, ADD COLUMN IF NOT EXISTS rez_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS rez_idjezykakontaktu integer, ADD COLUMN IF NOT EXISTS rez_idpracownika integer,
-    ADD COLUMN IF NOT EXISTS rez_idodbiorcy integer, ADD COLUMN IF NOT EXISTS rez_idklientarezerwujacego integer,
-    ADD COLUMN IF NOT EXISTS rez_idnabywcy integer, ADD COLUMN IF NOT EXISTS rez_idplatnika integer,
-    ADD COLUMN IF NOT EXISTS rez_datawprowadzenia timestamp DEFAULT now(), ADD COLUMN IF NOT EXISTS rez_datautworzenia timestamp DEFAULT now(),
-    ADD COLUMN IF NOT EXISTS rez_anulowana timestamp, ADD COLUMN IF NOT EXISTS rez_osobakontaktowa varchar, ADD COLUMN IF NOT EXISTS rez_uwagi text,
-    ADD COLUMN IF NOT EXISTS rez_zarezerwowano integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_sprzedano integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS rez_sprawdzono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_zwrocono_kasa integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS rez_zwrocono_rezerwacja integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_niewykupiono integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS rez_zamowiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_karnety (kar_id serial PRIMARY KEY);
-ALTER TABLE t_karnety ADD COLUMN IF NOT EXISTS kar_identyfikator integer, ADD COLUMN IF NOT EXISTS kar_idpozycjicennika integer,
-    ADD COLUMN IF NOT EXISTS kar_iddanychuczestnika integer, ADD COLUMN IF NOT EXISTS kar_idklientarezerwujacego integer,
-    ADD COLUMN IF NOT EXISTS kar_idodbiorcy integer, ADD COLUMN IF NOT EXISTS kar_status integer,
-    ADD COLUMN IF NOT EXISTS kar_waznyod timestamp, ADD COLUMN IF NOT EXISTS kar_waznydo timestamp;
--- bil_status: 0 booked, 1 sold, 2 checked, 3 returned to the till, 4 returned to the booking,
--- 5 not bought out, 6 ordered, 7 blocked, 8 cancelled, 9 settled
-CREATE TABLE IF NOT EXISTS t_bilety (bil_id serial PRIMARY KEY);
-ALTER TABLE t_bilety ADD COLUMN IF NOT EXISTS bil_identyfikator integer, ADD COLUMN IF NOT EXISTS bil_status integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS bil_idterminu integer, ADD COLUMN IF NOT EXISTS bil_idrezerwacji integer, ADD COLUMN IF NOT EXISTS bil_idkarnetu integer,
-    ADD COLUMN IF NOT EXISTS bil_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS bil_idpozycjidokumentu integer,
-    ADD COLUMN IF NOT EXISTS bil_iddanychuczestnika integer, ADD COLUMN IF NOT EXISTS bil_idmiejsca integer,
-    ADD COLUMN IF NOT EXISTS bil_idgrupymiejsc integer, ADD COLUMN IF NOT EXISTS bil_datautworzenia timestamp DEFAULT now(),
-    ADD COLUMN IF NOT EXISTS bil_datamodyfikacji timestamp;
-
-CREATE OR REPLACE FUNCTION f_rezerwacje_przelicz(p_idrezerwacji integer) RETURNS void AS $$
-BEGIN
-    UPDATE t_rezerwacje SET
-        rez_zarezerwowano = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 0),
-        rez_sprzedano = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 1),
-        rez_sprawdzono = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 2),
-        rez_zwrocono_kasa = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 3),
-        rez_zwrocono_rezerwacja = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 4),
-        rez_niewykupiono = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 5),
-        rez_zamowiono = (SELECT COUNT(*) FROM t_bilety WHERE bil_idrezerwacji = rez_id AND bil_status = 6)
-    WHERE rez_id = p_idrezerwacji;
-END; $$ LANGUAGE plpgsql;
-
-CREATE OR REPLACE FUNCTION f_bilety_rezerwacja() RETURNS trigger AS $$
-BEGIN
-    IF TG_OP <> 'DELETE' AND NEW.bil_idrezerwacji IS NOT NULL THEN
-        PERFORM f_rezerwacje_przelicz(NEW.bil_idrezerwacji);
-    END IF;
-    IF TG_OP <> 'INSERT' AND OLD.bil_idrezerwacji IS NOT NULL THEN
-        PERFORM f_rezerwacje_przelicz(OLD.bil_idrezerwacji);
-    END IF;
-    RETURN NULL;
-END; $$ LANGUAGE plpgsql;
-
-CREATE OR REPLACE TRIGGER tr_bilety_rezerwacja AFTER INSERT OR UPDATE OR DELETE ON t_bilety
-    FOR EACH ROW EXECUTE FUNCTION f_bilety_rezerwacja();
-
--- Barcode of a ticket (typ 1) or pass (typ 2): type digit, id on 9 digits, identifier
-CREATE OR REPLACE FUNCTION f_kodkreskowy(p_typ integer, p_id integer, p_identyfikator integer) RETURNS varchar AS $$
-    SELECT p_typ::text || lpad(p_id::text, 9, '0') || COALESCE(p_identyfikator::text, '');
-$$ LANGUAGE sql IMMUTABLE;
-
-CREATE OR REPLACE FUNCTION f_getstring_statusbiletu(p_status integer) RETURNS varchar AS $$
-    SELECT CASE p_status WHEN 0 THEN 'Zarezerwowany' WHEN 1 THEN 'Sprzedany' WHEN 2 THEN 'Sprawdzony'
-        WHEN 3 THEN 'Zwrócony do kasy' WHEN 4 THEN 'Zwrócony do rezerwacji' WHEN 5 THEN 'Niewykupiony'
-        WHEN 6 THEN 'Zamówiony' WHEN 7 THEN 'Zablokowany' WHEN 8 THEN 'Anulowany' WHEN 9 THEN 'Rozliczony' ELSE '-' END::varchar;
-$$ LANGUAGE sql IMMUTABLE;
-
--- Returns listing: one row per line of each return (correction) document made in the period,
--- with the document it corrects. A return is a document of one of p_typyzwrotu whose
--- dok_iddokumentypoprzednie holds the original (of one of p_typyoryginalu). Null filters keep all.
-CREATE OR REPLACE FUNCTION fr_zwroty_pozycje(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_formyplatnosci integer[], p_typyzwrotow integer[], p_typyoryginalu integer[], p_typyzwrotu integer[])
-RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, oryginal_datawystawienia timestamp, datagodzina_sprzedazy timestamp,
-    id_zwrotu integer, numer_zwrotu varchar, datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar,
-    forma_platnosci_zwrotu varchar, wartosc numeric, wartosc_netto numeric, wartosc_vat numeric, bilans numeric, komentarz text,
-    pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, voucher_id integer) AS $$
-    SELECT o.dok_id, o.dok_numerpelny, o.dok_datawystawienia, COALESCE(o.dok_datasprzedazy, o.dok_datautworzenia),
-           z.dok_id, z.dok_numerpelny, z.dok_datautworzenia, (COALESCE(pra_imie, '') || ' ' || COALESCE(pra_nazwisko, ''))::varchar,
-           stn_nazwa, dof_nazwa, z.dok_wartoscbrutto, z.dok_wartoscnetto, z.dok_wartoscvat, z.dok_bilans, z.dok_komentarz,
-           zp.dop_nazwa,
-           (SELECT SUM(op.dop_ilosc) FROM t_dokumentypozycje op WHERE op.dop_iddokumentu = o.dok_id AND op.dop_nazwa = zp.dop_nazwa),
-           ABS(zp.dop_ilosc), zp.dop_idbonu
-    FROM t_dokumenty z
-    INNER JOIN t_dokumenty o ON o.dok_id = ANY (z.dok_iddokumentypoprzednie) AND o.dok_id <> z.dok_id
-    LEFT JOIN t_dokumentypozycje zp ON zp.dop_iddokumentu = z.dok_id
-    LEFT JOIN t_pracownicy ON z.dok_idpracownika = pra_id
-    LEFT JOIN t_stanowiska ON z.dok_idstanowiska = stn_id
-    LEFT JOIN t_dokumentyformyplatnosci ON z.dok_idformyplatnosci = dof_id
-    WHERE z.dok_idtypudokumentu = ANY (p_typyzwrotu) AND o.dok_idtypudokumentu = ANY (p_typyoryginalu)
-      AND COALESCE(z.dok_anulowany, false) = false
-      AND (p_od IS NULL OR date(z.dok_datautworzenia) >= p_od) AND (p_do IS NULL OR date(z.dok_datautworzenia) <= p_do)
-      AND (p_pracownicy IS NULL OR z.dok_idpracownika = ANY (p_pracownicy))
-      AND (p_stanowiska IS NULL OR z.dok_idstanowiska = ANY (p_stanowiska))
-      AND (p_formyplatnosci IS NULL OR z.dok_idformyplatnosci = ANY (p_formyplatnosci))
-      AND (p_typyzwrotow IS NULL OR z.dok_idtypuzwrotu = ANY (p_typyzwrotow))
-    ORDER BY z.dok_datautworzenia, z.dok_id, zp.dop_id;
-$$ LANGUAGE sql STABLE;
-
--- receipts (1) returned by receipt corrections (20)
-CREATE OR REPLACE FUNCTION fr_zwroty_paragony(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_formyplatnosci integer[], p_typyzwrotow integer[])
-RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, datagodzina_sprzedazy timestamp, id_zwrotu integer, numer_zwrotu varchar,
-    datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, wartosc numeric,
-    wartosc_netto numeric, wartosc_vat numeric, bilans numeric, komentarz text, pozycja varchar, ilosc_na_oryginale numeric,
-    ilosc_zwroconych numeric) AS $$
-    SELECT id_oryginalu, numer_oryginalu, datagodzina_sprzedazy, id_zwrotu, numer_zwrotu, datagodzina_zwrotu, pracownik, stanowisko,
-           forma_platnosci_zwrotu, wartosc, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
-    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[1], ARRAY[20]);
-$$ LANGUAGE sql STABLE;
-
--- VAT invoices (2) corrected by correcting invoices (3)
-CREATE OR REPLACE FUNCTION fr_zwroty_faktury(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_formyplatnosci integer[], p_typyzwrotow integer[])
-RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar, faktura_datawystawienia timestamp,
-    datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, netto numeric, vat numeric,
-    bilans numeric, komentarz text, pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric) AS $$
-    SELECT id_zwrotu, numer_zwrotu, numer_oryginalu, oryginal_datawystawienia, datagodzina_zwrotu, pracownik, stanowisko,
-           forma_platnosci_zwrotu, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
-    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[2], ARRAY[3]);
-$$ LANGUAGE sql STABLE;
-
--- free tickets issued (5) and returned (14)
-CREATE OR REPLACE FUNCTION fr_zwroty_bezplatnych(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_typyzwrotow integer[])
-RETURNS TABLE (id_zwrotu integer, numer_zwrotu varchar, datagodzina_zwrotu timestamp, numer_oryginalu varchar,
-    oryginal_datawystawienia timestamp, pracownik varchar, stanowisko varchar, pozycja varchar, ilosc_zwroconych numeric) AS $$
-    SELECT id_zwrotu, numer_zwrotu, datagodzina_zwrotu, numer_oryginalu, oryginal_datawystawienia, pracownik, stanowisko, pozycja,
-           ilosc_zwroconych
-    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, NULL, p_typyzwrotow, ARRAY[5], ARRAY[14]);
-$$ LANGUAGE sql STABLE;
-
--- voucher redemptions (18) and their corrections (19)
-CREATE OR REPLACE FUNCTION fr_zwroty_rv(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[], p_typyzwrotow integer[])
-RETURNS TABLE (krv_id integer, krv_numer varchar, krv_datagodzina timestamp, rv_numer varchar, rv_datawystawienia timestamp,
-    voucher_id integer, pracownik varchar, stanowisko varchar, bilans numeric, komentarz text, pozycja varchar) AS $$
-    SELECT id_zwrotu, numer_zwrotu, datagodzina_zwrotu, numer_oryginalu, oryginal_datawystawienia, voucher_id, pracownik, stanowisko,
-           bilans, komentarz, pozycja
-    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, NULL, p_typyzwrotow, ARRAY[18], ARRAY[19]);
-$$ LANGUAGE sql STABLE;
-
--- goods issues (10) and the issue documents correcting them (10, 21)
-CREATE OR REPLACE FUNCTION fr_zwroty_wz(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[], p_typyzwrotow integer[])
-RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_wz varchar, wz_datawystawienia timestamp, datagodzina_zwrotu timestamp,
-    pracownik varchar, stanowisko varchar, netto numeric, vat numeric, bilans numeric, komentarz text, pozycja varchar,
-    ilosc_na_oryginale numeric, ilosc_zwroconych numeric) AS $$
-    SELECT id_zwrotu, numer_zwrotu, numer_oryginalu, oryginal_datawystawienia, datagodzina_zwrotu, pracownik, stanowisko,
-           wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
-    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, NULL, p_typyzwrotow, ARRAY[10], ARRAY[10, 21]);
-$$ LANGUAGE sql STABLE;
-
--- accounting notes (28) and their corrections (29)
-CREATE OR REPLACE FUNCTION fr_zwroty_noty(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_formyplatnosci integer[], p_typyzwrotow integer[])
-RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar, faktura_datawystawienia timestamp,
-    datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar, bilans numeric, komentarz text, pozycja varchar,
-    ilosc_na_oryginale numeric, ilosc_zwroconych numeric) AS $$
-    SELECT id_zwrotu, numer_zwrotu, numer_oryginalu, oryginal_datawystawienia, datagodzina_zwrotu, pracownik, stanowisko, bilans,
-           komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
-    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[28], ARRAY[29]);
 CREATE TABLE IF NOT EXISTS t_obiekty (obi_id serial PRIMARY KEY);
 ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_archiwum boolean,
     ADD COLUMN IF NOT EXISTS obi_idwizualizacji integer, ADD COLUMN IF NOT EXISTS obi_iloscwizualizacji integer,

@@ -99,19 +99,13 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_klasa, rap_wydruk, rap_kolejn
     ('Sprzedaż', 'Karnety - liczba', 'Wlasne.Karnety.Karnety', 'Raport_WlasnyXR', 54),
     ('Sprzedaż', 'Sprzedaz Bilety', 'Wlasne.Sprzedaz.SprzedazBiletyWlasny', 'Raport_WlasnyXR', 55)
     ) AS r(grupa, nazwa, klasa, wydruk, kolejnosc) JOIN t_raportygrupy ON rag_nazwa = r.grupa;
+
 -- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
 -- Document types (fixed ids the program and the report functions use).
 INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
     (1, 'Paragon', 'PA'), (2, 'Faktura VAT', 'FV'), (3, 'Faktura korygująca', 'FK'), (4, 'Zamówienie', 'ZAM'),
     (5, 'Wydanie biletów bezpłatnych', 'WBB'), (6, 'Korekta biletów bezpłatnych', 'KBB'), (7, 'Wpłata kasjera', 'KP'),
     (8, 'Wypłata kasjera', 'KW'), (9, 'Przyjęcie zewnętrzne', 'PZ'), (10, 'Wydanie zewnętrzne', 'WZ'), (11, 'Przesunięcie międzymagazynowe', 'MM'),
--- ===== reports: 12 (listings and goods) =====
--- Document types and payment forms as the program's enums number them, a default return type,
--- stock ageing bands, and the listings and goods reports in the report list.
-INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
-    (1, 'Paragon', 'PA'), (2, 'Faktura VAT', 'FV'), (3, 'Faktura korygująca', 'FK'), (4, 'Zamówienie', 'ZAM'),
-    (5, 'Wydanie biletów bezpłatnych', 'WBB'), (6, 'Korekta biletów bezpłatnych', 'KBB'), (7, 'Wpłata kasjera', 'KP'),
-    (8, 'Wypłata kasjera', 'KW'), (9, 'Przyjęcie zewnętrzne', 'PZ'), (10, 'Wydanie zewnętrzne', 'WZ'), (11, 'Przesunięcie', 'MM'),
     (14, 'Zwrot bezpłatnych', 'ZB'), (15, 'Rozchód wewnętrzny', 'RW'), (16, 'Przychód wewnętrzny', 'PW'),
     (17, 'Faktura VAT zaliczka', 'FZ'), (18, 'Realizacja voucherów', 'RV'), (19, 'Korekta realizacji voucherów', 'KRV'),
     (20, 'Korekta paragonu', 'KPA'), (21, 'Korekta DW', 'KDW'), (22, 'Deklaracja darowizny', 'DD'),
@@ -142,6 +136,22 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, 
         ('Inne', 'Rejestr VAT', 'Rejestr sprzedaży VAT: faktury, zwroty paragonów i sprzedaż detaliczna wg stawek', 'Inne.RejestrVAT', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 2),
         ('Inne', 'Rejestr VAT (wg funkcji bazy)', 'Rejestr sprzedaży VAT wyliczany przez bazę danych', 'Inne.RejestrVAT2', 'RejestrVAT.RejestrVATXR', '{rejestrvat_typdaty,okres}', 3)
     ) r (grupa, nazwa, opis, klasa, wydruk, filtry, kolejnosc)
+    INNER JOIN t_raportygrupy ON rag_nazwa = r.grupa
+    WHERE NOT EXISTS (SELECT 1 FROM t_raporty WHERE rap_klasa = r.klasa);
+
+-- ===== reports: 12 (listings and goods) =====
+-- Document types and payment forms as the program's enums number them, a default return type,
+-- stock ageing bands, and the listings and goods reports in the report list.
+INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
+    (1, 'Paragon', 'PA'), (2, 'Faktura VAT', 'FV'), (3, 'Faktura korygująca', 'FK'), (4, 'Zamówienie', 'ZAM'),
+    (5, 'Wydanie biletów bezpłatnych', 'WBB'), (6, 'Korekta biletów bezpłatnych', 'KBB'), (7, 'Wpłata kasjera', 'KP'),
+    (8, 'Wypłata kasjera', 'KW'), (9, 'Przyjęcie zewnętrzne', 'PZ'), (10, 'Wydanie zewnętrzne', 'WZ'), (11, 'Przesunięcie', 'MM'),
+    (14, 'Zwrot bezpłatnych', 'ZB'), (15, 'Rozchód wewnętrzny', 'RW'), (16, 'Przychód wewnętrzny', 'PW'),
+    (17, 'Faktura VAT zaliczka', 'FZ'), (18, 'Realizacja voucherów', 'RV'), (19, 'Korekta realizacji voucherów', 'KRV'),
+    (20, 'Korekta paragonu', 'KPA'), (21, 'Korekta DW', 'KDW'), (22, 'Deklaracja darowizny', 'DD'),
+    (23, 'Obrót środków pieniężnych', 'OSP'), (24, 'Rachunek', 'RA'), (25, 'Realizacja bonu SPV', 'RSPV'),
+    (26, 'Korekta realizacji bonu SPV', 'KRSPV'), (27, 'Dowód wydania', 'DW'), (28, 'Nota księgowa', 'NK'),
+    (29, 'Korekta noty księgowej', 'KNK')
     ON CONFLICT DO NOTHING;
 SELECT setval(pg_get_serial_sequence('t_dokumentytypy', 'dot_id'), (SELECT MAX(dot_id) FROM t_dokumentytypy));
 INSERT INTO t_dokumentyformyplatnosci (dof_id, dof_nazwa, dof_czygotowka) VALUES
@@ -185,6 +195,7 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, 
     ) r(grupa, nazwa, opis, klasa, wydruk, kolejnosc)
     INNER JOIN t_raportygrupy ON rag_nazwa = r.grupa
     WHERE NOT EXISTS (SELECT 1 FROM t_raporty WHERE rap_klasa = r.klasa);
+
 -- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
 -- Groups are found by name (another block may hold the same group); rap_klasa is relative to
 -- AlraRel.iKSORIS.Raporty.Raporty.Klasy., rap_wydruk to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.

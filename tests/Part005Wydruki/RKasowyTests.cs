@@ -43,9 +43,9 @@ namespace Tests.Part005Wydruki
                         INSERT INTO t_pracownicy (pra_symbol, pra_imie, pra_nazwisko, pra_login, pra_aktywny, pra_idautoryzacji)
                             VALUES ('DRU', 'Drugi', 'Kasjer', 'drugi', 1, 1);
                         INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
-                            (1, 'Paragon', 'PA'), (2, 'Faktura VAT', 'FV'), (7, 'Wpłata kasjera', 'KP');
-                        INSERT INTO t_dokumentyformyplatnosci (dof_id, dof_nazwa, dof_gotowka) VALUES
-                            (1, 'Gotówka', true), (2, 'Karta', false);
+                            (1, 'Paragon', 'PA'), (2, 'Faktura VAT', 'FV'), (7, 'Wpłata kasjera', 'KP') ON CONFLICT DO NOTHING;
+                        INSERT INTO t_dokumentyformyplatnosci (dof_id, dof_nazwa, dof_czygotowka) VALUES
+                            (1, 'Gotówka', true), (2, 'Karta', false) ON CONFLICT DO NOTHING;
                         INSERT INTO t_dokumenty (dok_idtypudokumentu, dok_idformyplatnosci, dok_idstanowiska, dok_idpracownika,
                                 dok_numerpelny, dok_datawystawienia, dok_wartoscbrutto, dok_bilans) VALUES
                             (1, 1, 1, 1, 'PA/1/03/2024', '2024-03-06', 40.00, 40.00),
