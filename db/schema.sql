@@ -464,6 +464,7 @@ CREATE TABLE t_kontrahenci (
     kon_datautworzenia timestamp NOT NULL DEFAULT now(),
     kon_datamodyfikacji timestamp
 );
+ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp;
 
 -- domain: t_kontrahencidane
 -- Versions of a contractor's data (documents keep the id of the version they were issued with);
@@ -488,7 +489,6 @@ CREATE TABLE t_kontrahencidane (
     kod_kmiejscowosc varchar,
     kod_kidkraju integer REFERENCES t_kraje (kra_id)
 );
-
 -- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
 -- Tables, views and functions read by the reports Kasa/Automat, Kasa/Fiskalny, Kasa/Kasowy (005 RKasowy),
 -- Kina/Dystrybutorzy, Kina/PISF, Kina/ZAIKS, Inne/Prowizje, Inne/RejestrVAT, Inne/RejestrVAT2,
@@ -1126,7 +1126,7 @@ $$ LANGUAGE sql STABLE;
 -- only if it is missing, then gets the columns these reports read.
 
 -- VAT rates (sta_wartosc in percent), goods and their dictionaries
-CREATE TABLE IF NOT EXISTS t_stawkivat (sta_id serial PRIMARY KEY);
+
 ALTER TABLE t_stawkivat ADD COLUMN IF NOT EXISTS sta_nazwa varchar, ADD COLUMN IF NOT EXISTS sta_wartosc numeric NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS sta_ptu varchar, ADD COLUMN IF NOT EXISTS sta_zwolniona boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS sta_idzewnetrzne varchar;
@@ -1240,7 +1240,7 @@ CREATE OR REPLACE FUNCTION f_cena_wylicz_vat(p_cena numeric, p_ilosc numeric, p_
 $$ LANGUAGE sql IMMUTABLE;
 
 -- Countries, postal codes, contractors (kon) and their versioned data (kod)
-CREATE TABLE IF NOT EXISTS t_kraje (kra_id serial PRIMARY KEY);
+
 ALTER TABLE t_kraje ADD COLUMN IF NOT EXISTS kra_nazwa varchar, ADD COLUMN IF NOT EXISTS kra_idzewnetrzne varchar,
     ADD COLUMN IF NOT EXISTS kra_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS kra_domyslny boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS kra_maskakodupocztowego varchar, ADD COLUMN IF NOT EXISTS kra_nip_regex varchar;
@@ -1248,13 +1248,13 @@ CREATE TABLE IF NOT EXISTS t_kodypocztowe (kpo_id serial PRIMARY KEY);
 ALTER TABLE t_kodypocztowe ADD COLUMN IF NOT EXISTS kpo_idkraju integer, ADD COLUMN IF NOT EXISTS kpo_kod varchar,
     ADD COLUMN IF NOT EXISTS kpo_wojewodztwo varchar, ADD COLUMN IF NOT EXISTS kpo_powiat varchar, ADD COLUMN IF NOT EXISTS kpo_gmina varchar,
     ADD COLUMN IF NOT EXISTS kpo_miejscowosc varchar, ADD COLUMN IF NOT EXISTS kpo_ulica varchar;
-CREATE TABLE IF NOT EXISTS t_kontrahencikategorie (kok_id serial PRIMARY KEY);
+
 ALTER TABLE t_kontrahencikategorie ADD COLUMN IF NOT EXISTS kok_nazwa varchar, ADD COLUMN IF NOT EXISTS kok_symbol varchar,
     ADD COLUMN IF NOT EXISTS kok_domyslna boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS kok_datautworzenia timestamp DEFAULT now(),
     ADD COLUMN IF NOT EXISTS kok_datamodyfikacji timestamp;
 CREATE TABLE IF NOT EXISTS t_kontrahencisposobydodania (ksd_id serial PRIMARY KEY);
 ALTER TABLE t_kontrahencisposobydodania ADD COLUMN IF NOT EXISTS ksd_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_kontrahenci (kon_id serial PRIMARY KEY);
+
 ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_iddanych integer, ADD COLUMN IF NOT EXISTS kon_idkategorii integer,
     ADD COLUMN IF NOT EXISTS kon_symbol varchar, ADD COLUMN IF NOT EXISTS kon_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kon_login varchar,
     ADD COLUMN IF NOT EXISTS kon_email varchar, ADD COLUMN IF NOT EXISTS kon_telefon varchar, ADD COLUMN IF NOT EXISTS kon_telefonkomorkowy varchar,
@@ -1265,15 +1265,12 @@ ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_iddanych integer, ADD COL
     ADD COLUMN IF NOT EXISTS kon_datamodyfikacji timestamp, ADD COLUMN IF NOT EXISTS kon_usuniety boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS kon_zapomniany timestamp, ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp,
     ADD COLUMN IF NOT EXISTS kon_ukryty timestamp;
-CREATE TABLE IF NOT EXISTS t_kontrahencidane (kod_id serial PRIMARY KEY);
+
 ALTER TABLE t_kontrahencidane ADD COLUMN IF NOT EXISTS kod_idkontrahenta integer, ADD COLUMN IF NOT EXISTS kod_nazwa varchar,
     ADD COLUMN IF NOT EXISTS kod_imie varchar, ADD COLUMN IF NOT EXISTS kod_nazwisko varchar, ADD COLUMN IF NOT EXISTS kod_adres varchar,
     ADD COLUMN IF NOT EXISTS kod_kod varchar, ADD COLUMN IF NOT EXISTS kod_miejscowosc varchar, ADD COLUMN IF NOT EXISTS kod_idkraju integer,
     ADD COLUMN IF NOT EXISTS kod_nip varchar, ADD COLUMN IF NOT EXISTS kod_pesel varchar;
-CREATE OR REPLACE VIEW v_kontrahenci AS
-    SELECT kon_id, kon_idkategorii, kon_email, kon_telefon, kon_usuniety, kod_id, kod_nazwa, kod_imie, kod_nazwisko, kod_adres, kod_kod,
-           kod_miejscowosc, kod_idkraju, kod_nip
-    FROM t_kontrahenci LEFT JOIN t_kontrahencidane ON kon_iddanych = kod_id;
+
 CREATE TABLE IF NOT EXISTS t_adresydostaw (ado_id serial PRIMARY KEY);
 ALTER TABLE t_adresydostaw ADD COLUMN IF NOT EXISTS ado_idkontrahenta integer, ADD COLUMN IF NOT EXISTS ado_imie varchar,
     ADD COLUMN IF NOT EXISTS ado_nazwisko varchar, ADD COLUMN IF NOT EXISTS ado_nazwafirmy varchar, ADD COLUMN IF NOT EXISTS ado_adres varchar,
@@ -1281,20 +1278,350 @@ ALTER TABLE t_adresydostaw ADD COLUMN IF NOT EXISTS ado_idkontrahenta integer, A
     ADD COLUMN IF NOT EXISTS ado_telefon varchar, ADD COLUMN IF NOT EXISTS ado_email varchar, ADD COLUMN IF NOT EXISTS ado_uwagi text;
 
 -- Documents: types, subtypes, payment forms, categories and the lookups the document join reads
-CREATE TABLE IF NOT EXISTS t_dokumentytypy (dot_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentytypy ADD COLUMN IF NOT EXISTS dot_nazwa varchar, ADD COLUMN IF NOT EXISTS dot_skrot varchar,
     ADD COLUMN IF NOT EXISTS dot_edokumenty integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dot_idzewnetrzne varchar;
-CREATE TABLE IF NOT EXISTS t_dokumentypodtypy (dpt_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentypodtypy ADD COLUMN IF NOT EXISTS dpt_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS dpt_nazwa varchar,
     ADD COLUMN IF NOT EXISTS dpt_skrot varchar, ADD COLUMN IF NOT EXISTS dpt_nazwanadokumencie varchar;
-CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (dof_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_nazwa varchar, ADD COLUMN IF NOT EXISTS dof_nazwanadokumencie varchar,
     ADD COLUMN IF NOT EXISTS dof_nazwanaparagonie varchar, ADD COLUMN IF NOT EXISTS dof_czygotowka boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS dof_wybieralna boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS dof_systemowa boolean NOT NULL DEFAULT false;
 CREATE TABLE IF NOT EXISTS t_dokumentykategorie (dka_id serial PRIMARY KEY);
 ALTER TABLE t_dokumentykategorie ADD COLUMN IF NOT EXISTS dka_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_kasy (kas_id serial PRIMARY KEY);
+
 ALTER TABLE t_kasy ADD COLUMN IF NOT EXISTS kas_nazwa varchar, ADD COLUMN IF NOT EXISTS kas_stankoncowy numeric;
+-- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
+-- Tables, view and functions the own reports read (report SQL, standard joins, grouping fields,
+-- filter templates) with the columns that SQL and the domain objects behind the filters use.
+-- Each table is made with its key only if missing, then gets the columns, so the block loads
+-- whatever other blocks made first.
+CREATE TABLE IF NOT EXISTS t_bilety (bil_id serial PRIMARY KEY);
+ALTER TABLE t_bilety ADD COLUMN IF NOT EXISTS bil_datamodyfikacji timestamp,
+    ADD COLUMN IF NOT EXISTS bil_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS bil_idbiletuzbiorczego integer,
+    ADD COLUMN IF NOT EXISTS bil_idcyklu integer, ADD COLUMN IF NOT EXISTS bil_iddanychuczestnika integer,
+    ADD COLUMN IF NOT EXISTS bil_identyfikator varchar, ADD COLUMN IF NOT EXISTS bil_idgrupymiejsc integer,
+    ADD COLUMN IF NOT EXISTS bil_idkarnetu integer, ADD COLUMN IF NOT EXISTS bil_idkartyklienta integer,
+    ADD COLUMN IF NOT EXISTS bil_idkartyrabatowej integer, ADD COLUMN IF NOT EXISTS bil_idkodurabatowego integer,
+    ADD COLUMN IF NOT EXISTS bil_idmiejsca integer, ADD COLUMN IF NOT EXISTS bil_idpozycjicennika integer,
+    ADD COLUMN IF NOT EXISTS bil_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS bil_idrezerwacji integer,
+    ADD COLUMN IF NOT EXISTS bil_idterminu integer, ADD COLUMN IF NOT EXISTS bil_status smallint;
+CREATE TABLE IF NOT EXISTS t_biletygrupy (bgr_id serial PRIMARY KEY);
+ALTER TABLE t_biletygrupy ADD COLUMN IF NOT EXISTS bgr_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_biletykategorie (bka_id serial PRIMARY KEY);
+ALTER TABLE t_biletykategorie ADD COLUMN IF NOT EXISTS bka_nazwa varchar;
+CREATE TABLE IF NOT EXISTS t_biletykontrola (bik_id serial PRIMARY KEY);
+ALTER TABLE t_biletykontrola ADD COLUMN IF NOT EXISTS bik_datasprawdzenia timestamp,
+    ADD COLUMN IF NOT EXISTS bik_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS bik_idbiletu integer,
+    ADD COLUMN IF NOT EXISTS bik_idkarnetu integer, ADD COLUMN IF NOT EXISTS bik_idpracownika integer,
+    ADD COLUMN IF NOT EXISTS bik_idprzepustki integer, ADD COLUMN IF NOT EXISTS bik_idpunktukontroli integer,
+    ADD COLUMN IF NOT EXISTS bik_idstanowiska integer, ADD COLUMN IF NOT EXISTS bik_idstrefy integer,
+    ADD COLUMN IF NOT EXISTS bik_kodkreskowy varchar, ADD COLUMN IF NOT EXISTS bik_komunikat varchar,
+    ADD COLUMN IF NOT EXISTS bik_offline boolean, ADD COLUMN IF NOT EXISTS bik_poprawny boolean,
+    ADD COLUMN IF NOT EXISTS bik_punkty integer, ADD COLUMN IF NOT EXISTS bik_typwejscia smallint,
+    ADD COLUMN IF NOT EXISTS bik_uuid varchar;
+CREATE TABLE IF NOT EXISTS t_bony (bon_id serial PRIMARY KEY);
+ALTER TABLE t_bony ADD COLUMN IF NOT EXISTS bon_datawprowadzenia timestamp,
+    ADD COLUMN IF NOT EXISTS bon_idbiletu integer, ADD COLUMN IF NOT EXISTS bon_identyfikator varchar,
+    ADD COLUMN IF NOT EXISTS bon_idpakietuvoucherow integer, ADD COLUMN IF NOT EXISTS bon_idpozycjidokumentu integer,
+    ADD COLUMN IF NOT EXISTS bon_idserii integer, ADD COLUMN IF NOT EXISTS bon_idstawkivat integer,
+    ADD COLUMN IF NOT EXISTS bon_idtypu integer, ADD COLUMN IF NOT EXISTS bon_status integer,
+    ADD COLUMN IF NOT EXISTS bon_terminwaznoscido timestamp, ADD COLUMN IF NOT EXISTS bon_terminwaznosciod timestamp,
+    ADD COLUMN IF NOT EXISTS bon_wartoscbrutto numeric, ADD COLUMN IF NOT EXISTS bon_wartoscdowykorzystania numeric;
+
+ALTER TABLE t_bonyserie ADD COLUMN IF NOT EXISTS bos_aktualnaliczbabonow integer,
+    ADD COLUMN IF NOT EXISTS bos_aktywny boolean, ADD COLUMN IF NOT EXISTS bos_cenasprzedazybrutto numeric,
+    ADD COLUMN IF NOT EXISTS bos_idstawkivat integer, ADD COLUMN IF NOT EXISTS bos_idtypu integer,
+    ADD COLUMN IF NOT EXISTS bos_idwzorcawydruku integer, ADD COLUMN IF NOT EXISTS bos_idzewnetrzne varchar,
+    ADD COLUMN IF NOT EXISTS bos_kolejnosc integer, ADD COLUMN IF NOT EXISTS bos_maksliczbabonow integer,
+    ADD COLUMN IF NOT EXISTS bos_nazwa varchar, ADD COLUMN IF NOT EXISTS bos_nazwadlaklienta varchar,
+    ADD COLUMN IF NOT EXISTS bos_nazwanadokumencie varchar, ADD COLUMN IF NOT EXISTS bos_obliczaniewaznoscido integer,
+    ADD COLUMN IF NOT EXISTS bos_pakiet_typsprzedazy integer, ADD COLUMN IF NOT EXISTS bos_pakiet_typwydruku integer,
+    ADD COLUMN IF NOT EXISTS bos_pakiet_wykorzystaniejednorazowe boolean,
+    ADD COLUMN IF NOT EXISTS bos_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS bos_typydokumentowsprzedazy integer[],
+    ADD COLUMN IF NOT EXISTS bos_usunieta boolean, ADD COLUMN IF NOT EXISTS bos_wartoscbrutto numeric,
+    ADD COLUMN IF NOT EXISTS bos_wartoscislownikow jsonb, ADD COLUMN IF NOT EXISTS bos_wartoscsprzedazybrutto numeric,
+    ADD COLUMN IF NOT EXISTS bos_waznoscdodata timestamp, ADD COLUMN IF NOT EXISTS bos_waznoscdoliczbaminut integer,
+    ADD COLUMN IF NOT EXISTS bos_waznoscoddata timestamp;
+CREATE TABLE IF NOT EXISTS t_cenniki (cen_id serial PRIMARY KEY);
+ALTER TABLE t_cenniki ADD COLUMN IF NOT EXISTS cen_nazwa varchar, ADD COLUMN IF NOT EXISTS cen_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS cen_usuniety boolean, ADD COLUMN IF NOT EXISTS cen_wartoscislownikow jsonb;
+
+ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric,
+    ADD COLUMN IF NOT EXISTS cpo_cenadystrybutor numeric, ADD COLUMN IF NOT EXISTS cpo_idcennika integer,
+    ADD COLUMN IF NOT EXISTS cpo_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS cpo_idschematukodowaniatransponderowbiletu integer,
+    ADD COLUMN IF NOT EXISTS cpo_idstawkivat integer, ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletu integer,
+    ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletualternatywnego integer,
+    ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletuzbiorczego integer, ADD COLUMN IF NOT EXISTS cpo_idzewnetrzne varchar,
+    ADD COLUMN IF NOT EXISTS cpo_jezyki integer[], ADD COLUMN IF NOT EXISTS cpo_kartapiu integer,
+    ADD COLUMN IF NOT EXISTS cpo_kategoriezasilenspv integer[], ADD COLUMN IF NOT EXISTS cpo_kolejnosc integer,
+    ADD COLUMN IF NOT EXISTS cpo_nazwa varchar, ADD COLUMN IF NOT EXISTS cpo_nazwanabilecie varchar,
+    ADD COLUMN IF NOT EXISTS cpo_nazwanadokumencie varchar, ADD COLUMN IF NOT EXISTS cpo_opis varchar,
+    ADD COLUMN IF NOT EXISTS cpo_pkwiu varchar, ADD COLUMN IF NOT EXISTS cpo_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS cpo_rabaty integer[], ADD COLUMN IF NOT EXISTS cpo_tematywydarzen integer[],
+    ADD COLUMN IF NOT EXISTS cpo_typ integer[], ADD COLUMN IF NOT EXISTS cpo_uczestnicy integer,
+    ADD COLUMN IF NOT EXISTS cpo_usunieta boolean, ADD COLUMN IF NOT EXISTS cpo_uwaginadokumencie varchar,
+    ADD COLUMN IF NOT EXISTS cpo_voucheryopcja smallint, ADD COLUMN IF NOT EXISTS cpo_voucheryserie integer[],
+    ADD COLUMN IF NOT EXISTS cpo_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_cennikipozycjegrupybiletow ();
+ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_id serial;
+ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_idgrupybiletow integer,
+    ADD COLUMN IF NOT EXISTS cpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS cpb_wartosc numeric;
+CREATE TABLE IF NOT EXISTS t_cykle (cyk_id serial PRIMARY KEY);
+ALTER TABLE t_cykle ADD COLUMN IF NOT EXISTS cyk_datawprowadzenia timestamp,
+    ADD COLUMN IF NOT EXISTS cyk_depozyt numeric, ADD COLUMN IF NOT EXISTS cyk_idbiletu integer,
+    ADD COLUMN IF NOT EXISTS cyk_iddokumentu integer, ADD COLUMN IF NOT EXISTS cyk_idschematu integer,
+    ADD COLUMN IF NOT EXISTS cyk_idschematustref integer, ADD COLUMN IF NOT EXISTS cyk_idstanowiska integer,
+    ADD COLUMN IF NOT EXISTS cyk_idtranspondera integer, ADD COLUMN IF NOT EXISTS cyk_limit numeric,
+    ADD COLUMN IF NOT EXISTS cyk_pozostalo numeric, ADD COLUMN IF NOT EXISTS cyk_status integer;
+
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_anulowany boolean,
+    ADD COLUMN IF NOT EXISTS dok_biezacawartosc numeric, ADD COLUMN IF NOT EXISTS dok_bilans numeric,
+    ADD COLUMN IF NOT EXISTS dok_datadostawy timestamp, ADD COLUMN IF NOT EXISTS dok_datamodyfikacji timestamp,
+    ADD COLUMN IF NOT EXISTS dok_dataobowiazkupodatkowego timestamp,
+    ADD COLUMN IF NOT EXISTS dok_datasprzedazy timestamp, ADD COLUMN IF NOT EXISTS dok_datautworzenia timestamp,
+    ADD COLUMN IF NOT EXISTS dok_datawystawienia timestamp, ADD COLUMN IF NOT EXISTS dok_dokumentdowz boolean,
+    ADD COLUMN IF NOT EXISTS dok_dozaplaty numeric, ADD COLUMN IF NOT EXISTS dok_faktura_idparagonow integer[],
+    ADD COLUMN IF NOT EXISTS dok_faktura_idparagonowzerujacych integer[],
+    ADD COLUMN IF NOT EXISTS dok_fakturadoparagonu boolean, ADD COLUMN IF NOT EXISTS dok_idadresudostawy integer,
+    ADD COLUMN IF NOT EXISTS dok_idcyklu integer, ADD COLUMN IF NOT EXISTS dok_iddanychkontrahenta integer,
+    ADD COLUMN IF NOT EXISTS dok_iddanychodbiorcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychplatnika integer,
+    ADD COLUMN IF NOT EXISTS dok_iddanychsprzedawcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychwystawcy integer,
+    ADD COLUMN IF NOT EXISTS dok_iddokumenturealizacjivoucherow integer,
+    ADD COLUMN IF NOT EXISTS dok_iddokumentusprzedazy integer,
+    ADD COLUMN IF NOT EXISTS dok_iddokumentynastepne integer[],
+    ADD COLUMN IF NOT EXISTS dok_iddokumentypoprzednie integer[], ADD COLUMN IF NOT EXISTS dok_identyfikator varchar,
+    ADD COLUMN IF NOT EXISTS dok_idformyplatnosci integer, ADD COLUMN IF NOT EXISTS dok_idkasy integer,
+    ADD COLUMN IF NOT EXISTS dok_idkategorii integer, ADD COLUMN IF NOT EXISTS dok_idklienta integer,
+    ADD COLUMN IF NOT EXISTS dok_idmagazynu integer, ADD COLUMN IF NOT EXISTS dok_idmagazynudo integer,
+    ADD COLUMN IF NOT EXISTS dok_idnumeracji integer,
+    ADD COLUMN IF NOT EXISTS dok_idostatniegodokumentusprzedazy integer,
+    ADD COLUMN IF NOT EXISTS dok_idpodtypu integer, ADD COLUMN IF NOT EXISTS dok_idpracownika integer,
+    ADD COLUMN IF NOT EXISTS dok_idsposobudostawy integer, ADD COLUMN IF NOT EXISTS dok_idstanowiska integer,
+    ADD COLUMN IF NOT EXISTS dok_idtypudokumentu integer,
+    ADD COLUMN IF NOT EXISTS dok_idtypunastepnegodokumentu integer, ADD COLUMN IF NOT EXISTS dok_idtypuzwrotu integer,
+    ADD COLUMN IF NOT EXISTS dok_idwaluty integer, ADD COLUMN IF NOT EXISTS dok_idwzorcadokumentow integer,
+    ADD COLUMN IF NOT EXISTS dok_jpk_kody integer[], ADD COLUMN IF NOT EXISTS dok_komentarz varchar,
+    ADD COLUMN IF NOT EXISTS dok_liczodnetto boolean, ADD COLUMN IF NOT EXISTS dok_miejscewystawienia varchar,
+    ADD COLUMN IF NOT EXISTS dok_miesiac integer, ADD COLUMN IF NOT EXISTS dok_numer integer,
+    ADD COLUMN IF NOT EXISTS dok_numerpelny varchar, ADD COLUMN IF NOT EXISTS dok_paragon_idfaktur integer[],
+    ADD COLUMN IF NOT EXISTS dok_paragon_nip_idkraju integer, ADD COLUMN IF NOT EXISTS dok_paragon_nip_wartosc varchar,
+    ADD COLUMN IF NOT EXISTS dok_paragonzerujacyprzedfaktura boolean,
+    ADD COLUMN IF NOT EXISTS dok_podzielonaplatnosc boolean, ADD COLUMN IF NOT EXISTS dok_prefix varchar,
+    ADD COLUMN IF NOT EXISTS dok_rok integer, ADD COLUMN IF NOT EXISTS dok_splacone boolean,
+    ADD COLUMN IF NOT EXISTS dok_status integer, ADD COLUMN IF NOT EXISTS dok_statystyka_1 varchar,
+    ADD COLUMN IF NOT EXISTS dok_statystyka_idkraju integer,
+    ADD COLUMN IF NOT EXISTS dok_statystyka_kodpocztowy varchar, ADD COLUMN IF NOT EXISTS dok_sufix varchar,
+    ADD COLUMN IF NOT EXISTS dok_terminplatnosci timestamp, ADD COLUMN IF NOT EXISTS dok_typkorekty integer,
+    ADD COLUMN IF NOT EXISTS dok_uwagi varchar, ADD COLUMN IF NOT EXISTS dok_wartoscbrutto numeric,
+    ADD COLUMN IF NOT EXISTS dok_wartoscnetto numeric, ADD COLUMN IF NOT EXISTS dok_wartoscvat numeric,
+    ADD COLUMN IF NOT EXISTS dok_wzorzec varchar, ADD COLUMN IF NOT EXISTS dok_wzorzecbiletow integer,
+    ADD COLUMN IF NOT EXISTS dok_zaplacono timestamp, ADD COLUMN IF NOT EXISTS dok_zwrocony boolean;
+
+ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czygotowka boolean,
+    ADD COLUMN IF NOT EXISTS dof_czykontobankowe boolean, ADD COLUMN IF NOT EXISTS dof_czyopistransakcji boolean,
+    ADD COLUMN IF NOT EXISTS dof_czysplata boolean,
+    ADD COLUMN IF NOT EXISTS dof_dokument_etykieta_dozaplaty_sprzedaz varchar,
+    ADD COLUMN IF NOT EXISTS dof_dokument_etykieta_dozaplaty_zwrot varchar,
+    ADD COLUMN IF NOT EXISTS dof_dostepneformyzwrotu integer[], ADD COLUMN IF NOT EXISTS dof_dostepnosci integer[],
+    ADD COLUMN IF NOT EXISTS dof_edokumenty integer, ADD COLUMN IF NOT EXISTS dof_etykieta_w_kasie varchar,
+    ADD COLUMN IF NOT EXISTS dof_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS dof_inneformyzwrotu boolean,
+    ADD COLUMN IF NOT EXISTS dof_nazwa varchar, ADD COLUMN IF NOT EXISTS dof_nazwanadokumencie varchar,
+    ADD COLUMN IF NOT EXISTS dof_nazwanaparagonie varchar, ADD COLUMN IF NOT EXISTS dof_otwieranieszuflady boolean,
+    ADD COLUMN IF NOT EXISTS dof_systemowa boolean, ADD COLUMN IF NOT EXISTS dof_terminplatnosci integer,
+    ADD COLUMN IF NOT EXISTS dof_terminplatnoscimaks integer, ADD COLUMN IF NOT EXISTS dof_typnaparagonie integer,
+    ADD COLUMN IF NOT EXISTS dof_uwaginadokumencie varchar, ADD COLUMN IF NOT EXISTS dof_wybieralna boolean,
+    ADD COLUMN IF NOT EXISTS dof_zmianadatysplaty integer;
+
+ALTER TABLE t_dokumentypodtypy ADD COLUMN IF NOT EXISTS dpt_idtypudokumentu integer,
+    ADD COLUMN IF NOT EXISTS dpt_nazwa varchar, ADD COLUMN IF NOT EXISTS dpt_nazwanadokumencie varchar,
+    ADD COLUMN IF NOT EXISTS dpt_skrot varchar;
+
+ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_aktilosc numeric,
+    ADD COLUMN IF NOT EXISTS dop_cenabrutto numeric, ADD COLUMN IF NOT EXISTS dop_cenabruttoprzedrabatem numeric,
+    ADD COLUMN IF NOT EXISTS dop_idbiletu integer, ADD COLUMN IF NOT EXISTS dop_idbonu integer,
+    ADD COLUMN IF NOT EXISTS dop_iddokumentu integer, ADD COLUMN IF NOT EXISTS dop_idjm integer,
+    ADD COLUMN IF NOT EXISTS dop_idkodowrabatowych integer, ADD COLUMN IF NOT EXISTS dop_idpozycjicennika integer,
+    ADD COLUMN IF NOT EXISTS dop_idrabatu integer, ADD COLUMN IF NOT EXISTS dop_idrozliczeniaparkingu integer,
+    ADD COLUMN IF NOT EXISTS dop_idseriibonu integer, ADD COLUMN IF NOT EXISTS dop_idstawkivat integer,
+    ADD COLUMN IF NOT EXISTS dop_idterminu integer, ADD COLUMN IF NOT EXISTS dop_idtowaru integer,
+    ADD COLUMN IF NOT EXISTS dop_ilosc numeric, ADD COLUMN IF NOT EXISTS dop_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS dop_numerpozycji varchar, ADD COLUMN IF NOT EXISTS dop_pkwiu varchar,
+    ADD COLUMN IF NOT EXISTS dop_typ smallint, ADD COLUMN IF NOT EXISTS dop_uwaginadokumencie varchar,
+    ADD COLUMN IF NOT EXISTS dop_wartoscbrutto numeric, ADD COLUMN IF NOT EXISTS dop_wartoscbruttoprzedrabatem numeric,
+    ADD COLUMN IF NOT EXISTS dop_wartoscnetto numeric, ADD COLUMN IF NOT EXISTS dop_wartoscvat numeric,
+    ADD COLUMN IF NOT EXISTS dop_zwrot numeric;
+
+ALTER TABLE t_dokumentypozycjebilety ADD COLUMN IF NOT EXISTS dpb_biletyaktualne integer[],
+    ADD COLUMN IF NOT EXISTS dpb_biletysprzedane integer[], ADD COLUMN IF NOT EXISTS dpb_biletyzwrocone integer[],
+    ADD COLUMN IF NOT EXISTS dpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dpb_idpozycjidokumentu integer,
+    ADD COLUMN IF NOT EXISTS dpb_idrezerwacji integer, ADD COLUMN IF NOT EXISTS dpb_idterminu integer,
+    ADD COLUMN IF NOT EXISTS dpb_iloscsprzedanych integer, ADD COLUMN IF NOT EXISTS dpb_ilosczwroconych integer;
+CREATE TABLE IF NOT EXISTS t_dokumentypozycjebony ();
+ALTER TABLE t_dokumentypozycjebony ADD COLUMN IF NOT EXISTS dpo_bonyaktualne integer[],
+    ADD COLUMN IF NOT EXISTS dpo_bonysprzedane integer[], ADD COLUMN IF NOT EXISTS dpo_bonyzwrocone integer[],
+    ADD COLUMN IF NOT EXISTS dpo_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS dpo_idseriibonu integer,
+    ADD COLUMN IF NOT EXISTS dpo_iloscsprzedanych integer, ADD COLUMN IF NOT EXISTS dpo_ilosczwroconych integer;
+CREATE TABLE IF NOT EXISTS t_dokumentypozycjekarnety (dpk_id serial PRIMARY KEY);
+ALTER TABLE t_dokumentypozycjekarnety ADD COLUMN IF NOT EXISTS dpk_iddefinicjikarnetu integer,
+    ADD COLUMN IF NOT EXISTS dpk_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS dpk_iloscsprzedanych integer,
+    ADD COLUMN IF NOT EXISTS dpk_ilosczwroconych integer, ADD COLUMN IF NOT EXISTS dpk_karnetyaktualne integer[],
+    ADD COLUMN IF NOT EXISTS dpk_karnetysprzedane integer[], ADD COLUMN IF NOT EXISTS dpk_karnetyzwrocone integer[];
+CREATE TABLE IF NOT EXISTS t_dokumentypozycjepakietyvoucherow ();
+ALTER TABLE t_dokumentypozycjepakietyvoucherow ADD COLUMN IF NOT EXISTS dpv_idpozycjidokumentu integer,
+    ADD COLUMN IF NOT EXISTS dpv_idseriibonu integer, ADD COLUMN IF NOT EXISTS dpv_iloscsprzedanych integer,
+    ADD COLUMN IF NOT EXISTS dpv_ilosczwroconych integer, ADD COLUMN IF NOT EXISTS dpv_pakietyaktualne integer[],
+    ADD COLUMN IF NOT EXISTS dpv_pakietysprzedane integer[], ADD COLUMN IF NOT EXISTS dpv_pakietyzwrocone integer[];
+
+ALTER TABLE t_dokumentysplaty ADD COLUMN IF NOT EXISTS dos_iddokumentu integer,
+    ADD COLUMN IF NOT EXISTS dos_idsplaty integer, ADD COLUMN IF NOT EXISTS dos_kwota numeric;
+
+ALTER TABLE t_dokumentytypy ADD COLUMN IF NOT EXISTS dot_edokumenty integer,
+    ADD COLUMN IF NOT EXISTS dot_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS dot_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS dot_skrot varchar;
+CREATE TABLE IF NOT EXISTS t_grupymiejsc (gmi_id serial PRIMARY KEY);
+ALTER TABLE t_grupymiejsc ADD COLUMN IF NOT EXISTS gmi_idmiejscanienumerowanego integer,
+    ADD COLUMN IF NOT EXISTS gmi_idobiektu integer, ADD COLUMN IF NOT EXISTS gmi_idwizualizacji integer,
+    ADD COLUMN IF NOT EXISTS gmi_kolejnosc integer, ADD COLUMN IF NOT EXISTS gmi_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS gmi_nazwa_tlumaczenia varchar, ADD COLUMN IF NOT EXISTS gmi_opis varchar,
+    ADD COLUMN IF NOT EXISTS gmi_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS gmi_wartoscislownikow jsonb,
+    ADD COLUMN IF NOT EXISTS gmi_wylaczonado timestamp, ADD COLUMN IF NOT EXISTS gmi_wylaczonaod timestamp,
+    ADD COLUMN IF NOT EXISTS gmi_wylaczonaopis varchar;
+
+ALTER TABLE t_grupytowarow ADD COLUMN IF NOT EXISTS gto_nazwa varchar;
+
+ALTER TABLE t_jednostkimiary ADD COLUMN IF NOT EXISTS jmi_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS jmi_nazwanadokumencie varchar;
+
+ALTER TABLE t_jezyki ADD COLUMN IF NOT EXISTS jez_aktywny boolean, ADD COLUMN IF NOT EXISTS jez_domyslny boolean,
+    ADD COLUMN IF NOT EXISTS jez_kolor varchar, ADD COLUMN IF NOT EXISTS jez_kontrahenci boolean,
+    ADD COLUMN IF NOT EXISTS jez_nazwa varchar, ADD COLUMN IF NOT EXISTS jez_nazwadlaklienta varchar,
+    ADD COLUMN IF NOT EXISTS jez_rezerwacje boolean, ADD COLUMN IF NOT EXISTS jez_symbol varchar,
+    ADD COLUMN IF NOT EXISTS jez_tlumaczenia jsonb, ADD COLUMN IF NOT EXISTS jez_ui boolean,
+    ADD COLUMN IF NOT EXISTS jez_uidomyslny boolean;
+CREATE TABLE IF NOT EXISTS t_karnety (kar_id serial PRIMARY KEY);
+ALTER TABLE t_karnety ADD COLUMN IF NOT EXISTS kar_cenabrutto numeric,
+    ADD COLUMN IF NOT EXISTS kar_datasprzedazy timestamp, ADD COLUMN IF NOT EXISTS kar_datautworzenia timestamp,
+    ADD COLUMN IF NOT EXISTS kar_iddanychuczestnika integer, ADD COLUMN IF NOT EXISTS kar_iddefinicji integer,
+    ADD COLUMN IF NOT EXISTS kar_identyfikator varchar, ADD COLUMN IF NOT EXISTS kar_idkartyklienta integer,
+    ADD COLUMN IF NOT EXISTS kar_idkartyrabatowej integer, ADD COLUMN IF NOT EXISTS kar_idklientarezerwujacego integer,
+    ADD COLUMN IF NOT EXISTS kar_idkodurabatowego integer,
+    ADD COLUMN IF NOT EXISTS kar_idmiejscanienumerowanego integer,
+    ADD COLUMN IF NOT EXISTS kar_idmiejscanumerowanego integer, ADD COLUMN IF NOT EXISTS kar_idnabywcy integer,
+    ADD COLUMN IF NOT EXISTS kar_idodbiorcy integer, ADD COLUMN IF NOT EXISTS kar_idplatnika integer,
+    ADD COLUMN IF NOT EXISTS kar_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS kar_idpozycjidokumentu integer,
+    ADD COLUMN IF NOT EXISTS kar_idstanowiska integer, ADD COLUMN IF NOT EXISTS kar_idstawkivat integer,
+    ADD COLUMN IF NOT EXISTS kar_imie varchar, ADD COLUMN IF NOT EXISTS kar_liczba_wejsc integer,
+    ADD COLUMN IF NOT EXISTS kar_liczba_wejsc_wykorzystanych integer, ADD COLUMN IF NOT EXISTS kar_nazwisko varchar,
+    ADD COLUMN IF NOT EXISTS kar_numersearch varchar, ADD COLUMN IF NOT EXISTS kar_status smallint,
+    ADD COLUMN IF NOT EXISTS kar_uwagi varchar, ADD COLUMN IF NOT EXISTS kar_waznydo timestamp,
+    ADD COLUMN IF NOT EXISTS kar_waznyod timestamp;
+CREATE TABLE IF NOT EXISTS t_karnetydefinicje (kdf_id serial PRIMARY KEY);
+ALTER TABLE t_karnetydefinicje ADD COLUMN IF NOT EXISTS kdf_abonament_maksliczbaterminow integer,
+    ADD COLUMN IF NOT EXISTS kdf_abonament_maksliczbaterminowwgrupie integer,
+    ADD COLUMN IF NOT EXISTS kdf_abonament_minliczbaterminow integer,
+    ADD COLUMN IF NOT EXISTS kdf_abonament_minliczbaterminowwgrupie integer,
+    ADD COLUMN IF NOT EXISTS kdf_abonament_typgrupowania integer, ADD COLUMN IF NOT EXISTS kdf_aktywny boolean,
+    ADD COLUMN IF NOT EXISTS kdf_do timestamp, ADD COLUMN IF NOT EXISTS kdf_godzinado timestamp,
+    ADD COLUMN IF NOT EXISTS kdf_godzinaod timestamp, ADD COLUMN IF NOT EXISTS kdf_idcennika integer,
+    ADD COLUMN IF NOT EXISTS kdf_idkategorii integer, ADD COLUMN IF NOT EXISTS kdf_idmiejsca integer,
+    ADD COLUMN IF NOT EXISTS kdf_idwzorcabiletu integer, ADD COLUMN IF NOT EXISTS kdf_maksliczbawejsc integer,
+    ADD COLUMN IF NOT EXISTS kdf_maksliczbawejscnatermin integer,
+    ADD COLUMN IF NOT EXISTS kdf_metodawyborumiejsc integer, ADD COLUMN IF NOT EXISTS kdf_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS kdf_od timestamp, ADD COLUMN IF NOT EXISTS kdf_okres integer,
+    ADD COLUMN IF NOT EXISTS kdf_opis varchar, ADD COLUMN IF NOT EXISTS kdf_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS kdf_rodzajkarnetu smallint, ADD COLUMN IF NOT EXISTS kdf_rodzajokresu smallint,
+    ADD COLUMN IF NOT EXISTS kdf_rodzajwydruku smallint, ADD COLUMN IF NOT EXISTS kdf_terminy_grupywydarzen integer[],
+    ADD COLUMN IF NOT EXISTS kdf_terminy_lokalizacje integer[], ADD COLUMN IF NOT EXISTS kdf_terminy_obiekty integer[],
+    ADD COLUMN IF NOT EXISTS kdf_terminy_wydarzenia integer[], ADD COLUMN IF NOT EXISTS kdf_uczestnicy integer,
+    ADD COLUMN IF NOT EXISTS kdf_usunieta boolean, ADD COLUMN IF NOT EXISTS kdf_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_kartotekipoladodatkowe (kpd_id serial PRIMARY KEY);
+ALTER TABLE t_kartotekipoladodatkowe ADD COLUMN IF NOT EXISTS kpd_etykieta varchar,
+    ADD COLUMN IF NOT EXISTS kpd_idkartoteki integer, ADD COLUMN IF NOT EXISTS kpd_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS kpd_typ varchar, ADD COLUMN IF NOT EXISTS kpd_ukryte boolean,
+    ADD COLUMN IF NOT EXISTS kpd_wymagane boolean;
+
+ALTER TABLE t_kartyklienta ADD COLUMN IF NOT EXISTS kkl_aktywna boolean,
+    ADD COLUMN IF NOT EXISTS kkl_dataaktywacji timestamp, ADD COLUMN IF NOT EXISTS kkl_datawprowadzenia timestamp,
+    ADD COLUMN IF NOT EXISTS kkl_identyfikator varchar, ADD COLUMN IF NOT EXISTS kkl_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS kkl_idkontrahenta integer, ADD COLUMN IF NOT EXISTS kkl_idstatusu integer,
+    ADD COLUMN IF NOT EXISTS kkl_idtranspondera integer, ADD COLUMN IF NOT EXISTS kkl_numergrupykart varchar,
+    ADD COLUMN IF NOT EXISTS kkl_numersearch varchar, ADD COLUMN IF NOT EXISTS kkl_numerzewnetrzny varchar,
+    ADD COLUMN IF NOT EXISTS kkl_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS kkl_salda varchar,
+    ADD COLUMN IF NOT EXISTS kkl_saldo numeric, ADD COLUMN IF NOT EXISTS kkl_stanpunktow integer,
+    ADD COLUMN IF NOT EXISTS kkl_wartoscislownikow jsonb, ADD COLUMN IF NOT EXISTS kkl_waznado timestamp,
+    ADD COLUMN IF NOT EXISTS kkl_waznaod timestamp;
+
+ALTER TABLE t_kartyklientakategorie ADD COLUMN IF NOT EXISTS kkk_aktywna boolean,
+    ADD COLUMN IF NOT EXISTS kkk_datamodyfikacji timestamp, ADD COLUMN IF NOT EXISTS kkk_datawprowadzenia timestamp,
+    ADD COLUMN IF NOT EXISTS kkk_idschematukodowaniatransponderow integer,
+    ADD COLUMN IF NOT EXISTS kkk_idstatusudomyslnego integer, ADD COLUMN IF NOT EXISTS kkk_iduslugipiu integer,
+    ADD COLUMN IF NOT EXISTS kkk_idwzorcawydruku integer, ADD COLUMN IF NOT EXISTS kkk_idzewnetrzne varchar,
+    ADD COLUMN IF NOT EXISTS kkk_kategoriezasilen integer[],
+    ADD COLUMN IF NOT EXISTS kkk_maskanumeruzewnetrznego varchar, ADD COLUMN IF NOT EXISTS kkk_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS kkk_nazwadlaklienta varchar, ADD COLUMN IF NOT EXISTS kkk_nazwanadokumencie varchar,
+    ADD COLUMN IF NOT EXISTS kkk_obslugakontrahenta integer,
+    ADD COLUMN IF NOT EXISTS kkk_piu_idkategoriikart integer[], ADD COLUMN IF NOT EXISTS kkk_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS kkk_portmonetka boolean, ADD COLUMN IF NOT EXISTS kkk_przedplaconampv boolean,
+    ADD COLUMN IF NOT EXISTS kkk_przedplaconaspv boolean, ADD COLUMN IF NOT EXISTS kkk_punktowa boolean,
+    ADD COLUMN IF NOT EXISTS kkk_punktynastart integer, ADD COLUMN IF NOT EXISTS kkk_rabatowa boolean,
+    ADD COLUMN IF NOT EXISTS kkk_typ integer, ADD COLUMN IF NOT EXISTS kkk_waznosc integer,
+    ADD COLUMN IF NOT EXISTS kkk_waznoscliczbadni integer;
+
+ALTER TABLE t_kartyklientastatusy ADD COLUMN IF NOT EXISTS kks_aktywny boolean,
+    ADD COLUMN IF NOT EXISTS kks_kartaaktywna boolean, ADD COLUMN IF NOT EXISTS kks_kartadoladowania boolean,
+    ADD COLUMN IF NOT EXISTS kks_kolejnosc integer, ADD COLUMN IF NOT EXISTS kks_nazwa varchar;
+
+ALTER TABLE t_kasy ADD COLUMN IF NOT EXISTS kas_stankoncowy numeric;
+
+ALTER TABLE t_kodypocztowe ADD COLUMN IF NOT EXISTS kpo_gmina varchar, ADD COLUMN IF NOT EXISTS kpo_idkraju integer,
+    ADD COLUMN IF NOT EXISTS kpo_kod varchar, ADD COLUMN IF NOT EXISTS kpo_miejscowosc varchar,
+    ADD COLUMN IF NOT EXISTS kpo_powiat varchar, ADD COLUMN IF NOT EXISTS kpo_ulica varchar,
+    ADD COLUMN IF NOT EXISTS kpo_wojewodztwo varchar;
+
+ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_datamodyfikacji timestamp,
+    ADD COLUMN IF NOT EXISTS kon_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS kon_edokumenty boolean,
+    ADD COLUMN IF NOT EXISTS kon_email varchar, ADD COLUMN IF NOT EXISTS kon_iddanych integer,
+    ADD COLUMN IF NOT EXISTS kon_idjezykakontaktu integer, ADD COLUMN IF NOT EXISTS kon_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS kon_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kon_login varchar,
+    ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp,
+    ADD COLUMN IF NOT EXISTS kon_osobakontaktowa varchar, ADD COLUMN IF NOT EXISTS kon_rodzaj integer,
+    ADD COLUMN IF NOT EXISTS kon_sposobdodania integer, ADD COLUMN IF NOT EXISTS kon_symbol varchar,
+    ADD COLUMN IF NOT EXISTS kon_telefon varchar, ADD COLUMN IF NOT EXISTS kon_telefonkomorkowy varchar,
+    ADD COLUMN IF NOT EXISTS kon_typ integer[], ADD COLUMN IF NOT EXISTS kon_usuniety boolean;
+
+ALTER TABLE t_kontrahencidane ADD COLUMN IF NOT EXISTS kod_adres varchar,
+    ADD COLUMN IF NOT EXISTS kod_adreskorespondencyjny boolean, ADD COLUMN IF NOT EXISTS kod_idkontrahenta integer,
+    ADD COLUMN IF NOT EXISTS kod_idkraju integer, ADD COLUMN IF NOT EXISTS kod_imie varchar,
+    ADD COLUMN IF NOT EXISTS kod_kadres varchar, ADD COLUMN IF NOT EXISTS kod_kidkraju integer,
+    ADD COLUMN IF NOT EXISTS kod_kkod varchar, ADD COLUMN IF NOT EXISTS kod_kmiejscowosc varchar,
+    ADD COLUMN IF NOT EXISTS kod_knazwa varchar, ADD COLUMN IF NOT EXISTS kod_kod varchar,
+    ADD COLUMN IF NOT EXISTS kod_miejscowosc varchar, ADD COLUMN IF NOT EXISTS kod_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS kod_nazwisko varchar, ADD COLUMN IF NOT EXISTS kod_nip varchar,
+    ADD COLUMN IF NOT EXISTS kod_nipsearch varchar, ADD COLUMN IF NOT EXISTS kod_numerdokumentu varchar,
+    ADD COLUMN IF NOT EXISTS kod_pesel varchar, ADD COLUMN IF NOT EXISTS kod_pocztowy varchar;
+
+ALTER TABLE t_kontrahencikategorie ADD COLUMN IF NOT EXISTS kok_datamodyfikacji timestamp,
+    ADD COLUMN IF NOT EXISTS kok_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS kok_domyslna boolean,
+    ADD COLUMN IF NOT EXISTS kok_nazwa varchar, ADD COLUMN IF NOT EXISTS kok_symbol varchar;
+
+ALTER TABLE t_kraje ADD COLUMN IF NOT EXISTS kra_aktywny boolean, ADD COLUMN IF NOT EXISTS kra_domyslny boolean,
+    ADD COLUMN IF NOT EXISTS kra_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kra_maskakodupocztowego varchar,
+    ADD COLUMN IF NOT EXISTS kra_nazwa varchar, ADD COLUMN IF NOT EXISTS kra_nip_regex varchar[];
+
+ALTER TABLE t_lokalizacje ADD COLUMN IF NOT EXISTS lok_adres varchar, ADD COLUMN IF NOT EXISTS lok_aktywna boolean,
+    ADD COLUMN IF NOT EXISTS lok_kolejnosc integer, ADD COLUMN IF NOT EXISTS lok_miejscowosc varchar,
+    ADD COLUMN IF NOT EXISTS lok_nazwa varchar, ADD COLUMN IF NOT EXISTS lok_nazwadlaklienta varchar,
+    ADD COLUMN IF NOT EXISTS lok_opis varchar, ADD COLUMN IF NOT EXISTS lok_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS lok_wartoscislownikow jsonb;
+CREATE TABLE IF NOT EXISTS t_miejsca (mie_id serial PRIMARY KEY);
+ALTER TABLE t_miejsca ADD COLUMN IF NOT EXISTS mie_etykieta varchar,
+    ADD COLUMN IF NOT EXISTS mie_idgrupymiejsc integer, ADD COLUMN IF NOT EXISTS mie_idkategorii integer,
+    ADD COLUMN IF NOT EXISTS mie_idsektora integer, ADD COLUMN IF NOT EXISTS mie_idwizualizacji integer,
+    ADD COLUMN IF NOT EXISTS mie_miejsce integer, ADD COLUMN IF NOT EXISTS mie_poladodatkowe jsonb,
+    ADD COLUMN IF NOT EXISTS mie_rzad integer, ADD COLUMN IF NOT EXISTS mie_rzadetykieta varchar;
 CREATE TABLE IF NOT EXISTS t_moduly (mod_id serial PRIMARY KEY);
 ALTER TABLE t_moduly ADD COLUMN IF NOT EXISTS mod_nazwa varchar;
 CREATE TABLE IF NOT EXISTS t_numeracje (num_id serial PRIMARY KEY);
@@ -1318,7 +1645,7 @@ ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_nazwa varchar, ADD COLUMN IF N
 
 -- A return / correction points at the documents it corrects (dok_iddokumentypoprzednie) and has
 -- a return type (dok_idtypuzwrotu).
-CREATE TABLE IF NOT EXISTS t_dokumenty (dok_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS dok_idpodtypu integer,
     ADD COLUMN IF NOT EXISTS dok_idformyplatnosci integer, ADD COLUMN IF NOT EXISTS dok_idkategorii integer,
     ADD COLUMN IF NOT EXISTS dok_numerpelny varchar, ADD COLUMN IF NOT EXISTS dok_datautworzenia timestamp DEFAULT now(),
@@ -1340,7 +1667,7 @@ ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idtypudokumentu integer, AD
     ADD COLUMN IF NOT EXISTS dok_dokumentdowz boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS dok_iddokumentypoprzednie integer[],
     ADD COLUMN IF NOT EXISTS dok_iddokumentynastepne integer[], ADD COLUMN IF NOT EXISTS dok_idtypuzwrotu integer;
 -- dop_typ: 1 ticket, 2 goods; dop_zwrot: quantity returned from the line
-CREATE TABLE IF NOT EXISTS t_dokumentypozycje (dop_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_iddokumentu integer, ADD COLUMN IF NOT EXISTS dop_typ integer,
     ADD COLUMN IF NOT EXISTS dop_nazwa varchar, ADD COLUMN IF NOT EXISTS dop_ilosc numeric NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS dop_zwrot numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_cenabrutto numeric NOT NULL DEFAULT 0,
@@ -1348,7 +1675,7 @@ ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_iddokumentu integer,
     ADD COLUMN IF NOT EXISTS dop_wartoscvat numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_idstawkivat integer,
     ADD COLUMN IF NOT EXISTS dop_idrabatu integer, ADD COLUMN IF NOT EXISTS dop_idtowaru integer, ADD COLUMN IF NOT EXISTS dop_idmagazynu integer,
     ADD COLUMN IF NOT EXISTS dop_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dop_idbonu integer, ADD COLUMN IF NOT EXISTS dop_rozchody integer[];
-CREATE TABLE IF NOT EXISTS t_dokumentypozycjebilety (dpb_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentypozycjebilety ADD COLUMN IF NOT EXISTS dpb_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS dpb_idterminu integer,
     ADD COLUMN IF NOT EXISTS dpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dpb_idrezerwacji integer,
     ADD COLUMN IF NOT EXISTS dpb_iloscsprzedanych numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dpb_ilosczwroconych numeric NOT NULL DEFAULT 0;
@@ -1372,25 +1699,21 @@ CREATE OR REPLACE VIEW t_dokumentytowary AS
     WHERE dop_typ = 2 AND dop_idtowaru IS NOT NULL;
 
 -- Document values per VAT rate
-CREATE OR REPLACE VIEW v_dokumentystawkivat AS
-    SELECT dop_iddokumentu, dop_idstawkivat AS sta_id, SUM(dop_wartoscbrutto) AS wartoscbrutto, SUM(dop_wartoscnetto) AS wartoscnetto,
-           SUM(dop_wartoscvat) AS wartoscvat, sta_wartosc, sta_nazwa
-    FROM t_dokumentypozycje LEFT JOIN t_stawkivat ON dop_idstawkivat = sta_id
-    GROUP BY dop_iddokumentu, dop_idstawkivat, sta_wartosc, sta_nazwa;
+
 
 CREATE OR REPLACE FUNCTION f_json_tonumeric(p json) RETURNS numeric AS $$
     SELECT NULLIF(p #>> '{}', '')::numeric;
 $$ LANGUAGE sql IMMUTABLE;
 
 -- Payments (cash in > 0, out < 0) and their share per document
-CREATE TABLE IF NOT EXISTS t_splaty (spl_id serial PRIMARY KEY);
+
 ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_numerpelny varchar, ADD COLUMN IF NOT EXISTS spl_datautworzenia timestamp DEFAULT now(),
     ADD COLUMN IF NOT EXISTS spl_data timestamp, ADD COLUMN IF NOT EXISTS spl_kwota numeric NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS spl_anulowana boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS spl_idformyplatnosci integer,
     ADD COLUMN IF NOT EXISTS spl_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS spl_iddanychkontrahenta integer,
     ADD COLUMN IF NOT EXISTS spl_idpracownika integer, ADD COLUMN IF NOT EXISTS spl_idstanowiska integer,
     ADD COLUMN IF NOT EXISTS spl_idkasy integer, ADD COLUMN IF NOT EXISTS spl_uwagi text;
-CREATE TABLE IF NOT EXISTS t_dokumentysplaty (dos_id serial PRIMARY KEY);
+
 ALTER TABLE t_dokumentysplaty ADD COLUMN IF NOT EXISTS dos_idsplaty integer, ADD COLUMN IF NOT EXISTS dos_iddokumentu integer,
     ADD COLUMN IF NOT EXISTS dos_kwota numeric NOT NULL DEFAULT 0;
 -- Online payment transactions of orders (tra_status 6: completed)
@@ -1402,38 +1725,38 @@ ALTER TABLE t_transakcje ADD COLUMN IF NOT EXISTS tra_iddokumentu integer, ADD C
 
 -- Events: dates (terminy) with their event, venue, status, location, group, theme, language,
 -- organisers, dictionaries, staff and ticket counts
-CREATE TABLE IF NOT EXISTS t_wydarzenia (wyd_id serial PRIMARY KEY);
+
 ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_nazwa varchar, ADD COLUMN IF NOT EXISTS wyd_opis text,
     ADD COLUMN IF NOT EXISTS wyd_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS wyd_archiwum boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS wyd_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS wyd_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_obiekty (obi_id serial PRIMARY KEY);
+
 ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_nazwa varchar, ADD COLUMN IF NOT EXISTS obi_opis text,
     ADD COLUMN IF NOT EXISTS obi_archiwum boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS obi_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS obi_wartoscislownikow jsonb;
 CREATE TABLE IF NOT EXISTS t_statusyterminow (ste_id serial PRIMARY KEY);
 ALTER TABLE t_statusyterminow ADD COLUMN IF NOT EXISTS ste_nazwa varchar, ADD COLUMN IF NOT EXISTS ste_kolejnosc integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS ste_aktywny boolean NOT NULL DEFAULT true;
-CREATE TABLE IF NOT EXISTS t_lokalizacje (lok_id serial PRIMARY KEY);
+
 ALTER TABLE t_lokalizacje ADD COLUMN IF NOT EXISTS lok_nazwa varchar, ADD COLUMN IF NOT EXISTS lok_opis text,
     ADD COLUMN IF NOT EXISTS lok_adres varchar, ADD COLUMN IF NOT EXISTS lok_miejscowosc varchar,
     ADD COLUMN IF NOT EXISTS lok_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS lok_aktywna boolean NOT NULL DEFAULT true,
     ADD COLUMN IF NOT EXISTS lok_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS lok_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_wydarzeniagrupy (wyg_id serial PRIMARY KEY);
+
 ALTER TABLE t_wydarzeniagrupy ADD COLUMN IF NOT EXISTS wyg_nazwa varchar, ADD COLUMN IF NOT EXISTS wyg_opis text,
     ADD COLUMN IF NOT EXISTS wyg_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS wyg_archiwum boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS wyg_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS wyg_wartoscislownikow jsonb;
 CREATE TABLE IF NOT EXISTS t_tematywydarzenkategorie (ktw_id serial PRIMARY KEY);
 ALTER TABLE t_tematywydarzenkategorie ADD COLUMN IF NOT EXISTS ktw_nazwa varchar, ADD COLUMN IF NOT EXISTS ktw_kolejnosc integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS ktw_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS ktw_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_tematywydarzen (twd_id serial PRIMARY KEY);
+
 ALTER TABLE t_tematywydarzen ADD COLUMN IF NOT EXISTS twd_nazwa varchar, ADD COLUMN IF NOT EXISTS twd_opis text,
     ADD COLUMN IF NOT EXISTS twd_idkategorii integer, ADD COLUMN IF NOT EXISTS twd_kolejnosc integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS twd_archiwum boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS twd_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS twd_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_jezyki (jez_id serial PRIMARY KEY);
+
 ALTER TABLE t_jezyki ADD COLUMN IF NOT EXISTS jez_nazwa varchar, ADD COLUMN IF NOT EXISTS jez_symbol varchar,
     ADD COLUMN IF NOT EXISTS jez_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS jez_domyslny boolean NOT NULL DEFAULT false;
-CREATE TABLE IF NOT EXISTS t_terminy (ter_id serial PRIMARY KEY);
+
 ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_idwydarzenia integer, ADD COLUMN IF NOT EXISTS ter_idobiektu integer,
     ADD COLUMN IF NOT EXISTS ter_idstatusu integer, ADD COLUMN IF NOT EXISTS ter_idlokalizacji integer,
     ADD COLUMN IF NOT EXISTS ter_idgrupywydarzen integer, ADD COLUMN IF NOT EXISTS ter_idtematuwydarzenia integer,
@@ -1447,7 +1770,7 @@ ALTER TABLE t_terminyiloscibiletow ADD COLUMN IF NOT EXISTS til_idterminu intege
     ADD COLUMN IF NOT EXISTS til_bilety_zamowiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_zarezerwowano integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS til_karnety_sprzedano integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_sprawdzono integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS til_karnety_niewykupiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_zamowiono integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_terminyorganizatorzy (tor_id serial PRIMARY KEY);
+
 ALTER TABLE t_terminyorganizatorzy ADD COLUMN IF NOT EXISTS tor_idterminu integer, ADD COLUMN IF NOT EXISTS tor_idorganizatora integer;
 -- dictionaries (slo_kartoteki: the record kinds they tag) and their values
 CREATE TABLE IF NOT EXISTS t_slowniki (slo_id serial PRIMARY KEY);
@@ -1457,40 +1780,40 @@ CREATE TABLE IF NOT EXISTS t_slownikiwartosci (slw_id serial PRIMARY KEY);
 ALTER TABLE t_slownikiwartosci ADD COLUMN IF NOT EXISTS slw_idslownika integer, ADD COLUMN IF NOT EXISTS slw_wartosc varchar,
     ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta varchar, ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta_tlumaczenia text,
     ADD COLUMN IF NOT EXISTS slw_kolejnosc integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_pracownicyzlecenia (pzl_id serial PRIMARY KEY);
+
 ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_idterminu integer, ADD COLUMN IF NOT EXISTS pzl_idpracownika integer,
     ADD COLUMN IF NOT EXISTS pzl_usuniety boolean NOT NULL DEFAULT false;
 
 -- Price lists, tickets, passes, seats, bookings
-CREATE TABLE IF NOT EXISTS t_cenniki (cen_id serial PRIMARY KEY);
+
 ALTER TABLE t_cenniki ADD COLUMN IF NOT EXISTS cen_nazwa varchar, ADD COLUMN IF NOT EXISTS cen_usuniety boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS cen_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS cen_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_biletykategorie (bka_id serial PRIMARY KEY);
+
 ALTER TABLE t_biletykategorie ADD COLUMN IF NOT EXISTS bka_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_biletygrupy (bgr_id serial PRIMARY KEY);
+
 ALTER TABLE t_biletygrupy ADD COLUMN IF NOT EXISTS bgr_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_cennikipozycje (cpo_id serial PRIMARY KEY);
+
 ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_idcennika integer, ADD COLUMN IF NOT EXISTS cpo_idkategorii integer,
     ADD COLUMN IF NOT EXISTS cpo_nazwa varchar, ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS cpo_idstawkivat integer, ADD COLUMN IF NOT EXISTS cpo_kolejnosc integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS cpo_usunieta boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS cpo_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS cpo_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_cennikipozycjegrupybiletow (cpb_id serial PRIMARY KEY);
+
 ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_idpozycjicennika integer,
     ADD COLUMN IF NOT EXISTS cpb_idgrupybiletow integer, ADD COLUMN IF NOT EXISTS cpb_wartosc numeric;
 CREATE TABLE IF NOT EXISTS t_sektory (sek_id serial PRIMARY KEY);
 ALTER TABLE t_sektory ADD COLUMN IF NOT EXISTS sek_nazwa varchar, ADD COLUMN IF NOT EXISTS sek_kolejnosc integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_grupymiejsc (gmi_id serial PRIMARY KEY);
+
 ALTER TABLE t_grupymiejsc ADD COLUMN IF NOT EXISTS gmi_nazwa varchar, ADD COLUMN IF NOT EXISTS gmi_idobiektu integer,
     ADD COLUMN IF NOT EXISTS gmi_kolejnosc integer NOT NULL DEFAULT 0;
-CREATE TABLE IF NOT EXISTS t_miejsca (mie_id serial PRIMARY KEY);
+
 ALTER TABLE t_miejsca ADD COLUMN IF NOT EXISTS mie_idsektora integer, ADD COLUMN IF NOT EXISTS mie_idgrupymiejsc integer,
     ADD COLUMN IF NOT EXISTS mie_rzad integer, ADD COLUMN IF NOT EXISTS mie_miejsce integer,
     ADD COLUMN IF NOT EXISTS mie_rzadetykieta varchar, ADD COLUMN IF NOT EXISTS mie_etykieta varchar;
 CREATE TABLE IF NOT EXISTS t_rezerwacjekategorie (rek_id serial PRIMARY KEY);
 ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nazwa varchar;
 -- rez_zarezerwowano .. rez_zamowiono: the booking's tickets per status (kept by a trigger on t_bilety)
-CREATE TABLE IF NOT EXISTS t_rezerwacje (rez_id serial PRIMARY KEY);
+
 ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_idterminu integer, ADD COLUMN IF NOT EXISTS rez_idkategorii integer,
     ADD COLUMN IF NOT EXISTS rez_idjezykakontaktu integer, ADD COLUMN IF NOT EXISTS rez_idpracownika integer,
     ADD COLUMN IF NOT EXISTS rez_idodbiorcy integer, ADD COLUMN IF NOT EXISTS rez_idklientarezerwujacego integer,
@@ -1501,14 +1824,14 @@ ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_idterminu integer, ADD COL
     ADD COLUMN IF NOT EXISTS rez_sprawdzono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_zwrocono_kasa integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS rez_zwrocono_rezerwacja integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_niewykupiono integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS rez_zamowiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_karnety (kar_id serial PRIMARY KEY);
+
 ALTER TABLE t_karnety ADD COLUMN IF NOT EXISTS kar_identyfikator integer, ADD COLUMN IF NOT EXISTS kar_idpozycjicennika integer,
     ADD COLUMN IF NOT EXISTS kar_iddanychuczestnika integer, ADD COLUMN IF NOT EXISTS kar_idklientarezerwujacego integer,
     ADD COLUMN IF NOT EXISTS kar_idodbiorcy integer, ADD COLUMN IF NOT EXISTS kar_status integer,
     ADD COLUMN IF NOT EXISTS kar_waznyod timestamp, ADD COLUMN IF NOT EXISTS kar_waznydo timestamp;
 -- bil_status: 0 booked, 1 sold, 2 checked, 3 returned to the till, 4 returned to the booking,
 -- 5 not bought out, 6 ordered, 7 blocked, 8 cancelled, 9 settled
-CREATE TABLE IF NOT EXISTS t_bilety (bil_id serial PRIMARY KEY);
+
 ALTER TABLE t_bilety ADD COLUMN IF NOT EXISTS bil_identyfikator integer, ADD COLUMN IF NOT EXISTS bil_status integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS bil_idterminu integer, ADD COLUMN IF NOT EXISTS bil_idrezerwacji integer, ADD COLUMN IF NOT EXISTS bil_idkarnetu integer,
     ADD COLUMN IF NOT EXISTS bil_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS bil_idpozycjidokumentu integer,
@@ -1598,6 +1921,7 @@ RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, datagodzina_sprzed
     FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[1], ARRAY[20]);
 $$ LANGUAGE sql STABLE;
 
+
 -- VAT invoices (2) corrected by correcting invoices (3); the invoice id and the contractor for the cash report
 CREATE OR REPLACE FUNCTION fr_zwroty_faktury(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
     p_formyplatnosci integer[], p_typyzwrotow integer[])
@@ -1610,6 +1934,7 @@ RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar,
            id_oryginalu, kontrahent
     FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[2], ARRAY[3]);
 $$ LANGUAGE sql STABLE;
+
 
 -- free tickets issued (5) and returned (14)
 CREATE OR REPLACE FUNCTION fr_zwroty_bezplatnych(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
@@ -1651,345 +1976,11 @@ RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar,
     FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[28], ARRAY[29]);
 $$ LANGUAGE sql STABLE;
 
--- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
--- Tables, view and functions the own reports read (report SQL, standard joins, grouping fields,
--- filter templates) with the columns that SQL and the domain objects behind the filters use.
--- Each table is made with its key only if missing, then gets the columns, so the block loads
--- whatever other blocks made first.
-CREATE TABLE IF NOT EXISTS t_bilety (bil_id serial PRIMARY KEY);
-ALTER TABLE t_bilety ADD COLUMN IF NOT EXISTS bil_datamodyfikacji timestamp,
-    ADD COLUMN IF NOT EXISTS bil_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS bil_idbiletuzbiorczego integer,
-    ADD COLUMN IF NOT EXISTS bil_idcyklu integer, ADD COLUMN IF NOT EXISTS bil_iddanychuczestnika integer,
-    ADD COLUMN IF NOT EXISTS bil_identyfikator varchar, ADD COLUMN IF NOT EXISTS bil_idgrupymiejsc integer,
-    ADD COLUMN IF NOT EXISTS bil_idkarnetu integer, ADD COLUMN IF NOT EXISTS bil_idkartyklienta integer,
-    ADD COLUMN IF NOT EXISTS bil_idkartyrabatowej integer, ADD COLUMN IF NOT EXISTS bil_idkodurabatowego integer,
-    ADD COLUMN IF NOT EXISTS bil_idmiejsca integer, ADD COLUMN IF NOT EXISTS bil_idpozycjicennika integer,
-    ADD COLUMN IF NOT EXISTS bil_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS bil_idrezerwacji integer,
-    ADD COLUMN IF NOT EXISTS bil_idterminu integer, ADD COLUMN IF NOT EXISTS bil_status smallint;
-CREATE TABLE IF NOT EXISTS t_biletygrupy (bgr_id serial PRIMARY KEY);
-ALTER TABLE t_biletygrupy ADD COLUMN IF NOT EXISTS bgr_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_biletykategorie (bka_id serial PRIMARY KEY);
-ALTER TABLE t_biletykategorie ADD COLUMN IF NOT EXISTS bka_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_biletykontrola (bik_id serial PRIMARY KEY);
-ALTER TABLE t_biletykontrola ADD COLUMN IF NOT EXISTS bik_datasprawdzenia timestamp,
-    ADD COLUMN IF NOT EXISTS bik_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS bik_idbiletu integer,
-    ADD COLUMN IF NOT EXISTS bik_idkarnetu integer, ADD COLUMN IF NOT EXISTS bik_idpracownika integer,
-    ADD COLUMN IF NOT EXISTS bik_idprzepustki integer, ADD COLUMN IF NOT EXISTS bik_idpunktukontroli integer,
-    ADD COLUMN IF NOT EXISTS bik_idstanowiska integer, ADD COLUMN IF NOT EXISTS bik_idstrefy integer,
-    ADD COLUMN IF NOT EXISTS bik_kodkreskowy varchar, ADD COLUMN IF NOT EXISTS bik_komunikat varchar,
-    ADD COLUMN IF NOT EXISTS bik_offline boolean, ADD COLUMN IF NOT EXISTS bik_poprawny boolean,
-    ADD COLUMN IF NOT EXISTS bik_punkty integer, ADD COLUMN IF NOT EXISTS bik_typwejscia smallint,
-    ADD COLUMN IF NOT EXISTS bik_uuid varchar;
-CREATE TABLE IF NOT EXISTS t_bony (bon_id serial PRIMARY KEY);
-ALTER TABLE t_bony ADD COLUMN IF NOT EXISTS bon_datawprowadzenia timestamp,
-    ADD COLUMN IF NOT EXISTS bon_idbiletu integer, ADD COLUMN IF NOT EXISTS bon_identyfikator varchar,
-    ADD COLUMN IF NOT EXISTS bon_idpakietuvoucherow integer, ADD COLUMN IF NOT EXISTS bon_idpozycjidokumentu integer,
-    ADD COLUMN IF NOT EXISTS bon_idserii integer, ADD COLUMN IF NOT EXISTS bon_idstawkivat integer,
-    ADD COLUMN IF NOT EXISTS bon_idtypu integer, ADD COLUMN IF NOT EXISTS bon_status integer,
-    ADD COLUMN IF NOT EXISTS bon_terminwaznoscido timestamp, ADD COLUMN IF NOT EXISTS bon_terminwaznosciod timestamp,
-    ADD COLUMN IF NOT EXISTS bon_wartoscbrutto numeric, ADD COLUMN IF NOT EXISTS bon_wartoscdowykorzystania numeric;
-CREATE TABLE IF NOT EXISTS t_bonyserie (bos_id serial PRIMARY KEY);
-ALTER TABLE t_bonyserie ADD COLUMN IF NOT EXISTS bos_aktualnaliczbabonow integer,
-    ADD COLUMN IF NOT EXISTS bos_aktywny boolean, ADD COLUMN IF NOT EXISTS bos_cenasprzedazybrutto numeric,
-    ADD COLUMN IF NOT EXISTS bos_idstawkivat integer, ADD COLUMN IF NOT EXISTS bos_idtypu integer,
-    ADD COLUMN IF NOT EXISTS bos_idwzorcawydruku integer, ADD COLUMN IF NOT EXISTS bos_idzewnetrzne varchar,
-    ADD COLUMN IF NOT EXISTS bos_kolejnosc integer, ADD COLUMN IF NOT EXISTS bos_maksliczbabonow integer,
-    ADD COLUMN IF NOT EXISTS bos_nazwa varchar, ADD COLUMN IF NOT EXISTS bos_nazwadlaklienta varchar,
-    ADD COLUMN IF NOT EXISTS bos_nazwanadokumencie varchar, ADD COLUMN IF NOT EXISTS bos_obliczaniewaznoscido integer,
-    ADD COLUMN IF NOT EXISTS bos_pakiet_typsprzedazy integer, ADD COLUMN IF NOT EXISTS bos_pakiet_typwydruku integer,
-    ADD COLUMN IF NOT EXISTS bos_pakiet_wykorzystaniejednorazowe boolean,
-    ADD COLUMN IF NOT EXISTS bos_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS bos_typydokumentowsprzedazy integer[],
-    ADD COLUMN IF NOT EXISTS bos_usunieta boolean, ADD COLUMN IF NOT EXISTS bos_wartoscbrutto numeric,
-    ADD COLUMN IF NOT EXISTS bos_wartoscislownikow jsonb, ADD COLUMN IF NOT EXISTS bos_wartoscsprzedazybrutto numeric,
-    ADD COLUMN IF NOT EXISTS bos_waznoscdodata timestamp, ADD COLUMN IF NOT EXISTS bos_waznoscdoliczbaminut integer,
-    ADD COLUMN IF NOT EXISTS bos_waznoscoddata timestamp;
-CREATE TABLE IF NOT EXISTS t_cenniki (cen_id serial PRIMARY KEY);
-ALTER TABLE t_cenniki ADD COLUMN IF NOT EXISTS cen_nazwa varchar, ADD COLUMN IF NOT EXISTS cen_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS cen_usuniety boolean, ADD COLUMN IF NOT EXISTS cen_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_cennikipozycje (cpo_id serial PRIMARY KEY);
-ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric,
-    ADD COLUMN IF NOT EXISTS cpo_cenadystrybutor numeric, ADD COLUMN IF NOT EXISTS cpo_idcennika integer,
-    ADD COLUMN IF NOT EXISTS cpo_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS cpo_idschematukodowaniatransponderowbiletu integer,
-    ADD COLUMN IF NOT EXISTS cpo_idstawkivat integer, ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletu integer,
-    ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletualternatywnego integer,
-    ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletuzbiorczego integer, ADD COLUMN IF NOT EXISTS cpo_idzewnetrzne varchar,
-    ADD COLUMN IF NOT EXISTS cpo_jezyki integer[], ADD COLUMN IF NOT EXISTS cpo_kartapiu integer,
-    ADD COLUMN IF NOT EXISTS cpo_kategoriezasilenspv integer[], ADD COLUMN IF NOT EXISTS cpo_kolejnosc integer,
-    ADD COLUMN IF NOT EXISTS cpo_nazwa varchar, ADD COLUMN IF NOT EXISTS cpo_nazwanabilecie varchar,
-    ADD COLUMN IF NOT EXISTS cpo_nazwanadokumencie varchar, ADD COLUMN IF NOT EXISTS cpo_opis varchar,
-    ADD COLUMN IF NOT EXISTS cpo_pkwiu varchar, ADD COLUMN IF NOT EXISTS cpo_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS cpo_rabaty integer[], ADD COLUMN IF NOT EXISTS cpo_tematywydarzen integer[],
-    ADD COLUMN IF NOT EXISTS cpo_typ integer[], ADD COLUMN IF NOT EXISTS cpo_uczestnicy integer,
-    ADD COLUMN IF NOT EXISTS cpo_usunieta boolean, ADD COLUMN IF NOT EXISTS cpo_uwaginadokumencie varchar,
-    ADD COLUMN IF NOT EXISTS cpo_voucheryopcja smallint, ADD COLUMN IF NOT EXISTS cpo_voucheryserie integer[],
-    ADD COLUMN IF NOT EXISTS cpo_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_cennikipozycjegrupybiletow ();
-ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_idgrupybiletow integer,
-    ADD COLUMN IF NOT EXISTS cpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS cpb_wartosc numeric;
-CREATE TABLE IF NOT EXISTS t_cykle (cyk_id serial PRIMARY KEY);
-ALTER TABLE t_cykle ADD COLUMN IF NOT EXISTS cyk_datawprowadzenia timestamp,
-    ADD COLUMN IF NOT EXISTS cyk_depozyt numeric, ADD COLUMN IF NOT EXISTS cyk_idbiletu integer,
-    ADD COLUMN IF NOT EXISTS cyk_iddokumentu integer, ADD COLUMN IF NOT EXISTS cyk_idschematu integer,
-    ADD COLUMN IF NOT EXISTS cyk_idschematustref integer, ADD COLUMN IF NOT EXISTS cyk_idstanowiska integer,
-    ADD COLUMN IF NOT EXISTS cyk_idtranspondera integer, ADD COLUMN IF NOT EXISTS cyk_limit numeric,
-    ADD COLUMN IF NOT EXISTS cyk_pozostalo numeric, ADD COLUMN IF NOT EXISTS cyk_status integer;
-CREATE TABLE IF NOT EXISTS t_dokumenty (dok_id serial PRIMARY KEY);
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_anulowany boolean,
-    ADD COLUMN IF NOT EXISTS dok_biezacawartosc numeric, ADD COLUMN IF NOT EXISTS dok_bilans numeric,
-    ADD COLUMN IF NOT EXISTS dok_datadostawy timestamp, ADD COLUMN IF NOT EXISTS dok_datamodyfikacji timestamp,
-    ADD COLUMN IF NOT EXISTS dok_dataobowiazkupodatkowego timestamp,
-    ADD COLUMN IF NOT EXISTS dok_datasprzedazy timestamp, ADD COLUMN IF NOT EXISTS dok_datautworzenia timestamp,
-    ADD COLUMN IF NOT EXISTS dok_datawystawienia timestamp, ADD COLUMN IF NOT EXISTS dok_dokumentdowz boolean,
-    ADD COLUMN IF NOT EXISTS dok_dozaplaty numeric, ADD COLUMN IF NOT EXISTS dok_faktura_idparagonow integer[],
-    ADD COLUMN IF NOT EXISTS dok_faktura_idparagonowzerujacych integer[],
-    ADD COLUMN IF NOT EXISTS dok_fakturadoparagonu boolean, ADD COLUMN IF NOT EXISTS dok_idadresudostawy integer,
-    ADD COLUMN IF NOT EXISTS dok_idcyklu integer, ADD COLUMN IF NOT EXISTS dok_iddanychkontrahenta integer,
-    ADD COLUMN IF NOT EXISTS dok_iddanychodbiorcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychplatnika integer,
-    ADD COLUMN IF NOT EXISTS dok_iddanychsprzedawcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychwystawcy integer,
-    ADD COLUMN IF NOT EXISTS dok_iddokumenturealizacjivoucherow integer,
-    ADD COLUMN IF NOT EXISTS dok_iddokumentusprzedazy integer,
-    ADD COLUMN IF NOT EXISTS dok_iddokumentynastepne integer[],
-    ADD COLUMN IF NOT EXISTS dok_iddokumentypoprzednie integer[], ADD COLUMN IF NOT EXISTS dok_identyfikator varchar,
-    ADD COLUMN IF NOT EXISTS dok_idformyplatnosci integer, ADD COLUMN IF NOT EXISTS dok_idkasy integer,
-    ADD COLUMN IF NOT EXISTS dok_idkategorii integer, ADD COLUMN IF NOT EXISTS dok_idklienta integer,
-    ADD COLUMN IF NOT EXISTS dok_idmagazynu integer, ADD COLUMN IF NOT EXISTS dok_idmagazynudo integer,
-    ADD COLUMN IF NOT EXISTS dok_idnumeracji integer,
-    ADD COLUMN IF NOT EXISTS dok_idostatniegodokumentusprzedazy integer,
-    ADD COLUMN IF NOT EXISTS dok_idpodtypu integer, ADD COLUMN IF NOT EXISTS dok_idpracownika integer,
-    ADD COLUMN IF NOT EXISTS dok_idsposobudostawy integer, ADD COLUMN IF NOT EXISTS dok_idstanowiska integer,
-    ADD COLUMN IF NOT EXISTS dok_idtypudokumentu integer,
-    ADD COLUMN IF NOT EXISTS dok_idtypunastepnegodokumentu integer, ADD COLUMN IF NOT EXISTS dok_idtypuzwrotu integer,
-    ADD COLUMN IF NOT EXISTS dok_idwaluty integer, ADD COLUMN IF NOT EXISTS dok_idwzorcadokumentow integer,
-    ADD COLUMN IF NOT EXISTS dok_jpk_kody integer[], ADD COLUMN IF NOT EXISTS dok_komentarz varchar,
-    ADD COLUMN IF NOT EXISTS dok_liczodnetto boolean, ADD COLUMN IF NOT EXISTS dok_miejscewystawienia varchar,
-    ADD COLUMN IF NOT EXISTS dok_miesiac integer, ADD COLUMN IF NOT EXISTS dok_numer integer,
-    ADD COLUMN IF NOT EXISTS dok_numerpelny varchar, ADD COLUMN IF NOT EXISTS dok_paragon_idfaktur integer[],
-    ADD COLUMN IF NOT EXISTS dok_paragon_nip_idkraju integer, ADD COLUMN IF NOT EXISTS dok_paragon_nip_wartosc varchar,
-    ADD COLUMN IF NOT EXISTS dok_paragonzerujacyprzedfaktura boolean,
-    ADD COLUMN IF NOT EXISTS dok_podzielonaplatnosc boolean, ADD COLUMN IF NOT EXISTS dok_prefix varchar,
-    ADD COLUMN IF NOT EXISTS dok_rok integer, ADD COLUMN IF NOT EXISTS dok_splacone boolean,
-    ADD COLUMN IF NOT EXISTS dok_status integer, ADD COLUMN IF NOT EXISTS dok_statystyka_1 varchar,
-    ADD COLUMN IF NOT EXISTS dok_statystyka_idkraju integer,
-    ADD COLUMN IF NOT EXISTS dok_statystyka_kodpocztowy varchar, ADD COLUMN IF NOT EXISTS dok_sufix varchar,
-    ADD COLUMN IF NOT EXISTS dok_terminplatnosci timestamp, ADD COLUMN IF NOT EXISTS dok_typkorekty integer,
-    ADD COLUMN IF NOT EXISTS dok_uwagi varchar, ADD COLUMN IF NOT EXISTS dok_wartoscbrutto numeric,
-    ADD COLUMN IF NOT EXISTS dok_wartoscnetto numeric, ADD COLUMN IF NOT EXISTS dok_wartoscvat numeric,
-    ADD COLUMN IF NOT EXISTS dok_wzorzec varchar, ADD COLUMN IF NOT EXISTS dok_wzorzecbiletow integer,
-    ADD COLUMN IF NOT EXISTS dok_zaplacono timestamp, ADD COLUMN IF NOT EXISTS dok_zwrocony boolean;
-CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (dof_id serial PRIMARY KEY);
-ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czygotowka boolean,
-    ADD COLUMN IF NOT EXISTS dof_czykontobankowe boolean, ADD COLUMN IF NOT EXISTS dof_czyopistransakcji boolean,
-    ADD COLUMN IF NOT EXISTS dof_czysplata boolean,
-    ADD COLUMN IF NOT EXISTS dof_dokument_etykieta_dozaplaty_sprzedaz varchar,
-    ADD COLUMN IF NOT EXISTS dof_dokument_etykieta_dozaplaty_zwrot varchar,
-    ADD COLUMN IF NOT EXISTS dof_dostepneformyzwrotu integer[], ADD COLUMN IF NOT EXISTS dof_dostepnosci integer[],
-    ADD COLUMN IF NOT EXISTS dof_edokumenty integer, ADD COLUMN IF NOT EXISTS dof_etykieta_w_kasie varchar,
-    ADD COLUMN IF NOT EXISTS dof_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS dof_inneformyzwrotu boolean,
-    ADD COLUMN IF NOT EXISTS dof_nazwa varchar, ADD COLUMN IF NOT EXISTS dof_nazwanadokumencie varchar,
-    ADD COLUMN IF NOT EXISTS dof_nazwanaparagonie varchar, ADD COLUMN IF NOT EXISTS dof_otwieranieszuflady boolean,
-    ADD COLUMN IF NOT EXISTS dof_systemowa boolean, ADD COLUMN IF NOT EXISTS dof_terminplatnosci integer,
-    ADD COLUMN IF NOT EXISTS dof_terminplatnoscimaks integer, ADD COLUMN IF NOT EXISTS dof_typnaparagonie integer,
-    ADD COLUMN IF NOT EXISTS dof_uwaginadokumencie varchar, ADD COLUMN IF NOT EXISTS dof_wybieralna boolean,
-    ADD COLUMN IF NOT EXISTS dof_zmianadatysplaty integer;
-CREATE TABLE IF NOT EXISTS t_dokumentypodtypy (dpt_id serial PRIMARY KEY);
-ALTER TABLE t_dokumentypodtypy ADD COLUMN IF NOT EXISTS dpt_idtypudokumentu integer,
-    ADD COLUMN IF NOT EXISTS dpt_nazwa varchar, ADD COLUMN IF NOT EXISTS dpt_nazwanadokumencie varchar,
-    ADD COLUMN IF NOT EXISTS dpt_skrot varchar;
-CREATE TABLE IF NOT EXISTS t_dokumentypozycje (dop_id serial PRIMARY KEY);
-ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_aktilosc numeric,
-    ADD COLUMN IF NOT EXISTS dop_cenabrutto numeric, ADD COLUMN IF NOT EXISTS dop_cenabruttoprzedrabatem numeric,
-    ADD COLUMN IF NOT EXISTS dop_idbiletu integer, ADD COLUMN IF NOT EXISTS dop_idbonu integer,
-    ADD COLUMN IF NOT EXISTS dop_iddokumentu integer, ADD COLUMN IF NOT EXISTS dop_idjm integer,
-    ADD COLUMN IF NOT EXISTS dop_idkodowrabatowych integer, ADD COLUMN IF NOT EXISTS dop_idpozycjicennika integer,
-    ADD COLUMN IF NOT EXISTS dop_idrabatu integer, ADD COLUMN IF NOT EXISTS dop_idrozliczeniaparkingu integer,
-    ADD COLUMN IF NOT EXISTS dop_idseriibonu integer, ADD COLUMN IF NOT EXISTS dop_idstawkivat integer,
-    ADD COLUMN IF NOT EXISTS dop_idterminu integer, ADD COLUMN IF NOT EXISTS dop_idtowaru integer,
-    ADD COLUMN IF NOT EXISTS dop_ilosc numeric, ADD COLUMN IF NOT EXISTS dop_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS dop_numerpozycji varchar, ADD COLUMN IF NOT EXISTS dop_pkwiu varchar,
-    ADD COLUMN IF NOT EXISTS dop_typ smallint, ADD COLUMN IF NOT EXISTS dop_uwaginadokumencie varchar,
-    ADD COLUMN IF NOT EXISTS dop_wartoscbrutto numeric, ADD COLUMN IF NOT EXISTS dop_wartoscbruttoprzedrabatem numeric,
-    ADD COLUMN IF NOT EXISTS dop_wartoscnetto numeric, ADD COLUMN IF NOT EXISTS dop_wartoscvat numeric,
-    ADD COLUMN IF NOT EXISTS dop_zwrot numeric;
-CREATE TABLE IF NOT EXISTS t_dokumentypozycjebilety (dpb_id serial PRIMARY KEY);
-ALTER TABLE t_dokumentypozycjebilety ADD COLUMN IF NOT EXISTS dpb_biletyaktualne integer[],
-    ADD COLUMN IF NOT EXISTS dpb_biletysprzedane integer[], ADD COLUMN IF NOT EXISTS dpb_biletyzwrocone integer[],
-    ADD COLUMN IF NOT EXISTS dpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dpb_idpozycjidokumentu integer,
-    ADD COLUMN IF NOT EXISTS dpb_idrezerwacji integer, ADD COLUMN IF NOT EXISTS dpb_idterminu integer,
-    ADD COLUMN IF NOT EXISTS dpb_iloscsprzedanych integer, ADD COLUMN IF NOT EXISTS dpb_ilosczwroconych integer;
-CREATE TABLE IF NOT EXISTS t_dokumentypozycjebony ();
-ALTER TABLE t_dokumentypozycjebony ADD COLUMN IF NOT EXISTS dpo_bonyaktualne integer[],
-    ADD COLUMN IF NOT EXISTS dpo_bonysprzedane integer[], ADD COLUMN IF NOT EXISTS dpo_bonyzwrocone integer[],
-    ADD COLUMN IF NOT EXISTS dpo_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS dpo_idseriibonu integer,
-    ADD COLUMN IF NOT EXISTS dpo_iloscsprzedanych integer, ADD COLUMN IF NOT EXISTS dpo_ilosczwroconych integer;
-CREATE TABLE IF NOT EXISTS t_dokumentypozycjekarnety (dpk_id serial PRIMARY KEY);
-ALTER TABLE t_dokumentypozycjekarnety ADD COLUMN IF NOT EXISTS dpk_iddefinicjikarnetu integer,
-    ADD COLUMN IF NOT EXISTS dpk_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS dpk_iloscsprzedanych integer,
-    ADD COLUMN IF NOT EXISTS dpk_ilosczwroconych integer, ADD COLUMN IF NOT EXISTS dpk_karnetyaktualne integer[],
-    ADD COLUMN IF NOT EXISTS dpk_karnetysprzedane integer[], ADD COLUMN IF NOT EXISTS dpk_karnetyzwrocone integer[];
-CREATE TABLE IF NOT EXISTS t_dokumentypozycjepakietyvoucherow ();
-ALTER TABLE t_dokumentypozycjepakietyvoucherow ADD COLUMN IF NOT EXISTS dpv_idpozycjidokumentu integer,
-    ADD COLUMN IF NOT EXISTS dpv_idseriibonu integer, ADD COLUMN IF NOT EXISTS dpv_iloscsprzedanych integer,
-    ADD COLUMN IF NOT EXISTS dpv_ilosczwroconych integer, ADD COLUMN IF NOT EXISTS dpv_pakietyaktualne integer[],
-    ADD COLUMN IF NOT EXISTS dpv_pakietysprzedane integer[], ADD COLUMN IF NOT EXISTS dpv_pakietyzwrocone integer[];
-CREATE TABLE IF NOT EXISTS t_dokumentysplaty (dos_id serial PRIMARY KEY);
-ALTER TABLE t_dokumentysplaty ADD COLUMN IF NOT EXISTS dos_iddokumentu integer,
-    ADD COLUMN IF NOT EXISTS dos_idsplaty integer, ADD COLUMN IF NOT EXISTS dos_kwota numeric;
-CREATE TABLE IF NOT EXISTS t_dokumentytypy (dot_id serial PRIMARY KEY);
-ALTER TABLE t_dokumentytypy ADD COLUMN IF NOT EXISTS dot_edokumenty integer,
-    ADD COLUMN IF NOT EXISTS dot_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS dot_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS dot_skrot varchar;
-CREATE TABLE IF NOT EXISTS t_grupymiejsc (gmi_id serial PRIMARY KEY);
-ALTER TABLE t_grupymiejsc ADD COLUMN IF NOT EXISTS gmi_idmiejscanienumerowanego integer,
-    ADD COLUMN IF NOT EXISTS gmi_idobiektu integer, ADD COLUMN IF NOT EXISTS gmi_idwizualizacji integer,
-    ADD COLUMN IF NOT EXISTS gmi_kolejnosc integer, ADD COLUMN IF NOT EXISTS gmi_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS gmi_nazwa_tlumaczenia varchar, ADD COLUMN IF NOT EXISTS gmi_opis varchar,
-    ADD COLUMN IF NOT EXISTS gmi_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS gmi_wartoscislownikow jsonb,
-    ADD COLUMN IF NOT EXISTS gmi_wylaczonado timestamp, ADD COLUMN IF NOT EXISTS gmi_wylaczonaod timestamp,
-    ADD COLUMN IF NOT EXISTS gmi_wylaczonaopis varchar;
-CREATE TABLE IF NOT EXISTS t_grupytowarow (gto_id serial PRIMARY KEY);
-ALTER TABLE t_grupytowarow ADD COLUMN IF NOT EXISTS gto_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_jednostkimiary (jmi_id serial PRIMARY KEY);
-ALTER TABLE t_jednostkimiary ADD COLUMN IF NOT EXISTS jmi_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS jmi_nazwanadokumencie varchar;
-CREATE TABLE IF NOT EXISTS t_jezyki (jez_id serial PRIMARY KEY);
-ALTER TABLE t_jezyki ADD COLUMN IF NOT EXISTS jez_aktywny boolean, ADD COLUMN IF NOT EXISTS jez_domyslny boolean,
-    ADD COLUMN IF NOT EXISTS jez_kolor varchar, ADD COLUMN IF NOT EXISTS jez_kontrahenci boolean,
-    ADD COLUMN IF NOT EXISTS jez_nazwa varchar, ADD COLUMN IF NOT EXISTS jez_nazwadlaklienta varchar,
-    ADD COLUMN IF NOT EXISTS jez_rezerwacje boolean, ADD COLUMN IF NOT EXISTS jez_symbol varchar,
-    ADD COLUMN IF NOT EXISTS jez_tlumaczenia jsonb, ADD COLUMN IF NOT EXISTS jez_ui boolean,
-    ADD COLUMN IF NOT EXISTS jez_uidomyslny boolean;
-CREATE TABLE IF NOT EXISTS t_karnety (kar_id serial PRIMARY KEY);
-ALTER TABLE t_karnety ADD COLUMN IF NOT EXISTS kar_cenabrutto numeric,
-    ADD COLUMN IF NOT EXISTS kar_datasprzedazy timestamp, ADD COLUMN IF NOT EXISTS kar_datautworzenia timestamp,
-    ADD COLUMN IF NOT EXISTS kar_iddanychuczestnika integer, ADD COLUMN IF NOT EXISTS kar_iddefinicji integer,
-    ADD COLUMN IF NOT EXISTS kar_identyfikator varchar, ADD COLUMN IF NOT EXISTS kar_idkartyklienta integer,
-    ADD COLUMN IF NOT EXISTS kar_idkartyrabatowej integer, ADD COLUMN IF NOT EXISTS kar_idklientarezerwujacego integer,
-    ADD COLUMN IF NOT EXISTS kar_idkodurabatowego integer,
-    ADD COLUMN IF NOT EXISTS kar_idmiejscanienumerowanego integer,
-    ADD COLUMN IF NOT EXISTS kar_idmiejscanumerowanego integer, ADD COLUMN IF NOT EXISTS kar_idnabywcy integer,
-    ADD COLUMN IF NOT EXISTS kar_idodbiorcy integer, ADD COLUMN IF NOT EXISTS kar_idplatnika integer,
-    ADD COLUMN IF NOT EXISTS kar_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS kar_idpozycjidokumentu integer,
-    ADD COLUMN IF NOT EXISTS kar_idstanowiska integer, ADD COLUMN IF NOT EXISTS kar_idstawkivat integer,
-    ADD COLUMN IF NOT EXISTS kar_imie varchar, ADD COLUMN IF NOT EXISTS kar_liczba_wejsc integer,
-    ADD COLUMN IF NOT EXISTS kar_liczba_wejsc_wykorzystanych integer, ADD COLUMN IF NOT EXISTS kar_nazwisko varchar,
-    ADD COLUMN IF NOT EXISTS kar_numersearch varchar, ADD COLUMN IF NOT EXISTS kar_status smallint,
-    ADD COLUMN IF NOT EXISTS kar_uwagi varchar, ADD COLUMN IF NOT EXISTS kar_waznydo timestamp,
-    ADD COLUMN IF NOT EXISTS kar_waznyod timestamp;
-CREATE TABLE IF NOT EXISTS t_karnetydefinicje (kdf_id serial PRIMARY KEY);
-ALTER TABLE t_karnetydefinicje ADD COLUMN IF NOT EXISTS kdf_abonament_maksliczbaterminow integer,
-    ADD COLUMN IF NOT EXISTS kdf_abonament_maksliczbaterminowwgrupie integer,
-    ADD COLUMN IF NOT EXISTS kdf_abonament_minliczbaterminow integer,
-    ADD COLUMN IF NOT EXISTS kdf_abonament_minliczbaterminowwgrupie integer,
-    ADD COLUMN IF NOT EXISTS kdf_abonament_typgrupowania integer, ADD COLUMN IF NOT EXISTS kdf_aktywny boolean,
-    ADD COLUMN IF NOT EXISTS kdf_do timestamp, ADD COLUMN IF NOT EXISTS kdf_godzinado timestamp,
-    ADD COLUMN IF NOT EXISTS kdf_godzinaod timestamp, ADD COLUMN IF NOT EXISTS kdf_idcennika integer,
-    ADD COLUMN IF NOT EXISTS kdf_idkategorii integer, ADD COLUMN IF NOT EXISTS kdf_idmiejsca integer,
-    ADD COLUMN IF NOT EXISTS kdf_idwzorcabiletu integer, ADD COLUMN IF NOT EXISTS kdf_maksliczbawejsc integer,
-    ADD COLUMN IF NOT EXISTS kdf_maksliczbawejscnatermin integer,
-    ADD COLUMN IF NOT EXISTS kdf_metodawyborumiejsc integer, ADD COLUMN IF NOT EXISTS kdf_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS kdf_od timestamp, ADD COLUMN IF NOT EXISTS kdf_okres integer,
-    ADD COLUMN IF NOT EXISTS kdf_opis varchar, ADD COLUMN IF NOT EXISTS kdf_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS kdf_rodzajkarnetu smallint, ADD COLUMN IF NOT EXISTS kdf_rodzajokresu smallint,
-    ADD COLUMN IF NOT EXISTS kdf_rodzajwydruku smallint, ADD COLUMN IF NOT EXISTS kdf_terminy_grupywydarzen integer[],
-    ADD COLUMN IF NOT EXISTS kdf_terminy_lokalizacje integer[], ADD COLUMN IF NOT EXISTS kdf_terminy_obiekty integer[],
-    ADD COLUMN IF NOT EXISTS kdf_terminy_wydarzenia integer[], ADD COLUMN IF NOT EXISTS kdf_uczestnicy integer,
-    ADD COLUMN IF NOT EXISTS kdf_usunieta boolean, ADD COLUMN IF NOT EXISTS kdf_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_kartotekipoladodatkowe (kpd_id serial PRIMARY KEY);
-ALTER TABLE t_kartotekipoladodatkowe ADD COLUMN IF NOT EXISTS kpd_etykieta varchar,
-    ADD COLUMN IF NOT EXISTS kpd_idkartoteki integer, ADD COLUMN IF NOT EXISTS kpd_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS kpd_typ varchar, ADD COLUMN IF NOT EXISTS kpd_ukryte boolean,
-    ADD COLUMN IF NOT EXISTS kpd_wymagane boolean;
-CREATE TABLE IF NOT EXISTS t_kartyklienta (kkl_id serial PRIMARY KEY);
-ALTER TABLE t_kartyklienta ADD COLUMN IF NOT EXISTS kkl_aktywna boolean,
-    ADD COLUMN IF NOT EXISTS kkl_dataaktywacji timestamp, ADD COLUMN IF NOT EXISTS kkl_datawprowadzenia timestamp,
-    ADD COLUMN IF NOT EXISTS kkl_identyfikator varchar, ADD COLUMN IF NOT EXISTS kkl_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS kkl_idkontrahenta integer, ADD COLUMN IF NOT EXISTS kkl_idstatusu integer,
-    ADD COLUMN IF NOT EXISTS kkl_idtranspondera integer, ADD COLUMN IF NOT EXISTS kkl_numergrupykart varchar,
-    ADD COLUMN IF NOT EXISTS kkl_numersearch varchar, ADD COLUMN IF NOT EXISTS kkl_numerzewnetrzny varchar,
-    ADD COLUMN IF NOT EXISTS kkl_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS kkl_salda varchar,
-    ADD COLUMN IF NOT EXISTS kkl_saldo numeric, ADD COLUMN IF NOT EXISTS kkl_stanpunktow integer,
-    ADD COLUMN IF NOT EXISTS kkl_wartoscislownikow jsonb, ADD COLUMN IF NOT EXISTS kkl_waznado timestamp,
-    ADD COLUMN IF NOT EXISTS kkl_waznaod timestamp;
-CREATE TABLE IF NOT EXISTS t_kartyklientakategorie (kkk_id serial PRIMARY KEY);
-ALTER TABLE t_kartyklientakategorie ADD COLUMN IF NOT EXISTS kkk_aktywna boolean,
-    ADD COLUMN IF NOT EXISTS kkk_datamodyfikacji timestamp, ADD COLUMN IF NOT EXISTS kkk_datawprowadzenia timestamp,
-    ADD COLUMN IF NOT EXISTS kkk_idschematukodowaniatransponderow integer,
-    ADD COLUMN IF NOT EXISTS kkk_idstatusudomyslnego integer, ADD COLUMN IF NOT EXISTS kkk_iduslugipiu integer,
-    ADD COLUMN IF NOT EXISTS kkk_idwzorcawydruku integer, ADD COLUMN IF NOT EXISTS kkk_idzewnetrzne varchar,
-    ADD COLUMN IF NOT EXISTS kkk_kategoriezasilen integer[],
-    ADD COLUMN IF NOT EXISTS kkk_maskanumeruzewnetrznego varchar, ADD COLUMN IF NOT EXISTS kkk_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS kkk_nazwadlaklienta varchar, ADD COLUMN IF NOT EXISTS kkk_nazwanadokumencie varchar,
-    ADD COLUMN IF NOT EXISTS kkk_obslugakontrahenta integer,
-    ADD COLUMN IF NOT EXISTS kkk_piu_idkategoriikart integer[], ADD COLUMN IF NOT EXISTS kkk_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS kkk_portmonetka boolean, ADD COLUMN IF NOT EXISTS kkk_przedplaconampv boolean,
-    ADD COLUMN IF NOT EXISTS kkk_przedplaconaspv boolean, ADD COLUMN IF NOT EXISTS kkk_punktowa boolean,
-    ADD COLUMN IF NOT EXISTS kkk_punktynastart integer, ADD COLUMN IF NOT EXISTS kkk_rabatowa boolean,
-    ADD COLUMN IF NOT EXISTS kkk_typ integer, ADD COLUMN IF NOT EXISTS kkk_waznosc integer,
-    ADD COLUMN IF NOT EXISTS kkk_waznoscliczbadni integer;
-CREATE TABLE IF NOT EXISTS t_kartyklientastatusy (kks_id serial PRIMARY KEY);
-ALTER TABLE t_kartyklientastatusy ADD COLUMN IF NOT EXISTS kks_aktywny boolean,
-    ADD COLUMN IF NOT EXISTS kks_kartaaktywna boolean, ADD COLUMN IF NOT EXISTS kks_kartadoladowania boolean,
-    ADD COLUMN IF NOT EXISTS kks_kolejnosc integer, ADD COLUMN IF NOT EXISTS kks_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_kasy (kas_id serial PRIMARY KEY);
-ALTER TABLE t_kasy ADD COLUMN IF NOT EXISTS kas_stankoncowy numeric;
-CREATE TABLE IF NOT EXISTS t_kodypocztowe ();
-ALTER TABLE t_kodypocztowe ADD COLUMN IF NOT EXISTS kpo_gmina varchar, ADD COLUMN IF NOT EXISTS kpo_idkraju integer,
-    ADD COLUMN IF NOT EXISTS kpo_kod varchar, ADD COLUMN IF NOT EXISTS kpo_miejscowosc varchar,
-    ADD COLUMN IF NOT EXISTS kpo_powiat varchar, ADD COLUMN IF NOT EXISTS kpo_ulica varchar,
-    ADD COLUMN IF NOT EXISTS kpo_wojewodztwo varchar;
-CREATE TABLE IF NOT EXISTS t_kontrahenci (kon_id serial PRIMARY KEY);
-ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_datamodyfikacji timestamp,
-    ADD COLUMN IF NOT EXISTS kon_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS kon_edokumenty boolean,
-    ADD COLUMN IF NOT EXISTS kon_email varchar, ADD COLUMN IF NOT EXISTS kon_iddanych integer,
-    ADD COLUMN IF NOT EXISTS kon_idjezykakontaktu integer, ADD COLUMN IF NOT EXISTS kon_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS kon_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kon_login varchar,
-    ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp,
-    ADD COLUMN IF NOT EXISTS kon_osobakontaktowa varchar, ADD COLUMN IF NOT EXISTS kon_rodzaj integer,
-    ADD COLUMN IF NOT EXISTS kon_sposobdodania integer, ADD COLUMN IF NOT EXISTS kon_symbol varchar,
-    ADD COLUMN IF NOT EXISTS kon_telefon varchar, ADD COLUMN IF NOT EXISTS kon_telefonkomorkowy varchar,
-    ADD COLUMN IF NOT EXISTS kon_typ integer[], ADD COLUMN IF NOT EXISTS kon_usuniety boolean;
-CREATE TABLE IF NOT EXISTS t_kontrahencidane (kod_id serial PRIMARY KEY);
-ALTER TABLE t_kontrahencidane ADD COLUMN IF NOT EXISTS kod_adres varchar,
-    ADD COLUMN IF NOT EXISTS kod_adreskorespondencyjny boolean, ADD COLUMN IF NOT EXISTS kod_idkontrahenta integer,
-    ADD COLUMN IF NOT EXISTS kod_idkraju integer, ADD COLUMN IF NOT EXISTS kod_imie varchar,
-    ADD COLUMN IF NOT EXISTS kod_kadres varchar, ADD COLUMN IF NOT EXISTS kod_kidkraju integer,
-    ADD COLUMN IF NOT EXISTS kod_kkod varchar, ADD COLUMN IF NOT EXISTS kod_kmiejscowosc varchar,
-    ADD COLUMN IF NOT EXISTS kod_knazwa varchar, ADD COLUMN IF NOT EXISTS kod_kod varchar,
-    ADD COLUMN IF NOT EXISTS kod_miejscowosc varchar, ADD COLUMN IF NOT EXISTS kod_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS kod_nazwisko varchar, ADD COLUMN IF NOT EXISTS kod_nip varchar,
-    ADD COLUMN IF NOT EXISTS kod_nipsearch varchar, ADD COLUMN IF NOT EXISTS kod_numerdokumentu varchar,
-    ADD COLUMN IF NOT EXISTS kod_pesel varchar, ADD COLUMN IF NOT EXISTS kod_pocztowy varchar;
-CREATE TABLE IF NOT EXISTS t_kontrahencikategorie (kok_id serial PRIMARY KEY);
-ALTER TABLE t_kontrahencikategorie ADD COLUMN IF NOT EXISTS kok_datamodyfikacji timestamp,
-    ADD COLUMN IF NOT EXISTS kok_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS kok_domyslna boolean,
-    ADD COLUMN IF NOT EXISTS kok_nazwa varchar, ADD COLUMN IF NOT EXISTS kok_symbol varchar;
-CREATE TABLE IF NOT EXISTS t_kraje (kra_id serial PRIMARY KEY);
-ALTER TABLE t_kraje ADD COLUMN IF NOT EXISTS kra_aktywny boolean, ADD COLUMN IF NOT EXISTS kra_domyslny boolean,
-    ADD COLUMN IF NOT EXISTS kra_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kra_maskakodupocztowego varchar,
-    ADD COLUMN IF NOT EXISTS kra_nazwa varchar, ADD COLUMN IF NOT EXISTS kra_nip_regex varchar[];
-CREATE TABLE IF NOT EXISTS t_lokalizacje (lok_id serial PRIMARY KEY);
-ALTER TABLE t_lokalizacje ADD COLUMN IF NOT EXISTS lok_adres varchar, ADD COLUMN IF NOT EXISTS lok_aktywna boolean,
-    ADD COLUMN IF NOT EXISTS lok_kolejnosc integer, ADD COLUMN IF NOT EXISTS lok_miejscowosc varchar,
-    ADD COLUMN IF NOT EXISTS lok_nazwa varchar, ADD COLUMN IF NOT EXISTS lok_nazwadlaklienta varchar,
-    ADD COLUMN IF NOT EXISTS lok_opis varchar, ADD COLUMN IF NOT EXISTS lok_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS lok_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_miejsca (mie_id serial PRIMARY KEY);
-ALTER TABLE t_miejsca ADD COLUMN IF NOT EXISTS mie_etykieta varchar,
-    ADD COLUMN IF NOT EXISTS mie_idgrupymiejsc integer, ADD COLUMN IF NOT EXISTS mie_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS mie_idsektora integer, ADD COLUMN IF NOT EXISTS mie_idwizualizacji integer,
-    ADD COLUMN IF NOT EXISTS mie_miejsce integer, ADD COLUMN IF NOT EXISTS mie_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS mie_rzad integer, ADD COLUMN IF NOT EXISTS mie_rzadetykieta varchar;
-CREATE TABLE IF NOT EXISTS t_moduly (mod_id serial PRIMARY KEY);
-ALTER TABLE t_moduly ADD COLUMN IF NOT EXISTS mod_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_numeracje (num_id serial PRIMARY KEY);
-ALTER TABLE t_numeracje ADD COLUMN IF NOT EXISTS num_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_obiekty (obi_id serial PRIMARY KEY);
 ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_archiwum boolean,
     ADD COLUMN IF NOT EXISTS obi_idwizualizacji integer, ADD COLUMN IF NOT EXISTS obi_iloscwizualizacji integer,
     ADD COLUMN IF NOT EXISTS obi_nazwa varchar, ADD COLUMN IF NOT EXISTS obi_opis varchar,
     ADD COLUMN IF NOT EXISTS obi_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS obi_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_pracownicyzlecenia ();
+
 ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_idpracownika integer,
     ADD COLUMN IF NOT EXISTS pzl_idterminu integer, ADD COLUMN IF NOT EXISTS pzl_usuniety boolean;
 CREATE TABLE IF NOT EXISTS t_przepustki (prz_id serial PRIMARY KEY);
@@ -2008,7 +1999,7 @@ CREATE TABLE IF NOT EXISTS t_punktykontroli (pko_id serial PRIMARY KEY);
 ALTER TABLE t_punktykontroli ADD COLUMN IF NOT EXISTS pko_czestoscodswiezania integer,
     ADD COLUMN IF NOT EXISTS pko_idpunktupowiazanego integer, ADD COLUMN IF NOT EXISTS pko_idstrefy integer,
     ADD COLUMN IF NOT EXISTS pko_nazwa varchar, ADD COLUMN IF NOT EXISTS pko_wyjscie boolean;
-CREATE TABLE IF NOT EXISTS t_rabaty (rab_id serial PRIMARY KEY);
+
 ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_aktywny boolean, ADD COLUMN IF NOT EXISTS rab_archiwum boolean,
     ADD COLUMN IF NOT EXISTS rab_dnitygodnia integer[], ADD COLUMN IF NOT EXISTS rab_do timestamp,
     ADD COLUMN IF NOT EXISTS rab_dostepnosci integer[], ADD COLUMN IF NOT EXISTS rab_godzina_do timestamp,
@@ -2021,7 +2012,7 @@ ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_aktywny boolean, ADD COLUMN IF
     ADD COLUMN IF NOT EXISTS rab_rabatowanaliczba integer, ADD COLUMN IF NOT EXISTS rab_typ smallint,
     ADD COLUMN IF NOT EXISTS rab_typypozycji integer[], ADD COLUMN IF NOT EXISTS rab_zawszedostepny boolean,
     ADD COLUMN IF NOT EXISTS rab_zezwalajnanowekody boolean;
-CREATE TABLE IF NOT EXISTS t_rezerwacje (rez_id serial PRIMARY KEY);
+
 ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_anulowana timestamp,
     ADD COLUMN IF NOT EXISTS rez_blokadabiletow boolean, ADD COLUMN IF NOT EXISTS rez_datamodyfikacji timestamp,
     ADD COLUMN IF NOT EXISTS rez_datawprowadzenia timestamp, ADD COLUMN IF NOT EXISTS rez_fakturavat boolean,
@@ -2038,22 +2029,22 @@ ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_anulowana timestamp,
     ADD COLUMN IF NOT EXISTS rez_wykupicdo timestamp, ADD COLUMN IF NOT EXISTS rez_wykupiona timestamp,
     ADD COLUMN IF NOT EXISTS rez_zamowiono integer, ADD COLUMN IF NOT EXISTS rez_zarezerwowano integer,
     ADD COLUMN IF NOT EXISTS rez_zwrocono_kasa integer, ADD COLUMN IF NOT EXISTS rez_zwrocono_rezerwacja integer;
-CREATE TABLE IF NOT EXISTS t_rezerwacjekategorie (rek_id serial PRIMARY KEY);
+
 ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nadmiarowemiejsca smallint,
     ADD COLUMN IF NOT EXISTS rek_nazwa varchar, ADD COLUMN IF NOT EXISTS rek_slownikirezerwacji integer[],
     ADD COLUMN IF NOT EXISTS rek_slownikirezerwacjiwymagane integer[];
-CREATE TABLE IF NOT EXISTS t_sektory (sek_id serial PRIMARY KEY);
+
 ALTER TABLE t_sektory ADD COLUMN IF NOT EXISTS sek_kolejnosc integer, ADD COLUMN IF NOT EXISTS sek_nazwa varchar,
     ADD COLUMN IF NOT EXISTS sek_poladodatkowe jsonb;
-CREATE TABLE IF NOT EXISTS t_slowniki (slo_id serial PRIMARY KEY);
+
 ALTER TABLE t_slowniki ADD COLUMN IF NOT EXISTS slo_kartoteki integer[], ADD COLUMN IF NOT EXISTS slo_multiple boolean,
     ADD COLUMN IF NOT EXISTS slo_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_slownikiwartosci (slw_id serial PRIMARY KEY);
+
 ALTER TABLE t_slownikiwartosci ADD COLUMN IF NOT EXISTS slw_idslownika integer,
     ADD COLUMN IF NOT EXISTS slw_kolejnosc integer, ADD COLUMN IF NOT EXISTS slw_wartosc varchar,
     ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta varchar,
     ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta_tlumaczenia varchar;
-CREATE TABLE IF NOT EXISTS t_splaty (spl_id serial PRIMARY KEY);
+
 ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_anulowana boolean, ADD COLUMN IF NOT EXISTS spl_data timestamp,
     ADD COLUMN IF NOT EXISTS spl_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS spl_iddanychkontrahenta integer,
     ADD COLUMN IF NOT EXISTS spl_iddanychsprzedawcy integer, ADD COLUMN IF NOT EXISTS spl_idformyplatnosci integer,
@@ -2065,14 +2056,14 @@ ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_anulowana boolean, ADD COLUMN 
     ADD COLUMN IF NOT EXISTS spl_kwotawaluta numeric, ADD COLUMN IF NOT EXISTS spl_miejscewystawienia varchar,
     ADD COLUMN IF NOT EXISTS spl_numerpelny varchar, ADD COLUMN IF NOT EXISTS spl_numerzewnetrzny varchar,
     ADD COLUMN IF NOT EXISTS spl_uwagi varchar;
-CREATE TABLE IF NOT EXISTS t_sposobydostawy (sdo_id serial PRIMARY KEY);
+
 ALTER TABLE t_sposobydostawy ADD COLUMN IF NOT EXISTS sdo_aktywny boolean,
     ADD COLUMN IF NOT EXISTS sdo_idtowaru integer, ADD COLUMN IF NOT EXISTS sdo_kolejnosc integer,
     ADD COLUMN IF NOT EXISTS sdo_nazwa varchar, ADD COLUMN IF NOT EXISTS sdo_opis varchar;
-CREATE TABLE IF NOT EXISTS t_statusyterminow (ste_id serial PRIMARY KEY);
+
 ALTER TABLE t_statusyterminow ADD COLUMN IF NOT EXISTS ste_aktywny boolean,
     ADD COLUMN IF NOT EXISTS ste_kolejnosc integer, ADD COLUMN IF NOT EXISTS ste_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_stawkivat (sta_id serial PRIMARY KEY);
+
 ALTER TABLE t_stawkivat ADD COLUMN IF NOT EXISTS sta_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS sta_nazwa varchar,
     ADD COLUMN IF NOT EXISTS sta_ptu varchar, ADD COLUMN IF NOT EXISTS sta_wartosc integer,
     ADD COLUMN IF NOT EXISTS sta_zwolniona boolean;
@@ -2080,16 +2071,16 @@ CREATE TABLE IF NOT EXISTS t_strefy (str_id serial PRIMARY KEY);
 ALTER TABLE t_strefy ADD COLUMN IF NOT EXISTS str_nazwa varchar;
 CREATE TABLE IF NOT EXISTS t_tantiemy (tan_id serial PRIMARY KEY);
 ALTER TABLE t_tantiemy ADD COLUMN IF NOT EXISTS tan_nazwa varchar, ADD COLUMN IF NOT EXISTS tan_umowa varchar;
-CREATE TABLE IF NOT EXISTS t_tematywydarzen (twd_id serial PRIMARY KEY);
+
 ALTER TABLE t_tematywydarzen ADD COLUMN IF NOT EXISTS twd_archiwum boolean,
     ADD COLUMN IF NOT EXISTS twd_idkategorii integer, ADD COLUMN IF NOT EXISTS twd_kolejnosc integer,
     ADD COLUMN IF NOT EXISTS twd_nazwa varchar, ADD COLUMN IF NOT EXISTS twd_opis varchar,
     ADD COLUMN IF NOT EXISTS twd_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS twd_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_tematywydarzenkategorie (ktw_id serial PRIMARY KEY);
+
 ALTER TABLE t_tematywydarzenkategorie ADD COLUMN IF NOT EXISTS ktw_kolejnosc integer,
     ADD COLUMN IF NOT EXISTS ktw_nazwa varchar, ADD COLUMN IF NOT EXISTS ktw_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS ktw_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_terminy (ter_id serial PRIMARY KEY);
+
 ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_do timestamp, ADD COLUMN IF NOT EXISTS ter_idcennika integer,
     ADD COLUMN IF NOT EXISTS ter_idgrupywydarzen integer, ADD COLUMN IF NOT EXISTS ter_idjezyka integer,
     ADD COLUMN IF NOT EXISTS ter_idlokalizacji integer, ADD COLUMN IF NOT EXISTS ter_idobiektu integer,
@@ -2097,7 +2088,7 @@ ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_do timestamp, ADD COLUMN IF N
     ADD COLUMN IF NOT EXISTS ter_idtematuwydarzenia integer, ADD COLUMN IF NOT EXISTS ter_idwydarzenia integer,
     ADD COLUMN IF NOT EXISTS ter_od timestamp, ADD COLUMN IF NOT EXISTS ter_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS ter_status smallint, ADD COLUMN IF NOT EXISTS ter_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_terminyiloscibiletow ();
+
 ALTER TABLE t_terminyiloscibiletow ADD COLUMN IF NOT EXISTS til_bilety_niewykupiono bigint,
     ADD COLUMN IF NOT EXISTS til_bilety_sprawdzono bigint, ADD COLUMN IF NOT EXISTS til_bilety_sprzedano bigint,
     ADD COLUMN IF NOT EXISTS til_bilety_zamowiono bigint, ADD COLUMN IF NOT EXISTS til_bilety_zarezerwowano bigint,
@@ -2108,10 +2099,10 @@ CREATE TABLE IF NOT EXISTS t_terminymiejsca ();
 ALTER TABLE t_terminymiejsca ADD COLUMN IF NOT EXISTS tmi_idmiejsca integer,
     ADD COLUMN IF NOT EXISTS tmi_idterminu integer, ADD COLUMN IF NOT EXISTS tmi_ilosc integer,
     ADD COLUMN IF NOT EXISTS tmi_wylaczone boolean;
-CREATE TABLE IF NOT EXISTS t_terminyorganizatorzy ();
+
 ALTER TABLE t_terminyorganizatorzy ADD COLUMN IF NOT EXISTS tor_idorganizatora integer,
     ADD COLUMN IF NOT EXISTS tor_idterminu integer;
-CREATE TABLE IF NOT EXISTS t_towary (tow_id serial PRIMARY KEY);
+
 ALTER TABLE t_towary ADD COLUMN IF NOT EXISTS tow_aktywny integer, ADD COLUMN IF NOT EXISTS tow_cenabrutto numeric,
     ADD COLUMN IF NOT EXISTS tow_cenasztywna boolean, ADD COLUMN IF NOT EXISTS tow_idjm integer,
     ADD COLUMN IF NOT EXISTS tow_idkategorii integer,
@@ -2124,16 +2115,16 @@ ALTER TABLE t_towary ADD COLUMN IF NOT EXISTS tow_aktywny integer, ADD COLUMN IF
     ADD COLUMN IF NOT EXISTS tow_opis varchar, ADD COLUMN IF NOT EXISTS tow_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS tow_precyzja smallint, ADD COLUMN IF NOT EXISTS tow_pytajoilosc boolean,
     ADD COLUMN IF NOT EXISTS tow_usuniety boolean, ADD COLUMN IF NOT EXISTS tow_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_towarygrupy (tgr_id serial PRIMARY KEY);
+
 ALTER TABLE t_towarygrupy ADD COLUMN IF NOT EXISTS tgr_idgrupytowarow integer,
     ADD COLUMN IF NOT EXISTS tgr_idtowaru integer;
-CREATE TABLE IF NOT EXISTS t_towarykategorie (tok_id serial PRIMARY KEY);
+
 ALTER TABLE t_towarykategorie ADD COLUMN IF NOT EXISTS tok_nazwa varchar;
-CREATE TABLE IF NOT EXISTS t_towarymagazyny ();
+
 ALTER TABLE t_towarymagazyny ADD COLUMN IF NOT EXISTS tom_dostepne numeric,
     ADD COLUMN IF NOT EXISTS tom_idmagazynu integer, ADD COLUMN IF NOT EXISTS tom_idtowaru integer,
     ADD COLUMN IF NOT EXISTS tom_stan numeric, ADD COLUMN IF NOT EXISTS tom_zamowione numeric;
-CREATE TABLE IF NOT EXISTS t_wydarzenia (wyd_id serial PRIMARY KEY);
+
 ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_archiwum boolean,
     ADD COLUMN IF NOT EXISTS wyd_idsprzedawcy integer, ADD COLUMN IF NOT EXISTS wyd_kolejnosc integer,
     ADD COLUMN IF NOT EXISTS wyd_kolor varchar, ADD COLUMN IF NOT EXISTS wyd_maxiloscrezerwacji integer,
@@ -2143,7 +2134,7 @@ ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_archiwum boolean,
     ADD COLUMN IF NOT EXISTS wyd_opis varchar, ADD COLUMN IF NOT EXISTS wyd_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS wyd_typwyswietlaniaczasuterminu integer, ADD COLUMN IF NOT EXISTS wyd_uczestnicy smallint,
     ADD COLUMN IF NOT EXISTS wyd_wartoscislownikow jsonb;
-CREATE TABLE IF NOT EXISTS t_wydarzeniagrupy (wyg_id serial PRIMARY KEY);
+
 ALTER TABLE t_wydarzeniagrupy ADD COLUMN IF NOT EXISTS wyg_archiwum boolean,
     ADD COLUMN IF NOT EXISTS wyg_kolejnosc integer, ADD COLUMN IF NOT EXISTS wyg_nazwa varchar,
     ADD COLUMN IF NOT EXISTS wyg_opis varchar, ADD COLUMN IF NOT EXISTS wyg_poladodatkowe jsonb,
@@ -2155,23 +2146,11 @@ ALTER TABLE t_wydarzeniatantiemy ADD COLUMN IF NOT EXISTS wta_idtantiemy integer
 
 -- Prices: cena * ilosc at VAT rate stawka (percent); p_odnetto tells whether the price is net or gross.
 -- VAT is rounded to grosze; net = gross - VAT, gross = net + VAT.
-CREATE OR REPLACE FUNCTION f_cena_wylicz_vat(p_cena numeric, p_ilosc numeric, p_stawka numeric, p_odnetto boolean)
-RETURNS numeric AS $$
-    SELECT CASE WHEN p_odnetto THEN ROUND(p_cena * p_ilosc * COALESCE(p_stawka, 0) / 100, 2)
-                ELSE ROUND(p_cena * p_ilosc * COALESCE(p_stawka, 0) / (100 + COALESCE(p_stawka, 0)), 2) END;
-$$ LANGUAGE sql IMMUTABLE;
 
-CREATE OR REPLACE FUNCTION f_cena_wylicz_netto(p_cena numeric, p_ilosc numeric, p_stawka numeric, p_odnetto boolean)
-RETURNS numeric AS $$
-    SELECT CASE WHEN p_odnetto THEN ROUND(p_cena * p_ilosc, 2)
-                ELSE ROUND(p_cena * p_ilosc, 2) - f_cena_wylicz_vat(p_cena, p_ilosc, p_stawka, false) END;
-$$ LANGUAGE sql IMMUTABLE;
 
-CREATE OR REPLACE FUNCTION f_cena_wylicz_brutto(p_cena numeric, p_ilosc numeric, p_stawka numeric, p_odnetto boolean)
-RETURNS numeric AS $$
-    SELECT CASE WHEN p_odnetto THEN ROUND(p_cena * p_ilosc, 2) + f_cena_wylicz_vat(p_cena, p_ilosc, p_stawka, true)
-                ELSE ROUND(p_cena * p_ilosc, 2) END;
-$$ LANGUAGE sql IMMUTABLE;
+
+
+
 
 -- Barcode of a ticket (1), pass (2), voucher (4, 12), pass card (7)...: the record's own identifier
 -- when it has one, else the type and the id padded with zeros.
