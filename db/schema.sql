@@ -489,11 +489,6 @@ CREATE TABLE t_kontrahencidane (
     kod_kmiejscowosc varchar,
     kod_kidkraju integer REFERENCES t_kraje (kra_id)
 );
--- cash report
--- Documents as the cash report (Raporty.RKasowy) reads them: its document list joins these tables
--- itself; its other sections call the fr_kasowy_* / fr_zwroty_* functions below, which are
--- computed from the same documents. Cash means a payment form with dof_czygotowka.
-
 -- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
 -- Tables, views and functions read by the reports Kasa/Automat, Kasa/Fiskalny, Kasa/Kasowy (005 RKasowy),
 -- Kina/Dystrybutorzy, Kina/PISF, Kina/ZAIKS, Inne/Prowizje, Inne/RejestrVAT, Inne/RejestrVAT2,
@@ -509,9 +504,11 @@ CREATE TABLE IF NOT EXISTS t_kontrahencikategorie (
 );
 ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp;
 
--- A contractor with its current data.
+-- A contractor with its current data (the columns the listings' block below gives this view too).
 CREATE OR REPLACE VIEW v_kontrahenci AS
-    SELECT * FROM t_kontrahenci LEFT JOIN t_kontrahencidane ON kon_iddanych = kod_id;
+    SELECT kon_id, kon_idkategorii, kon_email, kon_telefon, kon_usuniety, kod_id, kod_nazwa, kod_imie, kod_nazwisko, kod_adres, kod_kod,
+           kod_miejscowosc, kod_idkraju, kod_nip
+    FROM t_kontrahenci LEFT JOIN t_kontrahencidane ON kon_iddanych = kod_id;
 
 -- Documents: types, subtypes, payment forms, VAT rates.
 CREATE TABLE IF NOT EXISTS t_dokumentytypy (
@@ -520,129 +517,6 @@ CREATE TABLE IF NOT EXISTS t_dokumentytypy (
     dot_skrot varchar
 );
 
-CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (
-    dof_id integer PRIMARY KEY,
-    dof_nazwa varchar NOT NULL,
-    dof_czygotowka boolean NOT NULL DEFAULT false
-);
-ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czygotowka boolean NOT NULL DEFAULT false;
-
-
-
-
-
-
-
-CREATE TABLE IF NOT EXISTS t_dokumenty (
-    dok_id serial PRIMARY KEY,
-    dok_idtypudokumentu integer NOT NULL REFERENCES t_dokumentytypy (dot_id),
-    dok_idformyplatnosci integer NOT NULL REFERENCES t_dokumentyformyplatnosci (dof_id),
-    dok_idstanowiska integer NOT NULL REFERENCES t_stanowiska (stn_id),
-    dok_idpracownika integer REFERENCES t_pracownicy (pra_id),
-    dok_iddanychkontrahenta integer REFERENCES t_kontrahencidane (kod_id),
-    dok_numerpelny varchar,
-    dok_datawystawienia date NOT NULL,
-    dok_datautworzenia timestamp NOT NULL DEFAULT now(),
-    dok_wartoscbrutto numeric(12,2) NOT NULL DEFAULT 0,
-    dok_bilans numeric(12,2) NOT NULL DEFAULT 0,
-    dok_uwagi varchar
-);
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idpodtypu integer;
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idkasy integer;
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_iddanychsprzedawcy integer;
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_datasprzedazy date;
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_dataobowiazkupodatkowego date;
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_status integer NOT NULL DEFAULT 0;
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_anulowany boolean NOT NULL DEFAULT false;
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_zwrocony boolean NOT NULL DEFAULT false;
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idostatniegodokumentusprzedazy integer;
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_iddokumentusprzedazy integer;
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idtypuzwrotu integer;
-
--- Documents of one cashier and/or workstation (a null argument does not filter) in a date range.
-CREATE FUNCTION fr_kasowy_dokumenty(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS SETOF t_dokumenty LANGUAGE sql STABLE AS $$
-    SELECT * FROM t_dokumenty
-    WHERE dok_datawystawienia BETWEEN data_od AND data_do
-      AND (id_pracownika IS NULL OR dok_idpracownika = id_pracownika)
-      AND (id_stanowiska IS NULL OR dok_idstanowiska = id_stanowiska)
-$$;
-
--- Cash per day: the balance before the day, cash in, cash out, the balance after, and the cash
--- of fiscal receipts (receipts and their corrections); status 0 = no error.
-CREATE FUNCTION fr_kasowy_kasy(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS TABLE (data date, stanpoprzedni numeric, wplywy numeric, zwroty numeric, stankoncowy numeric,
-               stan_fiskalny numeric, status integer, komunikat varchar) LANGUAGE sql STABLE AS $$
-    WITH gotowka AS (
-        SELECT d.* FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, '-infinity', data_do) d
-        JOIN t_dokumentyformyplatnosci ON dof_id = d.dok_idformyplatnosci WHERE dof_czygotowka
-    ), dni AS (
-        SELECT dok_datawystawienia AS dzien,
-               coalesce(sum(dok_wartoscbrutto) FILTER (WHERE dok_wartoscbrutto > 0), 0) AS wplywy,
-               coalesce(-sum(dok_wartoscbrutto) FILTER (WHERE dok_wartoscbrutto < 0), 0) AS zwroty,
-               coalesce(sum(dok_wartoscbrutto) FILTER (WHERE dok_idtypudokumentu IN (1, 20)), 0) AS fiskalny
-        FROM gotowka WHERE dok_datawystawienia >= data_od GROUP BY dok_datawystawienia
-    )
-    SELECT dzien, p.stan, wplywy, zwroty, p.stan + wplywy - zwroty, fiskalny, 0, NULL::varchar
-    FROM dni, LATERAL (SELECT coalesce(sum(dok_wartoscbrutto), 0) AS stan FROM gotowka
-                       WHERE dok_datawystawienia < dzien) p
-    ORDER BY dzien
-$$;
-
-CREATE FUNCTION fr_kasowy_sposobyplatnosci(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS TABLE (nazwa_formyplatnosci varchar, nazwa_typudokumentu varchar, wartosc numeric) LANGUAGE sql STABLE AS $$
-    SELECT dof_nazwa, dot_nazwa, sum(dok_wartoscbrutto)
-    FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, data_od, data_do)
-    JOIN t_dokumentyformyplatnosci ON dof_id = dok_idformyplatnosci
-    JOIN t_dokumentytypy ON dot_id = dok_idtypudokumentu
-    GROUP BY dof_nazwa, dot_nazwa ORDER BY dof_nazwa, dot_nazwa
-$$;
-
--- Cash documents: deposits (7) and withdrawals (8).
-CREATE FUNCTION fr_kasowy_dokumentykasowe(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS TABLE (datadokumentu date, nazwadokumentu varchar, skrotdokumentu varchar, numerpelny varchar,
-               kwota numeric, nazwakontrahenta varchar, uwagi varchar) LANGUAGE sql STABLE AS $$
-    SELECT dok_datawystawienia, dot_nazwa, dot_skrot, dok_numerpelny, dok_wartoscbrutto, kod_nazwa, dok_uwagi
-    FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, data_od, data_do)
-    JOIN t_dokumentytypy ON dot_id = dok_idtypudokumentu
-    LEFT JOIN t_kontrahencidane ON kod_id = dok_iddanychkontrahenta
-    WHERE dok_idtypudokumentu IN (7, 8) ORDER BY dok_id
-$$;
-
--- The sections below read document lines, split payments, returns and vouchers, which this schema
--- does not hold: they return no rows (the report then prints its "none" text).
-CREATE FUNCTION fr_kasowy_strukturasprzedazy(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS TABLE (typdokumentu varchar,
-               bilety_sprzedaz_ilosc numeric, bilety_sprzedaz_wartosc numeric, bilety_zwrot_ilosc numeric, bilety_zwrot_wartosc numeric,
-               towary_sprzedaz_ilosc numeric, towary_sprzedaz_wartosc numeric, towary_zwrot_ilosc numeric, towary_zwrot_wartosc numeric,
-               vouchery_sprzedaz_ilosc numeric, vouchery_sprzedaz_wartosc numeric, vouchery_zwrot_ilosc numeric, vouchery_zwrot_wartosc numeric,
-               karnety_sprzedaz_ilosc numeric, karnety_sprzedaz_wartosc numeric, karnety_zwrot_ilosc numeric, karnety_zwrot_wartosc numeric,
-               abonamenty_sprzedaz_ilosc numeric, abonamenty_sprzedaz_wartosc numeric, abonamenty_zwrot_ilosc numeric, abonamenty_zwrot_wartosc numeric)
-LANGUAGE sql STABLE AS $$
-    SELECT NULL::varchar, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 WHERE false
-$$;
-
-CREATE FUNCTION fr_kasowy_kpkw(id_pracownika integer, data_od date, data_do date)
-RETURNS TABLE (data_dokumentu date, numer_dokumentu varchar, numer_splaty varchar, nazwa_formy_platnosci varchar, kwota numeric)
-LANGUAGE sql STABLE AS $$
-    SELECT NULL::date, NULL::varchar, NULL::varchar, NULL::varchar, 0::numeric WHERE false
-$$;
-
-CREATE FUNCTION fr_zwroty_faktury(data_od date, data_do date, pracownicy integer[], stanowiska integer[],
-                                  formy_platnosci integer[], typy_zwrotow integer[])
-RETURNS TABLE (id_korekty integer, numer_korekty varchar, datagodzina_zwrotu timestamp, id_faktury integer, numer_faktury varchar,
-               faktura_datawystawienia date, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, bilans numeric,
-               netto numeric, vat numeric, kontrahent varchar, ilosc_zwroconych numeric) LANGUAGE sql STABLE AS $$
-    SELECT 0, NULL::varchar, NULL::timestamp, 0, NULL::varchar, NULL::date, NULL::varchar, NULL::varchar, NULL::varchar,
-           0::numeric, 0::numeric, 0::numeric, NULL::varchar, 0::numeric WHERE false
-$$;
-
-CREATE FUNCTION fr_kasowy_vouchery(id_pracownika integer, id_stanowiska integer, data_od date, data_do date)
-RETURNS TABLE (nazwa varchar, sprzedaz_ilosc numeric, sprzedaz_wartosc numeric, zwroty_ilosc numeric, zwroty_wartosc numeric,
-               realizacja_ilosc numeric, realizacja_wartosc numeric, korekta_ilosc numeric, korekta_wartosc numeric)
-LANGUAGE sql STABLE AS $$
-    SELECT NULL::varchar, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric, 0::numeric WHERE false
-$$;
 CREATE TABLE IF NOT EXISTS t_dokumentypodtypy (
     dpt_id integer PRIMARY KEY,
     dpt_idtypudokumentu integer REFERENCES t_dokumentytypy (dot_id),
@@ -652,7 +526,11 @@ CREATE TABLE IF NOT EXISTS t_dokumentypodtypy (
 );
 
 -- dof_czygotowka: a cash payment, counted in the cash-desk balance.
-
+CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (
+    dof_id serial PRIMARY KEY,
+    dof_nazwa varchar NOT NULL,
+    dof_czygotowka boolean NOT NULL DEFAULT false
+);
 
 CREATE TABLE IF NOT EXISTS t_stawkivat (
     sta_id serial PRIMARY KEY,
@@ -674,7 +552,31 @@ CREATE TABLE IF NOT EXISTS t_kasy (
 -- Documents. dok_wartoscbrutto: gross value; dok_bilans: money taken in (negative: paid out);
 -- dok_status 0..4 live states; a paragon that returns goods points at the returned one through
 -- dok_idostatniegodokumentusprzedazy (dok_zwrocony set on the returned one), and so does a correcting invoice.
-
+CREATE TABLE IF NOT EXISTS t_dokumenty (
+    dok_id serial PRIMARY KEY,
+    dok_numerpelny varchar,
+    dok_idtypudokumentu integer NOT NULL REFERENCES t_dokumentytypy (dot_id),
+    dok_idpodtypu integer,
+    dok_idformyplatnosci integer REFERENCES t_dokumentyformyplatnosci (dof_id),
+    dok_idpracownika integer REFERENCES t_pracownicy (pra_id),
+    dok_idstanowiska integer REFERENCES t_stanowiska (stn_id),
+    dok_idkasy integer REFERENCES t_kasy (kas_id),
+    dok_iddanychkontrahenta integer REFERENCES t_kontrahencidane (kod_id),
+    dok_iddanychsprzedawcy integer REFERENCES t_firmydane (daf_id),
+    dok_datawystawienia date NOT NULL DEFAULT current_date,
+    dok_datasprzedazy date,
+    dok_dataobowiazkupodatkowego date,
+    dok_datautworzenia timestamp NOT NULL DEFAULT now(),
+    dok_status integer NOT NULL DEFAULT 0,
+    dok_anulowany boolean NOT NULL DEFAULT false,
+    dok_zwrocony boolean NOT NULL DEFAULT false,
+    dok_idostatniegodokumentusprzedazy integer,
+    dok_iddokumentusprzedazy integer,
+    dok_idtypuzwrotu integer,
+    dok_wartoscbrutto numeric NOT NULL DEFAULT 0,
+    dok_bilans numeric NOT NULL DEFAULT 0,
+    dok_uwagi text
+);
 
 -- Price-list positions (the distributor's price of a ticket).
 CREATE TABLE IF NOT EXISTS t_cennikipozycje (
@@ -690,7 +592,7 @@ CREATE TABLE IF NOT EXISTS t_bonyserie (
 );
 
 -- Document lines. dop_typ: 1 ticket, 2 goods, 4 pass, 5 voucher, 7 voucher pack, 9 subscription ticket;
--- dop_ilosc sold, dop_zwrot returned of it.
+-- dop_ilosc sold, dop_zwrot returned of it; dop_wartosc*: the line's values.
 CREATE TABLE IF NOT EXISTS t_dokumentypozycje (
     dop_id serial PRIMARY KEY,
     dop_iddokumentu integer NOT NULL REFERENCES t_dokumenty (dok_id),
@@ -699,6 +601,9 @@ CREATE TABLE IF NOT EXISTS t_dokumentypozycje (
     dop_ilosc numeric NOT NULL DEFAULT 1,
     dop_zwrot numeric NOT NULL DEFAULT 0,
     dop_cenabrutto numeric NOT NULL DEFAULT 0,
+    dop_wartoscbrutto numeric,
+    dop_wartoscnetto numeric,
+    dop_wartoscvat numeric,
     dop_idstawkivat integer REFERENCES t_stawkivat (sta_id),
     dop_idpozycjicennika integer REFERENCES t_cennikipozycje (cpo_id),
     dop_idseriibonu integer REFERENCES t_bonyserie (bos_id)
@@ -856,16 +761,13 @@ CREATE TABLE IF NOT EXISTS t_kartyklientahistoria (
     kkh_datawprowadzenia timestamp NOT NULL DEFAULT now()
 );
 
--- Gross, VAT and net of each document per VAT rate, from its lines with a positive price (VAT rounded
--- to grosze, net the rest: 123.00 at 23 % gives 23.00 VAT and 100.00 net).
+-- Gross, net and VAT of each document per VAT rate: the sums of its lines' values (the columns the
+-- listings' block below gives this view too, then the rate's value and name).
 CREATE OR REPLACE VIEW v_dokumentystawkivat AS
-    SELECT dop_iddokumentu, sta_id, sta_wartosc, sta_nazwa,
-        SUM(dop_cenabrutto * dop_ilosc) AS wartoscbrutto,
-        ROUND(SUM(dop_cenabrutto * dop_ilosc) * sta_wartosc / (100 + sta_wartosc), 2) AS wartoscvat,
-        SUM(dop_cenabrutto * dop_ilosc) - ROUND(SUM(dop_cenabrutto * dop_ilosc) * sta_wartosc / (100 + sta_wartosc), 2) AS wartoscnetto
-    FROM t_dokumentypozycje INNER JOIN t_stawkivat ON dop_idstawkivat = sta_id
-    WHERE dop_cenabrutto > 0
-    GROUP BY dop_iddokumentu, sta_id, sta_wartosc, sta_nazwa;
+    SELECT dop_iddokumentu, dop_idstawkivat AS sta_id, SUM(dop_wartoscbrutto) AS wartoscbrutto, SUM(dop_wartoscnetto) AS wartoscnetto,
+           SUM(dop_wartoscvat) AS wartoscvat, sta_wartosc, sta_nazwa
+    FROM t_dokumentypozycje LEFT JOIN t_stawkivat ON dop_idstawkivat = sta_id
+    GROUP BY dop_iddokumentu, dop_idstawkivat, sta_wartosc, sta_nazwa;
 
 -- A card number as a number, for sorting: its digits (the first 18), or NULL without any.
 CREATE OR REPLACE FUNCTION f_string_tobigint(s varchar) RETURNS bigint AS $$
@@ -925,7 +827,10 @@ RETURNS SETOF tr_kasowy_kasy AS $$
     ORDER BY k.data;
 $$ LANGUAGE sql STABLE;
 
-
+CREATE OR REPLACE FUNCTION fr_kasowy_kasy(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
+RETURNS SETOF tr_kasowy_kasy AS $$
+    SELECT * FROM fr_kasowy_grupowy_kasy(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
+$$ LANGUAGE sql STABLE;
 
 -- Gross value of the documents per payment form and document type.
 CREATE TYPE tr_kasowy_sposobyplatnosci AS (nazwa_formyplatnosci varchar, nazwa_typudokumentu varchar, wartosc numeric);
@@ -940,7 +845,10 @@ RETURNS SETOF tr_kasowy_sposobyplatnosci AS $$
     ORDER BY dof_nazwa, dot_nazwa;
 $$ LANGUAGE sql STABLE;
 
-
+CREATE OR REPLACE FUNCTION fr_kasowy_sposobyplatnosci(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
+RETURNS SETOF tr_kasowy_sposobyplatnosci AS $$
+    SELECT * FROM fr_kasowy_grupowy_sposobyplatnosci(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
+$$ LANGUAGE sql STABLE;
 
 -- Sales structure per document type: value and quantity sold and returned of tickets (line type 1),
 -- goods (2), passes (4), vouchers (5, 7) and subscription tickets (9).
@@ -971,7 +879,10 @@ RETURNS SETOF tr_kasowy_strukturasprzedazy AS $$
     ORDER BY dot_id;
 $$ LANGUAGE sql STABLE;
 
-
+CREATE OR REPLACE FUNCTION fr_kasowy_strukturasprzedazy(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
+RETURNS SETOF tr_kasowy_strukturasprzedazy AS $$
+    SELECT * FROM fr_kasowy_grupowy_strukturasprzedazy(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
+$$ LANGUAGE sql STABLE;
 
 -- Cash documents (cashier's deposits 7 and withdrawals 8): the money moved (withdrawals negative).
 CREATE TYPE tr_kasowy_dokumentykasowe AS (datadokumentu date, nazwadokumentu varchar, skrotdokumentu varchar,
@@ -987,7 +898,10 @@ RETURNS SETOF tr_kasowy_dokumentykasowe AS $$
     ORDER BY dok_datautworzenia, dok_id;
 $$ LANGUAGE sql STABLE;
 
-
+CREATE OR REPLACE FUNCTION fr_kasowy_dokumentykasowe(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
+RETURNS SETOF tr_kasowy_dokumentykasowe AS $$
+    SELECT * FROM fr_kasowy_grupowy_dokumentykasowe(p_od, p_do, fr_idjakolista(p_idpracownika), p_idstanowiska);
+$$ LANGUAGE sql STABLE;
 
 -- KP/KW payments (payment document types 7, 8) taken by the cashiers in the period, per document paid.
 CREATE TYPE tr_kasowy_kpkw AS (data timestamp, numer_splaty varchar, numer_dokumentu varchar, data_dokumentu date,
@@ -1006,11 +920,31 @@ RETURNS SETOF tr_kasowy_kpkw AS $$
     ORDER BY spl_data, spl_id;
 $$ LANGUAGE sql STABLE;
 
-
+CREATE OR REPLACE FUNCTION fr_kasowy_kpkw(p_idpracownika integer, p_od date, p_do date)
+RETURNS SETOF tr_kasowy_kpkw AS $$
+    SELECT * FROM fr_kasowy_grupowy_kpkw(p_od, p_do, fr_idjakolista(p_idpracownika));
+$$ LANGUAGE sql STABLE;
 
 -- Vouchers per series: sold and returned on paragons and invoices, redeemed (18) and redemptions
 -- corrected (19): value and quantity.
-
+CREATE OR REPLACE FUNCTION fr_kasowy_vouchery(p_idpracownika integer, p_idstanowiska integer, p_od date, p_do date)
+RETURNS TABLE (nazwa varchar, sprzedaz_wartosc numeric, sprzedaz_ilosc numeric, zwroty_wartosc numeric, zwroty_ilosc numeric,
+    realizacja_wartosc numeric, realizacja_ilosc numeric, korekta_wartosc numeric, korekta_ilosc numeric) AS $$
+    SELECT bos_nazwa,
+        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
+        COALESCE(SUM(dop_ilosc) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
+        COALESCE(SUM(dop_zwrot * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
+        COALESCE(SUM(dop_zwrot) FILTER (WHERE dok_idtypudokumentu IN (1,2)), 0),
+        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu = 18), 0),
+        COALESCE(SUM(dop_ilosc) FILTER (WHERE dok_idtypudokumentu = 18), 0),
+        COALESCE(SUM(dop_ilosc * dop_cenabrutto) FILTER (WHERE dok_idtypudokumentu = 19), 0),
+        COALESCE(SUM(dop_ilosc) FILTER (WHERE dok_idtypudokumentu = 19), 0)
+    FROM fr_kasowy_dokumenty(fr_idjakolista(p_idpracownika), p_idstanowiska, p_od, p_do)
+        INNER JOIN t_dokumentypozycje ON dop_iddokumentu = dok_id
+        INNER JOIN t_bonyserie ON dop_idseriibonu = bos_id
+    GROUP BY bos_id, bos_nazwa
+    ORDER BY bos_nazwa;
+$$ LANGUAGE sql STABLE;
 
 -- Cash taken by the cashiers (NULL: all) on the workstations (NULL: all) per document line, or summed
 -- per day, type and line (p_sumowanie = 1); tickets (line type 1) and goods (2) fold into one line
@@ -1040,35 +974,8 @@ RETURNS TABLE (data date, typ varchar, pozycja varchar, wartosc_brutto numeric, 
     ORDER BY l.data, l.iddokumentu, l.typ, l.pozycja;
 $$ LANGUAGE sql STABLE;
 
--- Paragon returns in the period: the new paragon (by its creation time, workstation, cashier,
--- payment form and return type; NULL lists: any) that returns lines of an earlier paragon.
-CREATE OR REPLACE FUNCTION fr_zwroty_paragony(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_formyplatnosci integer[], p_typyzwrotu integer[])
-RETURNS TABLE (numer_oryginalu varchar, numer_zwrotu varchar, datagodzina_zwrotu timestamp, stanowisko varchar,
-    forma_platnosci_zwrotu varchar, bilans numeric, ilosc_zwroconych numeric, wartosc numeric,
-    id_oryginalu integer, id_zwrotu integer, pracownik varchar) AS $$
-    SELECT par_zwrotu.dok_numerpelny, par_nowy.dok_numerpelny, par_nowy.dok_datautworzenia, stn_nazwa, dof_nazwa,
-        par_nowy.dok_bilans, SUM(dop_zwrot), SUM(dop_zwrot * dop_cenabrutto),
-        par_zwrotu.dok_id, par_nowy.dok_id, (pra_imie || ' ' || pra_nazwisko)::varchar
-    FROM t_dokumenty par_nowy
-        INNER JOIN t_dokumenty par_zwrotu ON par_nowy.dok_idostatniegodokumentusprzedazy = par_zwrotu.dok_id
-        INNER JOIN t_dokumentypozycje ON dop_iddokumentu = par_nowy.dok_id AND dop_zwrot > 0
-        LEFT JOIN t_stanowiska ON par_nowy.dok_idstanowiska = stn_id
-        LEFT JOIN t_dokumentyformyplatnosci ON par_nowy.dok_idformyplatnosci = dof_id
-        LEFT JOIN t_pracownicy ON par_nowy.dok_idpracownika = pra_id
-    WHERE par_nowy.dok_idtypudokumentu = 1 AND par_zwrotu.dok_idtypudokumentu = 1 AND par_zwrotu.dok_zwrocony
-      AND NOT par_nowy.dok_anulowany
-      AND date(par_nowy.dok_datautworzenia) BETWEEN p_od AND p_do
-      AND (p_pracownicy IS NULL OR par_nowy.dok_idpracownika = ANY (p_pracownicy))
-      AND (p_stanowiska IS NULL OR par_nowy.dok_idstanowiska = ANY (p_stanowiska))
-      AND (p_formyplatnosci IS NULL OR par_nowy.dok_idformyplatnosci = ANY (p_formyplatnosci))
-      AND (p_typyzwrotu IS NULL OR par_nowy.dok_idtypuzwrotu = ANY (p_typyzwrotu))
-    GROUP BY par_nowy.dok_id, par_zwrotu.dok_id, par_zwrotu.dok_numerpelny, stn_nazwa, dof_nazwa, pra_imie, pra_nazwisko;
-$$ LANGUAGE sql STABLE;
-
--- Invoice returns in the period: correcting invoices (3) of an invoice (2), with the gross balance,
--- and the net, VAT (per rate, rounded) and quantity of the returned lines.
-
+-- Paragon and invoice returns (fr_zwroty_paragony, fr_zwroty_faktury): the functions of the returns
+-- listing (block "reports: 12" below), which the cash report shares.
 
 -- ----- VAT register (Inne/RejestrVAT2): the rows of Inne/RejestrVAT for the same choices -----
 -- Invoices (2), correcting invoices (3) and paragon corrections (20) per VAT rate; paragon returns
@@ -1212,6 +1119,7 @@ RETURNS TABLE (id_terminu integer, id_rezerwacji integer, rezerwujacy varchar, k
       AND date(ter_od) BETWEEN p_od AND p_do
     GROUP BY pzl_id, ter_id, rez_id, kod_nazwa;
 $$ LANGUAGE sql STABLE;
+
 -- ===== reports: 12 (listings and goods) =====
 -- Tables, views and functions read by the listings (Zestawienia) and goods (Towary) reports.
 -- Written so that they load whatever other blocks already created: each table is made with its key
@@ -1976,56 +1884,39 @@ ALTER TABLE t_kontrahencitypy ADD COLUMN IF NOT EXISTS kot_nazwa varchar, ADD CO
 CREATE TABLE IF NOT EXISTS t_kontabankowe (kba_id serial PRIMARY KEY);
 ALTER TABLE t_kontabankowe ADD COLUMN IF NOT EXISTS kba_nazwa varchar, ADD COLUMN IF NOT EXISTS kba_blokada boolean NOT NULL DEFAULT false;
 
--- Returns listing: one row per returned line of each return (correction) document made in the
--- period, with the document it returns. A return is a document of one of p_typyzwrotu that points
--- at the original (of one of p_typyoryginalu) by dok_idostatniegodokumentusprzedazy or
--- dok_iddokumentypoprzednie; its returned lines carry the returned quantity in dop_zwrot (or are
--- negative lines). wartosc/wartosc_netto/wartosc_vat: gross, net and VAT of the document's returned
--- lines. Null filters keep all.
+-- Returns listing: one row per line of each return (correction) document made in the period,
+-- with the document it corrects. A return is a document of one of p_typyzwrotu whose
+-- dok_iddokumentypoprzednie holds the original (of one of p_typyoryginalu). Null filters keep all.
 CREATE OR REPLACE FUNCTION fr_zwroty_pozycje(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
     p_formyplatnosci integer[], p_typyzwrotow integer[], p_typyoryginalu integer[], p_typyzwrotu integer[])
 RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, oryginal_datawystawienia timestamp, datagodzina_sprzedazy timestamp,
     id_zwrotu integer, numer_zwrotu varchar, datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar,
     forma_platnosci_zwrotu varchar, wartosc numeric, wartosc_netto numeric, wartosc_vat numeric, bilans numeric, komentarz text,
-    kontrahent varchar, pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, voucher_id integer) AS $$
-    SELECT id_oryginalu, numer_oryginalu, oryginal_datawystawienia, datagodzina_sprzedazy, id_zwrotu, numer_zwrotu, datagodzina_zwrotu,
-           pracownik, stanowisko, forma_platnosci_zwrotu, SUM(brutto) OVER w, SUM(netto) OVER w, SUM(brutto - netto) OVER w, bilans,
-           komentarz, kontrahent, pozycja, ilosc_na_oryginale, ilosc_zwroconych, voucher_id
-    FROM (
-        SELECT o.dok_id AS id_oryginalu, o.dok_numerpelny AS numer_oryginalu, o.dok_datawystawienia AS oryginal_datawystawienia,
-               COALESCE(o.dok_datasprzedazy, o.dok_datautworzenia) AS datagodzina_sprzedazy, z.dok_id AS id_zwrotu,
-               z.dok_numerpelny AS numer_zwrotu, z.dok_datautworzenia AS datagodzina_zwrotu,
-               (COALESCE(pra_imie, '') || ' ' || COALESCE(pra_nazwisko, ''))::varchar AS pracownik, stn_nazwa AS stanowisko,
-               dof_nazwa AS forma_platnosci_zwrotu, z.dok_bilans AS bilans, z.dok_komentarz AS komentarz, kod_nazwa AS kontrahent,
-               zp.dop_nazwa AS pozycja,
-               (SELECT SUM(op.dop_ilosc) FROM t_dokumentypozycje op WHERE op.dop_iddokumentu = o.dok_id AND op.dop_nazwa = zp.dop_nazwa)
-                   AS ilosc_na_oryginale,
-               z_ilosc.ilosc AS ilosc_zwroconych, zp.dop_idbonu AS voucher_id, zp.dop_id,
-               z_ilosc.ilosc * zp.dop_cenabrutto AS brutto, f_cena_wylicz_netto(zp.dop_cenabrutto, z_ilosc.ilosc, sta_wartosc, false) AS netto
-        FROM t_dokumenty z
-        INNER JOIN t_dokumenty o ON (o.dok_id = z.dok_idostatniegodokumentusprzedazy OR o.dok_id = ANY (z.dok_iddokumentypoprzednie))
-            AND o.dok_id <> z.dok_id
-        INNER JOIN t_dokumentypozycje zp ON zp.dop_iddokumentu = z.dok_id AND (zp.dop_zwrot > 0 OR zp.dop_ilosc < 0)
-        CROSS JOIN LATERAL (SELECT CASE WHEN zp.dop_zwrot > 0 THEN zp.dop_zwrot ELSE -zp.dop_ilosc END AS ilosc) z_ilosc
-        LEFT JOIN t_stawkivat ON zp.dop_idstawkivat = sta_id
-        LEFT JOIN t_pracownicy ON z.dok_idpracownika = pra_id
-        LEFT JOIN t_stanowiska ON z.dok_idstanowiska = stn_id
-        LEFT JOIN t_dokumentyformyplatnosci ON z.dok_idformyplatnosci = dof_id
-        LEFT JOIN t_kontrahencidane ON z.dok_iddanychkontrahenta = kod_id
-        WHERE z.dok_idtypudokumentu = ANY (p_typyzwrotu) AND o.dok_idtypudokumentu = ANY (p_typyoryginalu)
-          AND COALESCE(z.dok_anulowany, false) = false
-          AND (p_od IS NULL OR date(z.dok_datautworzenia) >= p_od) AND (p_do IS NULL OR date(z.dok_datautworzenia) <= p_do)
-          AND (p_pracownicy IS NULL OR z.dok_idpracownika = ANY (p_pracownicy))
-          AND (p_stanowiska IS NULL OR z.dok_idstanowiska = ANY (p_stanowiska))
-          AND (p_formyplatnosci IS NULL OR z.dok_idformyplatnosci = ANY (p_formyplatnosci))
-          AND (p_typyzwrotow IS NULL OR z.dok_idtypuzwrotu = ANY (p_typyzwrotow))
-    ) l
-    WINDOW w AS (PARTITION BY id_zwrotu)
-    ORDER BY datagodzina_zwrotu, id_zwrotu, dop_id;
+    pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, voucher_id integer, kontrahent varchar) AS $$
+    SELECT o.dok_id, o.dok_numerpelny, o.dok_datawystawienia, COALESCE(o.dok_datasprzedazy, o.dok_datautworzenia),
+           z.dok_id, z.dok_numerpelny, z.dok_datautworzenia, (COALESCE(pra_imie, '') || ' ' || COALESCE(pra_nazwisko, ''))::varchar,
+           stn_nazwa, dof_nazwa, z.dok_wartoscbrutto, z.dok_wartoscnetto, z.dok_wartoscvat, z.dok_bilans, z.dok_komentarz,
+           zp.dop_nazwa,
+           (SELECT SUM(op.dop_ilosc) FROM t_dokumentypozycje op WHERE op.dop_iddokumentu = o.dok_id AND op.dop_nazwa = zp.dop_nazwa),
+           ABS(zp.dop_ilosc), zp.dop_idbonu,
+           (SELECT kod_nazwa FROM t_kontrahencidane WHERE kod_id = z.dok_iddanychkontrahenta)
+    FROM t_dokumenty z
+    INNER JOIN t_dokumenty o ON o.dok_id = ANY (z.dok_iddokumentypoprzednie) AND o.dok_id <> z.dok_id
+    LEFT JOIN t_dokumentypozycje zp ON zp.dop_iddokumentu = z.dok_id
+    LEFT JOIN t_pracownicy ON z.dok_idpracownika = pra_id
+    LEFT JOIN t_stanowiska ON z.dok_idstanowiska = stn_id
+    LEFT JOIN t_dokumentyformyplatnosci ON z.dok_idformyplatnosci = dof_id
+    WHERE z.dok_idtypudokumentu = ANY (p_typyzwrotu) AND o.dok_idtypudokumentu = ANY (p_typyoryginalu)
+      AND COALESCE(z.dok_anulowany, false) = false
+      AND (p_od IS NULL OR date(z.dok_datautworzenia) >= p_od) AND (p_do IS NULL OR date(z.dok_datautworzenia) <= p_do)
+      AND (p_pracownicy IS NULL OR z.dok_idpracownika = ANY (p_pracownicy))
+      AND (p_stanowiska IS NULL OR z.dok_idstanowiska = ANY (p_stanowiska))
+      AND (p_formyplatnosci IS NULL OR z.dok_idformyplatnosci = ANY (p_formyplatnosci))
+      AND (p_typyzwrotow IS NULL OR z.dok_idtypuzwrotu = ANY (p_typyzwrotow))
+    ORDER BY z.dok_datautworzenia, z.dok_id, zp.dop_id;
 $$ LANGUAGE sql STABLE;
 
--- receipts (1) returned by a new receipt (1) or a receipt correction (20); read by the returns
--- listing and by the cash report (which sums the quantity per return)
+-- receipts (1) returned by receipt corrections (20)
 CREATE OR REPLACE FUNCTION fr_zwroty_paragony(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
     p_formyplatnosci integer[], p_typyzwrotow integer[])
 RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, datagodzina_sprzedazy timestamp, id_zwrotu integer, numer_zwrotu varchar,
@@ -2034,21 +1925,23 @@ RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, datagodzina_sprzed
     ilosc_zwroconych numeric) AS $$
     SELECT id_oryginalu, numer_oryginalu, datagodzina_sprzedazy, id_zwrotu, numer_zwrotu, datagodzina_zwrotu, pracownik, stanowisko,
            forma_platnosci_zwrotu, wartosc, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
-    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[1], ARRAY[1, 20]);
+    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[1], ARRAY[20]);
 $$ LANGUAGE sql STABLE;
 
--- VAT invoices (2) corrected by correcting invoices (3); netto and vat of the returned lines
+
+-- VAT invoices (2) corrected by correcting invoices (3); the invoice id and the contractor for the cash report
 CREATE OR REPLACE FUNCTION fr_zwroty_faktury(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
     p_formyplatnosci integer[], p_typyzwrotow integer[])
-RETURNS TABLE (id_korekty integer, numer_korekty varchar, datagodzina_zwrotu timestamp, id_faktury integer, numer_faktury varchar,
-    faktura_datawystawienia timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, bilans numeric,
-    netto numeric, vat numeric, kontrahent varchar, komentarz text, pozycja varchar, ilosc_na_oryginale numeric,
-    ilosc_zwroconych numeric) AS $$
-    SELECT id_zwrotu, numer_zwrotu, datagodzina_zwrotu, id_oryginalu, numer_oryginalu, oryginal_datawystawienia, pracownik, stanowisko,
-           forma_platnosci_zwrotu, bilans, wartosc_netto, wartosc_vat, kontrahent, komentarz, pozycja, ilosc_na_oryginale,
-           ilosc_zwroconych
+RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar, faktura_datawystawienia timestamp,
+    datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, netto numeric, vat numeric,
+    bilans numeric, komentarz text, pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, id_faktury integer,
+    kontrahent varchar) AS $$
+    SELECT id_zwrotu, numer_zwrotu, numer_oryginalu, oryginal_datawystawienia, datagodzina_zwrotu, pracownik, stanowisko,
+           forma_platnosci_zwrotu, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych,
+           id_oryginalu, kontrahent
     FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[2], ARRAY[3]);
 $$ LANGUAGE sql STABLE;
+
 
 -- free tickets issued (5) and returned (14)
 CREATE OR REPLACE FUNCTION fr_zwroty_bezplatnych(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
