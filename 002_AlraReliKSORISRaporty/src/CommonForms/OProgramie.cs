@@ -1,6 +1,7 @@
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Common;
 using AlraRel.iKSORIS.Common.Database;
+using AlraRel.iKSORIS.Raporty.GlobalForms;
 using System;
 using System.Drawing;
 using System.Reflection;
@@ -15,12 +16,7 @@ namespace AlraRel.iKSORIS.CommonForms
     {
         public OProgramie()
         {
-            Text = "{o_programie}".Translate("O programie");
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ClientSize = new Size(400, 190);
+            Dialog.Ustaw(this, "{o_programie}".Translate("O programie"), new Size(400, 190));
 
             Version v = Assembly.GetEntryAssembly() != null ? Assembly.GetEntryAssembly().GetName().Version : Assembly.GetExecutingAssembly().GetName().Version;
             var opis = new Label

@@ -1,5 +1,6 @@
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Raporty;
+using AlraRel.iKSORIS.Raporty.GlobalForms;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -18,12 +19,7 @@ namespace AlraRel.iKSORIS.CommonForms
 
         public UstawieniaProgramuForm()
         {
-            Text = "{ustawienia}".Translate("Ustawienia");
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ClientSize = new Size(360, 200);
+            Dialog.Ustaw(this, "{ustawienia}".Translate("Ustawienia"), new Size(360, 200));
 
             Controls.Add(new Label { Text = "{jezyk}".Translate("Język") + " *", Location = new Point(12, 15), AutoSize = true });
             cbJezyk.Location = new Point(180, 12);

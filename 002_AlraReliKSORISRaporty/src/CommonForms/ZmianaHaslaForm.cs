@@ -1,6 +1,7 @@
 using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS.Common;
 using AlraRel.iKSORIS.Common.Exceptions;
+using AlraRel.iKSORIS.Raporty.GlobalForms;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -27,17 +28,15 @@ namespace AlraRel.iKSORIS.CommonForms.Pracownicy
             btnZmien.Name = "btnZmien";
             btnAnuluj.Name = "btnAnuluj";
             labelKomunikat.Name = "labelKomunikat";
-            Text = "{zmiana_hasla}".Translate("Zmiana hasła");
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ClientSize = new Size(380, 160);
+            Dialog.Ustaw(this, "{zmiana_hasla}".Translate("Zmiana hasła"), new Size(380, 160));
 
             int y = 12;
-            DodajPole("{stare_haslo}".Translate("Stare hasło"), tbStareHaslo, ref y);
-            DodajPole("{nowe_haslo}".Translate("Nowe hasło"), tbNoweHaslo, ref y);
-            DodajPole("{powtorz_haslo}".Translate("Powtórz hasło"), tbPowtorzHaslo, ref y);
+            tbStareHaslo.UseSystemPasswordChar = true;
+            Dialog.DodajPole(this, "{stare_haslo}".Translate("Stare hasło"), tbStareHaslo, ref y, 140, 228, 32);
+            tbNoweHaslo.UseSystemPasswordChar = true;
+            Dialog.DodajPole(this, "{nowe_haslo}".Translate("Nowe hasło"), tbNoweHaslo, ref y, 140, 228, 32);
+            tbPowtorzHaslo.UseSystemPasswordChar = true;
+            Dialog.DodajPole(this, "{powtorz_haslo}".Translate("Powtórz hasło"), tbPowtorzHaslo, ref y, 140, 228, 32);
 
             labelKomunikat.Location = new Point(12, 124);
             labelKomunikat.Size = new Size(180, 30);
@@ -58,15 +57,6 @@ namespace AlraRel.iKSORIS.CommonForms.Pracownicy
             CancelButton = btnAnuluj;
         }
 
-        private void DodajPole(string etykieta, TextBox pole, ref int y)
-        {
-            Controls.Add(new Label { Text = etykieta, Location = new Point(12, y + 3), AutoSize = true });
-            pole.Location = new Point(140, y);
-            pole.Width = 228;
-            pole.UseSystemPasswordChar = true;
-            Controls.Add(pole);
-            y += 32;
-        }
 
         private void BtnZmien_Click(object sender, EventArgs e)
         {

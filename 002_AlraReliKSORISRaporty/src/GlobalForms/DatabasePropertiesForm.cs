@@ -29,21 +29,16 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
             cbSSL.Name = "cbSSL";
             btnOK.Name = "btnOK";
             btnAnuluj.Name = "btnAnuluj";
-            Text = "Ustawienia bazy danych";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ClientSize = new Size(400, 300);
+            Dialog.Ustaw(this, "Ustawienia bazy danych", new Size(400, 300));
 
             Controls.Add(new Label { Text = message, Location = new Point(12, 10), Size = new Size(376, 45), ForeColor = Color.DarkRed });
 
             int y = 62;
-            DodajPole("Serwer", tbSerwer, ref y);
-            DodajPole("Port", tbPort, ref y);
-            DodajPole("Baza danych", tbBaza, ref y);
-            DodajPole("Użytkownik", tbLogin, ref y);
-            DodajPole("Hasło", tbHaslo, ref y);
+            Dialog.DodajPole(this, "Serwer", tbSerwer, ref y, 120, 268);
+            Dialog.DodajPole(this, "Port", tbPort, ref y, 120, 268);
+            Dialog.DodajPole(this, "Baza danych", tbBaza, ref y, 120, 268);
+            Dialog.DodajPole(this, "Użytkownik", tbLogin, ref y, 120, 268);
+            Dialog.DodajPole(this, "Hasło", tbHaslo, ref y, 120, 268);
             tbHaslo.UseSystemPasswordChar = true;
 
             cbSSL.Text = "SSL";
@@ -80,14 +75,6 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
             CancelButton = btnAnuluj;
         }
 
-        private void DodajPole(string etykieta, TextBox pole, ref int y)
-        {
-            Controls.Add(new Label { Text = etykieta, Location = new Point(12, y + 3), AutoSize = true });
-            pole.Location = new Point(120, y);
-            pole.Width = 268;
-            Controls.Add(pole);
-            y += 30;
-        }
 
         private void BtnOK_Click(object sender, EventArgs e)
         {

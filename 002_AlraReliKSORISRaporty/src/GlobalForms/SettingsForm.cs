@@ -46,12 +46,7 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
 
         public SettingsForm()
         {
-            Text = "Wybór ustawień";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterScreen;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ClientSize = new Size(340, 260);
+            Dialog.Ustaw(this, "Wybór ustawień", new Size(340, 260), FormStartPosition.CenterScreen);
 
             listPliki.Location = new Point(12, 12);
             listPliki.Size = new Size(316, 200);

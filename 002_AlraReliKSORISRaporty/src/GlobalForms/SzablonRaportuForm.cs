@@ -30,12 +30,7 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
             labelKomunikat.Name = "labelKomunikat";
             _Szablon = szablon;
 
-            Text = "{szablon_raportu}".Translate("Szablon raportu");
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ClientSize = new Size(420, 230);
+            Dialog.Ustaw(this, "{szablon_raportu}".Translate("Szablon raportu"), new Size(420, 230));
 
             Controls.Add(new Label { Text = "{nazwa}".Translate("Nazwa"), Location = new Point(12, 15), AutoSize = true });
             tbNazwa.Location = new Point(100, 12);
