@@ -492,7 +492,7 @@ CREATE TABLE t_kontrahencidane (
 -- cash report
 -- Documents as the cash report (Raporty.RKasowy) reads them: its document list joins these tables
 -- itself; its other sections call the fr_kasowy_* / fr_zwroty_* functions below, which are
--- computed from the same documents. Cash means a payment form with dof_gotowka.
+-- computed from the same documents. Cash means a payment form with dof_czygotowka.
 
 -- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
 -- Tables, views and functions read by the reports Kasa/Automat, Kasa/Fiskalny, Kasa/Kasowy (005 RKasowy),
@@ -523,7 +523,7 @@ CREATE TABLE IF NOT EXISTS t_dokumentytypy (
 CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (
     dof_id integer PRIMARY KEY,
     dof_nazwa varchar NOT NULL,
-    dof_gotowka boolean NOT NULL DEFAULT false
+    dof_czygotowka boolean NOT NULL DEFAULT false
 );
 ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czygotowka boolean NOT NULL DEFAULT false;
 
@@ -575,7 +575,7 @@ RETURNS TABLE (data date, stanpoprzedni numeric, wplywy numeric, zwroty numeric,
                stan_fiskalny numeric, status integer, komunikat varchar) LANGUAGE sql STABLE AS $$
     WITH gotowka AS (
         SELECT d.* FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, '-infinity', data_do) d
-        JOIN t_dokumentyformyplatnosci ON dof_id = d.dok_idformyplatnosci WHERE dof_gotowka
+        JOIN t_dokumentyformyplatnosci ON dof_id = d.dok_idformyplatnosci WHERE dof_czygotowka
     ), dni AS (
         SELECT dok_datawystawienia AS dzien,
                coalesce(sum(dok_wartoscbrutto) FILTER (WHERE dok_wartoscbrutto > 0), 0) AS wplywy,
@@ -626,14 +626,6 @@ CREATE FUNCTION fr_kasowy_kpkw(id_pracownika integer, data_od date, data_do date
 RETURNS TABLE (data_dokumentu date, numer_dokumentu varchar, numer_splaty varchar, nazwa_formy_platnosci varchar, kwota numeric)
 LANGUAGE sql STABLE AS $$
     SELECT NULL::date, NULL::varchar, NULL::varchar, NULL::varchar, 0::numeric WHERE false
-$$;
-
-CREATE FUNCTION fr_zwroty_paragony(data_od date, data_do date, pracownicy integer[], stanowiska integer[],
-                                   formy_platnosci integer[], typ_zwrotu integer)
-RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, id_zwrotu integer, numer_zwrotu varchar, pracownik varchar,
-               stanowisko varchar, datagodzina_zwrotu timestamp, forma_platnosci_zwrotu varchar, bilans numeric,
-               wartosc numeric, ilosc_zwroconych numeric) LANGUAGE sql STABLE AS $$
-    SELECT 0, NULL::varchar, 0, NULL::varchar, NULL::varchar, NULL::varchar, NULL::timestamp, NULL::varchar, 0::numeric, 0::numeric, 0::numeric WHERE false
 $$;
 
 CREATE FUNCTION fr_zwroty_faktury(data_od date, data_do date, pracownicy integer[], stanowiska integer[],
@@ -1053,14 +1045,17 @@ $$ LANGUAGE sql STABLE;
 CREATE OR REPLACE FUNCTION fr_zwroty_paragony(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
     p_formyplatnosci integer[], p_typyzwrotu integer[])
 RETURNS TABLE (numer_oryginalu varchar, numer_zwrotu varchar, datagodzina_zwrotu timestamp, stanowisko varchar,
-    forma_platnosci_zwrotu varchar, bilans numeric, ilosc_zwroconych numeric, wartosc numeric) AS $$
+    forma_platnosci_zwrotu varchar, bilans numeric, ilosc_zwroconych numeric, wartosc numeric,
+    id_oryginalu integer, id_zwrotu integer, pracownik varchar) AS $$
     SELECT par_zwrotu.dok_numerpelny, par_nowy.dok_numerpelny, par_nowy.dok_datautworzenia, stn_nazwa, dof_nazwa,
-        par_nowy.dok_bilans, SUM(dop_zwrot), SUM(dop_zwrot * dop_cenabrutto)
+        par_nowy.dok_bilans, SUM(dop_zwrot), SUM(dop_zwrot * dop_cenabrutto),
+        par_zwrotu.dok_id, par_nowy.dok_id, (pra_imie || ' ' || pra_nazwisko)::varchar
     FROM t_dokumenty par_nowy
         INNER JOIN t_dokumenty par_zwrotu ON par_nowy.dok_idostatniegodokumentusprzedazy = par_zwrotu.dok_id
         INNER JOIN t_dokumentypozycje ON dop_iddokumentu = par_nowy.dok_id AND dop_zwrot > 0
         LEFT JOIN t_stanowiska ON par_nowy.dok_idstanowiska = stn_id
         LEFT JOIN t_dokumentyformyplatnosci ON par_nowy.dok_idformyplatnosci = dof_id
+        LEFT JOIN t_pracownicy ON par_nowy.dok_idpracownika = pra_id
     WHERE par_nowy.dok_idtypudokumentu = 1 AND par_zwrotu.dok_idtypudokumentu = 1 AND par_zwrotu.dok_zwrocony
       AND NOT par_nowy.dok_anulowany
       AND date(par_nowy.dok_datautworzenia) BETWEEN p_od AND p_do
@@ -1068,7 +1063,7 @@ RETURNS TABLE (numer_oryginalu varchar, numer_zwrotu varchar, datagodzina_zwrotu
       AND (p_stanowiska IS NULL OR par_nowy.dok_idstanowiska = ANY (p_stanowiska))
       AND (p_formyplatnosci IS NULL OR par_nowy.dok_idformyplatnosci = ANY (p_formyplatnosci))
       AND (p_typyzwrotu IS NULL OR par_nowy.dok_idtypuzwrotu = ANY (p_typyzwrotu))
-    GROUP BY par_nowy.dok_id, par_zwrotu.dok_numerpelny, stn_nazwa, dof_nazwa;
+    GROUP BY par_nowy.dok_id, par_zwrotu.dok_id, par_zwrotu.dok_numerpelny, stn_nazwa, dof_nazwa, pra_imie, pra_nazwisko;
 $$ LANGUAGE sql STABLE;
 
 -- Invoice returns in the period: correcting invoices (3) of an invoice (2), with the gross balance,
@@ -1974,42 +1969,86 @@ CREATE OR REPLACE FUNCTION f_getstring_statusbiletu(p_status integer) RETURNS va
         WHEN 6 THEN 'Zamówiony' WHEN 7 THEN 'Zablokowany' WHEN 8 THEN 'Anulowany' WHEN 9 THEN 'Rozliczony' ELSE '-' END::varchar;
 $$ LANGUAGE sql IMMUTABLE;
 
--- Returns listing: one row per line of each return (correction) document made in the period,
--- with the document it corrects. A return is a document of one of p_typyzwrotu whose
--- dok_iddokumentypoprzednie holds the original (of one of p_typyoryginalu). Null filters keep all.
+-- contractor types and bank accounts (filter lists)
+CREATE TABLE IF NOT EXISTS t_kontrahencitypy (kot_id serial PRIMARY KEY);
+ALTER TABLE t_kontrahencitypy ADD COLUMN IF NOT EXISTS kot_nazwa varchar, ADD COLUMN IF NOT EXISTS kot_formularzstandardowy integer,
+    ADD COLUMN IF NOT EXISTS kot_filtrstandardowy integer, ADD COLUMN IF NOT EXISTS kot_filtrdomyslny boolean NOT NULL DEFAULT false;
+CREATE TABLE IF NOT EXISTS t_kontabankowe (kba_id serial PRIMARY KEY);
+ALTER TABLE t_kontabankowe ADD COLUMN IF NOT EXISTS kba_nazwa varchar, ADD COLUMN IF NOT EXISTS kba_blokada boolean NOT NULL DEFAULT false;
+
+-- Returns listing: one row per returned line of each return (correction) document made in the
+-- period, with the document it returns. A return is a document of one of p_typyzwrotu that points
+-- at the original (of one of p_typyoryginalu) by dok_idostatniegodokumentusprzedazy or
+-- dok_iddokumentypoprzednie; its returned lines carry the returned quantity in dop_zwrot (or are
+-- negative lines). wartosc/wartosc_netto/wartosc_vat: gross, net and VAT of the document's returned
+-- lines. Null filters keep all.
 CREATE OR REPLACE FUNCTION fr_zwroty_pozycje(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
     p_formyplatnosci integer[], p_typyzwrotow integer[], p_typyoryginalu integer[], p_typyzwrotu integer[])
 RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, oryginal_datawystawienia timestamp, datagodzina_sprzedazy timestamp,
     id_zwrotu integer, numer_zwrotu varchar, datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar,
     forma_platnosci_zwrotu varchar, wartosc numeric, wartosc_netto numeric, wartosc_vat numeric, bilans numeric, komentarz text,
-    pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, voucher_id integer) AS $$
-    SELECT o.dok_id, o.dok_numerpelny, o.dok_datawystawienia, COALESCE(o.dok_datasprzedazy, o.dok_datautworzenia),
-           z.dok_id, z.dok_numerpelny, z.dok_datautworzenia, (COALESCE(pra_imie, '') || ' ' || COALESCE(pra_nazwisko, ''))::varchar,
-           stn_nazwa, dof_nazwa, z.dok_wartoscbrutto, z.dok_wartoscnetto, z.dok_wartoscvat, z.dok_bilans, z.dok_komentarz,
-           zp.dop_nazwa,
-           (SELECT SUM(op.dop_ilosc) FROM t_dokumentypozycje op WHERE op.dop_iddokumentu = o.dok_id AND op.dop_nazwa = zp.dop_nazwa),
-           ABS(zp.dop_ilosc), zp.dop_idbonu
-    FROM t_dokumenty z
-    INNER JOIN t_dokumenty o ON o.dok_id = ANY (z.dok_iddokumentypoprzednie) AND o.dok_id <> z.dok_id
-    LEFT JOIN t_dokumentypozycje zp ON zp.dop_iddokumentu = z.dok_id
-    LEFT JOIN t_pracownicy ON z.dok_idpracownika = pra_id
-    LEFT JOIN t_stanowiska ON z.dok_idstanowiska = stn_id
-    LEFT JOIN t_dokumentyformyplatnosci ON z.dok_idformyplatnosci = dof_id
-    WHERE z.dok_idtypudokumentu = ANY (p_typyzwrotu) AND o.dok_idtypudokumentu = ANY (p_typyoryginalu)
-      AND COALESCE(z.dok_anulowany, false) = false
-      AND (p_od IS NULL OR date(z.dok_datautworzenia) >= p_od) AND (p_do IS NULL OR date(z.dok_datautworzenia) <= p_do)
-      AND (p_pracownicy IS NULL OR z.dok_idpracownika = ANY (p_pracownicy))
-      AND (p_stanowiska IS NULL OR z.dok_idstanowiska = ANY (p_stanowiska))
-      AND (p_formyplatnosci IS NULL OR z.dok_idformyplatnosci = ANY (p_formyplatnosci))
-      AND (p_typyzwrotow IS NULL OR z.dok_idtypuzwrotu = ANY (p_typyzwrotow))
-    ORDER BY z.dok_datautworzenia, z.dok_id, zp.dop_id;
+    kontrahent varchar, pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, voucher_id integer) AS $$
+    SELECT id_oryginalu, numer_oryginalu, oryginal_datawystawienia, datagodzina_sprzedazy, id_zwrotu, numer_zwrotu, datagodzina_zwrotu,
+           pracownik, stanowisko, forma_platnosci_zwrotu, SUM(brutto) OVER w, SUM(netto) OVER w, SUM(brutto - netto) OVER w, bilans,
+           komentarz, kontrahent, pozycja, ilosc_na_oryginale, ilosc_zwroconych, voucher_id
+    FROM (
+        SELECT o.dok_id AS id_oryginalu, o.dok_numerpelny AS numer_oryginalu, o.dok_datawystawienia AS oryginal_datawystawienia,
+               COALESCE(o.dok_datasprzedazy, o.dok_datautworzenia) AS datagodzina_sprzedazy, z.dok_id AS id_zwrotu,
+               z.dok_numerpelny AS numer_zwrotu, z.dok_datautworzenia AS datagodzina_zwrotu,
+               (COALESCE(pra_imie, '') || ' ' || COALESCE(pra_nazwisko, ''))::varchar AS pracownik, stn_nazwa AS stanowisko,
+               dof_nazwa AS forma_platnosci_zwrotu, z.dok_bilans AS bilans, z.dok_komentarz AS komentarz, kod_nazwa AS kontrahent,
+               zp.dop_nazwa AS pozycja,
+               (SELECT SUM(op.dop_ilosc) FROM t_dokumentypozycje op WHERE op.dop_iddokumentu = o.dok_id AND op.dop_nazwa = zp.dop_nazwa)
+                   AS ilosc_na_oryginale,
+               z_ilosc.ilosc AS ilosc_zwroconych, zp.dop_idbonu AS voucher_id, zp.dop_id,
+               z_ilosc.ilosc * zp.dop_cenabrutto AS brutto, f_cena_wylicz_netto(zp.dop_cenabrutto, z_ilosc.ilosc, sta_wartosc, false) AS netto
+        FROM t_dokumenty z
+        INNER JOIN t_dokumenty o ON (o.dok_id = z.dok_idostatniegodokumentusprzedazy OR o.dok_id = ANY (z.dok_iddokumentypoprzednie))
+            AND o.dok_id <> z.dok_id
+        INNER JOIN t_dokumentypozycje zp ON zp.dop_iddokumentu = z.dok_id AND (zp.dop_zwrot > 0 OR zp.dop_ilosc < 0)
+        CROSS JOIN LATERAL (SELECT CASE WHEN zp.dop_zwrot > 0 THEN zp.dop_zwrot ELSE -zp.dop_ilosc END AS ilosc) z_ilosc
+        LEFT JOIN t_stawkivat ON zp.dop_idstawkivat = sta_id
+        LEFT JOIN t_pracownicy ON z.dok_idpracownika = pra_id
+        LEFT JOIN t_stanowiska ON z.dok_idstanowiska = stn_id
+        LEFT JOIN t_dokumentyformyplatnosci ON z.dok_idformyplatnosci = dof_id
+        LEFT JOIN t_kontrahencidane ON z.dok_iddanychkontrahenta = kod_id
+        WHERE z.dok_idtypudokumentu = ANY (p_typyzwrotu) AND o.dok_idtypudokumentu = ANY (p_typyoryginalu)
+          AND COALESCE(z.dok_anulowany, false) = false
+          AND (p_od IS NULL OR date(z.dok_datautworzenia) >= p_od) AND (p_do IS NULL OR date(z.dok_datautworzenia) <= p_do)
+          AND (p_pracownicy IS NULL OR z.dok_idpracownika = ANY (p_pracownicy))
+          AND (p_stanowiska IS NULL OR z.dok_idstanowiska = ANY (p_stanowiska))
+          AND (p_formyplatnosci IS NULL OR z.dok_idformyplatnosci = ANY (p_formyplatnosci))
+          AND (p_typyzwrotow IS NULL OR z.dok_idtypuzwrotu = ANY (p_typyzwrotow))
+    ) l
+    WINDOW w AS (PARTITION BY id_zwrotu)
+    ORDER BY datagodzina_zwrotu, id_zwrotu, dop_id;
 $$ LANGUAGE sql STABLE;
 
--- receipts (1) returned by receipt corrections (20)
+-- receipts (1) returned by a new receipt (1) or a receipt correction (20); read by the returns
+-- listing and by the cash report (which sums the quantity per return)
+CREATE OR REPLACE FUNCTION fr_zwroty_paragony(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
+    p_formyplatnosci integer[], p_typyzwrotow integer[])
+RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, datagodzina_sprzedazy timestamp, id_zwrotu integer, numer_zwrotu varchar,
+    datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, wartosc numeric,
+    wartosc_netto numeric, wartosc_vat numeric, bilans numeric, komentarz text, pozycja varchar, ilosc_na_oryginale numeric,
+    ilosc_zwroconych numeric) AS $$
+    SELECT id_oryginalu, numer_oryginalu, datagodzina_sprzedazy, id_zwrotu, numer_zwrotu, datagodzina_zwrotu, pracownik, stanowisko,
+           forma_platnosci_zwrotu, wartosc, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
+    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[1], ARRAY[1, 20]);
+$$ LANGUAGE sql STABLE;
 
-
--- VAT invoices (2) corrected by correcting invoices (3)
-
+-- VAT invoices (2) corrected by correcting invoices (3); netto and vat of the returned lines
+CREATE OR REPLACE FUNCTION fr_zwroty_faktury(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
+    p_formyplatnosci integer[], p_typyzwrotow integer[])
+RETURNS TABLE (id_korekty integer, numer_korekty varchar, datagodzina_zwrotu timestamp, id_faktury integer, numer_faktury varchar,
+    faktura_datawystawienia timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, bilans numeric,
+    netto numeric, vat numeric, kontrahent varchar, komentarz text, pozycja varchar, ilosc_na_oryginale numeric,
+    ilosc_zwroconych numeric) AS $$
+    SELECT id_zwrotu, numer_zwrotu, datagodzina_zwrotu, id_oryginalu, numer_oryginalu, oryginal_datawystawienia, pracownik, stanowisko,
+           forma_platnosci_zwrotu, bilans, wartosc_netto, wartosc_vat, kontrahent, komentarz, pozycja, ilosc_na_oryginale,
+           ilosc_zwroconych
+    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[2], ARRAY[3]);
+$$ LANGUAGE sql STABLE;
 
 -- free tickets issued (5) and returned (14)
 CREATE OR REPLACE FUNCTION fr_zwroty_bezplatnych(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
