@@ -68,6 +68,15 @@ namespace AlraRel.IKSORIS.Printers.LinePrinterInterface
             return line;
         }
 
+        /// <summary>
+        /// Adds a line built by the caller (with its own alignment and font).
+        /// </summary>
+        public LPLine AddSimpleLine(LPLine line)
+        {
+            Lines.Add(line);
+            return line;
+        }
+
         public void AddEmptyLine()
         {
             // Document is set by the ListChanged handler when the line is added, not by the
