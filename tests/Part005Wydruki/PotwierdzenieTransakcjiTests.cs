@@ -9,17 +9,9 @@ namespace Tests.Part005Wydruki
 {
     public class PotwierdzenieTransakcjiTests
     {
-        /// <summary>A receipt printer that keeps what it is given (40 characters a line).</summary>
-        private class Drukarka : ILinePrinter
-        {
-            public List<LPDocument> Dokumenty = new List<LPDocument>();
-            public bool PrintLPDocument(LPDocument document) { Dokumenty.Add(document); return true; }
-            public int getLintWidth(int fontSize = 12, LPFontSizeType fontSizeType = LPFontSizeType.REGULAR, bool bold = false) { return 40; }
-        }
-
         private static List<string> Linie(LPDocument doc)
         {
-            return doc.Lines.Select(l => string.Concat(l.Parts.Select(p => p.Value))).ToList();
+            return Drukarka.Linie(doc);
         }
 
         /// <summary>A FirstData card payment as the terminal hands it over (JSON kept with the transaction).</summary>
