@@ -28,8 +28,9 @@ namespace Tests.Part005Wydruki
                     dok_numerpelny, dok_datawystawienia, dok_wartoscbrutto, dok_bilans)
                 VALUES (15, 2, 3, 1, 1, 'FV/15/03/2024', '2024-03-07', 231.00, 0);
             INSERT INTO t_stawkivat (sta_id, sta_nazwa, sta_wartosc) VALUES (1, '23%', 23), (2, '8%', 8);
-            INSERT INTO t_dokumentypozycje (dop_iddokumentu, dop_typ, dop_nazwa, dop_ilosc, dop_cenabrutto, dop_idstawkivat) VALUES
-                (15, 2, 'Program teatralny', 2, 61.50, 1), (15, 2, 'Kawa', 10, 10.80, 2);";
+            INSERT INTO t_dokumentypozycje (dop_iddokumentu, dop_typ, dop_nazwa, dop_ilosc, dop_cenabrutto, dop_idstawkivat,
+                    dop_wartoscbrutto, dop_wartoscnetto, dop_wartoscvat) VALUES
+                (15, 2, 'Program teatralny', 2, 61.50, 1, 123.00, 100.00, 23.00), (15, 2, 'Kawa', 10, 10.80, 2, 108.00, 100.00, 8.00);";
 
         private static DataRow Wiersz(params (string kolumna, object wartosc)[] pola)
         {
