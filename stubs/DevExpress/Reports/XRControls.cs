@@ -197,7 +197,7 @@ namespace DevExpress.XtraReports.UI
         public XRTableRow Row { get { return Parent as XRTableRow; } }
     }
 
-    public class XRTableCellCollection : XRControlCollection
+    public partial class XRTableCellCollection : XRControlCollection
     {
         public XRTableCellCollection(XRControl owner) : base(owner) { }
         public new XRTableCell this[int index] { get { return (XRTableCell)base[index]; } }
