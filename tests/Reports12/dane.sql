@@ -14,20 +14,29 @@ UPDATE t_kontrahenci SET kon_sposobdodania = 1;
 INSERT INTO t_stanowiska (stn_id, stn_nazwa, stn_idmagazynu) VALUES (1, 'Kasa 1', 1);
 INSERT INTO t_sposobydostawy (sdo_id, sdo_nazwa) VALUES (1, 'Odbiór osobisty');
 
+-- an event date with a price list item
+INSERT INTO t_wydarzenia (wyd_id, wyd_nazwa) VALUES (1, 'Koncert noworoczny');
+INSERT INTO t_obiekty (obi_id, obi_nazwa) VALUES (1, 'Duża sala');
+INSERT INTO t_statusyterminow (ste_id, ste_nazwa) VALUES (1, 'Aktywny');
+INSERT INTO t_terminy (ter_id, ter_idwydarzenia, ter_idobiektu, ter_idstatusu, ter_od, ter_do) VALUES (1, 1, 1, 1, '2026-02-01 19:00', '2026-02-01 21:00');
+INSERT INTO t_cenniki (cen_id, cen_nazwa) VALUES (1, 'Cennik 2026');
+INSERT INTO t_biletykategorie (bka_id, bka_nazwa) VALUES (1, 'Normalne');
+INSERT INTO t_cennikipozycje (cpo_id, cpo_idcennika, cpo_idkategorii, cpo_nazwa, cpo_cenabrutto, cpo_idstawkivat) VALUES (1, 1, 1, 'Normalny', 50.00, 2);
+
 -- documents (dok_idformyplatnosci 1: cash); 9 PZ, 1 receipt, 20 receipt correction, 2 invoice, 3 correcting invoice, 4 order
 INSERT INTO t_dokumenty (dok_id, dok_idtypudokumentu, dok_idformyplatnosci, dok_numerpelny, dok_datautworzenia, dok_datawystawienia,
         dok_wartoscbrutto, dok_wartoscnetto, dok_wartoscvat, dok_bilans, dok_idpracownika, dok_idstanowiska, dok_iddanychkontrahenta,
         dok_iddokumentypoprzednie, dok_idtypuzwrotu, dok_iddokumentusprzedazy, dok_idsposobudostawy, dok_status) VALUES
-    (1, 9, 1, 'PZ/1/2025', '2025-12-01 10:00', '2025-12-01', 36.90, 35.00, 1.90, 0, 1, 1, NULL, NULL, NULL, NULL, NULL, NULL),
-    (2, 9, 1, 'PZ/1/2026', '2026-01-12 10:00', '2026-01-12', 30.75, 25.00, 5.75, 0, 1, 1, NULL, NULL, NULL, NULL, NULL, NULL),
-    (3, 1, 1, 'PA/1/2026', '2026-01-10 12:00', '2026-01-10', 35.40, 30.00, 5.40, 35.40, 1, 1, NULL, NULL, NULL, NULL, NULL, NULL),
-    (4, 1, 1, 'PA/2/2026', '2026-01-15 12:00', '2026-01-15', 49.20, 40.00, 9.20, 49.20, 1, 1, NULL, NULL, NULL, NULL, NULL, NULL),
-    (5, 1, 1, 'PA/3/2026', '2026-01-20 18:00', '2026-01-20', 100.00, 92.59, 7.41, 100.00, 1, 1, 2, NULL, NULL, NULL, NULL, NULL),
-    (6, 20, 1, 'KPA/1/2026', '2026-01-21 09:30', '2026-01-21', -50.00, -46.30, -3.70, -50.00, 1, 1, 2, '{5}', 1, NULL, NULL, NULL),
-    (7, 2, 1, 'FV/1/2026', '2026-01-20 11:00', '2026-01-20', 50.00, 46.30, 3.70, 50.00, 1, 1, 2, NULL, NULL, NULL, NULL, NULL),
-    (8, 3, 1, 'FK/1/2026', '2026-01-21 11:00', '2026-01-21', -50.00, -46.30, -3.70, -50.00, 1, 1, 2, '{7}', 1, NULL, NULL, NULL),
+    (1, 9, 1, 'PZ/1/2025', '2025-12-01 10:00', '2025-12-01', 36.90, 35.00, 1.90, 0, 1, 1, NULL, NULL, NULL, NULL, NULL, 1),
+    (2, 9, 1, 'PZ/1/2026', '2026-01-12 10:00', '2026-01-12', 30.75, 25.00, 5.75, 0, 1, 1, NULL, NULL, NULL, NULL, NULL, 1),
+    (3, 1, 1, 'PA/1/2026', '2026-01-10 12:00', '2026-01-10', 35.40, 30.00, 5.40, 35.40, 1, 1, NULL, NULL, NULL, NULL, NULL, 1),
+    (4, 1, 1, 'PA/2/2026', '2026-01-15 12:00', '2026-01-15', 49.20, 40.00, 9.20, 49.20, 1, 1, NULL, NULL, NULL, NULL, NULL, 1),
+    (5, 1, 1, 'PA/3/2026', '2026-01-20 18:00', '2026-01-20', 100.00, 92.59, 7.41, 100.00, 1, 1, 2, NULL, NULL, NULL, NULL, 1),
+    (6, 20, 1, 'KPA/1/2026', '2026-01-21 09:30', '2026-01-21', -50.00, -46.30, -3.70, -50.00, 1, 1, 2, '{5}', 1, NULL, NULL, 1),
+    (7, 2, 1, 'FV/1/2026', '2026-01-20 11:00', '2026-01-20', 50.00, 46.30, 3.70, 50.00, 1, 1, 2, NULL, NULL, NULL, NULL, 1),
+    (8, 3, 1, 'FK/1/2026', '2026-01-21 11:00', '2026-01-21', -50.00, -46.30, -3.70, -50.00, 1, 1, 2, '{7}', 1, NULL, NULL, 1),
     (9, 4, 1, 'ZAM/1/2026', '2026-01-18 08:00', '2026-01-18', 100.00, 92.59, 7.41, 0, 1, 1, 1, NULL, NULL, 10, 1, 1),
-    (10, 1, 1, 'PA/4/2026', '2026-01-18 08:05', '2026-01-18', 100.00, 92.59, 7.41, 100.00, 1, 1, 1, NULL, NULL, NULL, NULL, NULL);
+    (10, 1, 1, 'PA/4/2026', '2026-01-18 08:05', '2026-01-18', 100.00, 92.59, 7.41, 100.00, 1, 1, 1, NULL, NULL, NULL, NULL, 1);
 INSERT INTO t_dokumentypozycje (dop_id, dop_iddokumentu, dop_typ, dop_nazwa, dop_ilosc, dop_cenabrutto, dop_wartoscbrutto, dop_wartoscnetto,
         dop_wartoscvat, dop_idstawkivat, dop_idtowaru, dop_idmagazynu, dop_idpozycjicennika) VALUES
     (1, 1, 2, 'Cola', 10, 2.46, 24.60, 20.00, 4.60, 1, 1, 1, NULL),
@@ -52,14 +61,7 @@ INSERT INTO t_towarymagazynyrozchody (tor_idtowaru, tor_idmagazynu, tor_idpartii
     (1, 1, 1, 4, 2.00, '2026-01-10 12:00', 3, 4, 4), (2, 1, 2, 2, 3.00, '2026-01-10 12:00', 3, 5, 5),
     (1, 1, 1, 6, 2.00, '2026-01-15 12:00', 4, 6, 6), (1, 1, 3, 2, 2.50, '2026-01-15 12:00', 4, 6, 6);
 
--- an event date with a price list item; a booking of 3 tickets, a cancelled booking, 2 tickets sold (1 returned), an order of 2
-INSERT INTO t_wydarzenia (wyd_id, wyd_nazwa) VALUES (1, 'Koncert noworoczny');
-INSERT INTO t_obiekty (obi_id, obi_nazwa) VALUES (1, 'Duża sala');
-INSERT INTO t_statusyterminow (ste_id, ste_nazwa) VALUES (1, 'Aktywny');
-INSERT INTO t_terminy (ter_id, ter_idwydarzenia, ter_idobiektu, ter_idstatusu, ter_od, ter_do) VALUES (1, 1, 1, 1, '2026-02-01 19:00', '2026-02-01 21:00');
-INSERT INTO t_cenniki (cen_id, cen_nazwa) VALUES (1, 'Cennik 2026');
-INSERT INTO t_biletykategorie (bka_id, bka_nazwa) VALUES (1, 'Normalne');
-INSERT INTO t_cennikipozycje (cpo_id, cpo_idcennika, cpo_idkategorii, cpo_nazwa, cpo_cenabrutto, cpo_idstawkivat) VALUES (1, 1, 1, 'Normalny', 50.00, 2);
+-- a booking of 3 tickets, a cancelled booking, 2 tickets sold (1 returned), an order of 2
 INSERT INTO t_rezerwacjekategorie (rek_id, rek_nazwa) VALUES (1, 'Grupowa');
 INSERT INTO t_rezerwacje (rez_id, rez_idterminu, rez_idkategorii, rez_idpracownika, rez_idodbiorcy, rez_idklientarezerwujacego, rez_datawprowadzenia, rez_anulowana) VALUES
     (1, 1, 1, 1, 1, 1, '2026-01-16 10:00', NULL), (2, 1, 1, 1, 1, 1, '2026-01-17 10:00', '2026-01-17 12:00');
