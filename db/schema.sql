@@ -1917,6 +1917,45 @@ RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, oryginal_datawysta
 $$ LANGUAGE sql STABLE;
 
 -- receipts (1) returned by receipt corrections (20)
+    kontrahent varchar, pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, voucher_id integer) AS $$
+    SELECT id_oryginalu, numer_oryginalu, oryginal_datawystawienia, datagodzina_sprzedazy, id_zwrotu, numer_zwrotu, datagodzina_zwrotu,
+           pracownik, stanowisko, forma_platnosci_zwrotu, SUM(brutto) OVER w, SUM(netto) OVER w, SUM(brutto - netto) OVER w, bilans,
+           komentarz, kontrahent, pozycja, ilosc_na_oryginale, ilosc_zwroconych, voucher_id
+    FROM (
+        SELECT o.dok_id AS id_oryginalu, o.dok_numerpelny AS numer_oryginalu, o.dok_datawystawienia AS oryginal_datawystawienia,
+               COALESCE(o.dok_datasprzedazy, o.dok_datautworzenia) AS datagodzina_sprzedazy, z.dok_id AS id_zwrotu,
+               z.dok_numerpelny AS numer_zwrotu, z.dok_datautworzenia AS datagodzina_zwrotu,
+               (COALESCE(pra_imie, '') || ' ' || COALESCE(pra_nazwisko, ''))::varchar AS pracownik, stn_nazwa AS stanowisko,
+               dof_nazwa AS forma_platnosci_zwrotu, z.dok_bilans AS bilans, z.dok_komentarz AS komentarz, kod_nazwa AS kontrahent,
+               zp.dop_nazwa AS pozycja,
+               (SELECT SUM(op.dop_ilosc) FROM t_dokumentypozycje op WHERE op.dop_iddokumentu = o.dok_id AND op.dop_nazwa = zp.dop_nazwa)
+                   AS ilosc_na_oryginale,
+               z_ilosc.ilosc AS ilosc_zwroconych, zp.dop_idbonu AS voucher_id, zp.dop_id,
+               z_ilosc.ilosc * zp.dop_cenabrutto AS brutto, f_cena_wylicz_netto(zp.dop_cenabrutto, z_ilosc.ilosc, sta_wartosc, false) AS netto
+        FROM t_dokumenty z
+        INNER JOIN t_dokumenty o ON (o.dok_id = z.dok_idostatniegodokumentusprzedazy OR o.dok_id = ANY (z.dok_iddokumentypoprzednie))
+            AND o.dok_id <> z.dok_id
+        INNER JOIN t_dokumentypozycje zp ON zp.dop_iddokumentu = z.dok_id AND (zp.dop_zwrot > 0 OR zp.dop_ilosc < 0)
+        CROSS JOIN LATERAL (SELECT CASE WHEN zp.dop_zwrot > 0 THEN zp.dop_zwrot ELSE -zp.dop_ilosc END AS ilosc) z_ilosc
+        LEFT JOIN t_stawkivat ON zp.dop_idstawkivat = sta_id
+        LEFT JOIN t_pracownicy ON z.dok_idpracownika = pra_id
+        LEFT JOIN t_stanowiska ON z.dok_idstanowiska = stn_id
+        LEFT JOIN t_dokumentyformyplatnosci ON z.dok_idformyplatnosci = dof_id
+        LEFT JOIN t_kontrahencidane ON z.dok_iddanychkontrahenta = kod_id
+        WHERE z.dok_idtypudokumentu = ANY (p_typyzwrotu) AND o.dok_idtypudokumentu = ANY (p_typyoryginalu)
+          AND COALESCE(z.dok_anulowany, false) = false
+          AND (p_od IS NULL OR date(z.dok_datautworzenia) >= p_od) AND (p_do IS NULL OR date(z.dok_datautworzenia) <= p_do)
+          AND (p_pracownicy IS NULL OR z.dok_idpracownika = ANY (p_pracownicy))
+          AND (p_stanowiska IS NULL OR z.dok_idstanowiska = ANY (p_stanowiska))
+          AND (p_formyplatnosci IS NULL OR z.dok_idformyplatnosci = ANY (p_formyplatnosci))
+          AND (p_typyzwrotow IS NULL OR z.dok_idtypuzwrotu = ANY (p_typyzwrotow))
+    ) l
+    WINDOW w AS (PARTITION BY id_zwrotu)
+    ORDER BY datagodzina_zwrotu, id_zwrotu, dop_id;
+$$ LANGUAGE sql STABLE;
+
+-- receipts (1) returned by a new receipt (1) or a receipt correction (20); read by the returns
+-- listing and by the cash report (which sums the quantity per return)
 CREATE OR REPLACE FUNCTION fr_zwroty_paragony(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
     p_formyplatnosci integer[], p_typyzwrotow integer[])
 RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, datagodzina_sprzedazy timestamp, id_zwrotu integer, numer_zwrotu varchar,
@@ -1940,6 +1979,7 @@ RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar,
            forma_platnosci_zwrotu, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych,
            id_oryginalu, kontrahent
     FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[2], ARRAY[3]);
+    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[1], ARRAY[1, 20]);
 $$ LANGUAGE sql STABLE;
 
 
