@@ -492,7 +492,7 @@ CREATE TABLE t_kontrahencidane (
 -- cash report
 -- Documents as the cash report (Raporty.RKasowy) reads them: its document list joins these tables
 -- itself; its other sections call the fr_kasowy_* / fr_zwroty_* functions below, which are
--- computed from the same documents. Cash means a payment form with dof_gotowka.
+-- computed from the same documents. Cash means a payment form with dof_czygotowka.
 
 -- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
 -- Tables, views and functions read by the reports Kasa/Automat, Kasa/Fiskalny, Kasa/Kasowy (005 RKasowy),
@@ -523,7 +523,7 @@ CREATE TABLE IF NOT EXISTS t_dokumentytypy (
 CREATE TABLE IF NOT EXISTS t_dokumentyformyplatnosci (
     dof_id integer PRIMARY KEY,
     dof_nazwa varchar NOT NULL,
-    dof_gotowka boolean NOT NULL DEFAULT false
+    dof_czygotowka boolean NOT NULL DEFAULT false
 );
 ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czygotowka boolean NOT NULL DEFAULT false;
 
@@ -575,7 +575,7 @@ RETURNS TABLE (data date, stanpoprzedni numeric, wplywy numeric, zwroty numeric,
                stan_fiskalny numeric, status integer, komunikat varchar) LANGUAGE sql STABLE AS $$
     WITH gotowka AS (
         SELECT d.* FROM fr_kasowy_dokumenty(id_pracownika, id_stanowiska, '-infinity', data_do) d
-        JOIN t_dokumentyformyplatnosci ON dof_id = d.dok_idformyplatnosci WHERE dof_gotowka
+        JOIN t_dokumentyformyplatnosci ON dof_id = d.dok_idformyplatnosci WHERE dof_czygotowka
     ), dni AS (
         SELECT dok_datawystawienia AS dzien,
                coalesce(sum(dok_wartoscbrutto) FILTER (WHERE dok_wartoscbrutto > 0), 0) AS wplywy,
