@@ -130,7 +130,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             xr.DisplayName = "{wskazniki}".Translate("Wskaźniki");
             xr.DrukujTytul = true;
             // Grouping fields are passed to the printout so it can build its group bands.
-            xr.PolaGrupowania = dbfilters.DBParams.GetStringListToObject("pola_grupowania");
+            xr.PolaGrupowania = dbfilters.DBParams.GetStringListToObject("pola_grupowania", new List<string>());
             xr.GenerateRaport(this);
             return xr;
         }
