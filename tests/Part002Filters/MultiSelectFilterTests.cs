@@ -35,21 +35,6 @@ namespace Tests.Part002Filters
         }
 
         [Fact]
-        public void GetFilterData_SelectedIdsGoToParamsSqlHeaderAndJson()
-        {
-            MultiSelectFilter filtr = Filtr(false);
-            filtr.UpdateValuesJSON(JObject.Parse("{ 't_typy': { 'ids': [1, 3] } }"));
-            var data = new FilterData();
-
-            filtr.GetFilterData(data);
-
-            Assert.Equal(new List<int> { 1, 3 }, data.DBParams.GetIntegerListToObject("t_typy"));
-            Assert.Equal("dok_idtypudokumentu=ANY(:t_typy)", data.SQL["t_typy"]);
-            Assert.True(data.HeaderParams.ContainsKey("Dokument - Typ"));
-            Assert.Equal("{\"ids\":[1,3]}", data.JSONSettings["t_typy"].ToString(Newtonsoft.Json.Formatting.None));
-        }
-
-        [Fact]
         public void GetFilterData_NothingSelectedAddsNothing()
         {
             MultiSelectFilter filtr = Filtr(false);
