@@ -1884,39 +1884,17 @@ ALTER TABLE t_kontrahencitypy ADD COLUMN IF NOT EXISTS kot_nazwa varchar, ADD CO
 CREATE TABLE IF NOT EXISTS t_kontabankowe (kba_id serial PRIMARY KEY);
 ALTER TABLE t_kontabankowe ADD COLUMN IF NOT EXISTS kba_nazwa varchar, ADD COLUMN IF NOT EXISTS kba_blokada boolean NOT NULL DEFAULT false;
 
--- Returns listing: one row per line of each return (correction) document made in the period,
--- with the document it corrects. A return is a document of one of p_typyzwrotu whose
--- dok_iddokumentypoprzednie holds the original (of one of p_typyoryginalu). Null filters keep all.
+-- Returns listing: one row per returned line of each return (correction) document made in the
+-- period, with the document it returns. A return is a document of one of p_typyzwrotu that points
+-- at the original (of one of p_typyoryginalu) by dok_idostatniegodokumentusprzedazy or
+-- dok_iddokumentypoprzednie; its returned lines carry the returned quantity in dop_zwrot (or are
+-- negative lines). wartosc/wartosc_netto/wartosc_vat: gross, net and VAT of the document's returned
+-- lines. Null filters keep all.
 CREATE OR REPLACE FUNCTION fr_zwroty_pozycje(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
     p_formyplatnosci integer[], p_typyzwrotow integer[], p_typyoryginalu integer[], p_typyzwrotu integer[])
 RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, oryginal_datawystawienia timestamp, datagodzina_sprzedazy timestamp,
     id_zwrotu integer, numer_zwrotu varchar, datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar,
     forma_platnosci_zwrotu varchar, wartosc numeric, wartosc_netto numeric, wartosc_vat numeric, bilans numeric, komentarz text,
-    pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, voucher_id integer, kontrahent varchar) AS $$
-    SELECT o.dok_id, o.dok_numerpelny, o.dok_datawystawienia, COALESCE(o.dok_datasprzedazy, o.dok_datautworzenia),
-           z.dok_id, z.dok_numerpelny, z.dok_datautworzenia, (COALESCE(pra_imie, '') || ' ' || COALESCE(pra_nazwisko, ''))::varchar,
-           stn_nazwa, dof_nazwa, z.dok_wartoscbrutto, z.dok_wartoscnetto, z.dok_wartoscvat, z.dok_bilans, z.dok_komentarz,
-           zp.dop_nazwa,
-           (SELECT SUM(op.dop_ilosc) FROM t_dokumentypozycje op WHERE op.dop_iddokumentu = o.dok_id AND op.dop_nazwa = zp.dop_nazwa),
-           ABS(zp.dop_ilosc), zp.dop_idbonu,
-           (SELECT kod_nazwa FROM t_kontrahencidane WHERE kod_id = z.dok_iddanychkontrahenta)
-    FROM t_dokumenty z
-    INNER JOIN t_dokumenty o ON o.dok_id = ANY (z.dok_iddokumentypoprzednie) AND o.dok_id <> z.dok_id
-    LEFT JOIN t_dokumentypozycje zp ON zp.dop_iddokumentu = z.dok_id
-    LEFT JOIN t_pracownicy ON z.dok_idpracownika = pra_id
-    LEFT JOIN t_stanowiska ON z.dok_idstanowiska = stn_id
-    LEFT JOIN t_dokumentyformyplatnosci ON z.dok_idformyplatnosci = dof_id
-    WHERE z.dok_idtypudokumentu = ANY (p_typyzwrotu) AND o.dok_idtypudokumentu = ANY (p_typyoryginalu)
-      AND COALESCE(z.dok_anulowany, false) = false
-      AND (p_od IS NULL OR date(z.dok_datautworzenia) >= p_od) AND (p_do IS NULL OR date(z.dok_datautworzenia) <= p_do)
-      AND (p_pracownicy IS NULL OR z.dok_idpracownika = ANY (p_pracownicy))
-      AND (p_stanowiska IS NULL OR z.dok_idstanowiska = ANY (p_stanowiska))
-      AND (p_formyplatnosci IS NULL OR z.dok_idformyplatnosci = ANY (p_formyplatnosci))
-      AND (p_typyzwrotow IS NULL OR z.dok_idtypuzwrotu = ANY (p_typyzwrotow))
-    ORDER BY z.dok_datautworzenia, z.dok_id, zp.dop_id;
-$$ LANGUAGE sql STABLE;
-
--- receipts (1) returned by receipt corrections (20)
     kontrahent varchar, pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, voucher_id integer) AS $$
     SELECT id_oryginalu, numer_oryginalu, oryginal_datawystawienia, datagodzina_sprzedazy, id_zwrotu, numer_zwrotu, datagodzina_zwrotu,
            pracownik, stanowisko, forma_platnosci_zwrotu, SUM(brutto) OVER w, SUM(netto) OVER w, SUM(brutto - netto) OVER w, bilans,
@@ -1964,24 +1942,21 @@ RETURNS TABLE (id_oryginalu integer, numer_oryginalu varchar, datagodzina_sprzed
     ilosc_zwroconych numeric) AS $$
     SELECT id_oryginalu, numer_oryginalu, datagodzina_sprzedazy, id_zwrotu, numer_zwrotu, datagodzina_zwrotu, pracownik, stanowisko,
            forma_platnosci_zwrotu, wartosc, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych
-    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[1], ARRAY[20]);
-$$ LANGUAGE sql STABLE;
-
-
--- VAT invoices (2) corrected by correcting invoices (3); the invoice id and the contractor for the cash report
-CREATE OR REPLACE FUNCTION fr_zwroty_faktury(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
-    p_formyplatnosci integer[], p_typyzwrotow integer[])
-RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar, faktura_datawystawienia timestamp,
-    datagodzina_zwrotu timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, netto numeric, vat numeric,
-    bilans numeric, komentarz text, pozycja varchar, ilosc_na_oryginale numeric, ilosc_zwroconych numeric, id_faktury integer,
-    kontrahent varchar) AS $$
-    SELECT id_zwrotu, numer_zwrotu, numer_oryginalu, oryginal_datawystawienia, datagodzina_zwrotu, pracownik, stanowisko,
-           forma_platnosci_zwrotu, wartosc_netto, wartosc_vat, bilans, komentarz, pozycja, ilosc_na_oryginale, ilosc_zwroconych,
-           id_oryginalu, kontrahent
-    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[2], ARRAY[3]);
     FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[1], ARRAY[1, 20]);
 $$ LANGUAGE sql STABLE;
 
+-- VAT invoices (2) corrected by correcting invoices (3); netto and vat of the returned lines
+CREATE OR REPLACE FUNCTION fr_zwroty_faktury(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
+    p_formyplatnosci integer[], p_typyzwrotow integer[])
+RETURNS TABLE (id_korekty integer, numer_korekty varchar, datagodzina_zwrotu timestamp, id_faktury integer, numer_faktury varchar,
+    faktura_datawystawienia timestamp, pracownik varchar, stanowisko varchar, forma_platnosci_zwrotu varchar, bilans numeric,
+    netto numeric, vat numeric, kontrahent varchar, komentarz text, pozycja varchar, ilosc_na_oryginale numeric,
+    ilosc_zwroconych numeric) AS $$
+    SELECT id_zwrotu, numer_zwrotu, datagodzina_zwrotu, id_oryginalu, numer_oryginalu, oryginal_datawystawienia, pracownik, stanowisko,
+           forma_platnosci_zwrotu, bilans, wartosc_netto, wartosc_vat, kontrahent, komentarz, pozycja, ilosc_na_oryginale,
+           ilosc_zwroconych
+    FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[2], ARRAY[3]);
+$$ LANGUAGE sql STABLE;
 
 -- free tickets issued (5) and returned (14)
 CREATE OR REPLACE FUNCTION fr_zwroty_bezplatnych(p_od date, p_do date, p_pracownicy integer[], p_stanowiska integer[],
