@@ -40,7 +40,10 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
         {
             baza.Execute(DANE);
             baza.Connect();
-            FilterManager.Initialize();
+            Pracownik.LoginUser("admin", "admin", null);
+            // the program builds the filter catalogue once per run
+            if (FilterManager.StandardFiltersInformation == null)
+                FilterManager.Initialize();
             Raport.ClearRaporty();
         }
 
