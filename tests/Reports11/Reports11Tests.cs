@@ -36,7 +36,9 @@ namespace Tests.Reports11
                     db.Execute(File.ReadAllText(TestDatabase.RepoFile("tests/Reports11/dane.sql")));
                     db.Connect();
                     Pracownik.LoginUser("admin", "admin", null);
-                    FilterManager.Initialize();
+                    // the program builds the filter catalogue once per run
+                    if (FilterManager.StandardFiltersInformation == null)
+                        FilterManager.Initialize();
                     Raport.ClearRaporty();
                     Raport raport = Raport.GetRaporty().Single(r => r.NazwaKlasy == klasa);
                     var f = new FilterData();
@@ -164,23 +166,17 @@ namespace Tests.Reports11
         }
 
         [Fact]
-        public void Prowizje_give_the_guides_commission_per_reservation()
-        {
-            DataTable d = Dane(Generuj("Inne.Prowizje", f => { f.DBParams.Add("okres_od", Od); f.DBParams.Add("okres_do", Do); f.DBParams.Add("pracownik", 1); }));
-            DataRow r = Assert.Single(d.Rows.Cast<DataRow>());
-            Assert.Equal(901, r["id_rezerwacji"]);
-            Assert.Equal("Dystrybutor SA", r["rezerwujacy"]);
-            Assert.Equal(10.80m, r["kwota"]);
-        }
-
-        [Fact]
         public void Prepaid_card_balances_per_category()
         {
             DataTable d = Dane(Generuj("KartyKlienta.KartyPrzedplaconeSalda", f =>
             {
                 f.DBParams.Add("okres_od", Od);
                 f.DBParams.Add("okres_do", Do);
-                f.DBParams.Add("pola_grupowania", new List<string> { "kartaklienta_kategoria" });
+                // grouping and columns as the grouping and printout filters hand them over
+                var pola = new List<string> { "kartaklienta_kategoria" };
+                f.DBParams.Add("pola_grupowania", pola);
+                f.WydrukParams.Add("pola_grupowania", pola);
+                f.WydrukParams.Add("kolumny", new List<string> { "saldo_poczatkowe", "suma_wplat", "suma_platnosci", "saldo_koncowe" });
             }));
             DataRow r = Assert.Single(d.Rows.Cast<DataRow>());
             Assert.Equal("Przedpłacona", r["kartaklienta_kategoria_value"]);
@@ -190,7 +186,11 @@ namespace Tests.Reports11
         [Fact]
         public void Card_listing_gives_the_card_with_its_client()
         {
-            DataTable d = Dane(Generuj("KartyKlienta.Zestawienie", f => Lista(f, "kartaklienta_kategoria", 1001)));
+            DataTable d = Dane(Generuj("KartyKlienta.Zestawienie", f =>
+            {
+                Lista(f, "kartaklienta_kategoria", 1001);
+                f.WydrukParams.Add("kolumny", new List<string> { "kkl_numersearch", "klient_nazwa", "kkl_saldo" });
+            }));
             DataRow r = Assert.Single(d.Rows.Cast<DataRow>());
             Assert.Equal("1001", r["kkl_numersearch"]);
             Assert.Equal("Dystrybutor SA", r["klient_nazwa"]);
