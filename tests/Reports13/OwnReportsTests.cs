@@ -45,7 +45,11 @@ namespace Tests.Reports13
         {
             db.Connect();
             Pracownik.LoginUser("admin", "admin", null);
-            FilterManager.Initialize();
+            // The standard filters are made once a program run, as at its start.
+            if (FilterManager.StandardFiltersInformation == null)
+            {
+                FilterManager.Initialize();
+            }
             Raport.ClearRaporty();
         }
 
