@@ -23,7 +23,7 @@ namespace AlraRel.iKSORIS.Common.Exceptions
 
         public enum iKsorisExceptionType
         {
-            ERROR, WARNING
+            ERROR, WARNING, SQL
         };
 
         public class ExeptionTranslationInfo
