@@ -138,7 +138,7 @@ namespace DevExpress.XtraGrid.Columns
 
         public string Name { get; set; }
         public string FieldName { get; set; } = "";
-        string caption;
+        string caption = "";
         public string Caption { get { return caption; } set { caption = value; View?.ColumnsChanged(); } }
         public int Width { get; set; } = 75;
         public int MinWidth { get; set; }
