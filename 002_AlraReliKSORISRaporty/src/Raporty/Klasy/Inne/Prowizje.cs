@@ -39,7 +39,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Inne
                 "wyd_nazwa",
                 "twd_nazwa",
                 "jez_nazwa",
-                "rez_id",
+                "id_rezerwacji",
                 "rezerwujacy",
                 "kwota",
             };

@@ -153,7 +153,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.KartyKlienta
         {
             // These keys pick the columns shown by default and must match DataField values from
             // GetKolumny to take effect.
-            return new List<string> { "kkl_numersearch", "kkk_nazwa", "kks_status", "kkl_stanpunktow", "kkl_saldo", "klient_nazwa" };
+            return new List<string> { "kkl_numersearch", "kkk_nazwa", "kks_nazwa", "kkl_stanpunktow", "kkl_saldo", "klient_nazwa" };
         }
 
         public override List<SortOption> GetOpcjeSortowania()
