@@ -146,8 +146,8 @@ namespace Tests.Reports12
                 f.WydrukParams.Add("pola_grupowania", pola);
             });
 
-            int doMiesiaca = (int)TestId("SELECT tmw_id FROM t_towarymagazynywiekowanie WHERE tmw_dni_od = 0");
-            int doKwartalu = (int)TestId("SELECT tmw_id FROM t_towarymagazynywiekowanie WHERE tmw_dni_od = 31");
+            int doMiesiaca = (int)Skalar("SELECT tmw_id FROM t_towarymagazynywiekowanie WHERE tmw_dni_od = 0");
+            int doKwartalu = (int)Skalar("SELECT tmw_id FROM t_towarymagazynywiekowanie WHERE tmw_dni_od = 31");
             var cola = Wiersz(t, "towar_nazwa_value", "Cola");
             Assert.Equal(8m, cola["wiekowanie_stan_" + doMiesiaca]);
             Assert.Equal(20.00m, cola["wiekowanie_wartosc_" + doMiesiaca]);
@@ -156,7 +156,7 @@ namespace Tests.Reports12
             Assert.Equal(3m, chipsy["tom_stan"]);
         }
 
-        private static object TestId(string sql) =>
+        private static object Skalar(string sql) =>
             AlraRel.iKSORIS.Common.Database.iDB.instance.ExecScalar(sql);
 
         [Fact]
