@@ -32,7 +32,7 @@ namespace Tests.Part005Wydruki
                     dop_wartoscbrutto, dop_wartoscnetto, dop_wartoscvat) VALUES
                 (15, 2, 'Program teatralny', 2, 61.50, 1, 123.00, 100.00, 23.00), (15, 2, 'Kawa', 10, 10.80, 2, 108.00, 100.00, 8.00);";
 
-        private static DataRow Wiersz(params (string kolumna, object wartosc)[] pola)
+        internal static DataRow Wiersz(params (string kolumna, object wartosc)[] pola)
         {
             var tabela = new DataTable();
             foreach (var p in pola)
