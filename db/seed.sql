@@ -244,3 +244,12 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, 
     FROM r WHERE r.klasa NOT IN (SELECT klasa FROM zmienione);
 -- SprzedazWlasny is the base of the sales reports (no lines of its own to select from): not a report to run.
 UPDATE t_raporty SET rap_aktywny = false WHERE rap_klasa = 'Wlasne.Sprzedaz.SprzedazWlasny';
+
+-- Texts of the main window's built-in menu (MainForm reads them as translations of this program, module 10).
+INSERT INTO t_tlumaczenia (tlu_etykieta, tlu_tlumaczenia, tlu_moduly) VALUES
+    ('program', '{"pl": "Program"}', '{10}'), ('zmiana_hasla', '{"pl": "Zmiana hasła"}', '{10}'),
+    ('komunikaty', '{"pl": "Komunikaty"}', '{10}'), ('wyloguj', '{"pl": "Wyloguj"}', '{10}'),
+    ('wyjdz', '{"pl": "Wyjdź"}', '{10}'), ('dokumenty', '{"pl": "Dokumenty"}', '{10}'),
+    ('pomoc', '{"pl": "Pomoc"}', '{10}'), ('pomoc_zdalna', '{"pl": "Pomoc zdalna"}', '{10}'),
+    ('o_programie', '{"pl": "O programie"}', '{10}'), ('ustawienia', '{"pl": "Ustawienia"}', '{10}')
+    ON CONFLICT (tlu_etykieta) DO NOTHING;
