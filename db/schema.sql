@@ -2204,3 +2204,17 @@ $$ LANGUAGE sql IMMUTABLE;
 CREATE OR REPLACE FUNCTION f_admin_kod_na_wojewodztwo(kod varchar) RETURNS varchar AS $$
     SELECT string_agg(DISTINCT kpo_wojewodztwo, ',') FROM t_kodypocztowe WHERE kpo_kod = kod;
 $$ LANGUAGE sql STABLE;
+-- ===== issue 15: documents browse, details and print =====
+-- What the documents window (browse, details, printouts) reads beyond the blocks above.
+-- A delivery address with its country under the prefix the document join reads it with.
+ALTER TABLE t_adresydostaw ADD COLUMN IF NOT EXISTS ado_idkraju integer;
+CREATE OR REPLACE VIEW v_adresydostaw AS
+    SELECT t_adresydostaw.*, kra_id AS adresdostawykraj_kra_id, kra_nazwa AS adresdostawykraj_kra_nazwa
+    FROM t_adresydostaw LEFT JOIN t_kraje ON ado_idkraju = kra_id;
+
+-- Document printout templates: wzd_wzorzec is the XML of the sections a printout shows
+-- (<wzorzec><sekcja name="..."><pozycja name="..."><widoczna>1</widoczna></pozycja></sekcja></wzorzec>),
+-- wzd_idtypowdokumentow the document types it is meant for; a document names its own in dok_idwzorcadokumentow.
+CREATE TABLE IF NOT EXISTS t_wzorcedokumentow (wzd_id serial PRIMARY KEY);
+ALTER TABLE t_wzorcedokumentow ADD COLUMN IF NOT EXISTS wzd_nazwa varchar, ADD COLUMN IF NOT EXISTS wzd_idtypowdokumentow integer[],
+    ADD COLUMN IF NOT EXISTS wzd_zablokowany boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS wzd_wzorzec text;
