@@ -259,6 +259,8 @@ INSERT INTO t_tlumaczenia (tlu_etykieta, tlu_tlumaczenia, tlu_moduly) VALUES
 -- payments and printout templates, so the documents window (Dokumenty) has something to show and print.
 -- Ids from 1501 on, clear of the rows tests insert with their own ids.
 INSERT INTO t_stawkivat (sta_id, sta_nazwa, sta_wartosc) VALUES (1501, '23%', 23), (1502, '8%', 8) ON CONFLICT DO NOTHING;
+INSERT INTO t_dokumentypodtypy (dpt_id, dpt_idtypudokumentu, dpt_nazwa, dpt_skrot, dpt_nazwanadokumencie) VALUES
+    (1501, 1, 'Paragon', 'PA', 'Paragon'), (1502, 2, 'Faktura VAT', 'FV', 'Faktura VAT') ON CONFLICT DO NOTHING;
 INSERT INTO t_kontrahenci (kon_id, kon_symbol) VALUES (1501, 'SP5');
 INSERT INTO t_kontrahencidane (kod_id, kod_idkontrahenta, kod_nazwa, kod_adres, kod_kod, kod_miejscowosc, kod_nip)
     VALUES (1501, 1501, 'Szkoła Podstawowa nr 5', 'ul. Szkolna 5', '00-950', 'Warszawa', '5260001122');
@@ -268,10 +270,10 @@ INSERT INTO t_wzorcedokumentow (wzd_id, wzd_nazwa, wzd_idtypowdokumentow, wzd_wz
     (1501, 'Paragon', '{1}', '<wzorzec><sekcja name="naglowek"><pozycja name="nazwanumer"><widoczna>1</widoczna></pozycja><pozycja name="oryginalkopia"><widoczna>1</widoczna></pozycja><pozycja name="datawystawienia"><widoczna>1</widoczna></pozycja></sekcja><sekcja name="pozycjevat"/><sekcja name="dozaplaty"><pozycja name="etykieta"><widoczna>1</widoczna></pozycja><pozycja name="dozaplaty"><widoczna>1</widoczna></pozycja></sekcja><sekcja name="platnosc"/></wzorzec>'),
     (1502, 'Faktura VAT', '{2}', '<wzorzec><sekcja name="naglowek"><pozycja name="nazwanumer"><widoczna>1</widoczna></pozycja><pozycja name="oryginalkopia"><widoczna>1</widoczna></pozycja><pozycja name="datawystawienia"><widoczna>1</widoczna></pozycja><pozycja name="datasprzedazy"><widoczna>1</widoczna></pozycja><pozycja name="miejscewystawienia"><widoczna>1</widoczna></pozycja></sekcja><sekcja name="pozycjevat"/><sekcja name="dozaplaty"><pozycja name="etykieta"><widoczna>1</widoczna></pozycja><pozycja name="dozaplaty"><widoczna>1</widoczna></pozycja><pozycja name="slownie"><widoczna>1</widoczna></pozycja></sekcja><sekcja name="platnosc"/><sekcja name="podpisy"><pozycja name="wystawca"><widoczna>1</widoczna></pozycja><pozycja name="odbiorca"><widoczna>1</widoczna></pozycja></sekcja></wzorzec>');
 
-INSERT INTO t_dokumenty (dok_id, dok_idtypudokumentu, dok_numer, dok_miesiac, dok_rok, dok_numerpelny, dok_idformyplatnosci,
+INSERT INTO t_dokumenty (dok_id, dok_idtypudokumentu, dok_idpodtypu, dok_numer, dok_miesiac, dok_rok, dok_numerpelny, dok_idformyplatnosci,
         dok_idpracownika, dok_iddanychsprzedawcy, dok_iddanychkontrahenta, dok_datawystawienia, dok_datasprzedazy,
         dok_wartoscbrutto, dok_wartoscnetto, dok_wartoscvat, dok_dozaplaty, dok_bilans, dok_splacone, dok_idwzorcadokumentow)
-    SELECT d.id, d.typ, d.nr, extract(month FROM d.dzien)::int, extract(year FROM d.dzien)::int,
+    SELECT d.id, d.typ, 1500 + d.typ, d.nr, extract(month FROM d.dzien)::int, extract(year FROM d.dzien)::int,
            d.skrot || '/' || d.nr || '/' || to_char(d.dzien, 'MM/YYYY'), d.forma, 1, 1, d.kontrahent, d.dzien, d.dzien,
            d.brutto, d.netto, d.brutto - d.netto, d.brutto, d.brutto, true, d.wzorzec
     FROM (VALUES (1501, 1, 'PA', 1, current_date - 3, 1, NULL::integer, 18.00, 14.63, 1501),

@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace Tests.Documents15
+{
+    /// <summary>
+    /// A printer "Plik" of a CUPS server of the test's own (cupsd from the cups-daemon package, on a socket in a
+    /// temporary folder, pointed at by CUPS_SERVER): a raw queue writing to /dev/null that keeps every job's data,
+    /// the PostScript Mono's PrintDocument sends. Wydruki() gives the text drawn in each job, in job order.
+    /// One server a test run (Mono keeps the printers it has seen), stopped when the process ends.
+    /// </summary>
+    internal sealed class DrukarkaPlikowa
+    {
+        private static DrukarkaPlikowa _Serwer;
+        public static DrukarkaPlikowa Serwer => _Serwer ?? (_Serwer = new DrukarkaPlikowa());
+        public const string Nazwa = "Plik";
+        private readonly string katalog = Path.Combine(Path.GetTempPath(), "cups_" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        private readonly Process cupsd;
+
+        private DrukarkaPlikowa()
+        {
+            if (!File.Exists("/usr/sbin/cupsd"))
+                throw new InvalidOperationException("no /usr/sbin/cupsd: the print test needs the cups-daemon package");
+            foreach (string d in new[] { "spool", "cache", "state", "tmp" })
+                Directory.CreateDirectory(Path.Combine(katalog, d));
+            string gniazdo = Path.Combine(katalog, "cups.sock");
+            File.WriteAllText(Path.Combine(katalog, "cupsd.conf"),
+                "Listen " + gniazdo + "\nBrowsing No\nWebInterface No\nPreserveJobFiles Yes\nPreserveJobHistory Yes\nMaxJobs 0\n"
+                + "<Location />\n  Order allow,deny\n  Allow all\n</Location>\n");
+            File.WriteAllText(Path.Combine(katalog, "cups-files.conf"),
+                "ServerRoot " + katalog + "\nRequestRoot " + katalog + "/spool\nCacheDir " + katalog + "/cache\nStateDir " + katalog + "/state\n"
+                + "TempDir " + katalog + "/tmp\nPrintcap " + katalog + "/printcap\n"
+                + "ErrorLog " + katalog + "/error_log\nAccessLog " + katalog + "/access_log\nPageLog " + katalog + "/page_log\nUser lp\nGroup lp\n");
+            File.WriteAllText(Path.Combine(katalog, "printers.conf"),
+                "<DefaultPrinter " + Nazwa + ">\nState Idle\nAccepting Yes\nDeviceURI file:///dev/null\n</DefaultPrinter>\n");
+            foreach (string d in new[] { "spool", "cache", "state", "tmp" })
+                Process.Start("chown", "lp:lp " + Path.Combine(katalog, d)).WaitForExit();
+
+            cupsd = Process.Start(new ProcessStartInfo("/usr/sbin/cupsd",
+                "-f -c " + Path.Combine(katalog, "cupsd.conf") + " -s " + Path.Combine(katalog, "cups-files.conf"))
+                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            for (int i = 0; i < 100 && !File.Exists(gniazdo); i++)
+                Thread.Sleep(100);
+            if (!File.Exists(gniazdo))
+                throw new InvalidOperationException("cupsd did not start: " + Log());
+            Environment.SetEnvironmentVariable("CUPS_SERVER", gniazdo);
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => Zatrzymaj();
+        }
+
+        private string Log()
+        {
+            string log = Path.Combine(katalog, "error_log");
+            return File.Exists(log) ? File.ReadAllText(log) : "";
+        }
+
+        /// <summary>The data files of the jobs so far, in the order they came.</summary>
+        public List<string> Zadania()
+        {
+            return Directory.GetFiles(Path.Combine(katalog, "spool"), "d*-001").OrderBy(f => f, StringComparer.Ordinal).ToList();
+        }
+
+        /// <summary>The text of each job the printer got after the jobs named, in the order they came (one string a drawn line).</summary>
+        public List<List<string>> Wydruki(List<string> poprzednie)
+        {
+            return Zadania().Except(poprzednie)
+                .Select(f => Tekst(File.ReadAllText(f, Encoding.GetEncoding("ISO-8859-1")))).ToList();
+        }
+
+        /// <summary>
+        /// The strings of the PostScript's text operators ("[(a)40(b)]TJ", "(ab)Tj"), one line each; the escapes
+        /// undone. Text in the ASCII range comes out as drawn.
+        /// </summary>
+        internal static List<string> Tekst(string postscript)
+        {
+            var linie = new List<string>();
+            foreach (Match m in Regex.Matches(postscript, @"\[((?:\((?:\\.|[^\\)])*\)|[^\]])*)\]\s*TJ|(\((?:\\.|[^\\)])*\))\s*Tj", RegexOptions.Singleline))
+            {
+                string operandy = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
+                var linia = new StringBuilder();
+                foreach (Match s in Regex.Matches(operandy, @"\(((?:\\.|[^\\)])*)\)", RegexOptions.Singleline))
+                    linia.Append(Regex.Replace(s.Groups[1].Value, @"\\([0-7]{1,3}|.)",
+                        e => char.IsDigit(e.Groups[1].Value[0]) ? ((char)Convert.ToInt32(e.Groups[1].Value, 8)).ToString() : e.Groups[1].Value));
+                linie.Add(linia.ToString());
+            }
+            return linie;
+        }
+
+        private void Zatrzymaj()
+        {
+            try
+            {
+                if (!cupsd.HasExited)
+                {
+                    cupsd.Kill();
+                    cupsd.WaitForExit(5000);
+                }
+            }
+            catch (InvalidOperationException) { }
+            try { Directory.Delete(katalog, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        }
+    }
+}
