@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using AlraRel.IKSORIS.Printers;
+
+namespace Tests.Printers17
+{
+    /// <summary>
+    /// Runs the fiscal printer stand-in (stubs/FiscalPrinterDevice) as its own process on a new
+    /// pseudo-terminal and reads back the frames it recorded.
+    /// </summary>
+    internal sealed class UrzadzenieFiskalne : IDisposable
+    {
+        private readonly Process proces;
+        private readonly string log = Path.GetTempFileName();
+        public string Port { get; private set; }
+
+        [DllImport("__Internal")]
+        private static extern void mono_dllmap_insert(IntPtr assembly, string dll, string func, string tdll, string tfunc);
+
+        static UrzadzenieFiskalne()
+        {
+            // Mono 6.8 cannot set DTR/RTS on a pseudo-terminal (the stand-in's port): its
+            // set_signal is taken from the stand-in's libptysignal.so for this process, as the
+            // README's ~/.mono/config line does for the program.
+            mono_dllmap_insert(IntPtr.Zero, "MonoPosixHelper", "set_signal", Path.Combine(Katalog, "libptysignal.so"), "set_signal");
+            mono_dllmap_insert(IntPtr.Zero, "MonoPosixHelper", null, "libMonoPosixHelper.so", null);
+        }
+
+        private static string Katalog
+        {
+            get { return Path.Combine(Repo.Katalog, "stubs", "FiscalPrinterDevice", "bin", Repo.Konfiguracja, "net48"); }
+        }
+
+        public UrzadzenieFiskalne(string protokol, params string[] model)
+        {
+            string exe = Path.Combine(Katalog, "FiscalPrinterDevice.exe");
+            var psi = new ProcessStartInfo("mono", string.Join(" ", new[] { exe, protokol, log }.Concat(model).Select(a => "\"" + a + "\"")))
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+            };
+            proces = Process.Start(psi);
+            Port = proces.StandardOutput.ReadLine();
+        }
+
+        public List<string> Ramki { get { return File.ReadAllLines(log).ToList(); } }
+
+        public void Dispose()
+        {
+            proces.StandardInput.Close();
+            if (!proces.WaitForExit(5000))
+                proces.Kill();
+            File.Delete(log);
+        }
+    }
+
+    internal static class Repo
+    {
+        public static string Katalog
+        {
+            get
+            {
+                var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+                while (!File.Exists(Path.Combine(dir.FullName, "iKSORIS_Raporty.sln")))
+                    dir = dir.Parent;
+                return dir.FullName;
+            }
+        }
+
+        public static string Konfiguracja
+        {
+            get { return new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name; }
+        }
+    }
+
+    internal class Pozycja : IPozycjaParagonu
+    {
+        public decimal Cena { get; set; }
+        public decimal CenaPrzedRabatem { get { return Cena; } }
+        public decimal Ilosc { get; set; }
+        public string NazwaTowaru { get; set; }
+        public string OpisTowaru { get; set; } = "";
+        public string PTU { get; set; }
+        public string Pkwiu { get; set; }
+        public bool Rabat { get { return false; } }
+        public decimal RabatKwota { get { return 0; } }
+        public string RabatNazwa { get { return null; } }
+        public decimal RabatProcent { get { return 0; } }
+        public decimal Wartosc { get { return Cena * Ilosc; } }
+        public decimal WartoscPrzedRabatem { get { return Wartosc; } }
+    }
+
+    internal class Forma : IFormaPlatnosci
+    {
+        public string Nazwa { get; set; }
+        public FiscalFormyPlatnosci TypNaParagonie { get; set; }
+    }
+
+    internal class Faktura : IFiskalFakturaVat
+    {
+        public string NumerFaktury { get; set; }
+        public string NazwaNabywcy { get; set; }
+        public string AdresNabywcy { get; set; }
+        public string NumerNip { get; set; }
+        public string NumerPesel { get; set; }
+        public string FormaPlatnosci { get; set; }
+        public string TerminPlatnosci { get; set; }
+        public string Uwagi { get; set; }
+        public decimal WartoscBrutto { get; set; }
+        public string ImieNazwiskoKasjera { get; set; }
+        public string ImieNazwiskoKlienta { get; set; }
+    }
+}
