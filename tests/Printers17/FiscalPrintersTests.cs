@@ -33,8 +33,12 @@ namespace Tests.Printers17
 
         private static IFiscalPrinter Drukarka(int typ, string port)
         {
-            if (!FiscalPrinterModel.Models.Any(m => m.TypSterownika == 2))
+            // The application fills the model list (README); these are the stand-in's own models.
+            if (!FiscalPrinterModel.Models.Any())
+            {
                 FiscalPrinterModel.Models.Add(new PosnetModel { TypSterownika = 2, Symbol = "HS", Nazwa = "Thermal HS", Typ = "THERMAL HS", Wersja = "1.01", OpcjaNIPNAParagonie = true });
+                FiscalPrinterModel.Models.Add(new PosnetThermalModel { TypSterownika = 1, Symbol = "Temo", Nazwa = "Temo HS FV EJ", Typ = "POSNET TEMO HS FV EJ", Wersja = "2.01" });
+            }
             IFiscalPrinter drukarka = new PrintersFactory().getFiscalPrinter(FiscalPrinterDriver.Drivers.Single(d => d.Typ == typ));
             drukarka.PortName = port;
             drukarka.OpenPort();
@@ -59,6 +63,63 @@ namespace Tests.Printers17
                 Assert.Contains(@"trpayment\tty0\twa250\tre1\t#", ramki.Select(r => r.Substring(0, r.LastIndexOf('#') + 1)));
                 Assert.Contains(@"trnipset\tni5260001246\t#", ramki.Select(r => r.Substring(0, r.LastIndexOf('#') + 1)));
                 Assert.Contains(@"trend\tto5750\tfp6000\tre250\tfeN\t#", ramki.Select(r => r.Substring(0, r.LastIndexOf('#') + 1)));
+            }
+        }
+
+        [Fact]
+        public void Posnet_invoice_with_two_lines_reaches_the_device()
+        {
+            using (var urzadzenie = new UrzadzenieFiskalne("posnet"))
+            {
+                var drukarka = (PosnetFiscalPrinter)Drukarka(2, urzadzenie.Port);
+                var faktura = new Faktura
+                {
+                    NumerFaktury = "FV/7/2024", NazwaNabywcy = "Teatr Nowy sp. z o.o.", AdresNabywcy = "ul. Długa 1\r\n00-001 Warszawa",
+                    NumerNip = "5260001246", FormaPlatnosci = "przelew", TerminPlatnosci = "14 dni", Uwagi = "",
+                    WartoscBrutto = 57.50M, ImieNazwiskoKasjera = "Jan Kowalski", ImieNazwiskoKlienta = "Anna Nowak"
+                };
+                Assert.True(drukarka.DrukujFakture(faktura, "123456", "1", "Jan", 1, DwiePozycje()));
+                drukarka.ClosePort();
+
+                var ramki = urzadzenie.Ramki.Select(r => r.Substring(0, r.LastIndexOf('#'))).ToList();
+                Assert.Contains(@"trfvinit\tnbFV/7/2024\tniNIP:5260001246\tnaTeatr Nowy sp. z o.o.\nul. Długa 1\n00-001 Warszawa\tpd14 dni\tptprzelew\tscAnna Nowak\tssJan Kowalski\tcc1\tpsT\t", ramki);
+                Assert.Contains(@"trline\tnaBilet normalny\tvt1\tpr2500\til2\t", ramki);
+                Assert.Contains(@"trline\tnaProgram\tvt0\tpr750\til1\t", ramki);
+                Assert.Equal(@"trend\tto5750\tfeT\t", ramki.Last());
+            }
+        }
+
+        [Theory]
+        [InlineData(1, "1;0;0$lBilet normalny\\r2\\rB/25.00/50.00/0/\\r", "1;1$b40/\\r")]
+        [InlineData(5, "1;0;0;1$lBilet normalny\\r2\\rB/25.00/50.00/", "$b40.00/ \\r")]
+        [InlineData(6, "1$lBilet normalny\\r2\\rB/25.00/50.00/", "$b40.00/ \\r")]
+        public void Thermal_protocol_receipt_reaches_the_device(int typ, string linia, string karta)
+        {
+            using (var urzadzenie = new UrzadzenieFiskalne("thermal"))
+            {
+                var drukarka = Drukarka(typ, urzadzenie.Port);
+                Assert.True(drukarka.Drukuj("P/1/2024", "123456", "1", "Jan", 57.50M, DwiePozycje(), Gotowka, DwieWplaty()));
+                drukarka.ClosePort();
+
+                var ramki = urzadzenie.Ramki;
+                Assert.Contains(ramki, r => r.StartsWith(linia));
+                Assert.Contains(ramki, r => r.StartsWith("1;0$h") || r.StartsWith("2;0$h"));
+                Assert.Contains(ramki, r => r.Contains(karta));
+                Assert.Contains(ramki, r => r.Contains("$y") && r.Contains("57.50/"));
+            }
+        }
+
+        [Theory]
+        [InlineData("posnet", 2, "zakończenia pozytywnego paragonu z wartością 0")]
+        [InlineData("thermal", 1, "41")]
+        public void Receipt_without_lines_is_refused(string protokol, int typ, string komunikat)
+        {
+            using (var urzadzenie = new UrzadzenieFiskalne(protokol))
+            {
+                var drukarka = Drukarka(typ, urzadzenie.Port);
+                var ex = Assert.Throws<FiscalPrinterException>(() => drukarka.Drukuj("P/2/2024", "1", "1", "Jan", 0M, new List<IPozycjaParagonu>(), Gotowka, new List<Wplata>()));
+                drukarka.ClosePort();
+                Assert.Contains(komunikat, ex.UserMessage);
             }
         }
     }
