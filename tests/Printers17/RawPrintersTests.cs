@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using AlraRel.IKSORIS.Printers;
+using AlraRel.IKSORIS.Printers.FiscalPrinters;
+using AlraRel.IKSORIS.Printers.LinePrinterInterface;
+using Xunit;
+
+namespace Tests.Printers17
+{
+    /// <summary>
+    /// RAW printers through RawPrinterHelper: on this machine the spooler stand-in
+    /// (stubs/Winspool) writes each job into WINSPOOL_DIR/&lt;printer&gt;.prn. No printer is
+    /// installed here, so the drivers keep the empty printer name and the job lands in default.prn.
+    /// </summary>
+    [Collection("Printers17")]
+    public class RawPrintersTests : IDisposable
+    {
+        private readonly string katalog = Path.Combine(Path.GetTempPath(), "winspool17-" + Guid.NewGuid().ToString("N"));
+
+        public RawPrintersTests()
+        {
+            Directory.CreateDirectory(katalog);
+            Environment.SetEnvironmentVariable("WINSPOOL_DIR", katalog);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("WINSPOOL_DIR", null);
+            Directory.Delete(katalog, true);
+        }
+
+        private byte[] Wydruk { get { return File.ReadAllBytes(Path.Combine(katalog, "default.prn")); } }
+
+        private class Driver : ITicketPrinterDriver
+        {
+            public int Id { get; set; }
+            public string Nazwa { get; set; }
+            public int Typ { get; set; }
+        }
+
+        private class Bilet : IPrintableTicket
+        {
+            public string Wzorzec;
+            public int GetIdWzorcaWydruku(int wzorzecalternatywny) { return 1; }
+            public string GetPattern(ITicketPrinterDriver driver, int wzorzecalternatywny, Func<string, string> escapeFunc = null, Dictionary<string, string> additionaData = null) { return Wzorzec; }
+            public Bitmap GetSystemImage(int number) { return null; }
+        }
+
+        private static bool Zawiera(byte[] dane, byte[] szukane)
+        {
+            for (int i = 0; i + szukane.Length <= dane.Length; ++i)
+                if (dane.Skip(i).Take(szukane.Length).SequenceEqual(szukane))
+                    return true;
+            return false;
+        }
+
+        [Fact]
+        public void Epson_ticket_text_and_barcode_reach_the_spooler_as_raw_bytes()
+        {
+            ITicketPrinter drukarka = new PrintersFactory().GetTicketPrinter(new Driver { Id = 1, Nazwa = "Epson", Typ = 12 });
+            drukarka.GlobalParams = new Dictionary<string, string> { { "KASA", "Kasa 1" } };
+            drukarka.AddTicketToPrintBuffer(new Bilet { Wzorzec = "<ESC>@Hamlet - rzad 5, miejsce 12<LF>[KASA]<LF><GS>k<73><10>{C<KOD0012345678901234><LF><GS>V<1>" });
+
+            Assert.True(drukarka.PrintTickets(0));
+
+            byte[] wydruk = Wydruk;
+            Assert.Equal(new byte[] { 0x1B, (byte)'@' }, wydruk.Take(2));
+            Assert.True(Zawiera(wydruk, Encoding.ASCII.GetBytes("Hamlet - rzad 5, miejsce 12\nKasa 1\n")));
+            Assert.True(Zawiera(wydruk, new byte[] { 0x1D, (byte)'k', 73, 10, (byte)'{', (byte)'C', 0, 12, 34, 56, 78, 90, 12, 34, 0x0A }));
+        }
+
+        private static LPDocument Dokument()
+        {
+            var doc = new LPDocument { Title = "POTWIERDZENIE" };
+            doc.AddSimpleLine("Bilet normalny", "2 x 25,00");
+            doc.AddEmptyLine();
+            doc.Lines.Add(new LPLine(new LPLinePart { Value = "1234567890123456" }) { Type = LPLineType.BARCODE });
+            return doc;
+        }
+
+        [Fact]
+        public void Line_document_on_the_epson_printer_reaches_the_spooler()
+        {
+            ILinePrinter drukarka = (ILinePrinter)new PrintersFactory().GetTicketPrinter(new Driver { Id = 1, Nazwa = "Epson", Typ = 12 });
+
+            Assert.True(drukarka.PrintLPDocument(Dokument()));
+
+            byte[] wydruk = Wydruk;
+            Assert.True(Zawiera(wydruk, Encoding.ASCII.GetBytes("POTWIERDZENIE")));
+            Assert.True(Zawiera(wydruk, Encoding.ASCII.GetBytes("Bilet normalny")));
+            Assert.True(Zawiera(wydruk, Encoding.ASCII.GetBytes("2 x 25,00")));
+            Assert.True(Zawiera(wydruk, new byte[] { 0x1D, (byte)'k', 73, 10, (byte)'{', (byte)'C', 12, 34, 56, 78, 90, 12, 34, 56 }));
+        }
+
+        [Fact]
+        public void Line_document_on_the_posnet_printer_reaches_the_fiscal_device_as_form_lines()
+        {
+            using (var urzadzenie = new UrzadzenieFiskalne("posnet"))
+            {
+                var drukarka = new PosnetFiscalPrinter { PortName = urzadzenie.Port, Model = new AlraRel.IKSORIS.Printers.FiscalPrintersModels.PosnetModel() };
+                drukarka.OpenPort();
+                drukarka.Init();
+
+                Assert.True(drukarka.PrintLPDocument(Dokument()));
+                drukarka.ClosePort();
+
+                var ramki = urzadzenie.Ramki.Select(r => r.Substring(0, r.LastIndexOf('#'))).ToList();
+                Assert.Contains(@"formstart\tfn200\tfh84\talPOTWIERDZENIE\t", ramki);
+                Assert.Contains(ramki, r => r.StartsWith("formline") && r.Contains("Bilet normalny"));
+                Assert.Contains(ramki, r => r.StartsWith("formbarcode") && r.Contains("1234567890123456"));
+                Assert.StartsWith("formend", ramki.Last());
+            }
+        }
+    }
+}
