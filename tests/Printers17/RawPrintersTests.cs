@@ -116,4 +116,44 @@ namespace Tests.Printers17
             }
         }
     }
+
+    [Collection("Printers17")]
+    public class BocaEthernetTests
+    {
+        private class Driver : ITicketPrinterDriver
+        {
+            public int Id { get; set; }
+            public string Nazwa { get; set; }
+            public int Typ { get; set; }
+        }
+
+        private class Bilet : IPrintableTicket
+        {
+            public int GetIdWzorcaWydruku(int wzorzecalternatywny) { return 1; }
+            public string GetPattern(ITicketPrinterDriver driver, int wzorzecalternatywny, Func<string, string> escapeFunc = null, Dictionary<string, string> additionaData = null) { return "<RC10,10><F3>Hamlet<RC60,10><BC>0012345678901234<p>"; }
+            public Bitmap GetSystemImage(int number) { return null; }
+        }
+
+        [Fact]
+        public void Boca_network_tickets_reach_the_printer_and_are_acknowledged()
+        {
+            using (var urzadzenie = new UrzadzenieBoca())
+            {
+                var drukarka = (AlraRel.IKSORIS.Printers.TicketPrinters.BOCA.BocaTicketPrinterETH)new PrintersFactory().GetTicketPrinter(new Driver { Id = 1, Nazwa = "Boca", Typ = 18 });
+                drukarka.IP = "127.0.0.1";
+                drukarka.Port = int.Parse(urzadzenie.Port);
+                var gotowe = new System.Threading.ManualResetEventSlim();
+                var statusy = new List<string>();
+                drukarka.PrintInfoEvent += (s, e) => { statusy.Add(e.PrintInfo.PrintStatus.ToString()); if (e.PrintInfo.PrintStatus == AlraRel.IKSORIS.Printers.TicketPrinters.BOCA.PrintStatus.Ready) gotowe.Set(); };
+                drukarka.AddTicketToPrintBuffer(new Bilet());
+                drukarka.AddTicketToPrintBuffer(new Bilet());
+
+                Assert.True(drukarka.PrintTickets(0));
+
+                Assert.True(gotowe.Wait(15000), string.Join(",", statusy));
+                string dane = Encoding.UTF8.GetString(urzadzenie.Dane);
+                Assert.Equal("<RC10,10><F3>Hamlet<RC60,10><BC>0012345678901234<p><RC10,10><F3>Hamlet<RC60,10><BC>0012345678901234<p>", dane);
+            }
+        }
+    }
 }

@@ -9,36 +9,24 @@ using AlraRel.IKSORIS.Printers;
 namespace Tests.Printers17
 {
     /// <summary>
-    /// Runs the fiscal printer stand-in (stubs/FiscalPrinterDevice) as its own process on a new
-    /// pseudo-terminal and reads back the frames it recorded.
+    /// Runs a device stand-in (stubs/&lt;projekt&gt;) as its own process; the first line it prints
+    /// (its port) is kept, and what it records goes to the log file named last on its command line.
     /// </summary>
-    internal sealed class UrzadzenieFiskalne : IDisposable
+    internal class Urzadzenie : IDisposable
     {
         private readonly Process proces;
-        private readonly string log = Path.GetTempFileName();
+        protected readonly string log = Path.GetTempFileName();
         public string Port { get; private set; }
 
-        [DllImport("__Internal")]
-        private static extern void mono_dllmap_insert(IntPtr assembly, string dll, string func, string tdll, string tfunc);
-
-        static UrzadzenieFiskalne()
+        protected static string Katalog(string projekt)
         {
-            // Mono 6.8 cannot set DTR/RTS on a pseudo-terminal (the stand-in's port): its
-            // set_signal is taken from the stand-in's libptysignal.so for this process, as the
-            // README's ~/.mono/config line does for the program.
-            mono_dllmap_insert(IntPtr.Zero, "MonoPosixHelper", "set_signal", Path.Combine(Katalog, "libptysignal.so"), "set_signal");
-            mono_dllmap_insert(IntPtr.Zero, "MonoPosixHelper", null, "libMonoPosixHelper.so", null);
+            return Path.Combine(Repo.Katalog, "stubs", projekt, "bin", Repo.Konfiguracja, "net48");
         }
 
-        private static string Katalog
+        protected Urzadzenie(string projekt, params string[] args)
         {
-            get { return Path.Combine(Repo.Katalog, "stubs", "FiscalPrinterDevice", "bin", Repo.Konfiguracja, "net48"); }
-        }
-
-        public UrzadzenieFiskalne(string protokol, params string[] model)
-        {
-            string exe = Path.Combine(Katalog, "FiscalPrinterDevice.exe");
-            var psi = new ProcessStartInfo("mono", string.Join(" ", new[] { exe, protokol, log }.Concat(model).Select(a => "\"" + a + "\"")))
+            string exe = Path.Combine(Katalog(projekt), projekt + ".exe");
+            var psi = new ProcessStartInfo("mono", string.Join(" ", new[] { exe }.Concat(args).Concat(new[] { log }).Select(a => "\"" + a + "\"")))
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
@@ -48,8 +36,6 @@ namespace Tests.Printers17
             Port = proces.StandardOutput.ReadLine();
         }
 
-        public List<string> Ramki { get { return File.ReadAllLines(log).ToList(); } }
-
         public void Dispose()
         {
             proces.StandardInput.Close();
@@ -57,6 +43,38 @@ namespace Tests.Printers17
                 proces.Kill();
             File.Delete(log);
         }
+    }
+
+    /// <summary>The fiscal printer stand-in (stubs/FiscalPrinterDevice) on a new pseudo-terminal.</summary>
+    internal sealed class UrzadzenieFiskalne : Urzadzenie
+    {
+        [DllImport("__Internal")]
+        private static extern void mono_dllmap_insert(IntPtr assembly, string dll, string func, string tdll, string tfunc);
+
+        static UrzadzenieFiskalne()
+        {
+            // Mono 6.8 cannot set DTR/RTS on a pseudo-terminal (the stand-in's port): its
+            // set_signal is taken from the stand-in's libptysignal.so for this process, as the
+            // README's ~/.mono/config lines do for the program.
+            mono_dllmap_insert(IntPtr.Zero, "MonoPosixHelper", "set_signal", Path.Combine(Katalog("FiscalPrinterDevice"), "libptysignal.so"), "set_signal");
+            mono_dllmap_insert(IntPtr.Zero, "MonoPosixHelper", null, "libMonoPosixHelper.so", null);
+        }
+
+        public UrzadzenieFiskalne(string protokol) : base("FiscalPrinterDevice", protokol)
+        {
+        }
+
+        public List<string> Ramki { get { return File.ReadAllLines(log).ToList(); } }
+    }
+
+    /// <summary>The Boca network printer stand-in (stubs/BocaPrinterDevice) on 127.0.0.1.</summary>
+    internal sealed class UrzadzenieBoca : Urzadzenie
+    {
+        public UrzadzenieBoca() : base("BocaPrinterDevice")
+        {
+        }
+
+        public byte[] Dane { get { return File.ReadAllBytes(log); } }
     }
 
     internal static class Repo
