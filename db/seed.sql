@@ -253,3 +253,15 @@ INSERT INTO t_tlumaczenia (tlu_etykieta, tlu_tlumaczenia, tlu_moduly) VALUES
     ('pomoc', '{"pl": "Pomoc"}', '{10}'), ('pomoc_zdalna', '{"pl": "Pomoc zdalna"}', '{10}'),
     ('o_programie', '{"pl": "O programie"}', '{10}'), ('ustawienia', '{"pl": "Ustawienia"}', '{10}')
     ON CONFLICT (tlu_etykieta) DO NOTHING;
+
+-- ===== issue 18: outside services joined to the stand-ins of stubs/WebServices =====
+-- The iKSORIS web service (JSON, REST API; also asked by the updater) at the stand-in's default
+-- address; the LDAP and Microsoft sign-in methods pointing at the stand-ins (an employee uses one
+-- when pra_idautoryzacji names it; the seed's admin stays on the local sign-in).
+INSERT INTO t_ustawieniaparametry (usp_symbol, usp_wartosc) VALUES ('adresy_serwera', '["http://127.0.0.1:8018"]')
+    ON CONFLICT (usp_symbol) DO NOTHING;
+INSERT INTO t_pracownicyautoryzacje (pau_nazwa, pau_idtypu, pau_ustawienia) VALUES
+    ('LDAP', 2, '{"serwer": "127.0.0.1:3890", "domena": "FIRMA", "dn": "dc=firma,dc=local", "grupa": "CN=iksoris,CN=Users,DC=firma,DC=local"}'),
+    ('Microsoft', 3, '{"client_id": "iksoris-raporty", "tenant": "firma.local", "desktop_prompt": "login"}');
+UPDATE t_pracownicyautoryzacjetypy SET pat_ustawienia = '{"scope": "user.read", "desktop_redirect_url": "http://127.0.0.1:8018/oauth2/nativeclient"}'
+    WHERE pat_id = 3;
