@@ -73,7 +73,7 @@ namespace WebServices
         {
             var env = new XElement(SoapNs + "Envelope", new XAttribute(XNamespace.Xmlns + "soap", SoapNs),
                 new XElement(SoapNs + "Body", new XElement(SoapNs + "Fault",
-                    new XElement("faultcode", "soap:Client"), new XElement("faultstring", tekst))));
+                    new XElement("faultcode", "soap:Client"), new XElement("faultstring", tekst), new XElement("detail"))));
             return new Odpowiedz { Kod = 500, Typ = "text/xml; charset=utf-8", Tresc = env.ToString(SaveOptions.DisableFormatting) };
         }
     }
