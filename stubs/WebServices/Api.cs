@@ -67,9 +67,14 @@ namespace WebServices
         private string Token(string symbol)
         {
             long teraz = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            return Jwt(new JObject { { "sub", symbol }, { "iat", teraz }, { "exp", teraz + 3600 } });
+        }
+
+        private string Jwt(JObject dane)
+        {
             string naglowek = B64(Encoding.UTF8.GetBytes("{\"alg\":\"HS256\",\"typ\":\"JWT\"}"));
-            string dane = B64(Encoding.UTF8.GetBytes(new JObject { { "sub", symbol }, { "iat", teraz }, { "exp", teraz + 3600 } }.ToString(Newtonsoft.Json.Formatting.None)));
-            return naglowek + "." + dane + "." + Podpis(naglowek + "." + dane);
+            string tresc = B64(Encoding.UTF8.GetBytes(dane.ToString(Newtonsoft.Json.Formatting.None)));
+            return naglowek + "." + tresc + "." + Podpis(naglowek + "." + tresc);
         }
 
         private bool TokenWazny(string token)

@@ -1,5 +1,5 @@
 // Stand-in of the outside services 005 talks to: starts the HTTP stand-in (iKSORIS web service JSON
-// and REST API, benefit-kasa SOAP) and the LDAP sign-in stand-in on loopback.
+// and REST API, benefit-kasa SOAP, Microsoft sign-in token endpoint) and the LDAP sign-in stand-in on loopback.
 // Usage: mono WebServices.exe [httpPort=8018] [ldapPort=3890] [dataFolder=dane]
 using System;
 using System.IO;

@@ -1,11 +1,13 @@
 // Stand-in of the outside services 005 talks to: an HttpListener on 127.0.0.1 answering the iKSORIS
 // web service (JSON under /webservice/json, REST API under /api/iksoris/v1 with station JWTs) and the
-// benefit-kasa SOAP service (any text/xml POST); it also starts the LDAP sign-in stand-in.
+// benefit-kasa SOAP service (any text/xml POST) and the Microsoft sign-in token endpoint (OAuth.cs); it
+// also starts the LDAP sign-in stand-in.
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 
@@ -65,6 +67,8 @@ namespace WebServices
                     odp = Soap(tresc);
                 else if (sciezka.StartsWith("/webservice/json/"))
                     odp = Json(sciezka.Substring("/webservice/json/".Length), JObject.Parse(tresc));
+                else if (req.HttpMethod == "POST" && Regex.IsMatch(sciezka, "^/[^/]+/oauth2/v2.0/token$"))
+                    odp = OAuth(Uri.UnescapeDataString(sciezka.Split('/')[1]), tresc);
                 else if (sciezka.StartsWith("/api/iksoris/v1/"))
                     odp = Api(req, sciezka.Substring("/api/iksoris/v1".Length), tresc);
                 else
