@@ -1,0 +1,96 @@
+using AlraRel.iKSORIS;
+using AlraRel.iKSORIS.Common;
+using AlraRel.iKSORIS.Common.Database;
+using AlraRel.iKSORIS.Raporty;
+using AlraRel.iKSORIS.Raporty.Filters;
+using AlraRel.iKSORIS.Raporty.GlobalForms;
+using DevExpress.XtraBars.Navigation;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests.Part002Start
+{
+    /// <summary>
+    /// The program's start as Program.Main runs it: the initialization window against a database made from the
+    /// schema, then the main window, whose login panel takes the employee to the report list.
+    /// </summary>
+    [Collection("WinForms")]
+    public class ProgramStartTests
+    {
+        /// <summary>Runs InitializationForm on the test database (settings as start.sh writes them) and opens MainForm.</summary>
+        static void Start(TestDatabase db, Action<MainForm, LoginPanel2> check)
+        {
+            db.Connect();
+            Config.DB_Server = TestDatabase.Host;
+            Config.DB_Port = TestDatabase.Port;
+            Config.DB_Login = TestDatabase.User;
+            if (Config.DB_Password == "") Config.DB_Password = TestDatabase.Password; // the first read gives Config its RSA key
+            Config.DB_Database = db.Name;
+            iDB.instance = new pgDB();
+            // the filter catalogue is built once per process; another test may have built it already
+            ((Dictionary<string, List<string>>)typeof(FilterManager).GetField("_FilterGroups", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+            try
+            {
+                using (var init = new InitializationForm())
+                    Assert.Equal(DialogResult.OK, init.ShowDialog());
+                Assert.Equal(db.Name, iDB.instance.Database);
+                Assert.True(FilterManager.StandardFiltersInformation.ContainsKey("okres"));
+
+                using (var form = new MainForm())
+                {
+                    form.Show();
+                    check(form, (LoginPanel2)form.Controls["loginScreen"]);
+                    form.Close();
+                }
+            }
+            finally
+            {
+                FilterManager.FilterPanelControl = null;
+            }
+        }
+
+        static void Zaloguj(LoginPanel2 panel, string login, string haslo)
+        {
+            panel.Controls.Find("textLogin", true)[0].Text = login;
+            panel.Controls.Find("textHaslo", true)[0].Text = haslo;
+            panel.AcceptButton.PerformClick();
+        }
+
+        [Fact]
+        public void EmployeeLogsInAndSeesTheReportGroupsAndReports()
+        {
+            using (var db = new TestDatabase())
+                Start(db, (form, panel) =>
+                {
+                    Zaloguj(panel, "admin", "admin");
+
+                    Assert.Null(form.Controls["loginScreen"]);
+                    Assert.True(Pracownik.Zalogowany.IsZalogowany);
+                    var grupy = ((AccordionControl)form.Controls.Find("accordionControl1", true)[0]).Elements.Skip(1).ToList();
+                    Assert.Equal(db.Scalar("SELECT string_agg(rag_nazwa, '|' ORDER BY rag_kolejnosc, rag_nazwa) FROM t_raportygrupy WHERE rag_aktywna"),
+                        string.Join("|", grupy.Select(g => g.Text)));
+                    Assert.Equal(db.Scalar("SELECT count(*) FROM t_raporty WHERE rap_aktywny"), (long)grupy.Sum(g => g.Elements.Count(r => r.Enabled)));
+                });
+        }
+
+        [Theory]
+        [InlineData("")]
+        [InlineData("zle")]
+        public void EmptyOrWrongPasswordIsRefused(string haslo)
+        {
+            using (var db = new TestDatabase())
+                Start(db, (form, panel) =>
+                {
+                    Zaloguj(panel, "admin", haslo);
+
+                    Assert.Same(panel, form.Controls["loginScreen"]);
+                    Assert.Equal("Błędny login lub hasło", panel.Controls.Find("labelKomunikat", true)[0].Text);
+                    Assert.False(Pracownik.Zalogowany.IsZalogowany);
+                });
+        }
+    }
+}
