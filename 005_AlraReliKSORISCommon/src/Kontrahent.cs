@@ -33,6 +33,11 @@ namespace AlraRel.iKSORIS.Common
             "kod_adreskorespondencyjny", "kod_knazwa", "kod_kadres", "kod_kkod", "kod_kmiejscowosc", "kod_kidkraju"
         };
 
+        /// <summary>
+        /// Czy obsługiwani są kontrahenci nieokreślonego rodzaju (KONTRAHENT_RODZAJ.NIEOKRESLONY)
+        /// </summary>
+        public static bool ObslugaKontrahentowNieokreslonych { get; set; }
+
         public int IdDanychKontrahenta { get; set; }
         public string Symbol { get; set; }
         public string IdZewnetrzne { get; set; }

@@ -31,6 +31,16 @@ namespace AlraRel.iKSORIS.Common
         }
         #endregion
 
+        /// <summary>
+        /// Zgody standardowe: ich identyfikatory to zgoda1, zgoda2 i zgoda3 układu formularza
+        /// </summary>
+        public enum ZgodaEnum
+        {
+            REGULAMIN = 1,
+            POLITYKA_PRYWATNOSCI = 2,
+            NEWSLETTER = 3
+        }
+
         #region Konstruktory
         public Zgoda(DataRow row)
         {

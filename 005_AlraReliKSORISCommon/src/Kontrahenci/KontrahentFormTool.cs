@@ -98,7 +98,7 @@ namespace AlraRel.iKSORIS.Common.Kontrahenci
       else if (UstawieniaAkcji.Root.Elements("rodzaj").Count() == 1)
         int.TryParse(UstawieniaAkcji.Root.Elements("rodzaj").First().Attribute("id").Value, out _DomyslnyRodzaj);
       else if (!Kontrahent.ObslugaKontrahentowNieokreslonych)
-        _DomyslnyRodzaj = (int)Kontrahent.KontrahentRodzajEnum.PODMIOT;
+        _DomyslnyRodzaj = (int)KONTRAHENT_RODZAJ.FIRMA;
 
       // Every name a layout may reference must be registered here, since LoadFromXML rejects
       // unknown names. Dictionary.Add throws on a duplicate key, so each name may appear only
@@ -336,7 +336,7 @@ namespace AlraRel.iKSORIS.Common.Kontrahenci
                   e.Alt = zgoda.Tresc;
                   e.Visible = GetBoolAttr(element, "visible", true);
                   e.ValidationType = GetStringAttr(element, "validationtype");
-                  e.ValidationStatus = GetIntAttr(element, "validationstatus", (int)ElementValidationStatus.ALWAYS);
+                  e.ValidationStatus = GetIntAttr(element, "validationstatus", (int)FormElementValidationStatus.ERROR);
                   e.Required = zgoda.Wymagana;
                   grupa.AddElement(e);
                   added.Add(e.Name);
@@ -374,7 +374,7 @@ namespace AlraRel.iKSORIS.Common.Kontrahenci
                       e.Alt = GetStringAttr(element, "alt", z == null ? "" : z.Tresc);
                       e.Visible = GetBoolAttr(element, "visible", true);
                       e.ValidationType = GetStringAttr(element, "validationtype");
-                      e.ValidationStatus = GetIntAttr(element, "validationstatus", (int)ElementValidationStatus.ALWAYS);
+                      e.ValidationStatus = GetIntAttr(element, "validationstatus", (int)FormElementValidationStatus.ERROR);
                       e.Required = GetBoolAttr(element, "required");
                       grupa.AddElement(e);
                       added.Add(e.Name);
@@ -394,7 +394,7 @@ namespace AlraRel.iKSORIS.Common.Kontrahenci
                   e.DefaultValueString = GetStringAttr(element, "defaultvalue");
                   e.Visible = GetBoolAttr(element, "visible", true);
                   e.ValidationType = GetStringAttr(element, "validationtype");
-                  e.ValidationStatus = GetIntAttr(element, "validationstatus", (int)ElementValidationStatus.ALWAYS);
+                  e.ValidationStatus = GetIntAttr(element, "validationstatus", (int)FormElementValidationStatus.ERROR);
                   e.Required = GetBoolAttr(element, "required");
                   grupa.AddElement(e);
                   added.Add(e.Name);
