@@ -502,7 +502,6 @@ CREATE TABLE IF NOT EXISTS t_kontrahencikategorie (
     kok_nazwa varchar NOT NULL,
     kok_domyslna boolean NOT NULL DEFAULT false
 );
-ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp;
 
 -- A contractor with its current data (the columns the listings' block below gives this view too).
 CREATE OR REPLACE VIEW v_kontrahenci AS
@@ -1127,8 +1126,7 @@ $$ LANGUAGE sql STABLE;
 
 -- VAT rates (sta_wartosc in percent), goods and their dictionaries
 
-ALTER TABLE t_stawkivat ADD COLUMN IF NOT EXISTS sta_nazwa varchar, ADD COLUMN IF NOT EXISTS sta_wartosc numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS sta_ptu varchar, ADD COLUMN IF NOT EXISTS sta_zwolniona boolean NOT NULL DEFAULT false,
+ALTER TABLE t_stawkivat ADD COLUMN IF NOT EXISTS sta_ptu varchar, ADD COLUMN IF NOT EXISTS sta_zwolniona boolean NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS sta_idzewnetrzne varchar;
 CREATE TABLE IF NOT EXISTS t_towarykategorie (tok_id serial PRIMARY KEY);
 ALTER TABLE t_towarykategorie ADD COLUMN IF NOT EXISTS tok_nazwa varchar;
@@ -1241,35 +1239,22 @@ $$ LANGUAGE sql IMMUTABLE;
 
 -- Countries, postal codes, contractors (kon) and their versioned data (kod)
 
-ALTER TABLE t_kraje ADD COLUMN IF NOT EXISTS kra_nazwa varchar, ADD COLUMN IF NOT EXISTS kra_idzewnetrzne varchar,
-    ADD COLUMN IF NOT EXISTS kra_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS kra_domyslny boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS kra_maskakodupocztowego varchar, ADD COLUMN IF NOT EXISTS kra_nip_regex varchar;
 CREATE TABLE IF NOT EXISTS t_kodypocztowe (kpo_id serial PRIMARY KEY);
 ALTER TABLE t_kodypocztowe ADD COLUMN IF NOT EXISTS kpo_idkraju integer, ADD COLUMN IF NOT EXISTS kpo_kod varchar,
     ADD COLUMN IF NOT EXISTS kpo_wojewodztwo varchar, ADD COLUMN IF NOT EXISTS kpo_powiat varchar, ADD COLUMN IF NOT EXISTS kpo_gmina varchar,
     ADD COLUMN IF NOT EXISTS kpo_miejscowosc varchar, ADD COLUMN IF NOT EXISTS kpo_ulica varchar;
 
-ALTER TABLE t_kontrahencikategorie ADD COLUMN IF NOT EXISTS kok_nazwa varchar, ADD COLUMN IF NOT EXISTS kok_symbol varchar,
-    ADD COLUMN IF NOT EXISTS kok_domyslna boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS kok_datautworzenia timestamp DEFAULT now(),
+ALTER TABLE t_kontrahencikategorie ADD COLUMN IF NOT EXISTS kok_symbol varchar, ADD COLUMN IF NOT EXISTS kok_datautworzenia timestamp DEFAULT now(),
     ADD COLUMN IF NOT EXISTS kok_datamodyfikacji timestamp;
 CREATE TABLE IF NOT EXISTS t_kontrahencisposobydodania (ksd_id serial PRIMARY KEY);
 ALTER TABLE t_kontrahencisposobydodania ADD COLUMN IF NOT EXISTS ksd_nazwa varchar;
 
-ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_iddanych integer, ADD COLUMN IF NOT EXISTS kon_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS kon_symbol varchar, ADD COLUMN IF NOT EXISTS kon_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kon_login varchar,
-    ADD COLUMN IF NOT EXISTS kon_email varchar, ADD COLUMN IF NOT EXISTS kon_telefon varchar, ADD COLUMN IF NOT EXISTS kon_telefonkomorkowy varchar,
-    ADD COLUMN IF NOT EXISTS kon_osobakontaktowa varchar, ADD COLUMN IF NOT EXISTS kon_rodzaj integer, ADD COLUMN IF NOT EXISTS kon_typ integer[],
-    ADD COLUMN IF NOT EXISTS kon_sposobdodania integer, ADD COLUMN IF NOT EXISTS kon_idjezykakontaktu integer,
-    ADD COLUMN IF NOT EXISTS kon_edokumenty boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS kon_zgody jsonb,
-    ADD COLUMN IF NOT EXISTS kon_wartoscislownikow jsonb, ADD COLUMN IF NOT EXISTS kon_datautworzenia timestamp DEFAULT now(),
-    ADD COLUMN IF NOT EXISTS kon_datamodyfikacji timestamp, ADD COLUMN IF NOT EXISTS kon_usuniety boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS kon_zapomniany timestamp, ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp,
+ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_login varchar,
+    ADD COLUMN IF NOT EXISTS kon_osobakontaktowa varchar, ADD COLUMN IF NOT EXISTS kon_zgody jsonb,
+    ADD COLUMN IF NOT EXISTS kon_wartoscislownikow jsonb,
+    ADD COLUMN IF NOT EXISTS kon_zapomniany timestamp,
     ADD COLUMN IF NOT EXISTS kon_ukryty timestamp;
 
-ALTER TABLE t_kontrahencidane ADD COLUMN IF NOT EXISTS kod_idkontrahenta integer, ADD COLUMN IF NOT EXISTS kod_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS kod_imie varchar, ADD COLUMN IF NOT EXISTS kod_nazwisko varchar, ADD COLUMN IF NOT EXISTS kod_adres varchar,
-    ADD COLUMN IF NOT EXISTS kod_kod varchar, ADD COLUMN IF NOT EXISTS kod_miejscowosc varchar, ADD COLUMN IF NOT EXISTS kod_idkraju integer,
-    ADD COLUMN IF NOT EXISTS kod_nip varchar, ADD COLUMN IF NOT EXISTS kod_pesel varchar;
 
 CREATE TABLE IF NOT EXISTS t_adresydostaw (ado_id serial PRIMARY KEY);
 ALTER TABLE t_adresydostaw ADD COLUMN IF NOT EXISTS ado_idkontrahenta integer, ADD COLUMN IF NOT EXISTS ado_imie varchar,
@@ -1279,19 +1264,16 @@ ALTER TABLE t_adresydostaw ADD COLUMN IF NOT EXISTS ado_idkontrahenta integer, A
 
 -- Documents: types, subtypes, payment forms, categories and the lookups the document join reads
 
-ALTER TABLE t_dokumentytypy ADD COLUMN IF NOT EXISTS dot_nazwa varchar, ADD COLUMN IF NOT EXISTS dot_skrot varchar,
-    ADD COLUMN IF NOT EXISTS dot_edokumenty integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dot_idzewnetrzne varchar;
+ALTER TABLE t_dokumentytypy ADD COLUMN IF NOT EXISTS dot_edokumenty integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dot_idzewnetrzne varchar;
 
-ALTER TABLE t_dokumentypodtypy ADD COLUMN IF NOT EXISTS dpt_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS dpt_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS dpt_skrot varchar, ADD COLUMN IF NOT EXISTS dpt_nazwanadokumencie varchar;
 
-ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_nazwa varchar, ADD COLUMN IF NOT EXISTS dof_nazwanadokumencie varchar,
-    ADD COLUMN IF NOT EXISTS dof_nazwanaparagonie varchar, ADD COLUMN IF NOT EXISTS dof_czygotowka boolean NOT NULL DEFAULT false,
+ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_nazwanadokumencie varchar,
+    ADD COLUMN IF NOT EXISTS dof_nazwanaparagonie varchar,
     ADD COLUMN IF NOT EXISTS dof_wybieralna boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS dof_systemowa boolean NOT NULL DEFAULT false;
 CREATE TABLE IF NOT EXISTS t_dokumentykategorie (dka_id serial PRIMARY KEY);
 ALTER TABLE t_dokumentykategorie ADD COLUMN IF NOT EXISTS dka_nazwa varchar;
 
-ALTER TABLE t_kasy ADD COLUMN IF NOT EXISTS kas_nazwa varchar, ADD COLUMN IF NOT EXISTS kas_stankoncowy numeric;
+ALTER TABLE t_kasy ADD COLUMN IF NOT EXISTS kas_nazwa varchar;
 -- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
 -- Tables, view and functions the own reports read (report SQL, standard joins, grouping fields,
 -- filter templates) with the columns that SQL and the domain objects behind the filters use.
@@ -1334,8 +1316,7 @@ ALTER TABLE t_bonyserie ADD COLUMN IF NOT EXISTS bos_aktualnaliczbabonow integer
     ADD COLUMN IF NOT EXISTS bos_aktywny boolean, ADD COLUMN IF NOT EXISTS bos_cenasprzedazybrutto numeric,
     ADD COLUMN IF NOT EXISTS bos_idstawkivat integer, ADD COLUMN IF NOT EXISTS bos_idtypu integer,
     ADD COLUMN IF NOT EXISTS bos_idwzorcawydruku integer, ADD COLUMN IF NOT EXISTS bos_idzewnetrzne varchar,
-    ADD COLUMN IF NOT EXISTS bos_kolejnosc integer, ADD COLUMN IF NOT EXISTS bos_maksliczbabonow integer,
-    ADD COLUMN IF NOT EXISTS bos_nazwa varchar, ADD COLUMN IF NOT EXISTS bos_nazwadlaklienta varchar,
+    ADD COLUMN IF NOT EXISTS bos_kolejnosc integer, ADD COLUMN IF NOT EXISTS bos_maksliczbabonow integer, ADD COLUMN IF NOT EXISTS bos_nazwadlaklienta varchar,
     ADD COLUMN IF NOT EXISTS bos_nazwanadokumencie varchar, ADD COLUMN IF NOT EXISTS bos_obliczaniewaznoscido integer,
     ADD COLUMN IF NOT EXISTS bos_pakiet_typsprzedazy integer, ADD COLUMN IF NOT EXISTS bos_pakiet_typwydruku integer,
     ADD COLUMN IF NOT EXISTS bos_pakiet_wykorzystaniejednorazowe boolean,
@@ -1348,16 +1329,14 @@ CREATE TABLE IF NOT EXISTS t_cenniki (cen_id serial PRIMARY KEY);
 ALTER TABLE t_cenniki ADD COLUMN IF NOT EXISTS cen_nazwa varchar, ADD COLUMN IF NOT EXISTS cen_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS cen_usuniety boolean, ADD COLUMN IF NOT EXISTS cen_wartoscislownikow jsonb;
 
-ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric,
-    ADD COLUMN IF NOT EXISTS cpo_cenadystrybutor numeric, ADD COLUMN IF NOT EXISTS cpo_idcennika integer,
+ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric, ADD COLUMN IF NOT EXISTS cpo_idcennika integer,
     ADD COLUMN IF NOT EXISTS cpo_idkategorii integer,
     ADD COLUMN IF NOT EXISTS cpo_idschematukodowaniatransponderowbiletu integer,
     ADD COLUMN IF NOT EXISTS cpo_idstawkivat integer, ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletu integer,
     ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletualternatywnego integer,
     ADD COLUMN IF NOT EXISTS cpo_idwzorcabiletuzbiorczego integer, ADD COLUMN IF NOT EXISTS cpo_idzewnetrzne varchar,
     ADD COLUMN IF NOT EXISTS cpo_jezyki integer[], ADD COLUMN IF NOT EXISTS cpo_kartapiu integer,
-    ADD COLUMN IF NOT EXISTS cpo_kategoriezasilenspv integer[], ADD COLUMN IF NOT EXISTS cpo_kolejnosc integer,
-    ADD COLUMN IF NOT EXISTS cpo_nazwa varchar, ADD COLUMN IF NOT EXISTS cpo_nazwanabilecie varchar,
+    ADD COLUMN IF NOT EXISTS cpo_kategoriezasilenspv integer[], ADD COLUMN IF NOT EXISTS cpo_kolejnosc integer, ADD COLUMN IF NOT EXISTS cpo_nazwanabilecie varchar,
     ADD COLUMN IF NOT EXISTS cpo_nazwanadokumencie varchar, ADD COLUMN IF NOT EXISTS cpo_opis varchar,
     ADD COLUMN IF NOT EXISTS cpo_pkwiu varchar, ADD COLUMN IF NOT EXISTS cpo_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS cpo_rabaty integer[], ADD COLUMN IF NOT EXISTS cpo_tematywydarzen integer[],
@@ -1377,88 +1356,58 @@ ALTER TABLE t_cykle ADD COLUMN IF NOT EXISTS cyk_datawprowadzenia timestamp,
     ADD COLUMN IF NOT EXISTS cyk_idtranspondera integer, ADD COLUMN IF NOT EXISTS cyk_limit numeric,
     ADD COLUMN IF NOT EXISTS cyk_pozostalo numeric, ADD COLUMN IF NOT EXISTS cyk_status integer;
 
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_anulowany boolean,
-    ADD COLUMN IF NOT EXISTS dok_biezacawartosc numeric, ADD COLUMN IF NOT EXISTS dok_bilans numeric,
-    ADD COLUMN IF NOT EXISTS dok_datadostawy timestamp, ADD COLUMN IF NOT EXISTS dok_datamodyfikacji timestamp,
-    ADD COLUMN IF NOT EXISTS dok_dataobowiazkupodatkowego timestamp,
-    ADD COLUMN IF NOT EXISTS dok_datasprzedazy timestamp, ADD COLUMN IF NOT EXISTS dok_datautworzenia timestamp,
-    ADD COLUMN IF NOT EXISTS dok_datawystawienia timestamp, ADD COLUMN IF NOT EXISTS dok_dokumentdowz boolean,
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_biezacawartosc numeric,
+    ADD COLUMN IF NOT EXISTS dok_datadostawy timestamp, ADD COLUMN IF NOT EXISTS dok_datamodyfikacji timestamp, ADD COLUMN IF NOT EXISTS dok_dokumentdowz boolean,
     ADD COLUMN IF NOT EXISTS dok_dozaplaty numeric, ADD COLUMN IF NOT EXISTS dok_faktura_idparagonow integer[],
     ADD COLUMN IF NOT EXISTS dok_faktura_idparagonowzerujacych integer[],
     ADD COLUMN IF NOT EXISTS dok_fakturadoparagonu boolean, ADD COLUMN IF NOT EXISTS dok_idadresudostawy integer,
-    ADD COLUMN IF NOT EXISTS dok_idcyklu integer, ADD COLUMN IF NOT EXISTS dok_iddanychkontrahenta integer,
-    ADD COLUMN IF NOT EXISTS dok_iddanychodbiorcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychplatnika integer,
-    ADD COLUMN IF NOT EXISTS dok_iddanychsprzedawcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychwystawcy integer,
+    ADD COLUMN IF NOT EXISTS dok_idcyklu integer,
+    ADD COLUMN IF NOT EXISTS dok_iddanychodbiorcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychplatnika integer, ADD COLUMN IF NOT EXISTS dok_iddanychwystawcy integer,
     ADD COLUMN IF NOT EXISTS dok_iddokumenturealizacjivoucherow integer,
-    ADD COLUMN IF NOT EXISTS dok_iddokumentusprzedazy integer,
     ADD COLUMN IF NOT EXISTS dok_iddokumentynastepne integer[],
     ADD COLUMN IF NOT EXISTS dok_iddokumentypoprzednie integer[], ADD COLUMN IF NOT EXISTS dok_identyfikator varchar,
-    ADD COLUMN IF NOT EXISTS dok_idformyplatnosci integer, ADD COLUMN IF NOT EXISTS dok_idkasy integer,
     ADD COLUMN IF NOT EXISTS dok_idkategorii integer, ADD COLUMN IF NOT EXISTS dok_idklienta integer,
     ADD COLUMN IF NOT EXISTS dok_idmagazynu integer, ADD COLUMN IF NOT EXISTS dok_idmagazynudo integer,
     ADD COLUMN IF NOT EXISTS dok_idnumeracji integer,
-    ADD COLUMN IF NOT EXISTS dok_idostatniegodokumentusprzedazy integer,
-    ADD COLUMN IF NOT EXISTS dok_idpodtypu integer, ADD COLUMN IF NOT EXISTS dok_idpracownika integer,
-    ADD COLUMN IF NOT EXISTS dok_idsposobudostawy integer, ADD COLUMN IF NOT EXISTS dok_idstanowiska integer,
-    ADD COLUMN IF NOT EXISTS dok_idtypudokumentu integer,
-    ADD COLUMN IF NOT EXISTS dok_idtypunastepnegodokumentu integer, ADD COLUMN IF NOT EXISTS dok_idtypuzwrotu integer,
+    ADD COLUMN IF NOT EXISTS dok_idsposobudostawy integer,
+    ADD COLUMN IF NOT EXISTS dok_idtypunastepnegodokumentu integer,
     ADD COLUMN IF NOT EXISTS dok_idwaluty integer, ADD COLUMN IF NOT EXISTS dok_idwzorcadokumentow integer,
     ADD COLUMN IF NOT EXISTS dok_jpk_kody integer[], ADD COLUMN IF NOT EXISTS dok_komentarz varchar,
     ADD COLUMN IF NOT EXISTS dok_liczodnetto boolean, ADD COLUMN IF NOT EXISTS dok_miejscewystawienia varchar,
-    ADD COLUMN IF NOT EXISTS dok_miesiac integer, ADD COLUMN IF NOT EXISTS dok_numer integer,
-    ADD COLUMN IF NOT EXISTS dok_numerpelny varchar, ADD COLUMN IF NOT EXISTS dok_paragon_idfaktur integer[],
+    ADD COLUMN IF NOT EXISTS dok_miesiac integer, ADD COLUMN IF NOT EXISTS dok_numer integer, ADD COLUMN IF NOT EXISTS dok_paragon_idfaktur integer[],
     ADD COLUMN IF NOT EXISTS dok_paragon_nip_idkraju integer, ADD COLUMN IF NOT EXISTS dok_paragon_nip_wartosc varchar,
     ADD COLUMN IF NOT EXISTS dok_paragonzerujacyprzedfaktura boolean,
     ADD COLUMN IF NOT EXISTS dok_podzielonaplatnosc boolean, ADD COLUMN IF NOT EXISTS dok_prefix varchar,
-    ADD COLUMN IF NOT EXISTS dok_rok integer, ADD COLUMN IF NOT EXISTS dok_splacone boolean,
-    ADD COLUMN IF NOT EXISTS dok_status integer, ADD COLUMN IF NOT EXISTS dok_statystyka_1 varchar,
+    ADD COLUMN IF NOT EXISTS dok_rok integer, ADD COLUMN IF NOT EXISTS dok_splacone boolean, ADD COLUMN IF NOT EXISTS dok_statystyka_1 varchar,
     ADD COLUMN IF NOT EXISTS dok_statystyka_idkraju integer,
     ADD COLUMN IF NOT EXISTS dok_statystyka_kodpocztowy varchar, ADD COLUMN IF NOT EXISTS dok_sufix varchar,
     ADD COLUMN IF NOT EXISTS dok_terminplatnosci timestamp, ADD COLUMN IF NOT EXISTS dok_typkorekty integer,
-    ADD COLUMN IF NOT EXISTS dok_uwagi varchar, ADD COLUMN IF NOT EXISTS dok_wartoscbrutto numeric,
     ADD COLUMN IF NOT EXISTS dok_wartoscnetto numeric, ADD COLUMN IF NOT EXISTS dok_wartoscvat numeric,
     ADD COLUMN IF NOT EXISTS dok_wzorzec varchar, ADD COLUMN IF NOT EXISTS dok_wzorzecbiletow integer,
-    ADD COLUMN IF NOT EXISTS dok_zaplacono timestamp, ADD COLUMN IF NOT EXISTS dok_zwrocony boolean;
+    ADD COLUMN IF NOT EXISTS dok_zaplacono timestamp;
 
-ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czygotowka boolean,
-    ADD COLUMN IF NOT EXISTS dof_czykontobankowe boolean, ADD COLUMN IF NOT EXISTS dof_czyopistransakcji boolean,
+ALTER TABLE t_dokumentyformyplatnosci ADD COLUMN IF NOT EXISTS dof_czykontobankowe boolean, ADD COLUMN IF NOT EXISTS dof_czyopistransakcji boolean,
     ADD COLUMN IF NOT EXISTS dof_czysplata boolean,
     ADD COLUMN IF NOT EXISTS dof_dokument_etykieta_dozaplaty_sprzedaz varchar,
     ADD COLUMN IF NOT EXISTS dof_dokument_etykieta_dozaplaty_zwrot varchar,
     ADD COLUMN IF NOT EXISTS dof_dostepneformyzwrotu integer[], ADD COLUMN IF NOT EXISTS dof_dostepnosci integer[],
     ADD COLUMN IF NOT EXISTS dof_edokumenty integer, ADD COLUMN IF NOT EXISTS dof_etykieta_w_kasie varchar,
-    ADD COLUMN IF NOT EXISTS dof_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS dof_inneformyzwrotu boolean,
-    ADD COLUMN IF NOT EXISTS dof_nazwa varchar, ADD COLUMN IF NOT EXISTS dof_nazwanadokumencie varchar,
-    ADD COLUMN IF NOT EXISTS dof_nazwanaparagonie varchar, ADD COLUMN IF NOT EXISTS dof_otwieranieszuflady boolean,
-    ADD COLUMN IF NOT EXISTS dof_systemowa boolean, ADD COLUMN IF NOT EXISTS dof_terminplatnosci integer,
+    ADD COLUMN IF NOT EXISTS dof_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS dof_inneformyzwrotu boolean, ADD COLUMN IF NOT EXISTS dof_otwieranieszuflady boolean, ADD COLUMN IF NOT EXISTS dof_terminplatnosci integer,
     ADD COLUMN IF NOT EXISTS dof_terminplatnoscimaks integer, ADD COLUMN IF NOT EXISTS dof_typnaparagonie integer,
-    ADD COLUMN IF NOT EXISTS dof_uwaginadokumencie varchar, ADD COLUMN IF NOT EXISTS dof_wybieralna boolean,
+    ADD COLUMN IF NOT EXISTS dof_uwaginadokumencie varchar,
     ADD COLUMN IF NOT EXISTS dof_zmianadatysplaty integer;
 
-ALTER TABLE t_dokumentypodtypy ADD COLUMN IF NOT EXISTS dpt_idtypudokumentu integer,
-    ADD COLUMN IF NOT EXISTS dpt_nazwa varchar, ADD COLUMN IF NOT EXISTS dpt_nazwanadokumencie varchar,
-    ADD COLUMN IF NOT EXISTS dpt_skrot varchar;
 
-ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_aktilosc numeric,
-    ADD COLUMN IF NOT EXISTS dop_cenabrutto numeric, ADD COLUMN IF NOT EXISTS dop_cenabruttoprzedrabatem numeric,
-    ADD COLUMN IF NOT EXISTS dop_idbiletu integer, ADD COLUMN IF NOT EXISTS dop_idbonu integer,
-    ADD COLUMN IF NOT EXISTS dop_iddokumentu integer, ADD COLUMN IF NOT EXISTS dop_idjm integer,
-    ADD COLUMN IF NOT EXISTS dop_idkodowrabatowych integer, ADD COLUMN IF NOT EXISTS dop_idpozycjicennika integer,
+ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_aktilosc numeric, ADD COLUMN IF NOT EXISTS dop_cenabruttoprzedrabatem numeric,
+    ADD COLUMN IF NOT EXISTS dop_idbiletu integer, ADD COLUMN IF NOT EXISTS dop_idbonu integer, ADD COLUMN IF NOT EXISTS dop_idjm integer,
+    ADD COLUMN IF NOT EXISTS dop_idkodowrabatowych integer,
     ADD COLUMN IF NOT EXISTS dop_idrabatu integer, ADD COLUMN IF NOT EXISTS dop_idrozliczeniaparkingu integer,
-    ADD COLUMN IF NOT EXISTS dop_idseriibonu integer, ADD COLUMN IF NOT EXISTS dop_idstawkivat integer,
     ADD COLUMN IF NOT EXISTS dop_idterminu integer, ADD COLUMN IF NOT EXISTS dop_idtowaru integer,
-    ADD COLUMN IF NOT EXISTS dop_ilosc numeric, ADD COLUMN IF NOT EXISTS dop_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS dop_numerpozycji varchar, ADD COLUMN IF NOT EXISTS dop_pkwiu varchar,
-    ADD COLUMN IF NOT EXISTS dop_typ smallint, ADD COLUMN IF NOT EXISTS dop_uwaginadokumencie varchar,
-    ADD COLUMN IF NOT EXISTS dop_wartoscbrutto numeric, ADD COLUMN IF NOT EXISTS dop_wartoscbruttoprzedrabatem numeric,
-    ADD COLUMN IF NOT EXISTS dop_wartoscnetto numeric, ADD COLUMN IF NOT EXISTS dop_wartoscvat numeric,
-    ADD COLUMN IF NOT EXISTS dop_zwrot numeric;
+    ADD COLUMN IF NOT EXISTS dop_numerpozycji varchar, ADD COLUMN IF NOT EXISTS dop_pkwiu varchar, ADD COLUMN IF NOT EXISTS dop_uwaginadokumencie varchar, ADD COLUMN IF NOT EXISTS dop_wartoscbruttoprzedrabatem numeric;
 
 ALTER TABLE t_dokumentypozycjebilety ADD COLUMN IF NOT EXISTS dpb_biletyaktualne integer[],
     ADD COLUMN IF NOT EXISTS dpb_biletysprzedane integer[], ADD COLUMN IF NOT EXISTS dpb_biletyzwrocone integer[],
-    ADD COLUMN IF NOT EXISTS dpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dpb_idpozycjidokumentu integer,
-    ADD COLUMN IF NOT EXISTS dpb_idrezerwacji integer, ADD COLUMN IF NOT EXISTS dpb_idterminu integer,
-    ADD COLUMN IF NOT EXISTS dpb_iloscsprzedanych integer, ADD COLUMN IF NOT EXISTS dpb_ilosczwroconych integer;
+    ADD COLUMN IF NOT EXISTS dpb_idpozycjicennika integer;
 CREATE TABLE IF NOT EXISTS t_dokumentypozycjebony ();
 ALTER TABLE t_dokumentypozycjebony ADD COLUMN IF NOT EXISTS dpo_bonyaktualne integer[],
     ADD COLUMN IF NOT EXISTS dpo_bonysprzedane integer[], ADD COLUMN IF NOT EXISTS dpo_bonyzwrocone integer[],
@@ -1475,12 +1424,7 @@ ALTER TABLE t_dokumentypozycjepakietyvoucherow ADD COLUMN IF NOT EXISTS dpv_idpo
     ADD COLUMN IF NOT EXISTS dpv_ilosczwroconych integer, ADD COLUMN IF NOT EXISTS dpv_pakietyaktualne integer[],
     ADD COLUMN IF NOT EXISTS dpv_pakietysprzedane integer[], ADD COLUMN IF NOT EXISTS dpv_pakietyzwrocone integer[];
 
-ALTER TABLE t_dokumentysplaty ADD COLUMN IF NOT EXISTS dos_iddokumentu integer,
-    ADD COLUMN IF NOT EXISTS dos_idsplaty integer, ADD COLUMN IF NOT EXISTS dos_kwota numeric;
 
-ALTER TABLE t_dokumentytypy ADD COLUMN IF NOT EXISTS dot_edokumenty integer,
-    ADD COLUMN IF NOT EXISTS dot_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS dot_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS dot_skrot varchar;
 CREATE TABLE IF NOT EXISTS t_grupymiejsc (gmi_id serial PRIMARY KEY);
 ALTER TABLE t_grupymiejsc ADD COLUMN IF NOT EXISTS gmi_idmiejscanienumerowanego integer,
     ADD COLUMN IF NOT EXISTS gmi_idobiektu integer, ADD COLUMN IF NOT EXISTS gmi_idwizualizacji integer,
@@ -1490,14 +1434,10 @@ ALTER TABLE t_grupymiejsc ADD COLUMN IF NOT EXISTS gmi_idmiejscanienumerowanego 
     ADD COLUMN IF NOT EXISTS gmi_wylaczonado timestamp, ADD COLUMN IF NOT EXISTS gmi_wylaczonaod timestamp,
     ADD COLUMN IF NOT EXISTS gmi_wylaczonaopis varchar;
 
-ALTER TABLE t_grupytowarow ADD COLUMN IF NOT EXISTS gto_nazwa varchar;
 
-ALTER TABLE t_jednostkimiary ADD COLUMN IF NOT EXISTS jmi_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS jmi_nazwanadokumencie varchar;
 
 ALTER TABLE t_jezyki ADD COLUMN IF NOT EXISTS jez_aktywny boolean, ADD COLUMN IF NOT EXISTS jez_domyslny boolean,
-    ADD COLUMN IF NOT EXISTS jez_kolor varchar, ADD COLUMN IF NOT EXISTS jez_kontrahenci boolean,
-    ADD COLUMN IF NOT EXISTS jez_nazwa varchar, ADD COLUMN IF NOT EXISTS jez_nazwadlaklienta varchar,
+    ADD COLUMN IF NOT EXISTS jez_kolor varchar, ADD COLUMN IF NOT EXISTS jez_kontrahenci boolean, ADD COLUMN IF NOT EXISTS jez_nazwadlaklienta varchar,
     ADD COLUMN IF NOT EXISTS jez_rezerwacje boolean, ADD COLUMN IF NOT EXISTS jez_symbol varchar,
     ADD COLUMN IF NOT EXISTS jez_tlumaczenia jsonb, ADD COLUMN IF NOT EXISTS jez_ui boolean,
     ADD COLUMN IF NOT EXISTS jez_uidomyslny boolean;
@@ -1543,24 +1483,17 @@ ALTER TABLE t_kartotekipoladodatkowe ADD COLUMN IF NOT EXISTS kpd_etykieta varch
     ADD COLUMN IF NOT EXISTS kpd_typ varchar, ADD COLUMN IF NOT EXISTS kpd_ukryte boolean,
     ADD COLUMN IF NOT EXISTS kpd_wymagane boolean;
 
-ALTER TABLE t_kartyklienta ADD COLUMN IF NOT EXISTS kkl_aktywna boolean,
-    ADD COLUMN IF NOT EXISTS kkl_dataaktywacji timestamp, ADD COLUMN IF NOT EXISTS kkl_datawprowadzenia timestamp,
-    ADD COLUMN IF NOT EXISTS kkl_identyfikator varchar, ADD COLUMN IF NOT EXISTS kkl_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS kkl_idkontrahenta integer, ADD COLUMN IF NOT EXISTS kkl_idstatusu integer,
-    ADD COLUMN IF NOT EXISTS kkl_idtranspondera integer, ADD COLUMN IF NOT EXISTS kkl_numergrupykart varchar,
-    ADD COLUMN IF NOT EXISTS kkl_numersearch varchar, ADD COLUMN IF NOT EXISTS kkl_numerzewnetrzny varchar,
+ALTER TABLE t_kartyklienta ADD COLUMN IF NOT EXISTS kkl_identyfikator varchar,
+    ADD COLUMN IF NOT EXISTS kkl_idtranspondera integer, ADD COLUMN IF NOT EXISTS kkl_numergrupykart varchar, ADD COLUMN IF NOT EXISTS kkl_numerzewnetrzny varchar,
     ADD COLUMN IF NOT EXISTS kkl_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS kkl_salda varchar,
-    ADD COLUMN IF NOT EXISTS kkl_saldo numeric, ADD COLUMN IF NOT EXISTS kkl_stanpunktow integer,
-    ADD COLUMN IF NOT EXISTS kkl_wartoscislownikow jsonb, ADD COLUMN IF NOT EXISTS kkl_waznado timestamp,
-    ADD COLUMN IF NOT EXISTS kkl_waznaod timestamp;
+    ADD COLUMN IF NOT EXISTS kkl_wartoscislownikow jsonb;
 
-ALTER TABLE t_kartyklientakategorie ADD COLUMN IF NOT EXISTS kkk_aktywna boolean,
-    ADD COLUMN IF NOT EXISTS kkk_datamodyfikacji timestamp, ADD COLUMN IF NOT EXISTS kkk_datawprowadzenia timestamp,
+ALTER TABLE t_kartyklientakategorie ADD COLUMN IF NOT EXISTS kkk_datamodyfikacji timestamp, ADD COLUMN IF NOT EXISTS kkk_datawprowadzenia timestamp,
     ADD COLUMN IF NOT EXISTS kkk_idschematukodowaniatransponderow integer,
     ADD COLUMN IF NOT EXISTS kkk_idstatusudomyslnego integer, ADD COLUMN IF NOT EXISTS kkk_iduslugipiu integer,
     ADD COLUMN IF NOT EXISTS kkk_idwzorcawydruku integer, ADD COLUMN IF NOT EXISTS kkk_idzewnetrzne varchar,
     ADD COLUMN IF NOT EXISTS kkk_kategoriezasilen integer[],
-    ADD COLUMN IF NOT EXISTS kkk_maskanumeruzewnetrznego varchar, ADD COLUMN IF NOT EXISTS kkk_nazwa varchar,
+    ADD COLUMN IF NOT EXISTS kkk_maskanumeruzewnetrznego varchar,
     ADD COLUMN IF NOT EXISTS kkk_nazwadlaklienta varchar, ADD COLUMN IF NOT EXISTS kkk_nazwanadokumencie varchar,
     ADD COLUMN IF NOT EXISTS kkk_obslugakontrahenta integer,
     ADD COLUMN IF NOT EXISTS kkk_piu_idkategoriikart integer[], ADD COLUMN IF NOT EXISTS kkk_poladodatkowe jsonb,
@@ -1571,49 +1504,16 @@ ALTER TABLE t_kartyklientakategorie ADD COLUMN IF NOT EXISTS kkk_aktywna boolean
     ADD COLUMN IF NOT EXISTS kkk_waznoscliczbadni integer;
 
 ALTER TABLE t_kartyklientastatusy ADD COLUMN IF NOT EXISTS kks_aktywny boolean,
-    ADD COLUMN IF NOT EXISTS kks_kartaaktywna boolean, ADD COLUMN IF NOT EXISTS kks_kartadoladowania boolean,
-    ADD COLUMN IF NOT EXISTS kks_kolejnosc integer, ADD COLUMN IF NOT EXISTS kks_nazwa varchar;
+    ADD COLUMN IF NOT EXISTS kks_kartaaktywna boolean, ADD COLUMN IF NOT EXISTS kks_kartadoladowania boolean;
 
-ALTER TABLE t_kasy ADD COLUMN IF NOT EXISTS kas_stankoncowy numeric;
 
-ALTER TABLE t_kodypocztowe ADD COLUMN IF NOT EXISTS kpo_gmina varchar, ADD COLUMN IF NOT EXISTS kpo_idkraju integer,
-    ADD COLUMN IF NOT EXISTS kpo_kod varchar, ADD COLUMN IF NOT EXISTS kpo_miejscowosc varchar,
-    ADD COLUMN IF NOT EXISTS kpo_powiat varchar, ADD COLUMN IF NOT EXISTS kpo_ulica varchar,
-    ADD COLUMN IF NOT EXISTS kpo_wojewodztwo varchar;
 
-ALTER TABLE t_kontrahenci ADD COLUMN IF NOT EXISTS kon_datamodyfikacji timestamp,
-    ADD COLUMN IF NOT EXISTS kon_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS kon_edokumenty boolean,
-    ADD COLUMN IF NOT EXISTS kon_email varchar, ADD COLUMN IF NOT EXISTS kon_iddanych integer,
-    ADD COLUMN IF NOT EXISTS kon_idjezykakontaktu integer, ADD COLUMN IF NOT EXISTS kon_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS kon_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kon_login varchar,
-    ADD COLUMN IF NOT EXISTS kon_ograniczenieprzetwarzania timestamp,
-    ADD COLUMN IF NOT EXISTS kon_osobakontaktowa varchar, ADD COLUMN IF NOT EXISTS kon_rodzaj integer,
-    ADD COLUMN IF NOT EXISTS kon_sposobdodania integer, ADD COLUMN IF NOT EXISTS kon_symbol varchar,
-    ADD COLUMN IF NOT EXISTS kon_telefon varchar, ADD COLUMN IF NOT EXISTS kon_telefonkomorkowy varchar,
-    ADD COLUMN IF NOT EXISTS kon_typ integer[], ADD COLUMN IF NOT EXISTS kon_usuniety boolean;
 
-ALTER TABLE t_kontrahencidane ADD COLUMN IF NOT EXISTS kod_adres varchar,
-    ADD COLUMN IF NOT EXISTS kod_adreskorespondencyjny boolean, ADD COLUMN IF NOT EXISTS kod_idkontrahenta integer,
-    ADD COLUMN IF NOT EXISTS kod_idkraju integer, ADD COLUMN IF NOT EXISTS kod_imie varchar,
-    ADD COLUMN IF NOT EXISTS kod_kadres varchar, ADD COLUMN IF NOT EXISTS kod_kidkraju integer,
-    ADD COLUMN IF NOT EXISTS kod_kkod varchar, ADD COLUMN IF NOT EXISTS kod_kmiejscowosc varchar,
-    ADD COLUMN IF NOT EXISTS kod_knazwa varchar, ADD COLUMN IF NOT EXISTS kod_kod varchar,
-    ADD COLUMN IF NOT EXISTS kod_miejscowosc varchar, ADD COLUMN IF NOT EXISTS kod_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS kod_nazwisko varchar, ADD COLUMN IF NOT EXISTS kod_nip varchar,
-    ADD COLUMN IF NOT EXISTS kod_nipsearch varchar, ADD COLUMN IF NOT EXISTS kod_numerdokumentu varchar,
-    ADD COLUMN IF NOT EXISTS kod_pesel varchar, ADD COLUMN IF NOT EXISTS kod_pocztowy varchar;
+ALTER TABLE t_kontrahencidane ADD COLUMN IF NOT EXISTS kod_nipsearch varchar, ADD COLUMN IF NOT EXISTS kod_pocztowy varchar;
 
-ALTER TABLE t_kontrahencikategorie ADD COLUMN IF NOT EXISTS kok_datamodyfikacji timestamp,
-    ADD COLUMN IF NOT EXISTS kok_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS kok_domyslna boolean,
-    ADD COLUMN IF NOT EXISTS kok_nazwa varchar, ADD COLUMN IF NOT EXISTS kok_symbol varchar;
 
-ALTER TABLE t_kraje ADD COLUMN IF NOT EXISTS kra_aktywny boolean, ADD COLUMN IF NOT EXISTS kra_domyslny boolean,
-    ADD COLUMN IF NOT EXISTS kra_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS kra_maskakodupocztowego varchar,
-    ADD COLUMN IF NOT EXISTS kra_nazwa varchar, ADD COLUMN IF NOT EXISTS kra_nip_regex varchar[];
 
-ALTER TABLE t_lokalizacje ADD COLUMN IF NOT EXISTS lok_adres varchar, ADD COLUMN IF NOT EXISTS lok_aktywna boolean,
-    ADD COLUMN IF NOT EXISTS lok_kolejnosc integer, ADD COLUMN IF NOT EXISTS lok_miejscowosc varchar,
-    ADD COLUMN IF NOT EXISTS lok_nazwa varchar, ADD COLUMN IF NOT EXISTS lok_nazwadlaklienta varchar,
+ALTER TABLE t_lokalizacje ADD COLUMN IF NOT EXISTS lok_adres varchar, ADD COLUMN IF NOT EXISTS lok_miejscowosc varchar, ADD COLUMN IF NOT EXISTS lok_nazwadlaklienta varchar,
     ADD COLUMN IF NOT EXISTS lok_opis varchar, ADD COLUMN IF NOT EXISTS lok_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS lok_wartoscislownikow jsonb;
 CREATE TABLE IF NOT EXISTS t_miejsca (mie_id serial PRIMARY KEY);
@@ -1646,39 +1546,11 @@ ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_nazwa varchar, ADD COLUMN IF N
 -- A return / correction points at the documents it corrects (dok_iddokumentypoprzednie) and has
 -- a return type (dok_idtypuzwrotu).
 
-ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS dok_idpodtypu integer,
-    ADD COLUMN IF NOT EXISTS dok_idformyplatnosci integer, ADD COLUMN IF NOT EXISTS dok_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS dok_numerpelny varchar, ADD COLUMN IF NOT EXISTS dok_datautworzenia timestamp DEFAULT now(),
-    ADD COLUMN IF NOT EXISTS dok_datawystawienia timestamp, ADD COLUMN IF NOT EXISTS dok_datasprzedazy timestamp,
-    ADD COLUMN IF NOT EXISTS dok_dataobowiazkupodatkowego timestamp, ADD COLUMN IF NOT EXISTS dok_terminplatnosci timestamp,
-    ADD COLUMN IF NOT EXISTS dok_wartoscbrutto numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dok_wartoscnetto numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS dok_wartoscvat numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dok_bilans numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS dok_anulowany boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS dok_splacone boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS dok_status integer, ADD COLUMN IF NOT EXISTS dok_komentarz text, ADD COLUMN IF NOT EXISTS dok_uwagi text,
-    ADD COLUMN IF NOT EXISTS dok_idpracownika integer, ADD COLUMN IF NOT EXISTS dok_idstanowiska integer, ADD COLUMN IF NOT EXISTS dok_idkasy integer,
-    ADD COLUMN IF NOT EXISTS dok_idnumeracji integer, ADD COLUMN IF NOT EXISTS dok_idsposobudostawy integer,
-    ADD COLUMN IF NOT EXISTS dok_iddanychsprzedawcy integer, ADD COLUMN IF NOT EXISTS dok_iddanychwystawcy integer,
-    ADD COLUMN IF NOT EXISTS dok_iddanychkontrahenta integer, ADD COLUMN IF NOT EXISTS dok_iddanychodbiorcy integer,
-    ADD COLUMN IF NOT EXISTS dok_idklienta integer, ADD COLUMN IF NOT EXISTS dok_iddokumentusprzedazy integer,
-    ADD COLUMN IF NOT EXISTS dok_idadresudostawy integer, ADD COLUMN IF NOT EXISTS dok_punktodbioru varchar,
-    ADD COLUMN IF NOT EXISTS dok_paragon_nip_wartosc varchar, ADD COLUMN IF NOT EXISTS dok_jpk_kody integer[],
-    ADD COLUMN IF NOT EXISTS dok_statystyka_idkraju integer, ADD COLUMN IF NOT EXISTS dok_statystyka_kodpocztowy varchar,
-    ADD COLUMN IF NOT EXISTS dok_fakturadoparagonu boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS dok_paragonzerujacyprzedfaktura boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS dok_dokumentdowz boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS dok_iddokumentypoprzednie integer[],
-    ADD COLUMN IF NOT EXISTS dok_iddokumentynastepne integer[], ADD COLUMN IF NOT EXISTS dok_idtypuzwrotu integer;
+ALTER TABLE t_dokumenty ADD COLUMN IF NOT EXISTS dok_punktodbioru varchar;
 -- dop_typ: 1 ticket, 2 goods; dop_zwrot: quantity returned from the line
 
-ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_iddokumentu integer, ADD COLUMN IF NOT EXISTS dop_typ integer,
-    ADD COLUMN IF NOT EXISTS dop_nazwa varchar, ADD COLUMN IF NOT EXISTS dop_ilosc numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS dop_zwrot numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_cenabrutto numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS dop_wartoscbrutto numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_wartoscnetto numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS dop_wartoscvat numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dop_idstawkivat integer,
-    ADD COLUMN IF NOT EXISTS dop_idrabatu integer, ADD COLUMN IF NOT EXISTS dop_idtowaru integer, ADD COLUMN IF NOT EXISTS dop_idmagazynu integer,
-    ADD COLUMN IF NOT EXISTS dop_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dop_idbonu integer, ADD COLUMN IF NOT EXISTS dop_rozchody integer[];
+ALTER TABLE t_dokumentypozycje ADD COLUMN IF NOT EXISTS dop_idmagazynu integer, ADD COLUMN IF NOT EXISTS dop_rozchody integer[];
 
-ALTER TABLE t_dokumentypozycjebilety ADD COLUMN IF NOT EXISTS dpb_idpozycjidokumentu integer, ADD COLUMN IF NOT EXISTS dpb_idterminu integer,
-    ADD COLUMN IF NOT EXISTS dpb_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS dpb_idrezerwacji integer,
-    ADD COLUMN IF NOT EXISTS dpb_iloscsprzedanych numeric NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS dpb_ilosczwroconych numeric NOT NULL DEFAULT 0;
 
 -- Goods on documents: quantity and sale values of each goods line, with the stock (purchase) value
 -- of what was issued for it. A line that took goods into stock (made a batch) counts negative.
@@ -1707,15 +1579,8 @@ $$ LANGUAGE sql IMMUTABLE;
 
 -- Payments (cash in > 0, out < 0) and their share per document
 
-ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_numerpelny varchar, ADD COLUMN IF NOT EXISTS spl_datautworzenia timestamp DEFAULT now(),
-    ADD COLUMN IF NOT EXISTS spl_data timestamp, ADD COLUMN IF NOT EXISTS spl_kwota numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS spl_anulowana boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS spl_idformyplatnosci integer,
-    ADD COLUMN IF NOT EXISTS spl_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS spl_iddanychkontrahenta integer,
-    ADD COLUMN IF NOT EXISTS spl_idpracownika integer, ADD COLUMN IF NOT EXISTS spl_idstanowiska integer,
-    ADD COLUMN IF NOT EXISTS spl_idkasy integer, ADD COLUMN IF NOT EXISTS spl_uwagi text;
+ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_datautworzenia timestamp DEFAULT now(), ADD COLUMN IF NOT EXISTS spl_iddanychkontrahenta integer, ADD COLUMN IF NOT EXISTS spl_uwagi text;
 
-ALTER TABLE t_dokumentysplaty ADD COLUMN IF NOT EXISTS dos_idsplaty integer, ADD COLUMN IF NOT EXISTS dos_iddokumentu integer,
-    ADD COLUMN IF NOT EXISTS dos_kwota numeric NOT NULL DEFAULT 0;
 -- Online payment transactions of orders (tra_status 6: completed)
 CREATE TABLE IF NOT EXISTS t_transakcje (tra_id serial PRIMARY KEY);
 ALTER TABLE t_transakcje ADD COLUMN IF NOT EXISTS tra_iddokumentu integer, ADD COLUMN IF NOT EXISTS tra_status integer,
@@ -1726,42 +1591,28 @@ ALTER TABLE t_transakcje ADD COLUMN IF NOT EXISTS tra_iddokumentu integer, ADD C
 -- Events: dates (terminy) with their event, venue, status, location, group, theme, language,
 -- organisers, dictionaries, staff and ticket counts
 
-ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_nazwa varchar, ADD COLUMN IF NOT EXISTS wyd_opis text,
-    ADD COLUMN IF NOT EXISTS wyd_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS wyd_archiwum boolean NOT NULL DEFAULT false,
+ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_opis text,
     ADD COLUMN IF NOT EXISTS wyd_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS wyd_wartoscislownikow jsonb;
 
-ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_nazwa varchar, ADD COLUMN IF NOT EXISTS obi_opis text,
-    ADD COLUMN IF NOT EXISTS obi_archiwum boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS obi_poladodatkowe jsonb,
+ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_opis text, ADD COLUMN IF NOT EXISTS obi_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS obi_wartoscislownikow jsonb;
 CREATE TABLE IF NOT EXISTS t_statusyterminow (ste_id serial PRIMARY KEY);
 ALTER TABLE t_statusyterminow ADD COLUMN IF NOT EXISTS ste_nazwa varchar, ADD COLUMN IF NOT EXISTS ste_kolejnosc integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS ste_aktywny boolean NOT NULL DEFAULT true;
 
-ALTER TABLE t_lokalizacje ADD COLUMN IF NOT EXISTS lok_nazwa varchar, ADD COLUMN IF NOT EXISTS lok_opis text,
-    ADD COLUMN IF NOT EXISTS lok_adres varchar, ADD COLUMN IF NOT EXISTS lok_miejscowosc varchar,
-    ADD COLUMN IF NOT EXISTS lok_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS lok_aktywna boolean NOT NULL DEFAULT true,
-    ADD COLUMN IF NOT EXISTS lok_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS lok_wartoscislownikow jsonb;
 
-ALTER TABLE t_wydarzeniagrupy ADD COLUMN IF NOT EXISTS wyg_nazwa varchar, ADD COLUMN IF NOT EXISTS wyg_opis text,
-    ADD COLUMN IF NOT EXISTS wyg_kolejnosc integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS wyg_archiwum boolean NOT NULL DEFAULT false,
+ALTER TABLE t_wydarzeniagrupy ADD COLUMN IF NOT EXISTS wyg_opis text,
+    ADD COLUMN IF NOT EXISTS wyg_kolejnosc integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS wyg_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS wyg_wartoscislownikow jsonb;
 CREATE TABLE IF NOT EXISTS t_tematywydarzenkategorie (ktw_id serial PRIMARY KEY);
 ALTER TABLE t_tematywydarzenkategorie ADD COLUMN IF NOT EXISTS ktw_nazwa varchar, ADD COLUMN IF NOT EXISTS ktw_kolejnosc integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS ktw_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS ktw_wartoscislownikow jsonb;
 
-ALTER TABLE t_tematywydarzen ADD COLUMN IF NOT EXISTS twd_nazwa varchar, ADD COLUMN IF NOT EXISTS twd_opis text,
-    ADD COLUMN IF NOT EXISTS twd_idkategorii integer, ADD COLUMN IF NOT EXISTS twd_kolejnosc integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS twd_archiwum boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS twd_poladodatkowe jsonb,
+ALTER TABLE t_tematywydarzen ADD COLUMN IF NOT EXISTS twd_opis text, ADD COLUMN IF NOT EXISTS twd_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS twd_wartoscislownikow jsonb;
 
-ALTER TABLE t_jezyki ADD COLUMN IF NOT EXISTS jez_nazwa varchar, ADD COLUMN IF NOT EXISTS jez_symbol varchar,
-    ADD COLUMN IF NOT EXISTS jez_aktywny boolean NOT NULL DEFAULT true, ADD COLUMN IF NOT EXISTS jez_domyslny boolean NOT NULL DEFAULT false;
 
-ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_idwydarzenia integer, ADD COLUMN IF NOT EXISTS ter_idobiektu integer,
-    ADD COLUMN IF NOT EXISTS ter_idstatusu integer, ADD COLUMN IF NOT EXISTS ter_idlokalizacji integer,
-    ADD COLUMN IF NOT EXISTS ter_idgrupywydarzen integer, ADD COLUMN IF NOT EXISTS ter_idtematuwydarzenia integer,
-    ADD COLUMN IF NOT EXISTS ter_idjezyka integer, ADD COLUMN IF NOT EXISTS ter_idcennika integer,
-    ADD COLUMN IF NOT EXISTS ter_od timestamp, ADD COLUMN IF NOT EXISTS ter_do timestamp, ADD COLUMN IF NOT EXISTS ter_status integer,
+ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_idcennika integer,
     ADD COLUMN IF NOT EXISTS ter_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS ter_wartoscislownikow jsonb;
 CREATE TABLE IF NOT EXISTS t_terminyiloscibiletow (til_id serial PRIMARY KEY);
 ALTER TABLE t_terminyiloscibiletow ADD COLUMN IF NOT EXISTS til_idterminu integer,
@@ -1771,7 +1622,6 @@ ALTER TABLE t_terminyiloscibiletow ADD COLUMN IF NOT EXISTS til_idterminu intege
     ADD COLUMN IF NOT EXISTS til_karnety_sprzedano integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_sprawdzono integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS til_karnety_niewykupiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS til_karnety_zamowiono integer NOT NULL DEFAULT 0;
 
-ALTER TABLE t_terminyorganizatorzy ADD COLUMN IF NOT EXISTS tor_idterminu integer, ADD COLUMN IF NOT EXISTS tor_idorganizatora integer;
 -- dictionaries (slo_kartoteki: the record kinds they tag) and their values
 CREATE TABLE IF NOT EXISTS t_slowniki (slo_id serial PRIMARY KEY);
 ALTER TABLE t_slowniki ADD COLUMN IF NOT EXISTS slo_nazwa varchar, ADD COLUMN IF NOT EXISTS slo_kartoteki integer[] NOT NULL DEFAULT '{}',
@@ -1781,63 +1631,34 @@ ALTER TABLE t_slownikiwartosci ADD COLUMN IF NOT EXISTS slw_idslownika integer, 
     ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta varchar, ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta_tlumaczenia text,
     ADD COLUMN IF NOT EXISTS slw_kolejnosc integer NOT NULL DEFAULT 0;
 
-ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_idterminu integer, ADD COLUMN IF NOT EXISTS pzl_idpracownika integer,
-    ADD COLUMN IF NOT EXISTS pzl_usuniety boolean NOT NULL DEFAULT false;
 
 -- Price lists, tickets, passes, seats, bookings
 
-ALTER TABLE t_cenniki ADD COLUMN IF NOT EXISTS cen_nazwa varchar, ADD COLUMN IF NOT EXISTS cen_usuniety boolean NOT NULL DEFAULT false,
-    ADD COLUMN IF NOT EXISTS cen_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS cen_wartoscislownikow jsonb;
 
-ALTER TABLE t_biletykategorie ADD COLUMN IF NOT EXISTS bka_nazwa varchar;
 
-ALTER TABLE t_biletygrupy ADD COLUMN IF NOT EXISTS bgr_nazwa varchar;
 
-ALTER TABLE t_cennikipozycje ADD COLUMN IF NOT EXISTS cpo_idcennika integer, ADD COLUMN IF NOT EXISTS cpo_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS cpo_nazwa varchar, ADD COLUMN IF NOT EXISTS cpo_cenabrutto numeric NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS cpo_idstawkivat integer, ADD COLUMN IF NOT EXISTS cpo_kolejnosc integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS cpo_usunieta boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS cpo_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS cpo_wartoscislownikow jsonb;
 
-ALTER TABLE t_cennikipozycjegrupybiletow ADD COLUMN IF NOT EXISTS cpb_idpozycjicennika integer,
-    ADD COLUMN IF NOT EXISTS cpb_idgrupybiletow integer, ADD COLUMN IF NOT EXISTS cpb_wartosc numeric;
 CREATE TABLE IF NOT EXISTS t_sektory (sek_id serial PRIMARY KEY);
 ALTER TABLE t_sektory ADD COLUMN IF NOT EXISTS sek_nazwa varchar, ADD COLUMN IF NOT EXISTS sek_kolejnosc integer NOT NULL DEFAULT 0;
 
-ALTER TABLE t_grupymiejsc ADD COLUMN IF NOT EXISTS gmi_nazwa varchar, ADD COLUMN IF NOT EXISTS gmi_idobiektu integer,
-    ADD COLUMN IF NOT EXISTS gmi_kolejnosc integer NOT NULL DEFAULT 0;
 
-ALTER TABLE t_miejsca ADD COLUMN IF NOT EXISTS mie_idsektora integer, ADD COLUMN IF NOT EXISTS mie_idgrupymiejsc integer,
-    ADD COLUMN IF NOT EXISTS mie_rzad integer, ADD COLUMN IF NOT EXISTS mie_miejsce integer,
-    ADD COLUMN IF NOT EXISTS mie_rzadetykieta varchar, ADD COLUMN IF NOT EXISTS mie_etykieta varchar;
 CREATE TABLE IF NOT EXISTS t_rezerwacjekategorie (rek_id serial PRIMARY KEY);
 ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nazwa varchar;
 -- rez_zarezerwowano .. rez_zamowiono: the booking's tickets per status (kept by a trigger on t_bilety)
 
 ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_idterminu integer, ADD COLUMN IF NOT EXISTS rez_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS rez_idjezykakontaktu integer, ADD COLUMN IF NOT EXISTS rez_idpracownika integer,
-    ADD COLUMN IF NOT EXISTS rez_idodbiorcy integer, ADD COLUMN IF NOT EXISTS rez_idklientarezerwujacego integer,
-    ADD COLUMN IF NOT EXISTS rez_idnabywcy integer, ADD COLUMN IF NOT EXISTS rez_idplatnika integer,
-    ADD COLUMN IF NOT EXISTS rez_datawprowadzenia timestamp DEFAULT now(), ADD COLUMN IF NOT EXISTS rez_datautworzenia timestamp DEFAULT now(),
+    ADD COLUMN IF NOT EXISTS rez_idjezykakontaktu integer,
+    ADD COLUMN IF NOT EXISTS rez_idodbiorcy integer,
+    ADD COLUMN IF NOT EXISTS rez_idnabywcy integer, ADD COLUMN IF NOT EXISTS rez_idplatnika integer, ADD COLUMN IF NOT EXISTS rez_datautworzenia timestamp DEFAULT now(),
     ADD COLUMN IF NOT EXISTS rez_anulowana timestamp, ADD COLUMN IF NOT EXISTS rez_osobakontaktowa varchar, ADD COLUMN IF NOT EXISTS rez_uwagi text,
     ADD COLUMN IF NOT EXISTS rez_zarezerwowano integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_sprzedano integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS rez_sprawdzono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_zwrocono_kasa integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS rez_zwrocono_rezerwacja integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_niewykupiono integer NOT NULL DEFAULT 0,
     ADD COLUMN IF NOT EXISTS rez_zamowiono integer NOT NULL DEFAULT 0, ADD COLUMN IF NOT EXISTS rez_wartoscislownikow jsonb;
 
-ALTER TABLE t_karnety ADD COLUMN IF NOT EXISTS kar_identyfikator integer, ADD COLUMN IF NOT EXISTS kar_idpozycjicennika integer,
-    ADD COLUMN IF NOT EXISTS kar_iddanychuczestnika integer, ADD COLUMN IF NOT EXISTS kar_idklientarezerwujacego integer,
-    ADD COLUMN IF NOT EXISTS kar_idodbiorcy integer, ADD COLUMN IF NOT EXISTS kar_status integer,
-    ADD COLUMN IF NOT EXISTS kar_waznyod timestamp, ADD COLUMN IF NOT EXISTS kar_waznydo timestamp;
 -- bil_status: 0 booked, 1 sold, 2 checked, 3 returned to the till, 4 returned to the booking,
 -- 5 not bought out, 6 ordered, 7 blocked, 8 cancelled, 9 settled
 
-ALTER TABLE t_bilety ADD COLUMN IF NOT EXISTS bil_identyfikator integer, ADD COLUMN IF NOT EXISTS bil_status integer NOT NULL DEFAULT 0,
-    ADD COLUMN IF NOT EXISTS bil_idterminu integer, ADD COLUMN IF NOT EXISTS bil_idrezerwacji integer, ADD COLUMN IF NOT EXISTS bil_idkarnetu integer,
-    ADD COLUMN IF NOT EXISTS bil_idpozycjicennika integer, ADD COLUMN IF NOT EXISTS bil_idpozycjidokumentu integer,
-    ADD COLUMN IF NOT EXISTS bil_iddanychuczestnika integer, ADD COLUMN IF NOT EXISTS bil_idmiejsca integer,
-    ADD COLUMN IF NOT EXISTS bil_idgrupymiejsc integer, ADD COLUMN IF NOT EXISTS bil_datautworzenia timestamp DEFAULT now(),
-    ADD COLUMN IF NOT EXISTS bil_datamodyfikacji timestamp;
 
 CREATE OR REPLACE FUNCTION f_rezerwacje_przelicz(p_idrezerwacji integer) RETURNS void AS $$
 BEGIN
@@ -1865,11 +1686,6 @@ END; $$ LANGUAGE plpgsql;
 
 CREATE OR REPLACE TRIGGER tr_bilety_rezerwacja AFTER INSERT OR UPDATE OR DELETE ON t_bilety
     FOR EACH ROW EXECUTE FUNCTION f_bilety_rezerwacja();
-
--- Barcode of a ticket (typ 1) or pass (typ 2): type digit, id on 9 digits, identifier
-CREATE OR REPLACE FUNCTION f_kodkreskowy(p_typ integer, p_id integer, p_identyfikator integer) RETURNS varchar AS $$
-    SELECT p_typ::text || lpad(p_id::text, 9, '0') || COALESCE(p_identyfikator::text, '');
-$$ LANGUAGE sql IMMUTABLE;
 
 CREATE OR REPLACE FUNCTION f_getstring_statusbiletu(p_status integer) RETURNS varchar AS $$
     SELECT CASE p_status WHEN 0 THEN 'Zarezerwowany' WHEN 1 THEN 'Sprzedany' WHEN 2 THEN 'Sprawdzony'
@@ -1998,13 +1814,8 @@ RETURNS TABLE (id_korekty integer, numer_korekty varchar, numer_faktury varchar,
     FROM fr_zwroty_pozycje(p_od, p_do, p_pracownicy, p_stanowiska, p_formyplatnosci, p_typyzwrotow, ARRAY[28], ARRAY[29]);
 $$ LANGUAGE sql STABLE;
 
-ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_archiwum boolean,
-    ADD COLUMN IF NOT EXISTS obi_idwizualizacji integer, ADD COLUMN IF NOT EXISTS obi_iloscwizualizacji integer,
-    ADD COLUMN IF NOT EXISTS obi_nazwa varchar, ADD COLUMN IF NOT EXISTS obi_opis varchar,
-    ADD COLUMN IF NOT EXISTS obi_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS obi_wartoscislownikow jsonb;
+ALTER TABLE t_obiekty ADD COLUMN IF NOT EXISTS obi_idwizualizacji integer, ADD COLUMN IF NOT EXISTS obi_iloscwizualizacji integer;
 
-ALTER TABLE t_pracownicyzlecenia ADD COLUMN IF NOT EXISTS pzl_idpracownika integer,
-    ADD COLUMN IF NOT EXISTS pzl_idterminu integer, ADD COLUMN IF NOT EXISTS pzl_usuniety boolean;
 CREATE TABLE IF NOT EXISTS t_przepustki (prz_id serial PRIMARY KEY);
 ALTER TABLE t_przepustki ADD COLUMN IF NOT EXISTS prz_aktywna boolean,
     ADD COLUMN IF NOT EXISTS prz_datawprowadzenia timestamp, ADD COLUMN IF NOT EXISTS prz_firma varchar,
@@ -2022,145 +1833,62 @@ ALTER TABLE t_punktykontroli ADD COLUMN IF NOT EXISTS pko_czestoscodswiezania in
     ADD COLUMN IF NOT EXISTS pko_idpunktupowiazanego integer, ADD COLUMN IF NOT EXISTS pko_idstrefy integer,
     ADD COLUMN IF NOT EXISTS pko_nazwa varchar, ADD COLUMN IF NOT EXISTS pko_wyjscie boolean;
 
-ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_aktywny boolean, ADD COLUMN IF NOT EXISTS rab_archiwum boolean,
-    ADD COLUMN IF NOT EXISTS rab_dnitygodnia integer[], ADD COLUMN IF NOT EXISTS rab_do timestamp,
+ALTER TABLE t_rabaty ADD COLUMN IF NOT EXISTS rab_dnitygodnia integer[], ADD COLUMN IF NOT EXISTS rab_do timestamp,
     ADD COLUMN IF NOT EXISTS rab_dostepnosci integer[], ADD COLUMN IF NOT EXISTS rab_godzina_do timestamp,
     ADD COLUMN IF NOT EXISTS rab_godzina_od timestamp, ADD COLUMN IF NOT EXISTS rab_idkategoriikartklienta integer[],
     ADD COLUMN IF NOT EXISTS rab_idwzorcawydruku integer, ADD COLUMN IF NOT EXISTS rab_kodrabatowyliczbaminut integer,
-    ADD COLUMN IF NOT EXISTS rab_kodrabatowywaznoscdata timestamp, ADD COLUMN IF NOT EXISTS rab_kwota numeric,
-    ADD COLUMN IF NOT EXISTS rab_nazwa varchar, ADD COLUMN IF NOT EXISTS rab_od timestamp,
-    ADD COLUMN IF NOT EXISTS rab_opis varchar, ADD COLUMN IF NOT EXISTS rab_piu_idznizki integer,
-    ADD COLUMN IF NOT EXISTS rab_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS rab_procent integer,
+    ADD COLUMN IF NOT EXISTS rab_kodrabatowywaznoscdata timestamp, ADD COLUMN IF NOT EXISTS rab_od timestamp, ADD COLUMN IF NOT EXISTS rab_piu_idznizki integer,
+    ADD COLUMN IF NOT EXISTS rab_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS rab_rabatowanaliczba integer, ADD COLUMN IF NOT EXISTS rab_typ smallint,
     ADD COLUMN IF NOT EXISTS rab_typypozycji integer[], ADD COLUMN IF NOT EXISTS rab_zawszedostepny boolean,
     ADD COLUMN IF NOT EXISTS rab_zezwalajnanowekody boolean;
 
-ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_anulowana timestamp,
-    ADD COLUMN IF NOT EXISTS rez_blokadabiletow boolean, ADD COLUMN IF NOT EXISTS rez_datamodyfikacji timestamp,
-    ADD COLUMN IF NOT EXISTS rez_datawprowadzenia timestamp, ADD COLUMN IF NOT EXISTS rez_fakturavat boolean,
-    ADD COLUMN IF NOT EXISTS rez_identyfikator varchar, ADD COLUMN IF NOT EXISTS rez_idjezykakontaktu integer,
-    ADD COLUMN IF NOT EXISTS rez_idkategorii integer, ADD COLUMN IF NOT EXISTS rez_idklientarezerwujacego integer,
-    ADD COLUMN IF NOT EXISTS rez_idnabywcy integer, ADD COLUMN IF NOT EXISTS rez_idodbiorcy integer,
-    ADD COLUMN IF NOT EXISTS rez_idplatnika integer, ADD COLUMN IF NOT EXISTS rez_idpracownika integer,
-    ADD COLUMN IF NOT EXISTS rez_idsesji varchar, ADD COLUMN IF NOT EXISTS rez_idterminu integer,
-    ADD COLUMN IF NOT EXISTS rez_niewykupiono integer, ADD COLUMN IF NOT EXISTS rez_osobakontaktowa varchar,
+ALTER TABLE t_rezerwacje ADD COLUMN IF NOT EXISTS rez_blokadabiletow boolean, ADD COLUMN IF NOT EXISTS rez_datamodyfikacji timestamp, ADD COLUMN IF NOT EXISTS rez_fakturavat boolean,
+    ADD COLUMN IF NOT EXISTS rez_identyfikator varchar,
+    ADD COLUMN IF NOT EXISTS rez_idsesji varchar,
     ADD COLUMN IF NOT EXISTS rez_osobakontaktowaemail varchar, ADD COLUMN IF NOT EXISTS rez_poladodatkowe jsonb,
     ADD COLUMN IF NOT EXISTS rez_potwierdzicdo timestamp, ADD COLUMN IF NOT EXISTS rez_potwierdzona timestamp,
-    ADD COLUMN IF NOT EXISTS rez_sprawdzono integer, ADD COLUMN IF NOT EXISTS rez_sprzedano integer,
-    ADD COLUMN IF NOT EXISTS rez_uwagi varchar, ADD COLUMN IF NOT EXISTS rez_wartoscislownikow jsonb,
-    ADD COLUMN IF NOT EXISTS rez_wykupicdo timestamp, ADD COLUMN IF NOT EXISTS rez_wykupiona timestamp,
-    ADD COLUMN IF NOT EXISTS rez_zamowiono integer, ADD COLUMN IF NOT EXISTS rez_zarezerwowano integer,
-    ADD COLUMN IF NOT EXISTS rez_zwrocono_kasa integer, ADD COLUMN IF NOT EXISTS rez_zwrocono_rezerwacja integer;
+    ADD COLUMN IF NOT EXISTS rez_wykupicdo timestamp, ADD COLUMN IF NOT EXISTS rez_wykupiona timestamp;
 
-ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nadmiarowemiejsca smallint,
-    ADD COLUMN IF NOT EXISTS rek_nazwa varchar, ADD COLUMN IF NOT EXISTS rek_slownikirezerwacji integer[],
+ALTER TABLE t_rezerwacjekategorie ADD COLUMN IF NOT EXISTS rek_nadmiarowemiejsca smallint, ADD COLUMN IF NOT EXISTS rek_slownikirezerwacji integer[],
     ADD COLUMN IF NOT EXISTS rek_slownikirezerwacjiwymagane integer[];
 
-ALTER TABLE t_sektory ADD COLUMN IF NOT EXISTS sek_kolejnosc integer, ADD COLUMN IF NOT EXISTS sek_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS sek_poladodatkowe jsonb;
+ALTER TABLE t_sektory ADD COLUMN IF NOT EXISTS sek_poladodatkowe jsonb;
 
-ALTER TABLE t_slowniki ADD COLUMN IF NOT EXISTS slo_kartoteki integer[], ADD COLUMN IF NOT EXISTS slo_multiple boolean,
-    ADD COLUMN IF NOT EXISTS slo_nazwa varchar;
 
-ALTER TABLE t_slownikiwartosci ADD COLUMN IF NOT EXISTS slw_idslownika integer,
-    ADD COLUMN IF NOT EXISTS slw_kolejnosc integer, ADD COLUMN IF NOT EXISTS slw_wartosc varchar,
-    ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta varchar,
-    ADD COLUMN IF NOT EXISTS slw_wartoscdlaklienta_tlumaczenia varchar;
 
-ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_anulowana boolean, ADD COLUMN IF NOT EXISTS spl_data timestamp,
-    ADD COLUMN IF NOT EXISTS spl_datautworzenia timestamp, ADD COLUMN IF NOT EXISTS spl_iddanychkontrahenta integer,
-    ADD COLUMN IF NOT EXISTS spl_iddanychsprzedawcy integer, ADD COLUMN IF NOT EXISTS spl_idformyplatnosci integer,
-    ADD COLUMN IF NOT EXISTS spl_idkartyprzedplaconej integer, ADD COLUMN IF NOT EXISTS spl_idkasy integer,
-    ADD COLUMN IF NOT EXISTS spl_idkontabankowego integer, ADD COLUMN IF NOT EXISTS spl_idkursu integer,
-    ADD COLUMN IF NOT EXISTS spl_idpracownika integer, ADD COLUMN IF NOT EXISTS spl_idstanowiska integer,
-    ADD COLUMN IF NOT EXISTS spl_idtypudokumentu integer, ADD COLUMN IF NOT EXISTS spl_idwaluty integer,
-    ADD COLUMN IF NOT EXISTS spl_idwzorcadokumentow integer, ADD COLUMN IF NOT EXISTS spl_kwota numeric,
-    ADD COLUMN IF NOT EXISTS spl_kwotawaluta numeric, ADD COLUMN IF NOT EXISTS spl_miejscewystawienia varchar,
-    ADD COLUMN IF NOT EXISTS spl_numerpelny varchar, ADD COLUMN IF NOT EXISTS spl_numerzewnetrzny varchar,
-    ADD COLUMN IF NOT EXISTS spl_uwagi varchar;
+ALTER TABLE t_splaty ADD COLUMN IF NOT EXISTS spl_iddanychsprzedawcy integer,
+    ADD COLUMN IF NOT EXISTS spl_idkartyprzedplaconej integer, ADD COLUMN IF NOT EXISTS spl_idkursu integer, ADD COLUMN IF NOT EXISTS spl_idwaluty integer,
+    ADD COLUMN IF NOT EXISTS spl_idwzorcadokumentow integer,
+    ADD COLUMN IF NOT EXISTS spl_kwotawaluta numeric, ADD COLUMN IF NOT EXISTS spl_miejscewystawienia varchar, ADD COLUMN IF NOT EXISTS spl_numerzewnetrzny varchar;
 
-ALTER TABLE t_sposobydostawy ADD COLUMN IF NOT EXISTS sdo_aktywny boolean,
-    ADD COLUMN IF NOT EXISTS sdo_idtowaru integer, ADD COLUMN IF NOT EXISTS sdo_kolejnosc integer,
-    ADD COLUMN IF NOT EXISTS sdo_nazwa varchar, ADD COLUMN IF NOT EXISTS sdo_opis varchar;
 
-ALTER TABLE t_statusyterminow ADD COLUMN IF NOT EXISTS ste_aktywny boolean,
-    ADD COLUMN IF NOT EXISTS ste_kolejnosc integer, ADD COLUMN IF NOT EXISTS ste_nazwa varchar;
 
-ALTER TABLE t_stawkivat ADD COLUMN IF NOT EXISTS sta_idzewnetrzne varchar, ADD COLUMN IF NOT EXISTS sta_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS sta_ptu varchar, ADD COLUMN IF NOT EXISTS sta_wartosc integer,
-    ADD COLUMN IF NOT EXISTS sta_zwolniona boolean;
 CREATE TABLE IF NOT EXISTS t_strefy (str_id serial PRIMARY KEY);
 ALTER TABLE t_strefy ADD COLUMN IF NOT EXISTS str_nazwa varchar;
 CREATE TABLE IF NOT EXISTS t_tantiemy (tan_id serial PRIMARY KEY);
 ALTER TABLE t_tantiemy ADD COLUMN IF NOT EXISTS tan_nazwa varchar, ADD COLUMN IF NOT EXISTS tan_umowa varchar;
 
-ALTER TABLE t_tematywydarzen ADD COLUMN IF NOT EXISTS twd_archiwum boolean,
-    ADD COLUMN IF NOT EXISTS twd_idkategorii integer, ADD COLUMN IF NOT EXISTS twd_kolejnosc integer,
-    ADD COLUMN IF NOT EXISTS twd_nazwa varchar, ADD COLUMN IF NOT EXISTS twd_opis varchar,
-    ADD COLUMN IF NOT EXISTS twd_poladodatkowe jsonb, ADD COLUMN IF NOT EXISTS twd_wartoscislownikow jsonb;
 
-ALTER TABLE t_tematywydarzenkategorie ADD COLUMN IF NOT EXISTS ktw_kolejnosc integer,
-    ADD COLUMN IF NOT EXISTS ktw_nazwa varchar, ADD COLUMN IF NOT EXISTS ktw_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS ktw_wartoscislownikow jsonb;
 
-ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_do timestamp, ADD COLUMN IF NOT EXISTS ter_idcennika integer,
-    ADD COLUMN IF NOT EXISTS ter_idgrupywydarzen integer, ADD COLUMN IF NOT EXISTS ter_idjezyka integer,
-    ADD COLUMN IF NOT EXISTS ter_idlokalizacji integer, ADD COLUMN IF NOT EXISTS ter_idobiektu integer,
-    ADD COLUMN IF NOT EXISTS ter_idschematukontroli integer, ADD COLUMN IF NOT EXISTS ter_idstatusu integer,
-    ADD COLUMN IF NOT EXISTS ter_idtematuwydarzenia integer, ADD COLUMN IF NOT EXISTS ter_idwydarzenia integer,
-    ADD COLUMN IF NOT EXISTS ter_od timestamp, ADD COLUMN IF NOT EXISTS ter_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS ter_status smallint, ADD COLUMN IF NOT EXISTS ter_wartoscislownikow jsonb;
+ALTER TABLE t_terminy ADD COLUMN IF NOT EXISTS ter_idschematukontroli integer;
 
-ALTER TABLE t_terminyiloscibiletow ADD COLUMN IF NOT EXISTS til_bilety_niewykupiono bigint,
-    ADD COLUMN IF NOT EXISTS til_bilety_sprawdzono bigint, ADD COLUMN IF NOT EXISTS til_bilety_sprzedano bigint,
-    ADD COLUMN IF NOT EXISTS til_bilety_zamowiono bigint, ADD COLUMN IF NOT EXISTS til_bilety_zarezerwowano bigint,
-    ADD COLUMN IF NOT EXISTS til_idterminu integer, ADD COLUMN IF NOT EXISTS til_karnety_niewykupiono bigint,
-    ADD COLUMN IF NOT EXISTS til_karnety_sprawdzono bigint, ADD COLUMN IF NOT EXISTS til_karnety_sprzedano bigint,
-    ADD COLUMN IF NOT EXISTS til_karnety_zamowiono bigint, ADD COLUMN IF NOT EXISTS til_karnety_zarezerwowano bigint;
 CREATE TABLE IF NOT EXISTS t_terminymiejsca ();
 ALTER TABLE t_terminymiejsca ADD COLUMN IF NOT EXISTS tmi_idmiejsca integer,
     ADD COLUMN IF NOT EXISTS tmi_idterminu integer, ADD COLUMN IF NOT EXISTS tmi_ilosc integer,
     ADD COLUMN IF NOT EXISTS tmi_wylaczone boolean;
 
-ALTER TABLE t_terminyorganizatorzy ADD COLUMN IF NOT EXISTS tor_idorganizatora integer,
-    ADD COLUMN IF NOT EXISTS tor_idterminu integer;
 
-ALTER TABLE t_towary ADD COLUMN IF NOT EXISTS tow_aktywny integer, ADD COLUMN IF NOT EXISTS tow_cenabrutto numeric,
-    ADD COLUMN IF NOT EXISTS tow_cenasztywna boolean, ADD COLUMN IF NOT EXISTS tow_idjm integer,
-    ADD COLUMN IF NOT EXISTS tow_idkategorii integer,
-    ADD COLUMN IF NOT EXISTS tow_idkategoriizleceniaprzygotowania integer,
-    ADD COLUMN IF NOT EXISTS tow_idrabatow integer[], ADD COLUMN IF NOT EXISTS tow_idstawkivat integer,
-    ADD COLUMN IF NOT EXISTS tow_idtypu integer, ADD COLUMN IF NOT EXISTS tow_idzewnetrzne varchar,
-    ADD COLUMN IF NOT EXISTS tow_jm varchar, ADD COLUMN IF NOT EXISTS tow_kategoriezasilenspv integer[],
-    ADD COLUMN IF NOT EXISTS tow_kodkreskowy varchar, ADD COLUMN IF NOT EXISTS tow_kodykreskowe varchar[],
-    ADD COLUMN IF NOT EXISTS tow_nawage boolean, ADD COLUMN IF NOT EXISTS tow_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS tow_opis varchar, ADD COLUMN IF NOT EXISTS tow_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS tow_precyzja smallint, ADD COLUMN IF NOT EXISTS tow_pytajoilosc boolean,
-    ADD COLUMN IF NOT EXISTS tow_usuniety boolean, ADD COLUMN IF NOT EXISTS tow_wartoscislownikow jsonb;
 
-ALTER TABLE t_towarygrupy ADD COLUMN IF NOT EXISTS tgr_idgrupytowarow integer,
-    ADD COLUMN IF NOT EXISTS tgr_idtowaru integer;
 
-ALTER TABLE t_towarykategorie ADD COLUMN IF NOT EXISTS tok_nazwa varchar;
 
-ALTER TABLE t_towarymagazyny ADD COLUMN IF NOT EXISTS tom_dostepne numeric,
-    ADD COLUMN IF NOT EXISTS tom_idmagazynu integer, ADD COLUMN IF NOT EXISTS tom_idtowaru integer,
-    ADD COLUMN IF NOT EXISTS tom_stan numeric, ADD COLUMN IF NOT EXISTS tom_zamowione numeric;
 
-ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_archiwum boolean,
-    ADD COLUMN IF NOT EXISTS wyd_idsprzedawcy integer, ADD COLUMN IF NOT EXISTS wyd_kolejnosc integer,
-    ADD COLUMN IF NOT EXISTS wyd_kolor varchar, ADD COLUMN IF NOT EXISTS wyd_maxiloscrezerwacji integer,
-    ADD COLUMN IF NOT EXISTS wyd_nazwa varchar, ADD COLUMN IF NOT EXISTS wyd_nazwa_tlumaczenia varchar,
+ALTER TABLE t_wydarzenia ADD COLUMN IF NOT EXISTS wyd_idsprzedawcy integer,
+    ADD COLUMN IF NOT EXISTS wyd_kolor varchar, ADD COLUMN IF NOT EXISTS wyd_maxiloscrezerwacji integer, ADD COLUMN IF NOT EXISTS wyd_nazwa_tlumaczenia varchar,
     ADD COLUMN IF NOT EXISTS wyd_obslugajezykow smallint, ADD COLUMN IF NOT EXISTS wyd_obslugajezykowwymagana boolean,
     ADD COLUMN IF NOT EXISTS wyd_obslugatematow smallint, ADD COLUMN IF NOT EXISTS wyd_obslugatematowwymagana boolean,
-    ADD COLUMN IF NOT EXISTS wyd_opis varchar, ADD COLUMN IF NOT EXISTS wyd_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS wyd_typwyswietlaniaczasuterminu integer, ADD COLUMN IF NOT EXISTS wyd_uczestnicy smallint,
-    ADD COLUMN IF NOT EXISTS wyd_wartoscislownikow jsonb;
+    ADD COLUMN IF NOT EXISTS wyd_typwyswietlaniaczasuterminu integer, ADD COLUMN IF NOT EXISTS wyd_uczestnicy smallint;
 
-ALTER TABLE t_wydarzeniagrupy ADD COLUMN IF NOT EXISTS wyg_archiwum boolean,
-    ADD COLUMN IF NOT EXISTS wyg_kolejnosc integer, ADD COLUMN IF NOT EXISTS wyg_nazwa varchar,
-    ADD COLUMN IF NOT EXISTS wyg_opis varchar, ADD COLUMN IF NOT EXISTS wyg_poladodatkowe jsonb,
-    ADD COLUMN IF NOT EXISTS wyg_wartoscislownikow jsonb;
 CREATE TABLE IF NOT EXISTS t_wydarzeniatantiemy ();
 ALTER TABLE t_wydarzeniatantiemy ADD COLUMN IF NOT EXISTS wta_idtantiemy integer,
     ADD COLUMN IF NOT EXISTS wta_idwydarzenia integer, ADD COLUMN IF NOT EXISTS wta_umowa varchar,
@@ -2174,12 +1902,13 @@ ALTER TABLE t_wydarzeniatantiemy ADD COLUMN IF NOT EXISTS wta_idtantiemy integer
 
 
 
--- Barcode of a ticket (1), pass (2), voucher (4, 12), pass card (7)...: the record's own identifier
--- when it has one, else the type and the id padded with zeros.
-CREATE OR REPLACE FUNCTION f_kodkreskowy(typ integer, id integer, identyfikator varchar)
-RETURNS varchar AS $$
-    SELECT CASE WHEN COALESCE(identyfikator, '') <> '' THEN identyfikator
-                ELSE lpad(typ::text, 2, '0') || lpad(id::text, 10, '0') END;
+-- Barcode of a ticket (1), pass (2), voucher (4, 12), pass card (7)...: the 16 digits KodKreskowy builds, the type
+-- on 2 digits, then the id on 9 digits with the last 5 characters of the identifier ('00000' when shorter) between them.
+CREATE OR REPLACE FUNCTION f_kodkreskowy(typ integer, id integer, identyfikator varchar) RETURNS varchar AS $$
+    SELECT lpad(typ::text, 2, '0') || substr(i, 1, 1) || substr(d, 1, 3) || substr(i, 2, 1) || substr(d, 4, 3)
+        || substr(i, 3, 1) || substr(d, 7, 2) || substr(i, 4, 1) || substr(d, 9, 1) || substr(i, 5, 1)
+    FROM (SELECT lpad(id::text, 9, '0') AS d,
+                 CASE WHEN length(COALESCE(identyfikator, '')) < 5 THEN '00000' ELSE right(identyfikator, 5) END AS i) k;
 $$ LANGUAGE sql IMMUTABLE;
 
 -- Day of the week (extract(dow): 0 = Sunday) and month (1-12) names.
