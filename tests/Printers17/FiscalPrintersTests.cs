@@ -34,11 +34,16 @@ namespace Tests.Printers17
         private static IFiscalPrinter Drukarka(int typ, string port)
         {
             // The application fills the model list (README); these are the stand-in's own models.
-            if (!FiscalPrinterModel.Models.Any())
+            var modele = new FiscalPrinterModel[]
             {
-                FiscalPrinterModel.Models.Add(new PosnetModel { TypSterownika = 2, Symbol = "HS", Nazwa = "Thermal HS", Typ = "THERMAL HS", Wersja = "1.01", OpcjaNIPNAParagonie = true });
-                FiscalPrinterModel.Models.Add(new PosnetThermalModel { TypSterownika = 1, Symbol = "Temo", Nazwa = "Temo HS FV EJ", Typ = "POSNET TEMO HS FV EJ", Wersja = "2.01" });
-            }
+                new PosnetModel { TypSterownika = 2, Symbol = "HS", Nazwa = "Thermal HS", Typ = "THERMAL HS", Wersja = "1.01", OpcjaNIPNAParagonie = true },
+                new PosnetModel { TypSterownika = 7, Symbol = "Online", Nazwa = "Thermal HS", Typ = "THERMAL HS", Wersja = "1.01" },
+                new PosnetThermalModel { TypSterownika = 1, Symbol = "Temo", Nazwa = "Temo HS FV EJ", Typ = "POSNET TEMO HS FV EJ", Wersja = "2.01" },
+            };
+            lock (FiscalPrinterModel.Models)
+                foreach (var model in modele)
+                    if (!FiscalPrinterModel.Models.Any(m => m.TypSterownika == model.TypSterownika && m.Symbol == model.Symbol))
+                        FiscalPrinterModel.Models.Add(model);
             IFiscalPrinter drukarka = new PrintersFactory().getFiscalPrinter(FiscalPrinterDriver.Drivers.Single(d => d.Typ == typ));
             drukarka.PortName = port;
             drukarka.OpenPort();
@@ -66,12 +71,14 @@ namespace Tests.Printers17
             }
         }
 
-        [Fact]
-        public void Posnet_invoice_with_two_lines_reaches_the_device()
+        [Theory]
+        [InlineData(2, @"trfvinit\tnbFV/7/2024\tniNIP:5260001246\tnaTeatr Nowy sp. z o.o.\nul. Długa 1\n00-001 Warszawa\tpd14 dni\tptprzelew\tscAnna Nowak\tssJan Kowalski\tcc1\tpsT\t")]
+        [InlineData(7, @"trfvbuyer\tnaTeatr Nowy sp. z o.o.\tadul. Długa 1\r\n00-001 Warszawa\tniNIP:5260001246\tsc1\t")]
+        public void Posnet_invoice_with_two_lines_reaches_the_device(int typ, string nabywca)
         {
             using (var urzadzenie = new UrzadzenieFiskalne("posnet"))
             {
-                var drukarka = (PosnetFiscalPrinter)Drukarka(2, urzadzenie.Port);
+                var drukarka = (PosnetFiscalPrinter)Drukarka(typ, urzadzenie.Port);
                 var faktura = new Faktura
                 {
                     NumerFaktury = "FV/7/2024", NazwaNabywcy = "Teatr Nowy sp. z o.o.", AdresNabywcy = "ul. Długa 1\r\n00-001 Warszawa",
@@ -82,7 +89,7 @@ namespace Tests.Printers17
                 drukarka.ClosePort();
 
                 var ramki = urzadzenie.Ramki.Select(r => r.Substring(0, r.LastIndexOf('#'))).ToList();
-                Assert.Contains(@"trfvinit\tnbFV/7/2024\tniNIP:5260001246\tnaTeatr Nowy sp. z o.o.\nul. Długa 1\n00-001 Warszawa\tpd14 dni\tptprzelew\tscAnna Nowak\tssJan Kowalski\tcc1\tpsT\t", ramki);
+                Assert.Contains(nabywca, ramki);
                 Assert.Contains(@"trline\tnaBilet normalny\tvt1\tpr2500\til2\t", ramki);
                 Assert.Contains(@"trline\tnaProgram\tvt0\tpr750\til1\t", ramki);
                 Assert.Equal(@"trend\tto5750\tfeT\t", ramki.Last());
