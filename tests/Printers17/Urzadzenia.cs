@@ -113,6 +113,22 @@ namespace Tests.Printers17
         public decimal WartoscPrzedRabatem { get { return Wartosc; } }
     }
 
+    internal class Sterownik : ITicketPrinterDriver
+    {
+        public int Id { get; set; }
+        public string Nazwa { get; set; }
+        public int Typ { get; set; }
+    }
+
+    /// <summary>A ticket as the application gives it: its pattern for the driver.</summary>
+    internal class Bilet : IPrintableTicket
+    {
+        public string Wzorzec;
+        public int GetIdWzorcaWydruku(int wzorzecalternatywny) { return 1; }
+        public string GetPattern(ITicketPrinterDriver driver, int wzorzecalternatywny, Func<string, string> escapeFunc = null, Dictionary<string, string> additionaData = null) { return Wzorzec; }
+        public System.Drawing.Bitmap GetSystemImage(int number) { return null; }
+    }
+
     internal class Forma : IFormaPlatnosci
     {
         public string Nazwa { get; set; }

@@ -35,21 +35,6 @@ namespace Tests.Printers17
 
         private byte[] Wydruk { get { return File.ReadAllBytes(Path.Combine(katalog, "default.prn")); } }
 
-        private class Driver : ITicketPrinterDriver
-        {
-            public int Id { get; set; }
-            public string Nazwa { get; set; }
-            public int Typ { get; set; }
-        }
-
-        private class Bilet : IPrintableTicket
-        {
-            public string Wzorzec;
-            public int GetIdWzorcaWydruku(int wzorzecalternatywny) { return 1; }
-            public string GetPattern(ITicketPrinterDriver driver, int wzorzecalternatywny, Func<string, string> escapeFunc = null, Dictionary<string, string> additionaData = null) { return Wzorzec; }
-            public Bitmap GetSystemImage(int number) { return null; }
-        }
-
         private static bool Zawiera(byte[] dane, byte[] szukane)
         {
             for (int i = 0; i + szukane.Length <= dane.Length; ++i)
@@ -61,7 +46,7 @@ namespace Tests.Printers17
         [Fact]
         public void Epson_ticket_text_and_barcode_reach_the_spooler_as_raw_bytes()
         {
-            ITicketPrinter drukarka = new PrintersFactory().GetTicketPrinter(new Driver { Id = 1, Nazwa = "Epson", Typ = 12 });
+            ITicketPrinter drukarka = new PrintersFactory().GetTicketPrinter(new Sterownik { Id = 1, Nazwa = "Epson", Typ = 12 });
             drukarka.GlobalParams = new Dictionary<string, string> { { "KASA", "Kasa 1" } };
             drukarka.AddTicketToPrintBuffer(new Bilet { Wzorzec = "<ESC>@Hamlet - rzad 5, miejsce 12<LF>[KASA]<LF><GS>k<73><10>{C<KOD0012345678901234><LF><GS>V<1>" });
 
@@ -85,7 +70,7 @@ namespace Tests.Printers17
         [Fact]
         public void Line_document_on_the_epson_printer_reaches_the_spooler()
         {
-            ILinePrinter drukarka = (ILinePrinter)new PrintersFactory().GetTicketPrinter(new Driver { Id = 1, Nazwa = "Epson", Typ = 12 });
+            ILinePrinter drukarka = (ILinePrinter)new PrintersFactory().GetTicketPrinter(new Sterownik { Id = 1, Nazwa = "Epson", Typ = 12 });
 
             Assert.True(drukarka.PrintLPDocument(Dokument()));
 
@@ -120,33 +105,20 @@ namespace Tests.Printers17
     [Collection("Printers17")]
     public class BocaEthernetTests
     {
-        private class Driver : ITicketPrinterDriver
-        {
-            public int Id { get; set; }
-            public string Nazwa { get; set; }
-            public int Typ { get; set; }
-        }
-
-        private class Bilet : IPrintableTicket
-        {
-            public int GetIdWzorcaWydruku(int wzorzecalternatywny) { return 1; }
-            public string GetPattern(ITicketPrinterDriver driver, int wzorzecalternatywny, Func<string, string> escapeFunc = null, Dictionary<string, string> additionaData = null) { return "<RC10,10><F3>Hamlet<RC60,10><BC>0012345678901234<p>"; }
-            public Bitmap GetSystemImage(int number) { return null; }
-        }
-
         [Fact]
         public void Boca_network_tickets_reach_the_printer_and_are_acknowledged()
         {
             using (var urzadzenie = new UrzadzenieBoca())
             {
-                var drukarka = (AlraRel.IKSORIS.Printers.TicketPrinters.BOCA.BocaTicketPrinterETH)new PrintersFactory().GetTicketPrinter(new Driver { Id = 1, Nazwa = "Boca", Typ = 18 });
+                var drukarka = (AlraRel.IKSORIS.Printers.TicketPrinters.BOCA.BocaTicketPrinterETH)new PrintersFactory().GetTicketPrinter(new Sterownik { Id = 1, Nazwa = "Boca", Typ = 18 });
                 drukarka.IP = "127.0.0.1";
                 drukarka.Port = int.Parse(urzadzenie.Port);
                 var gotowe = new System.Threading.ManualResetEventSlim();
                 var statusy = new List<string>();
                 drukarka.PrintInfoEvent += (s, e) => { statusy.Add(e.PrintInfo.PrintStatus.ToString()); if (e.PrintInfo.PrintStatus == AlraRel.IKSORIS.Printers.TicketPrinters.BOCA.PrintStatus.Ready) gotowe.Set(); };
-                drukarka.AddTicketToPrintBuffer(new Bilet());
-                drukarka.AddTicketToPrintBuffer(new Bilet());
+                var bilet = new Bilet { Wzorzec = "<RC10,10><F3>Hamlet<RC60,10><BC>0012345678901234<p>" };
+                drukarka.AddTicketToPrintBuffer(bilet);
+                drukarka.AddTicketToPrintBuffer(bilet);
 
                 Assert.True(drukarka.PrintTickets(0));
 
