@@ -10,12 +10,18 @@ if ! psql -h "$PGHOST" -p "$PGPORT" -U "$PGUSER" -d postgres -tAc "SELECT 1 FROM
   psql -h "$PGHOST" -p "$PGPORT" -U "$PGUSER" -d iksoris -q -v ON_ERROR_STOP=1 -f db/schema.sql -f db/seed.sql
 fi
 exe=002_AlraReliKSORISRaporty/bin/Release/net48/AlraReliKSORISRaporty.exe
-[ -f "$exe" ] || dotnet build iKSORIS_Raporty.sln -c Release -nologo -v q
+[ -f "$exe" ] && [ -f stubs/UpdateServer/bin/Release/net48/UpdateServer.exe ] || dotnet build iKSORIS_Raporty.sln -c Release -nologo -v q
+# Stand-ins (stubs/): the remote-help program that the menu item Pomoc starts as pomoc.exe from the program's
+# folder, and the update server (aktualizacja.php on 127.0.0.1:18016, the seed's adresy_serwera) serving the
+# folder $UPDATES (default stubs/UpdateServer/aktualizacje) while the program runs.
+cp stubs/Pomoc/bin/Release/net48/pomoc.exe "$(dirname "$exe")/"
+mono stubs/UpdateServer/bin/Release/net48/UpdateServer.exe 18016 "${UPDATES:-stubs/UpdateServer/aktualizacje}" &
+srv=$!; trap 'kill $srv 2>/dev/null' EXIT
 # Mono's CommonApplicationData is /usr/share; Config looks for AppSettings.xml in AlraRel/iKSORIS-Raporty there.
 data=/usr/share/AlraRel/iKSORIS-Raporty
 mkdir -p "$data"
 [ -f "$data/AppSettings.xml" ] || cp 002_AlraReliKSORISRaporty/config/AppSettings.xml "$data/"
 export MONO_IOMAP=all
 cd "$(dirname "$exe")"
-if [ -n "${DISPLAY:-}" ]; then exec mono AlraReliKSORISRaporty.exe "$@"
-else exec xvfb-run -a -s "-screen 0 1280x1024x24" mono AlraReliKSORISRaporty.exe "$@"; fi
+if [ -n "${DISPLAY:-}" ]; then mono AlraReliKSORISRaporty.exe "$@"
+else xvfb-run -a -s "-screen 0 1280x1024x24" mono AlraReliKSORISRaporty.exe "$@"; fi

@@ -2204,3 +2204,54 @@ $$ LANGUAGE sql IMMUTABLE;
 CREATE OR REPLACE FUNCTION f_admin_kod_na_wojewodztwo(kod varchar) RETURNS varchar AS $$
     SELECT string_agg(DISTINCT kpo_wojewodztwo, ',') FROM t_kodypocztowe WHERE kpo_kod = kod;
 $$ LANGUAGE sql STABLE;
+
+-- ===== issue 16: internal messages (send, read) =====
+-- A message from the employee id_wykonawcy; with wysylka it is sent at once: every employee named in the
+-- employee arrays, or belonging to a department or group named in theirs, gets a recipient row.
+CREATE OR REPLACE FUNCTION f_wiadomosciwewnetrzne_dodaj(id_akcji integer, id_wykonawcy integer, id_kategorii integer,
+    temat varchar, tresc text, id_typu integer, pracownicy_do integer[], pracownicy_dw integer[], pracownicy_udw integer[],
+    dzialy_do integer[], dzialy_dw integer[], dzialy_udw integer[], grupy_do integer[], grupy_dw integer[], grupy_udw integer[],
+    id_poprzedniej integer, wysylka boolean, OUT status integer, OUT komunikat varchar, OUT id integer) AS $$
+DECLARE
+    pracownicy integer[] := coalesce(pracownicy_do, '{}') || coalesce(pracownicy_dw, '{}') || coalesce(pracownicy_udw, '{}');
+    dzialy integer[] := coalesce(dzialy_do, '{}') || coalesce(dzialy_dw, '{}') || coalesce(dzialy_udw, '{}');
+    grupy integer[] := coalesce(grupy_do, '{}') || coalesce(grupy_dw, '{}') || coalesce(grupy_udw, '{}');
+BEGIN
+    INSERT INTO t_wiadomosciwewnetrzne (www_idkategorii, www_idtypu, www_temat, www_tresc, www_idnadawcy, www_idpoprzedniej,
+            www_datawyslania, www_adresacipracownicydo, www_adresacipracownicydw, www_adresacipracownicyudw,
+            www_adresacidzialydo, www_adresacidzialydw, www_adresacidzialyudw, www_adresacigrupydo, www_adresacigrupydw, www_adresacigrupyudw)
+        VALUES (id_kategorii, coalesce(id_typu, 1), temat, tresc, id_wykonawcy, id_poprzedniej,
+            CASE WHEN wysylka THEN now() END, coalesce(pracownicy_do, '{}'), coalesce(pracownicy_dw, '{}'), coalesce(pracownicy_udw, '{}'),
+            coalesce(dzialy_do, '{}'), coalesce(dzialy_dw, '{}'), coalesce(dzialy_udw, '{}'),
+            coalesce(grupy_do, '{}'), coalesce(grupy_dw, '{}'), coalesce(grupy_udw, '{}'))
+        RETURNING www_id INTO id;
+    IF wysylka THEN
+        INSERT INTO t_wiadomosciwewnetrzneadresaci (wwa_idwiadomosci, wwa_idpracownika)
+            SELECT id, pra_id FROM t_pracownicy
+            WHERE pra_id = ANY (pracownicy) OR pra_iddzialu = ANY (dzialy) OR pra_idgrupy = ANY (grupy) OR pra_idgrup && grupy;
+        UPDATE t_wiadomosciwewnetrzne SET www_liczbaadresatow = (SELECT count(*) FROM t_wiadomosciwewnetrzneadresaci
+            WHERE wwa_idwiadomosci = id) WHERE www_id = id;
+    END IF;
+    INSERT INTO t_logi (log_idpracownika, log_idakcji, log_opis)
+        VALUES (id_wykonawcy, id_akcji, CASE WHEN wysylka THEN 'Wysłanie' ELSE 'Zapis' END || ' wiadomości ' || id::text);
+    status := 0;
+    komunikat := '';
+END;
+$$ LANGUAGE plpgsql;
+
+-- The employee id_wykonawcy has read the message: its recipient row gets the date (once) and the message its count.
+CREATE OR REPLACE FUNCTION f_wiadomosciwewnetrzne_odczytaj(id_akcji integer, id_wykonawcy integer, id_wiadomosci integer,
+    OUT status integer, OUT komunikat varchar) AS $$
+BEGIN
+    UPDATE t_wiadomosciwewnetrzneadresaci SET wwa_dataodczytania = now()
+        WHERE wwa_idwiadomosci = id_wiadomosci AND wwa_idpracownika = id_wykonawcy AND wwa_dataodczytania IS NULL;
+    IF NOT FOUND THEN
+        status := 0;
+        komunikat := '';
+        RETURN;
+    END IF;
+    UPDATE t_wiadomosciwewnetrzne SET www_liczbaadresatowodczytano = www_liczbaadresatowodczytano + 1 WHERE www_id = id_wiadomosci;
+    status := 0;
+    komunikat := '';
+END;
+$$ LANGUAGE plpgsql;

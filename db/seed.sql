@@ -253,3 +253,12 @@ INSERT INTO t_tlumaczenia (tlu_etykieta, tlu_tlumaczenia, tlu_moduly) VALUES
     ('pomoc', '{"pl": "Pomoc"}', '{10}'), ('pomoc_zdalna', '{"pl": "Pomoc zdalna"}', '{10}'),
     ('o_programie', '{"pl": "O programie"}', '{10}'), ('ustawienia', '{"pl": "Ustawienia"}', '{10}')
     ON CONFLICT (tlu_etykieta) DO NOTHING;
+
+-- ===== issue 16: message categories, update server address =====
+-- Categories of internal messages (the program files the messages it sends under 2).
+INSERT INTO t_wiadomosciwewnetrznekategorie (wwk_id, wwk_nazwa) VALUES (1, 'Komunikat'), (2, 'Wiadomość')
+    ON CONFLICT (wwk_id) DO NOTHING;
+SELECT setval(pg_get_serial_sequence('t_wiadomosciwewnetrznekategorie', 'wwk_id'), 2);
+-- Update servers asked at start (iKsorisUpdater): the stand-in that start.sh runs (stubs/UpdateServer).
+INSERT INTO t_ustawieniaparametry (usp_symbol, usp_wartosc) VALUES ('adresy_serwera', '["127.0.0.1:18016"]')
+    ON CONFLICT (usp_symbol) DO NOTHING;

@@ -16,11 +16,14 @@ namespace AlraRel.iKSORIS.CommonForms.WiadmosciWewnetrzne
     /// <summary>
     /// Wiadomości wewnętrzne, które dotarły do zalogowanego pracownika (t_wiadomosciwewnetrzneadresaci),
     /// nieodczytane pogrubione; wybranie wiadomości pokazuje jej treść i oznacza ją jako odczytaną.
+    /// "Nowa wiadomość" wysyła wiadomość innemu pracownikowi.
     /// </summary>
     public class WiadomosciWewnetrzneForm : Form
     {
         private readonly ListView listWiadomosci = new ListView();
         private readonly TextBox tbTresc = new TextBox();
+        private readonly Button btnNowa = new Button();
+        private readonly Button btnZamknij = new Button();
         private List<WiadomoscWewnetrzna> _Wiadomosci = new List<WiadomoscWewnetrzna>();
         private Dictionary<int, bool> _Odczytane = new Dictionary<int, bool>();
 
@@ -46,7 +49,21 @@ namespace AlraRel.iKSORIS.CommonForms.WiadmosciWewnetrzne
             tbTresc.ReadOnly = true;
             tbTresc.ScrollBars = ScrollBars.Vertical;
 
+            var panelPrzyciskow = new Panel { Dock = DockStyle.Bottom, Height = 40 };
+            btnNowa.Name = "btnNowa";
+            btnNowa.Text = "{nowa_wiadomosc}".Translate("Nowa wiadomość");
+            btnNowa.Location = new Point(8, 8);
+            btnNowa.Width = 140;
+            btnNowa.Click += BtnNowa_Click;
+            btnZamknij.Text = "{zamknij}".Translate("Zamknij");
+            btnZamknij.Location = new Point(690, 8);
+            btnZamknij.DialogResult = DialogResult.Cancel;
+            panelPrzyciskow.Controls.Add(btnNowa);
+            panelPrzyciskow.Controls.Add(btnZamknij);
+            CancelButton = btnZamknij;
+
             Controls.Add(tbTresc);
+            Controls.Add(panelPrzyciskow);
             Controls.Add(listWiadomosci);
 
             Load += (s, e) => Wczytaj();
@@ -94,6 +111,12 @@ namespace AlraRel.iKSORIS.CommonForms.WiadmosciWewnetrzne
                 exc.log();
                 exc.Show(this);
             }
+        }
+
+        private void BtnNowa_Click(object sender, EventArgs e)
+        {
+            using (var form = new WiadomoscWewnetrznaNowaForm())
+                form.ShowDialog(this);
         }
 
         private void ListWiadomosci_SelectedIndexChanged(object sender, EventArgs e)

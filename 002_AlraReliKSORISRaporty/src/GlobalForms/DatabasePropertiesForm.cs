@@ -1,3 +1,4 @@
+using AlraRel.iKSORIS.Common.Database;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -6,7 +7,8 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
 {
     /// <summary>
     /// Ustawienia połączenia z bazą danych, pokazywane po nieudanym połączeniu.
-    /// OK zapisuje je w pliku ustawień (Config.DB_*), skąd bierze je następna próba połączenia.
+    /// OK zapisuje je w pliku ustawień (Config.DB_*) i w połączeniu programu (iDB.instance), którego używa
+    /// następna próba połączenia.
     /// </summary>
     public class DatabasePropertiesForm : Form
     {
@@ -84,6 +86,15 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
             Config.DB_Login = tbLogin.Text.Trim();
             Config.DB_Password = tbHaslo.Text;
             Config.DB_SSL = cbSSL.Checked;
+            if (iDB.instance != null)
+            {
+                iDB.instance.Serwer = Config.DB_Server;
+                iDB.instance.Port = Config.DB_Port;
+                iDB.instance.Database = Config.DB_Database;
+                iDB.instance.User = Config.DB_Login;
+                iDB.instance.Pass = tbHaslo.Text;
+                iDB.instance.Ssl = Config.DB_SSL;
+            }
             DialogResult = DialogResult.OK;
         }
     }
