@@ -1,8 +1,5 @@
-using AlraRel.iKSORIS;
 using AlraRel.iKSORIS.Common;
-using AlraRel.iKSORIS.Common.Exceptions;
 using AlraRel.iKSORIS.Common.WiadomosciWewnetrzne;
-using AlraRel.iKSORIS.CommonForms.Pracownicy;
 using AlraRel.iKSORIS.CommonForms.WiadmosciWewnetrzne;
 using System.Linq;
 using System.Windows.Forms;
@@ -11,35 +8,12 @@ using Xunit;
 namespace Tests.Menu16
 {
     /// <summary>
-    /// The main window's menu items Program → Zmiana hasła and Program → Komunikaty, run through their forms.
+    /// The main window's menu item Program → Komunikaty, run through its forms (the password change round trip is
+    /// tested by Part002Raporty/FormularzeTests and Part005Core/LoginTests).
     /// </summary>
     [Collection("WinForms")]
-    public class MenuTests
+    public class KomunikatyTests
     {
-        [Fact]
-        public void ZmianaHasla_NoweHasloDzialaPrzyNastepnymLogowaniuStareNie()
-        {
-            using (var db = new TestDatabase())
-            {
-                db.Connect();
-                Pracownik.LoginUser("admin", "admin", null);
-                using (var form = new ZmianaHaslaForm())
-                {
-                    form.Show();
-                    form.Controls.Find("tbStareHaslo", true)[0].Text = "admin";
-                    form.Controls.Find("tbNoweHaslo", true)[0].Text = "Nowe1";
-                    form.Controls.Find("tbPowtorzHaslo", true)[0].Text = "Nowe1";
-                    ((Button)form.Controls.Find("btnZmien", true)[0]).PerformClick();
-                    Assert.Equal(DialogResult.OK, form.DialogResult);
-                }
-                Pracownik.Zalogowany.Logout();
-
-                var e = Assert.Throws<iKsorisException>(() => Pracownik.LoginUser("admin", "admin", null));
-                Assert.Equal("Błędny login lub hasło", e.UserMessage);
-                Assert.True(Pracownik.LoginUser("admin", "Nowe1", null).IsZalogowany);
-            }
-        }
-
         [Fact]
         public void Komunikaty_WiadomoscWyslanaInnemuPracownikowiJestPrzezNiegoOdczytana()
         {
