@@ -262,3 +262,9 @@ SELECT setval(pg_get_serial_sequence('t_wiadomosciwewnetrznekategorie', 'wwk_id'
 -- Update servers asked at start (iKsorisUpdater): the stand-in that start.sh runs (stubs/UpdateServer).
 INSERT INTO t_ustawieniaparametry (usp_symbol, usp_wartosc) VALUES ('adresy_serwera', '["127.0.0.1:18016"]')
     ON CONFLICT (usp_symbol) DO NOTHING;
+-- English texts of the main window's menu (language "en" chosen in Ustawienia takes effect at the next start).
+UPDATE t_tlumaczenia SET tlu_tlumaczenia = tlu_tlumaczenia || jsonb_build_object('en', e.tekst)
+    FROM (VALUES ('program', 'Program'), ('zmiana_hasla', 'Change password'), ('komunikaty', 'Messages'),
+        ('wyloguj', 'Log out'), ('wyjdz', 'Exit'), ('dokumenty', 'Documents'), ('pomoc', 'Help'),
+        ('pomoc_zdalna', 'Remote help'), ('o_programie', 'About'), ('ustawienia', 'Settings')) AS e(etykieta, tekst)
+    WHERE tlu_etykieta = e.etykieta;
