@@ -254,14 +254,28 @@ INSERT INTO t_tlumaczenia (tlu_etykieta, tlu_tlumaczenia, tlu_moduly) VALUES
     ('o_programie', '{"pl": "O programie"}', '{10}'), ('ustawienia', '{"pl": "Ustawienia"}', '{10}')
     ON CONFLICT (tlu_etykieta) DO NOTHING;
 
+-- ===== issue 18: outside services joined to the stand-ins of stubs/WebServices =====
+-- The iKSORIS web service (JSON, REST API; also asked by the updater) at the stand-in's default
+-- address; the LDAP and Microsoft sign-in methods pointing at the stand-ins (an employee uses one
+-- when pra_idautoryzacji names it; the seed's admin stays on the local sign-in).
+INSERT INTO t_ustawieniaparametry (usp_symbol, usp_wartosc) VALUES ('adresy_serwera', '["http://127.0.0.1:8018"]')
+    ON CONFLICT (usp_symbol) DO NOTHING;
+INSERT INTO t_pracownicyautoryzacje (pau_nazwa, pau_idtypu, pau_ustawienia) VALUES
+    ('LDAP', 2, '{"serwer": "127.0.0.1:3890", "domena": "FIRMA", "dn": "dc=firma,dc=local", "grupa": "CN=iksoris,CN=Users,DC=firma,DC=local"}'),
+    ('Microsoft', 3, '{"client_id": "iksoris-raporty", "tenant": "firma.local", "desktop_prompt": "login"}');
+UPDATE t_pracownicyautoryzacjetypy SET pat_ustawienia = '{"scope": "user.read", "desktop_redirect_url": "http://127.0.0.1:8018/oauth2/nativeclient"}'
+    WHERE pat_id = 3;
+
 -- ===== issue 16: message categories, update server address =====
 -- Categories of internal messages (the program files the messages it sends under 2).
 INSERT INTO t_wiadomosciwewnetrznekategorie (wwk_id, wwk_nazwa) VALUES (1, 'Komunikat'), (2, 'Wiadomość')
     ON CONFLICT (wwk_id) DO NOTHING;
 SELECT setval(pg_get_serial_sequence('t_wiadomosciwewnetrznekategorie', 'wwk_id'), 2);
--- Update servers asked at start (iKsorisUpdater): the stand-in that start.sh runs (stubs/UpdateServer).
+-- Server addresses asked at start by the updater (iKsorisUpdater; the first that answers): the update-server
+-- stand-in that start.sh runs (stubs/UpdateServer), added to the list.
 INSERT INTO t_ustawieniaparametry (usp_symbol, usp_wartosc) VALUES ('adresy_serwera', '["127.0.0.1:18016"]')
-    ON CONFLICT (usp_symbol) DO NOTHING;
+    ON CONFLICT (usp_symbol) DO UPDATE
+    SET usp_wartosc = (t_ustawieniaparametry.usp_wartosc::jsonb || EXCLUDED.usp_wartosc::jsonb)::text;
 -- English texts of the main window's menu (language "en" chosen in Ustawienia takes effect at the next start).
 UPDATE t_tlumaczenia SET tlu_tlumaczenia = tlu_tlumaczenia || jsonb_build_object('en', e.tekst)
     FROM (VALUES ('program', 'Program'), ('zmiana_hasla', 'Change password'), ('komunikaty', 'Messages'),
