@@ -265,3 +265,20 @@ INSERT INTO t_pracownicyautoryzacje (pau_nazwa, pau_idtypu, pau_ustawienia) VALU
     ('Microsoft', 3, '{"client_id": "iksoris-raporty", "tenant": "firma.local", "desktop_prompt": "login"}');
 UPDATE t_pracownicyautoryzacjetypy SET pat_ustawienia = '{"scope": "user.read", "desktop_redirect_url": "http://127.0.0.1:8018/oauth2/nativeclient"}'
     WHERE pat_id = 3;
+
+-- ===== issue 16: message categories, update server address =====
+-- Categories of internal messages (the program files the messages it sends under 2).
+INSERT INTO t_wiadomosciwewnetrznekategorie (wwk_id, wwk_nazwa) VALUES (1, 'Komunikat'), (2, 'Wiadomość')
+    ON CONFLICT (wwk_id) DO NOTHING;
+SELECT setval(pg_get_serial_sequence('t_wiadomosciwewnetrznekategorie', 'wwk_id'), 2);
+-- Server addresses asked at start by the updater (iKsorisUpdater; the first that answers): the update-server
+-- stand-in that start.sh runs (stubs/UpdateServer), added to the list.
+INSERT INTO t_ustawieniaparametry (usp_symbol, usp_wartosc) VALUES ('adresy_serwera', '["127.0.0.1:18016"]')
+    ON CONFLICT (usp_symbol) DO UPDATE
+    SET usp_wartosc = (t_ustawieniaparametry.usp_wartosc::jsonb || EXCLUDED.usp_wartosc::jsonb)::text;
+-- English texts of the main window's menu (language "en" chosen in Ustawienia takes effect at the next start).
+UPDATE t_tlumaczenia SET tlu_tlumaczenia = tlu_tlumaczenia || jsonb_build_object('en', e.tekst)
+    FROM (VALUES ('program', 'Program'), ('zmiana_hasla', 'Change password'), ('komunikaty', 'Messages'),
+        ('wyloguj', 'Log out'), ('wyjdz', 'Exit'), ('dokumenty', 'Documents'), ('pomoc', 'Help'),
+        ('pomoc_zdalna', 'Remote help'), ('o_programie', 'About'), ('ustawienia', 'Settings')) AS e(etykieta, tekst)
+    WHERE tlu_etykieta = e.etykieta;
