@@ -6,7 +6,8 @@
 // "#X<number>;"). Commands that return data (#v, #c, $i) are answered with an ESC P ... ESC \ frame
 // of the shape the driver parses. Checked like a device: the checksum (error 2), the receipt
 // state, the VAT letter (error 18 for an inactive rate) and, on closing, that the total equals
-// the sum of the lines (this stand-in's error 40; 41 for a receipt with no lines).
+// the sum of the lines (this stand-in's error 40; 41 for a receipt with no lines). The status
+// requests (ENQ, DLE, the last-error request) are answered but not recorded.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
