@@ -286,7 +286,7 @@ UPDATE t_tlumaczenia SET tlu_tlumaczenia = tlu_tlumaczenia || jsonb_build_object
 -- ===== issue 15: documents browse, details and print =====
 -- Three receipts (two of today, one of three days ago) and an invoice of today to a school, with their lines,
 -- payments and printout templates, so the documents window (Dokumenty) has something to show and print.
--- Ids from 1501 on, clear of the rows tests insert with their own ids.
+-- Every row has its id, from 1501 on, clear of the rows tests insert (with their own ids or the sequences').
 INSERT INTO t_stawkivat (sta_id, sta_nazwa, sta_wartosc) VALUES (1501, '23%', 23), (1502, '8%', 8) ON CONFLICT DO NOTHING;
 INSERT INTO t_dokumentypodtypy (dpt_id, dpt_idtypudokumentu, dpt_nazwa, dpt_skrot, dpt_nazwanadokumencie) VALUES
     (1501, 1, 'Paragon', 'PA', 'Paragon'), (1502, 2, 'Faktura VAT', 'FV', 'Faktura VAT') ON CONFLICT DO NOTHING;
@@ -300,10 +300,10 @@ INSERT INTO t_wzorcedokumentow (wzd_id, wzd_nazwa, wzd_idtypowdokumentow, wzd_wz
     (1502, 'Faktura VAT', '{2}', '<wzorzec><sekcja name="naglowek"><pozycja name="nazwanumer"><widoczna>1</widoczna></pozycja><pozycja name="oryginalkopia"><widoczna>1</widoczna></pozycja><pozycja name="datawystawienia"><widoczna>1</widoczna></pozycja><pozycja name="datasprzedazy"><widoczna>1</widoczna></pozycja><pozycja name="miejscewystawienia"><widoczna>1</widoczna></pozycja></sekcja><sekcja name="pozycjevat"/><sekcja name="dozaplaty"><pozycja name="etykieta"><widoczna>1</widoczna></pozycja><pozycja name="dozaplaty"><widoczna>1</widoczna></pozycja><pozycja name="slownie"><widoczna>1</widoczna></pozycja></sekcja><sekcja name="platnosc"/><sekcja name="podpisy"><pozycja name="wystawca"><widoczna>1</widoczna></pozycja><pozycja name="odbiorca"><widoczna>1</widoczna></pozycja></sekcja></wzorzec>');
 
 INSERT INTO t_dokumenty (dok_id, dok_idtypudokumentu, dok_idpodtypu, dok_numer, dok_miesiac, dok_rok, dok_numerpelny, dok_idformyplatnosci,
-        dok_idpracownika, dok_iddanychsprzedawcy, dok_iddanychkontrahenta, dok_datawystawienia, dok_datasprzedazy,
+        dok_idpracownika, dok_iddanychsprzedawcy, dok_iddanychkontrahenta, dok_datawystawienia, dok_datasprzedazy, dok_datautworzenia,
         dok_wartoscbrutto, dok_wartoscnetto, dok_wartoscvat, dok_dozaplaty, dok_bilans, dok_splacone, dok_idwzorcadokumentow)
     SELECT d.id, d.typ, 1500 + d.typ, d.nr, extract(month FROM d.dzien)::int, extract(year FROM d.dzien)::int,
-           d.skrot || '/' || d.nr || '/' || to_char(d.dzien, 'MM/YYYY'), d.forma, 1, 1, d.kontrahent, d.dzien, d.dzien,
+           d.skrot || '/' || d.nr || '/' || to_char(d.dzien, 'MM/YYYY'), d.forma, 1, 1, d.kontrahent, d.dzien, d.dzien, d.dzien + time '10:00' + d.nr * interval '5 minutes',
            d.brutto, d.netto, d.brutto - d.netto, d.brutto, d.brutto, true, d.wzorzec
     FROM (VALUES (1501, 1, 'PA', 1, current_date - 3, 1, NULL::integer, 18.00, 14.63, 1501),
                  (1502, 1, 'PA', 2, current_date, 1, NULL, 60.00, 54.43, 1501),
@@ -311,16 +311,16 @@ INSERT INTO t_dokumenty (dok_id, dok_idtypudokumentu, dok_idpodtypu, dok_numer, 
                  (1504, 2, 'FV', 1, current_date, 3, 1501, 600.00, 555.56, 1502))
         d (id, typ, skrot, nr, dzien, forma, kontrahent, brutto, netto, wzorzec);
 
-INSERT INTO t_dokumentypozycje (dop_iddokumentu, dop_numerpozycji, dop_typ, dop_nazwa, dop_ilosc, dop_cenabrutto, dop_idstawkivat,
+INSERT INTO t_dokumentypozycje (dop_id, dop_iddokumentu, dop_numerpozycji, dop_typ, dop_nazwa, dop_ilosc, dop_cenabrutto, dop_idstawkivat,
         dop_wartoscbrutto, dop_wartoscnetto, dop_wartoscvat) VALUES
-    (1501, 1, 2, 'Kawa', 2, 9.00, 1501, 18.00, 14.63, 3.37),
-    (1502, 1, 2, 'Program teatralny', 2, 25.00, 1502, 50.00, 46.30, 3.70),
-    (1502, 2, 2, 'Plakat', 1, 10.00, 1501, 10.00, 8.13, 1.87),
-    (1503, 1, 2, 'Program teatralny', 2, 27.00, 1502, 54.00, 50.00, 4.00),
-    (1504, 1, 2, 'Warsztaty teatralne dla grupy', 30, 20.00, 1502, 600.00, 555.56, 44.44);
+    (1501, 1501, 1, 2, 'Kawa', 2, 9.00, 1501, 18.00, 14.63, 3.37),
+    (1502, 1502, 1, 2, 'Program teatralny', 2, 25.00, 1502, 50.00, 46.30, 3.70),
+    (1503, 1502, 2, 2, 'Plakat', 1, 10.00, 1501, 10.00, 8.13, 1.87),
+    (1504, 1503, 1, 2, 'Program teatralny', 2, 27.00, 1502, 54.00, 50.00, 4.00),
+    (1505, 1504, 1, 2, 'Warsztaty teatralne dla grupy', 30, 20.00, 1502, 600.00, 555.56, 44.44);
 
 INSERT INTO t_splaty (spl_id, spl_data, spl_datautworzenia, spl_idformyplatnosci, spl_idpracownika, spl_kwota)
     SELECT dok_id, dok_datawystawienia, dok_datawystawienia, dok_idformyplatnosci, 1, dok_wartoscbrutto
     FROM t_dokumenty WHERE dok_id BETWEEN 1501 AND 1504;
-INSERT INTO t_dokumentysplaty (dos_iddokumentu, dos_idsplaty, dos_kwota)
-    SELECT dok_id, dok_id, dok_wartoscbrutto FROM t_dokumenty WHERE dok_id BETWEEN 1501 AND 1504;
+INSERT INTO t_dokumentysplaty (dos_id, dos_iddokumentu, dos_idsplaty, dos_kwota)
+    SELECT dok_id, dok_id, dok_id, dok_wartoscbrutto FROM t_dokumenty WHERE dok_id BETWEEN 1501 AND 1504;
