@@ -2,6 +2,8 @@
 -- sold at two prices on two days and one returned, a pass used on both dates, a subscription, bookings,
 -- checked tickets and staff passes, vouchers and a voucher package sold, one voucher redeemed for a ticket,
 -- goods, royalties. VAT 8%. Ticket status: 0 booked, 1 sold, 2 checked, 3 returned.
+-- The reports read every document, so the seed's sample documents go first.
+DELETE FROM t_dokumentysplaty; DELETE FROM t_splaty; DELETE FROM t_dokumentypozycje; DELETE FROM t_dokumenty;
 INSERT INTO t_dokumentytypy (dot_id, dot_nazwa) VALUES (1, 'Paragon'), (18, 'Realizacja voucherów'), (20, 'Korekta paragonu')
     ON CONFLICT DO NOTHING;
 INSERT INTO t_dokumentyformyplatnosci (dof_id, dof_nazwa) VALUES (1, 'Gotówka') ON CONFLICT DO NOTHING;
