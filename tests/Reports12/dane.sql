@@ -1,5 +1,8 @@
 -- Rows for the listings and goods report tests: goods received on two days and sold on two days,
 -- tickets booked, sold and returned, an invoice and its correction, an order paid online, payments.
+-- The listings read every document and contractor, so the seed's sample documents and their customer go first.
+DELETE FROM t_dokumentysplaty; DELETE FROM t_splaty; DELETE FROM t_dokumentypozycje; DELETE FROM t_dokumenty;
+DELETE FROM t_kontrahencidane; DELETE FROM t_kontrahenci;
 INSERT INTO t_stawkivat (sta_id, sta_nazwa, sta_wartosc) VALUES (1, '23%', 23), (2, '8%', 8);
 INSERT INTO t_magazyny (mag_id, mag_nazwa) VALUES (1, 'Bufet');
 INSERT INTO t_towary (tow_id, tow_nazwa, tow_idstawkivat, tow_cenabrutto, tow_cenanettozakupu) VALUES
