@@ -13,7 +13,7 @@ namespace Tests.Documents15
     /// A printer "Plik" of a CUPS server of the test's own (cupsd from the cups-daemon package, on a socket in a
     /// temporary folder, pointed at by CUPS_SERVER): a raw queue writing to /dev/null that keeps every job's data,
     /// the PostScript Mono's PrintDocument sends. Wydruki() gives the text drawn in each job, in job order.
-    /// One server a test run (Mono keeps the printers it has seen), stopped when the process ends.
+    /// One server a test run (Mono keeps the printers it has seen), gone with the test process.
     /// </summary>
     internal sealed class DrukarkaPlikowa
     {
@@ -21,7 +21,6 @@ namespace Tests.Documents15
         public static DrukarkaPlikowa Serwer => _Serwer ?? (_Serwer = new DrukarkaPlikowa());
         public const string Nazwa = "Plik";
         private readonly string katalog = Path.Combine(Path.GetTempPath(), "cups_" + Guid.NewGuid().ToString("N").Substring(0, 8));
-        private readonly Process cupsd;
 
         private DrukarkaPlikowa()
         {
@@ -42,15 +41,16 @@ namespace Tests.Documents15
             foreach (string d in new[] { "spool", "cache", "state", "tmp" })
                 Process.Start("chown", "lp:lp " + Path.Combine(katalog, d)).WaitForExit();
 
-            cupsd = Process.Start(new ProcessStartInfo("/usr/sbin/cupsd",
-                "-f -c " + Path.Combine(katalog, "cupsd.conf") + " -s " + Path.Combine(katalog, "cups-files.conf"))
+            // A shell starts cupsd and, once this test process has gone (however it ends), stops it and removes the folder.
+            string skrypt = "/usr/sbin/cupsd -f -c " + katalog + "/cupsd.conf -s " + katalog + "/cups-files.conf & c=$!; "
+                + "while kill -0 " + Process.GetCurrentProcess().Id + " 2>/dev/null; do sleep 1; done; kill $c; wait $c; rm -rf " + katalog;
+            Process.Start(new ProcessStartInfo("/bin/sh", "-c \"" + skrypt + "\"")
                 { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             for (int i = 0; i < 100 && !File.Exists(gniazdo); i++)
                 Thread.Sleep(100);
             if (!File.Exists(gniazdo))
                 throw new InvalidOperationException("cupsd did not start: " + Log());
             Environment.SetEnvironmentVariable("CUPS_SERVER", gniazdo);
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => Zatrzymaj();
         }
 
         private string Log()
@@ -89,20 +89,6 @@ namespace Tests.Documents15
                 linie.Add(linia.ToString());
             }
             return linie;
-        }
-
-        private void Zatrzymaj()
-        {
-            try
-            {
-                if (!cupsd.HasExited)
-                {
-                    cupsd.Kill();
-                    cupsd.WaitForExit(5000);
-                }
-            }
-            catch (InvalidOperationException) { }
-            try { Directory.Delete(katalog, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
     }
 }
