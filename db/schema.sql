@@ -2204,3 +2204,22 @@ $$ LANGUAGE sql IMMUTABLE;
 CREATE OR REPLACE FUNCTION f_admin_kod_na_wojewodztwo(kod varchar) RETURNS varchar AS $$
     SELECT string_agg(DISTINCT kpo_wojewodztwo, ',') FROM t_kodypocztowe WHERE kpo_kod = kod;
 $$ LANGUAGE sql STABLE;
+
+-- ===== issue 14: report functions (preview, export, print, templates, last filters, chart, pivot) =====
+-- Consents (005 Zgoda, read when a report's filters are built: the contractor-consents filter) and
+-- their settings per module; a consent without a row for this module is not shown in it.
+CREATE TABLE IF NOT EXISTS t_zgody (
+    zgo_id serial PRIMARY KEY,
+    zgo_nazwa varchar(200) NOT NULL,
+    zgo_tresc text,
+    zgo_aktywna boolean NOT NULL DEFAULT true,
+    zgo_kolejnosc integer NOT NULL DEFAULT 0,
+    zgo_rodzajekontrahentow integer[]
+);
+CREATE TABLE IF NOT EXISTS t_zgodymoduly (
+    zgm_id serial PRIMARY KEY,
+    zgm_idzgody integer NOT NULL REFERENCES t_zgody(zgo_id),
+    zgm_idmodulu integer NOT NULL,
+    zgm_wartoscdomyslna boolean NOT NULL DEFAULT false,
+    zgm_wymagane boolean NOT NULL DEFAULT false
+);

@@ -253,3 +253,10 @@ INSERT INTO t_tlumaczenia (tlu_etykieta, tlu_tlumaczenia, tlu_moduly) VALUES
     ('pomoc', '{"pl": "Pomoc"}', '{10}'), ('pomoc_zdalna', '{"pl": "Pomoc zdalna"}', '{10}'),
     ('o_programie', '{"pl": "O programie"}', '{10}'), ('ustawienia', '{"pl": "Ustawienia"}', '{10}')
     ON CONFLICT (tlu_etykieta) DO NOTHING;
+
+-- ===== issue 14: report functions =====
+-- Ticket sales as a pivot printout: the grouping fields go to its rows and columns, the chosen values are summed.
+INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_kolejnosc)
+    SELECT rag_id, 'Sprzedaż biletów - tabela przestawna', 'Sprzedaż, zwroty i różnica biletów w wierszach i kolumnach wybranych pól',
+        'Wlasne.Sprzedaz.SprzedazBiletyWlasny', 'Raport_WlasnyPivotXR', 13
+    FROM t_raportygrupy WHERE rag_nazwa = 'Sprzedaż' ORDER BY rag_id LIMIT 1;

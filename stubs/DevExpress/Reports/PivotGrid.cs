@@ -245,7 +245,9 @@ namespace DevExpress.XtraReports.UI
             {
                 PivotGridCustomFieldSortEventArgs e = new PivotGridCustomFieldSortEventArgs(rows, ValueOf)
                 {
-
+                    Field = field,
+                    ListSourceRowIndex1 = row1,
+                    ListSourceRowIndex2 = row2
                 };
                 CustomFieldSort(this, e);
                 if (e.Handled) return e.Result;

@@ -59,9 +59,12 @@ namespace AlraRel.iKSORIS.Raporty.Filters
         {
         }
 
+        /// <summary>
+        /// Filtr bez własnego warunku (ustawienia wydruku, pola grupowania pivot) jest zawsze ustawiony
+        /// </summary>
         public virtual bool IsSet()
         {
-            return false;
+            return true;
         }
 
         /// <summary>

@@ -150,7 +150,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki
             // from repeating the detail band once per record, which would print the grid again for
             // every row.
             grid.DataSource = DataSource;
-            grid.DataMember = "Wlasny";
+            grid.DataMember = "master";
             DataSource = null;
             _DetailBand.Controls.Add(grid);
 
