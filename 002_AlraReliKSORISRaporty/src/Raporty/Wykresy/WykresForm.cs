@@ -47,7 +47,9 @@ namespace AlraRel.iKSORIS.Raporty.Wykresy
             listSerie.Dock = DockStyle.Left;
             listSerie.Width = 240;
             listSerie.CheckOnClick = true;
-            listSerie.ItemCheck += (s, e) => BeginInvoke(new Action(panelWykres.Invalidate));
+            // zaznaczenie zmienia się przed odświeżeniem listy, więc wykres jest rysowany po nim;
+            // przed pokazaniem okna (serie dodawane w Wykres) nie ma czego odświeżać
+            listSerie.ItemCheck += (s, e) => { if (IsHandleCreated) BeginInvoke(new Action(panelWykres.Invalidate)); };
 
             panelWykres.Dock = DockStyle.Fill;
             panelWykres.BackColor = Color.White;
