@@ -217,7 +217,26 @@ namespace AlraRel.iKSORIS.Raporty.Raporty
         public XtraReport Generate(Dictionary<string, object> opcje)
         {
             FilterManager.CheckRequired();
-            FilterData filtr = FilterManager.GetFilterData();
+            FilterData filtr;
+            // Pod Mono okno z filtrami jest wyłączone (Enabled) na czas okna modalnego, np. podglądu, który przy zmianie
+            // orientacji generuje raport ponownie; filtry czytane są wtedy tak, jak w oknie włączonym.
+            var okno = FilterManager.FilterPanelControl?.FindForm();
+            if (okno != null && !okno.Enabled)
+            {
+                okno.Enabled = true;
+                try
+                {
+                    filtr = FilterManager.GetFilterData();
+                }
+                finally
+                {
+                    okno.Enabled = false;
+                }
+            }
+            else
+            {
+                filtr = FilterManager.GetFilterData();
+            }
             return Generate(filtr, opcje);
         }
 
