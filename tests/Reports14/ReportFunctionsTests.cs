@@ -50,12 +50,8 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
         public ReportFunctionsTests()
         {
             baza.Execute(DANE);
-            baza.Connect();
-            Pracownik.LoginUser("admin", "admin", null);
-            // the program builds the filter catalogue once per run
-            if (FilterManager.StandardFiltersInformation == null)
-                FilterManager.Initialize();
-            Raport.ClearRaporty();
+            // connected and logged in, the filter catalogue made once a run, the report list read anew
+            Reports13.OwnReportsTests.Polacz(baza);
             FilterManager.FilterPanelControl = Panel;
         }
 
