@@ -285,7 +285,8 @@ UPDATE t_tlumaczenia SET tlu_tlumaczenia = tlu_tlumaczenia || jsonb_build_object
 
 -- ===== issue 14: report functions =====
 -- Ticket sales as a pivot printout: the grouping fields go to its rows and columns, the chosen values are summed.
+-- The class by its full name: the ticket sales report (Raport_WlasnyXR) keeps the short one.
 INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_kolejnosc)
     SELECT rag_id, 'Sprzedaż biletów - tabela przestawna', 'Sprzedaż, zwroty i różnica biletów w wierszach i kolumnach wybranych pól',
-        'Wlasne.Sprzedaz.SprzedazBiletyWlasny', 'Raport_WlasnyPivotXR', 13
+        'AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Sprzedaz.SprzedazBiletyWlasny', 'Raport_WlasnyPivotXR', 13
     FROM t_raportygrupy WHERE rag_nazwa = 'Sprzedaż' ORDER BY rag_id LIMIT 1;

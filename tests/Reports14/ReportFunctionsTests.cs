@@ -64,9 +64,9 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
         }
 
         /// <summary>The report chosen from the list: its filters on the panel, its last filters switched on (MainForm.WczytajRaport).</summary>
-        private static Raport Wybierz(string klasa, string nazwa = null)
+        private static Raport Wybierz(string klasa)
         {
-            var raport = Raport.GetById(Raport.GetRaporty().Single(r => r.NazwaKlasy == klasa && (nazwa == null || r.Nazwa == nazwa)).Id);
+            var raport = Raport.GetById(Raport.GetRaporty().Single(r => r.NazwaKlasy == klasa).Id);
             raport.Reset();
             FilterManager.UpdateFilters(raport.getDostepneFiltry(), raport.OstatnieFiltry.WlaczoneFiltry);
             return raport;
@@ -85,7 +85,7 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
         [Fact]
         public void Szablon_ZapisanyZFiltrowWracaPoZmianieFiltrow()
         {
-            var raport = Wybierz(SPRZEDAZ, "Sprzedaż biletów");
+            var raport = Wybierz(SPRZEDAZ);
             FilterManager.ShowFilter("wydarzenia");
             FilterManager.UpdateValuesJSON(Ustawienia(1, "dokument_pracownik", "sprzedaz_brutto", "sprzedaz_ilosc"));
 
@@ -122,7 +122,7 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
         [Fact]
         public void OstatnieFiltry_PokazanyFiltrWracaPoPonownymUruchomieniu()
         {
-            var raport = Wybierz(SPRZEDAZ, "Sprzedaż biletów");
+            var raport = Wybierz(SPRZEDAZ);
             Assert.DoesNotContain("wydarzenia", FilterManager.CurrentFiltersNames);
             FilterManager.ShowFilter("wydarzenia");
 
@@ -134,14 +134,14 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
 
             // the program started again, the report chosen again
             Raport.ClearRaporty();
-            Wybierz(SPRZEDAZ, "Sprzedaż biletów");
+            Wybierz(SPRZEDAZ);
             Assert.Contains("wydarzenia", FilterManager.CurrentFiltersNames);
         }
 
         [Fact]
         public void Pivot_SumujeWartosciWgPolWierszyIKolumn()
         {
-            var raport = Wybierz(SPRZEDAZ, "Sprzedaż biletów - tabela przestawna");
+            var raport = Wybierz("AlraRel.iKSORIS.Raporty.Raporty.Klasy." + SPRZEDAZ);
             Assert.Contains("wydruk_pivot", raport.getDostepneFiltry().Keys);
             FilterManager.UpdateValuesJSON(new JObject
             {
