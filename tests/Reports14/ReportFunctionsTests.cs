@@ -119,6 +119,26 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
             Assert.False(wczytany.HasChanged(FilterManager.CurrentFiltersNames, filtr.JSONSettings));
         }
 
+        [Theory]
+        [InlineData("", false)]
+        [InlineData("   ", false)]
+        [InlineData(" Styczeń ", true)]
+        public void SzablonForm_BezNazwyOdmawiaZapisu(string nazwa, bool zapisany)
+        {
+            var raport = Wybierz(SPRZEDAZ);
+            var szablon = new SzablonRaportu { IdRaportu = raport.Id, UstawieniaFiltrowJSON = FilterManager.GetFilterData().JSONSettings };
+            using (var form = new AlraRel.iKSORIS.Raporty.GlobalForms.SzablonRaportuForm(szablon))
+            {
+                form.Show();
+                form.Controls.Find("tbNazwa", true)[0].Text = nazwa;
+                ((System.Windows.Forms.Button)form.Controls.Find("btnZapisz", true)[0]).PerformClick();
+
+                Assert.Equal(zapisany ? "" : "Podaj nazwę", form.Controls.Find("labelKomunikat", true)[0].Text);
+                Assert.Equal(zapisany ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.None, form.DialogResult);
+            }
+            Assert.Equal(zapisany ? "Styczeń" : null, baza.Scalar("SELECT max(ras_nazwa) FROM t_raportyszablony") as string);
+        }
+
         [Fact]
         public void OstatnieFiltry_PokazanyFiltrWracaPoPonownymUruchomieniu()
         {

@@ -47,8 +47,8 @@ namespace AlraRel.iKSORIS.Raporty.Wykresy
             listSerie.Dock = DockStyle.Left;
             listSerie.Width = 240;
             listSerie.CheckOnClick = true;
-            // zaznaczenie zmienia się przed odświeżeniem listy, więc wykres jest rysowany po nim;
-            // przed pokazaniem okna (serie dodawane w Wykres) nie ma czego odświeżać
+            // ItemCheck przychodzi przed zmianą zaznaczenia, więc wykres jest odświeżany po niej; serie zaznaczane
+            // w Wykres, zanim okno powstanie, nie mają czego odświeżać
             listSerie.ItemCheck += (s, e) => { if (IsHandleCreated) BeginInvoke(new Action(panelWykres.Invalidate)); };
 
             panelWykres.Dock = DockStyle.Fill;
