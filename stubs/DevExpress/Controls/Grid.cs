@@ -358,7 +358,11 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             if (row == null || string.IsNullOrEmpty(fieldName)) return null;
             var p = TypeDescriptor.GetProperties(row)[fieldName];
-            return p?.GetValue(row);
+            if (p != null) return p.GetValue(row);
+            // a path such as "Raport.Nazwa" reads the property of the property
+            foreach (var part in fieldName.Split('.'))
+                row = row == null ? null : TypeDescriptor.GetProperties(row)[part]?.GetValue(row);
+            return row;
         }
 
         /// <summary>The columns shown: the declared visible ones, or every property of the rows when none is declared.</summary>
@@ -446,7 +450,8 @@ namespace DevExpress.XtraGrid.Views.Base
                     DataGridViewColumn gc;
                     var edit = c.ColumnEdit;
                     if (edit is RepositoryItemCheckEdit) gc = new DataGridViewCheckBoxColumn();
-                    else if (edit is RepositoryItemButtonEdit be && be.TextEditStyle == DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor)
+                    else if (edit is RepositoryItemButtonEdit be && (be.TextEditStyle == DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor
+                        || be.TextEditStyle == DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor && string.IsNullOrEmpty(c.FieldName)))
                         gc = new DataGridViewButtonColumn { UseColumnTextForButtonValue = true, Text = be.Buttons.FirstOrDefault()?.Caption ?? "..." };
                     else gc = new DataGridViewTextBoxColumn();
                     gc.Name = c.Name ?? c.FieldName;
