@@ -324,3 +324,11 @@ INSERT INTO t_splaty (spl_id, spl_data, spl_datautworzenia, spl_idformyplatnosci
     FROM t_dokumenty WHERE dok_id BETWEEN 1501 AND 1504;
 INSERT INTO t_dokumentysplaty (dos_id, dos_iddokumentu, dos_idsplaty, dos_kwota)
     SELECT dok_id, dok_id, dok_id, dok_wartoscbrutto FROM t_dokumenty WHERE dok_id BETWEEN 1501 AND 1504;
+
+-- ===== issue 14: report functions =====
+-- Ticket sales as a pivot printout: the grouping fields go to its rows and columns, the chosen values are summed.
+-- The class by its full name: the ticket sales report (Raport_WlasnyXR) keeps the short one.
+INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_kolejnosc)
+    SELECT rag_id, 'Sprzedaż biletów - tabela przestawna', 'Sprzedaż, zwroty i różnica biletów w wierszach i kolumnach wybranych pól',
+        'AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Sprzedaz.SprzedazBiletyWlasny', 'Raport_WlasnyPivotXR', 13
+    FROM t_raportygrupy WHERE rag_nazwa = 'Sprzedaż' ORDER BY rag_id LIMIT 1;

@@ -47,7 +47,9 @@ namespace AlraRel.iKSORIS.Raporty.Wykresy
             listSerie.Dock = DockStyle.Left;
             listSerie.Width = 240;
             listSerie.CheckOnClick = true;
-            listSerie.ItemCheck += (s, e) => BeginInvoke(new Action(panelWykres.Invalidate));
+            // ItemCheck przychodzi przed zmianą zaznaczenia, więc wykres jest odświeżany po niej; serie zaznaczane
+            // w Wykres, zanim okno powstanie, nie mają czego odświeżać
+            listSerie.ItemCheck += (s, e) => { if (IsHandleCreated) BeginInvoke(new Action(panelWykres.Invalidate)); };
 
             panelWykres.Dock = DockStyle.Fill;
             panelWykres.BackColor = Color.White;
