@@ -17,6 +17,12 @@ exe=002_AlraReliKSORISRaporty/bin/Release/net48/AlraReliKSORISRaporty.exe
 cp stubs/Pomoc/bin/Release/net48/pomoc.exe "$(dirname "$exe")/"
 mono stubs/UpdateServer/bin/Release/net48/UpdateServer.exe 18016 "${UPDATES:-stubs/UpdateServer/aktualizacje}" &
 srv=$!; trap 'kill $srv 2>/dev/null' EXIT
+# The printer (stubs/Drukarka): a private CUPS server whose queue Plik writes each job to
+# /tmp/iksoris-drukarka/wydruki/wydruk.ps, unless CUPS_SERVER names another server.
+if [ -z "${CUPS_SERVER:-}" ] && [ -x /usr/sbin/cupsd ]; then
+  pgrep -f "cupsd -f -C /tmp/iksoris-drukarka/cupsd.conf" >/dev/null || bash stubs/Drukarka/drukarka-plik.sh /tmp/iksoris-drukarka >/dev/null
+  export CUPS_SERVER=/tmp/iksoris-drukarka/cups.sock
+fi
 # Mono's CommonApplicationData is /usr/share; Config looks for AppSettings.xml in AlraRel/iKSORIS-Raporty there.
 data=/usr/share/AlraRel/iKSORIS-Raporty
 mkdir -p "$data"

@@ -2,13 +2,13 @@
 # Stand-in for the user's printer: a private CUPS server (not the system service) with one queue, "Plik",
 # that writes each job (the PostScript that Mono's PrintDocument makes) to a file. Mono lists printers and
 # reads their paper sizes only through CUPS, so printing needs such a queue even to a file.
-# Needs the Debian packages cups-daemon and cups-client.
+# Needs the Debian package cups-daemon.
 # Usage: bash stubs/Drukarka/drukarka-plik.sh [folder]   (default /tmp/drukarka)
 # then start the program with CUPS_SERVER=<folder>/cups.sock; a job lands in <folder>/wydruki/wydruk.ps
 # (each job replaces it); "Print to file" in the print dialog writes the file named there instead.
 set -eu
 D=$(realpath -m "${1:-/tmp/drukarka}")
-mkdir -p "$D"/{log,spool,cache,state,tmp,filter,wydruki}
+mkdir -p "$D"/{log,spool,cache,state,tmp,filter,wydruki,ppd}
 chown root:lp "$D" "$D/cache" "$D/spool"; chown lp:lp "$D/tmp"; chmod 0710 "$D/spool"; chmod 1777 "$D/wydruki"
 cat > "$D/cupsd.conf" <<CONF
 Listen $D/cups.sock
@@ -44,7 +44,7 @@ CONF
 # the queue's filter: the job unchanged (CUPS passes the job file as the 6th argument, or on standard input)
 printf '#!/bin/sh\nif [ -n "$6" ]; then exec cat "$6"; else exec cat; fi\n' > "$D/filter/kopiuj"
 chmod 755 "$D/filter/kopiuj"
-cat > "$D/plik.ppd" <<PPD
+cat > "$D/ppd/Plik.ppd" <<PPD
 *PPD-Adobe: "4.3"
 *FormatVersion: "4.3"
 *FileVersion: "1.0"
@@ -74,9 +74,8 @@ cat > "$D/plik.ppd" <<PPD
 *PaperDimension A4/A4: "595 842"
 *PaperDimension Letter/Letter: "612 792"
 PPD
+# the queue (its PPD is ppd/Plik.ppd), the default printer
+printf '<DefaultPrinter Plik>\nState Idle\nAccepting Yes\nDeviceURI file://%s/wydruki/wydruk.ps\n</DefaultPrinter>\n' "$D" > "$D/printers.conf"
 setsid -f cupsd -f -C "$D/cupsd.conf" -s "$D/cups-files.conf" </dev/null >/dev/null 2>&1
 for i in $(seq 20); do [ -S "$D/cups.sock" ] && break; sleep 0.5; done
-export CUPS_SERVER="$D/cups.sock"
-lpadmin -p Plik -E -v "file://$D/wydruki/wydruk.ps" -P "$D/plik.ppd" 2>/dev/null
-lpadmin -d Plik
 echo "CUPS_SERVER=$D/cups.sock"

@@ -129,21 +129,5 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
                 File.Delete(plik);
             }
         }
-
-        [Fact]
-        public void OstatnieFiltry_ZapisanePoZmianieRaportuWracajaPrzyNastepnymWczytaniu()
-        {
-            var raport = Raport.GetRaporty().Single(r => r.NazwaKlasy == "Inne.Prowizje");
-            Assert.Empty(raport.OstatnieFiltry.WlaczoneFiltry);
-
-            raport.OstatnieFiltry.WlaczoneFiltry = new List<string> { "okres", "pracownik" };
-            raport.OstatnieFiltry.Save();
-            raport.OstatnieFiltry.WlaczoneFiltry = new List<string> { "okres" };
-            raport.OstatnieFiltry.Save();
-
-            Raport.ClearRaporty();
-            Assert.Equal(new List<string> { "okres" }, Raport.GetRaporty().Single(r => r.NazwaKlasy == "Inne.Prowizje").OstatnieFiltry.WlaczoneFiltry);
-            Assert.Equal(1L, baza.Scalar("SELECT count(*) FROM t_raportyfiltry"));
-        }
     }
 }

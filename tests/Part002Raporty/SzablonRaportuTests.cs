@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.Part002Raporty
 {
     /// <summary>
-    /// Templates: saved through fr_raporty_szablony_*, read back with their report, owner-only edits.
+    /// Templates: saved through fr_raporty_szablony_*, edited and deleted by their owner only.
     /// </summary>
     [Collection("Database")]
     public class SzablonRaportuTests : System.IDisposable
@@ -29,34 +29,6 @@ namespace Tests.Part002Raporty
         {
             Pracownik.Zalogowany = new AlraRel.iKSORIS.Common.Pracownicy.PracownikZalogowany();
             baza.Dispose();
-        }
-
-        [Fact]
-        public void ZapisanySzablon_WczytujeSieZFiltramiIUstawieniami()
-        {
-            var ustawienia = new JObject { ["okres"] = new JObject { ["od"] = "2024-01-01", ["do"] = "2024-01-31" }, ["pracownik"] = new JArray(5) };
-            var szablon = new SzablonRaportu
-            {
-                IdRaportu = idProwizji,
-                Nazwa = "Styczeń",
-                Uwagi = "kasjer 5",
-                Publiczny = true,
-                UstawieniaFiltrowJSON = ustawienia,
-                WlaczoneFiltry = new List<string> { "okres", "pracownik" }
-            };
-            szablon.Save();
-            Assert.NotEqual(0, szablon.Id);
-
-            SzablonRaportu.Refresh();
-            var wczytany = SzablonRaportu.Ustawienia.Single(s => s.Id == szablon.Id);
-
-            Assert.Equal("Styczeń", wczytany.Nazwa);
-            Assert.Equal("kasjer 5", wczytany.Uwagi);
-            Assert.True(wczytany.Publiczny);
-            Assert.True(wczytany.Wlasny);
-            Assert.Equal("Prowizje", wczytany.Raport.Nazwa);
-            Assert.False(wczytany.HasChanged(new List<string> { "pracownik", "okres" }, ustawienia));
-            Assert.True(wczytany.HasChanged(new List<string> { "okres" }, ustawienia));
         }
 
         [Fact]

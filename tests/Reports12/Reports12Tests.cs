@@ -171,6 +171,20 @@ namespace Tests.Reports12
             Assert.Equal(84.60m, r["towary_wartosc"]);
             Assert.Equal(7L, r["paragony_ilosc"]);
             Assert.Equal(2L, r["paragony_towary_ilosc"]);
+
+            // the class's own printout shows the goods' value from its table
+            var xr = raport.Generate(Filtr(raport), null);
+            xr.CreateDocument();
+            string plik = Path.GetTempFileName();
+            try
+            {
+                xr.PrintingSystem.ExportToPdf(plik);
+                Assert.Contains(84.60m.ToString("N2"), File.ReadAllText(plik));
+            }
+            finally
+            {
+                File.Delete(plik);
+            }
         }
 
         [Fact]

@@ -75,9 +75,9 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Towary
 
       tableHeader.EndInit();
       this._BaseGroupHeaderBand.Controls.Add(tableHeader);
-      // The data comes from the data member named "Wlasny". The group field names below must exist
+      // The data comes from the class's "master" table. The group field names below must exist
       // in it.
-      this.DataMember = "Wlasny";
+      this.DataMember = "master";
 
 
       // Builds the bands from the innermost grouping outward. Level is set from i, so entry 0 of
