@@ -33,6 +33,10 @@ namespace Tests.Part002Start
             iDB.instance = new pgDB();
             // the filter catalogue is built once per process; another test may have built it already
             ((Dictionary<string, List<string>>)typeof(FilterManager).GetField("_FilterGroups", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+            // As in Program.Main, the UI thread's context is the WinForms one: the initialization's BackgroundWorker
+            // reports its end there (xunit's own context would run it on another thread).
+            var kontekst = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             try
             {
                 using (var init = new InitializationForm())
@@ -49,6 +53,7 @@ namespace Tests.Part002Start
             }
             finally
             {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(kontekst);
                 FilterManager.FilterPanelControl = null;
             }
         }
