@@ -71,9 +71,11 @@ namespace Tests.Documents15
                 Pracownik.LoginUser("admin", "admin", null);
                 using (var form = new DokumentyPrzegladForm2())
                 {
-                    form.Show();
                     var filtr = Pole<DokumentyFilterUC2>(form, "dokumentyFilterUC21");
                     var lista = Pole<DokumentyGridUC2>(form, "dokumentyGridUC21");
+                    // the grid's own binding is there from the start: wait for the load the window starts on Show
+                    lista.Grid.DataSource = null;
+                    form.Show();
                     Czekaj(() => lista.Grid.DataSource != null);
 
                     Pole<ComboBox>(filtr, "cbTyp").SelectedValue = typ;
