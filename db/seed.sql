@@ -56,13 +56,9 @@ INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
     (29, 'Korekta noty księgowej', 'KNK')
     ON CONFLICT (dot_id) DO NOTHING;
 
--- Report groups and the reports in them (class relative to AlraRel.iKSORIS.Raporty.Raporty.Klasy.,
+-- The reports of these groups (class relative to AlraRel.iKSORIS.Raporty.Raporty.Klasy.,
 -- printout relative to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.; none where the class builds its own),
 -- each unless the list has it already.
-INSERT INTO t_raportygrupy (rag_nazwa, rag_kolejnosc)
-    SELECT g.nazwa, g.kolejnosc FROM (VALUES ('Kasa', 10), ('Kina', 20), ('Karty klienta', 60), ('Inne', 90)) g (nazwa, kolejnosc)
-    WHERE NOT EXISTS (SELECT 1 FROM t_raportygrupy WHERE rag_nazwa = g.nazwa);
-
 INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_domyslnefiltry, rap_kolejnosc)
     SELECT rag_id, r.nazwa, r.opis, r.klasa, r.wydruk, r.filtry::text[], r.kolejnosc
     FROM (VALUES
@@ -82,19 +78,8 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, 
     WHERE NOT EXISTS (SELECT 1 FROM t_raporty WHERE rap_klasa = r.klasa);
 
 -- ===== reports: 12 (listings and goods) =====
--- Document types and payment forms as the program's enums number them, a default return type,
--- stock ageing bands, and the listings and goods reports in the report list.
-INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
-    (1, 'Paragon', 'PA'), (2, 'Faktura VAT', 'FV'), (3, 'Faktura korygująca', 'FK'), (4, 'Zamówienie', 'ZAM'),
-    (5, 'Wydanie biletów bezpłatnych', 'WBB'), (6, 'Korekta biletów bezpłatnych', 'KBB'), (7, 'Wpłata kasjera', 'KP'),
-    (8, 'Wypłata kasjera', 'KW'), (9, 'Przyjęcie zewnętrzne', 'PZ'), (10, 'Wydanie zewnętrzne', 'WZ'), (11, 'Przesunięcie', 'MM'),
-    (14, 'Zwrot bezpłatnych', 'ZB'), (15, 'Rozchód wewnętrzny', 'RW'), (16, 'Przychód wewnętrzny', 'PW'),
-    (17, 'Faktura VAT zaliczka', 'FZ'), (18, 'Realizacja voucherów', 'RV'), (19, 'Korekta realizacji voucherów', 'KRV'),
-    (20, 'Korekta paragonu', 'KPA'), (21, 'Korekta DW', 'KDW'), (22, 'Deklaracja darowizny', 'DD'),
-    (23, 'Obrót środków pieniężnych', 'OSP'), (24, 'Rachunek', 'RA'), (25, 'Realizacja bonu SPV', 'RSPV'),
-    (26, 'Korekta realizacji bonu SPV', 'KRSPV'), (27, 'Dowód wydania', 'DW'), (28, 'Nota księgowa', 'NK'),
-    (29, 'Korekta noty księgowej', 'KNK')
-    ON CONFLICT DO NOTHING;
+-- The document types' sequence past the fixed ids (block above), payment forms as the program's enums
+-- number them, a default return type, stock ageing bands, and the listings and goods reports in the report list.
 SELECT setval(pg_get_serial_sequence('t_dokumentytypy', 'dot_id'), (SELECT MAX(dot_id) FROM t_dokumentytypy));
 INSERT INTO t_dokumentyformyplatnosci (dof_id, dof_nazwa, dof_czygotowka) VALUES
     (1, 'Gotówka', true), (2, 'Karta', false), (3, 'Przelew', false), (4, 'Zapłacono przelewem', false), (5, 'Bezpłatne', false),
@@ -109,9 +94,6 @@ INSERT INTO t_towarymagazynywiekowanie (tmw_nazwa, tmw_dni_od, tmw_dni_do)
         ('ponad rok', 366, 100000)) w(n, o, d)
     WHERE NOT EXISTS (SELECT 1 FROM t_towarymagazynywiekowanie);
 
-INSERT INTO t_raportygrupy (rag_nazwa, rag_kolejnosc)
-    SELECT n, k FROM (VALUES ('Zestawienia', 50), ('Towary', 60)) g(n, k)
-    WHERE NOT EXISTS (SELECT 1 FROM t_raportygrupy WHERE rag_nazwa = g.n);
 INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_kolejnosc)
     SELECT rag_id, r.nazwa, r.opis, r.klasa, r.wydruk, r.kolejnosc
     FROM (VALUES
@@ -139,18 +121,9 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, 
     WHERE NOT EXISTS (SELECT 1 FROM t_raporty WHERE rap_klasa = r.klasa);
 
 -- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
--- Groups are found by name (another block may hold the same group); rap_klasa is relative to
+-- Groups are found by name (made at the top); rap_klasa is relative to
 -- AlraRel.iKSORIS.Raporty.Raporty.Klasy., rap_wydruk to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.
 -- A report already in the list (same class, in any letter case) gets these names and printout.
-INSERT INTO t_raportygrupy (rag_nazwa, rag_opis, rag_kolejnosc)
-    SELECT g.nazwa, g.opis, g.kolejnosc FROM (VALUES
-        ('Sprzedaż', 'Sprzedaż biletów, karnetów, towarów i rachunki', 10),
-        ('Rezerwacje', 'Rezerwacje biletów', 20),
-        ('Statystyczne', 'Frekwencja i kontrola wejść', 30),
-        ('Vouchery', 'Sprzedaż i realizacja voucherów', 40),
-        ('Inne', 'Pozostałe raporty', 90)) AS g (nazwa, opis, kolejnosc)
-    WHERE NOT EXISTS (SELECT 1 FROM t_raportygrupy WHERE rag_nazwa = g.nazwa);
-
 WITH r (grupa, nazwa, opis, klasa, wydruk, kolejnosc) AS (VALUES
         ('Sprzedaż', 'Sprzedaż biletów', 'Sprzedaż, zwroty i różnica biletów wg wybranych pól', 'Wlasne.Sprzedaz.SprzedazBiletyWlasny', 'Raport_WlasnyXR', 1),
         ('Sprzedaż', 'Sprzedaż całkowita', 'Wszystkie pozycje dokumentów sprzedaży', 'Wlasne.Sprzedaz.SprzedazCalkowitaWlasny', 'Raport_WlasnyXR', 2),
@@ -198,7 +171,9 @@ INSERT INTO t_tlumaczenia (tlu_etykieta, tlu_tlumaczenia, tlu_moduly) VALUES
 -- The iKSORIS web service (JSON, REST API; also asked by the updater) at the stand-in's default
 -- address; the LDAP and Microsoft sign-in methods pointing at the stand-ins (an employee uses one
 -- when pra_idautoryzacji names it; the seed's admin stays on the local sign-in).
-INSERT INTO t_ustawieniaparametry (usp_symbol, usp_wartosc) VALUES ('adresy_serwera', '["http://127.0.0.1:8018"]')
+-- The server addresses (the first that answers is used): this stand-in, then the update-server stand-in
+-- that start.sh runs (stubs/UpdateServer), which the updater (iKsorisUpdater) asks at start.
+INSERT INTO t_ustawieniaparametry (usp_symbol, usp_wartosc) VALUES ('adresy_serwera', '["http://127.0.0.1:8018", "127.0.0.1:18016"]')
     ON CONFLICT (usp_symbol) DO NOTHING;
 INSERT INTO t_pracownicyautoryzacje (pau_nazwa, pau_idtypu, pau_ustawienia) VALUES
     ('LDAP', 2, '{"serwer": "127.0.0.1:3890", "domena": "FIRMA", "dn": "dc=firma,dc=local", "grupa": "CN=iksoris,CN=Users,DC=firma,DC=local"}'),
@@ -206,16 +181,11 @@ INSERT INTO t_pracownicyautoryzacje (pau_nazwa, pau_idtypu, pau_ustawienia) VALU
 UPDATE t_pracownicyautoryzacjetypy SET pat_ustawienia = '{"scope": "user.read", "desktop_redirect_url": "http://127.0.0.1:8018/oauth2/nativeclient"}'
     WHERE pat_id = 3;
 
--- ===== issue 16: message categories, update server address =====
+-- ===== issue 16: message categories (the update server's address: issue 18's block) =====
 -- Categories of internal messages (the program files the messages it sends under 2).
 INSERT INTO t_wiadomosciwewnetrznekategorie (wwk_id, wwk_nazwa) VALUES (1, 'Komunikat'), (2, 'Wiadomość')
     ON CONFLICT (wwk_id) DO NOTHING;
 SELECT setval(pg_get_serial_sequence('t_wiadomosciwewnetrznekategorie', 'wwk_id'), 2);
--- Server addresses asked at start by the updater (iKsorisUpdater; the first that answers): the update-server
--- stand-in that start.sh runs (stubs/UpdateServer), added to the list.
-INSERT INTO t_ustawieniaparametry (usp_symbol, usp_wartosc) VALUES ('adresy_serwera', '["127.0.0.1:18016"]')
-    ON CONFLICT (usp_symbol) DO UPDATE
-    SET usp_wartosc = (t_ustawieniaparametry.usp_wartosc::jsonb || EXCLUDED.usp_wartosc::jsonb)::text;
 -- English texts of the main window's menu (language "en" chosen in Ustawienia takes effect at the next start).
 UPDATE t_tlumaczenia SET tlu_tlumaczenia = tlu_tlumaczenia || jsonb_build_object('en', e.tekst)
     FROM (VALUES ('program', 'Program'), ('zmiana_hasla', 'Change password'), ('komunikaty', 'Messages'),
