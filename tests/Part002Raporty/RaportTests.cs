@@ -78,20 +78,11 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
             Assert.Equal(1234.50m, wiersz["kwota"]);
 
             // the printout shows the chosen columns; the amount in the money format of its column
-            string plik = Path.GetTempFileName();
-            try
-            {
-                xr.CreateDocument();
-                xr.PrintingSystem.ExportToPdf(plik);
-                string tekst = File.ReadAllText(plik);
-                Assert.Contains("Hamlet", tekst);
-                Assert.Contains(1234.5m.ToString("n2"), tekst);
-                Assert.DoesNotContain("Makbet", tekst);
-            }
-            finally
-            {
-                File.Delete(plik);
-            }
+            xr.CreateDocument();
+            string tekst = Wydruk.Tekst(xr);
+            Assert.Contains("Hamlet", tekst);
+            Assert.Contains(1234.5m.ToString("n2"), tekst);
+            Assert.DoesNotContain("Makbet", tekst);
         }
 
         [Fact]
@@ -114,20 +105,11 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
             DataTable master = ((DataSet)xr.DataSource).Tables["master"];
             Assert.Equal(new[] { "Miesięczny:3", "Roczny:1" },
                 master.Rows.Cast<DataRow>().Select(r => r["karnet_definicja_value"] + ":" + r["liczba"]).OrderBy(x => x).ToArray());
-            string plik = Path.GetTempFileName();
-            try
-            {
-                xr.CreateDocument();
-                xr.PrintingSystem.ExportToPdf(plik);
-                var linie = File.ReadAllLines(plik);
-                Assert.Contains(linie, l => l.Contains("Miesięczny") && l.Contains("3"));
-                Assert.Contains(linie, l => l.Contains("Roczny") && l.Contains("1"));
-                Assert.Contains(linie, l => l.Contains("SUMA") && l.Contains("4"));
-            }
-            finally
-            {
-                File.Delete(plik);
-            }
+            xr.CreateDocument();
+            var linie = Wydruk.Tekst(xr).Split('\n');
+            Assert.Contains(linie, l => l.Contains("Miesięczny") && l.Contains("3"));
+            Assert.Contains(linie, l => l.Contains("Roczny") && l.Contains("1"));
+            Assert.Contains(linie, l => l.Contains("SUMA") && l.Contains("4"));
         }
     }
 }

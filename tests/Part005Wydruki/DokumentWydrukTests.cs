@@ -104,17 +104,7 @@ namespace Tests.Part005Wydruki
                 DokumentXR wydruk = DokumentXR.CreateDokument(dokument, Wzorzec(WZORZEC));
                 Assert.IsType<AlraRel.iKSORIS.Common.Wydruki.Dokumenty.Rodzaje.DokumentXR_FakturaVAT>(wydruk);
                 wydruk.CreateDocument();
-                string plik = Path.GetTempFileName();
-                string tekst;
-                try
-                {
-                    wydruk.PrintingSystem.ExportToPdf(plik);
-                    tekst = File.ReadAllText(plik);
-                }
-                finally
-                {
-                    File.Delete(plik);
-                }
+                string tekst = Wydruk.Tekst(wydruk);
 
                 Assert.Matches(@"1 \| Program teatralny\s+\|\s+2\s+\|[^\n]*61\.50\s+\|\s+23%\s+\|\s+23\.00\s+\|\s+123\.00", tekst);
                 Assert.Matches(@"2 \| Kawa\s+\|\s+10\s+\|[^\n]*10\.80\s+\|\s+8%\s+\|\s+8\.00\s+\|\s+108\.00", tekst);

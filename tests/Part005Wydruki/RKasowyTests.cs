@@ -35,7 +35,6 @@ namespace Tests.Part005Wydruki
         {
             var kultura = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-            string plik = Path.GetTempFileName();
             try
             {
                 using (var db = new TestDatabase())
@@ -46,13 +45,11 @@ namespace Tests.Part005Wydruki
                     filtr(raport);
                     raport.GenerateRaport();
                     raport.CreateDocument();
-                    raport.PrintingSystem.ExportToPdf(plik);
-                    return File.ReadAllText(plik);
+                    return Wydruk.Tekst(raport);
                 }
             }
             finally
             {
-                File.Delete(plik);
                 Thread.CurrentThread.CurrentCulture = kultura;
             }
         }

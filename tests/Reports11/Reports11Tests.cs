@@ -54,21 +54,6 @@ namespace Tests.Reports11
             }
         }
 
-        /// <summary>The printed text of the report (the stand-in engine's export).</summary>
-        private static string Tekst(XtraReport xr)
-        {
-            string plik = Path.GetTempFileName();
-            try
-            {
-                xr.PrintingSystem.ExportToPdf(plik);
-                return File.ReadAllText(plik);
-            }
-            finally
-            {
-                File.Delete(plik);
-            }
-        }
-
         private static DataTable Dane(XtraReport xr) => ((DataSet)xr.DataSource).Tables["master"];
 
         /// <summary>A date range as the date range filter hands it over: the two dates and its SQL condition.</summary>
@@ -96,7 +81,7 @@ namespace Tests.Reports11
         [Fact]
         public void Kasowy_shows_the_cashiers_cash_and_takings_per_payment_form()
         {
-            string t = Tekst(Generuj("Kasa.Kasowy", f => { f.DBParams.Add("okres_od", Od); f.DBParams.Add("okres_do", Do); Lista(f, "dokument_kasjerzy", 1); }));
+            string t = Wydruk.Tekst(Generuj("Kasa.Kasowy", f => { f.DBParams.Add("okres_od", Od); f.DBParams.Add("okres_do", Do); Lista(f, "dokument_kasjerzy", 1); }));
             Assert.Contains("Raport okresowy", t);
             // cash: 150 at the opening of both desks, 123 taken in cash, 273 at the end; fiscal 123 + 108
             Assert.Matches(@"2026-03-02\s+\|\s+150\.00\s+\|\s+123\.00\s+\|\s+0\.00\s+\|\s+273\.00\s+\|\s+231\.00", t);
@@ -107,7 +92,7 @@ namespace Tests.Reports11
         [Fact]
         public void Automat_shows_the_machines_desk_only()
         {
-            string t = Tekst(Generuj("Kasa.Automat", f => { f.DBParams.Add("okres_od", Od); f.DBParams.Add("okres_do", Do); f.DBParams.Add("automat", 102); }));
+            string t = Wydruk.Tekst(Generuj("Kasa.Automat", f => { f.DBParams.Add("okres_od", Od); f.DBParams.Add("okres_do", Do); f.DBParams.Add("automat", 102); }));
             Assert.Contains("Kasa 2", t);
             Assert.Matches(@"2026-03-02\s+\|\s+50\.00\s+\|\s+0\.00\s+\|\s+0\.00\s+\|\s+50\.00\s+\|\s+108\.00", t);
             Assert.DoesNotContain("123.00", t);
@@ -143,7 +128,7 @@ namespace Tests.Reports11
         [InlineData("Kina.PISF")]
         public void Distributor_reports_give_the_screenings_takings(string klasa)
         {
-            string t = Tekst(Generuj(klasa, f =>
+            string t = Wydruk.Tekst(Generuj(klasa, f =>
             {
                 f.DBParams.Add("dystrybutorzy_grupowanie", 1);
                 f.DBParams.Add("dystrybutorzy_cena", 1);
@@ -159,7 +144,7 @@ namespace Tests.Reports11
         [Fact]
         public void ZAIKS_lists_the_film_with_its_screenings_and_takings()
         {
-            string t = Tekst(Generuj("Kina.ZAIKS", f => { Okres(f, "termin_okres", Od, Do); f.DBParams.Add("ProcentZaiks", 10m); f.DBParams.Add("StawkaZaiks", 23); }));
+            string t = Wydruk.Tekst(Generuj("Kina.ZAIKS", f => { Okres(f, "termin_okres", Od, Do); f.DBParams.Add("ProcentZaiks", 10m); f.DBParams.Add("StawkaZaiks", 23); }));
             Assert.Matches(@"The Film\s+\|\s+Film", t);
             Assert.Contains("Dystrybutor SA", t);
             Assert.Matches(@"108\.00\s+\|\s+100\.00\s+\|\s+10\.00", t);

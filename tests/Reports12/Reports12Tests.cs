@@ -175,16 +175,7 @@ namespace Tests.Reports12
             // the class's own printout shows the goods' value from its table
             var xr = raport.Generate(Filtr(raport), null);
             xr.CreateDocument();
-            string plik = Path.GetTempFileName();
-            try
-            {
-                xr.PrintingSystem.ExportToPdf(plik);
-                Assert.Contains(84.60m.ToString("N2"), File.ReadAllText(plik));
-            }
-            finally
-            {
-                File.Delete(plik);
-            }
+            Assert.Contains(84.60m.ToString("N2"), Wydruk.Tekst(xr));
         }
 
         [Fact]
@@ -305,25 +296,16 @@ namespace Tests.Reports12
             var raport = Wybierz("Zestawienia.Zwrotow");
             var f = Filtr(raport);
             Okres(f, "okres", new DateTime(2026, 1, 21), new DateTime(2026, 1, 21));
-            string plik = Path.GetTempFileName();
-            try
-            {
-                var xr = raport.Generate(f, null);
-                xr.CreateDocument();
-                xr.PrintingSystem.ExportToPdf(plik);
-                string tekst = File.ReadAllText(plik);
+            var xr = raport.Generate(f, null);
+            xr.CreateDocument();
+            string tekst = Wydruk.Tekst(xr);
 
-                Assert.Contains("PA/3/2026", tekst);
-                Assert.Contains("KPA/1/2026", tekst);
-                Assert.Contains("Normalny", tekst);
-                Assert.Contains("FV/1/2026", tekst);
-                Assert.Contains("FK/1/2026", tekst);
-                Assert.DoesNotContain("PA/2/2026", tekst);
-            }
-            finally
-            {
-                File.Delete(plik);
-            }
+            Assert.Contains("PA/3/2026", tekst);
+            Assert.Contains("KPA/1/2026", tekst);
+            Assert.Contains("Normalny", tekst);
+            Assert.Contains("FV/1/2026", tekst);
+            Assert.Contains("FK/1/2026", tekst);
+            Assert.DoesNotContain("PA/2/2026", tekst);
         }
     }
 }

@@ -175,24 +175,15 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
             });
 
             XtraReport xr = raport.Generate();
-            string plik = Path.GetTempFileName();
-            try
-            {
-                xr.CreateDocument();
-                xr.PrintingSystem.ExportToPdf(plik);
-                var linie = File.ReadAllLines(plik);
-                // a line of the pivot: its row value, then one cell per column value and the row's total
-                Func<Func<string, bool>, string[]> komorki = ktora => linie.Single(ktora).Split('|').Skip(1).Select(k => k.Trim()).ToArray();
+            xr.CreateDocument();
+            var linie = Wydruk.Tekst(xr).Split('\n');
+            // a line of the pivot: its row value, then one cell per column value and the row's total
+            Func<Func<string, bool>, string[]> komorki = ktora => linie.Single(ktora).Split('|').Skip(1).Select(k => k.Trim()).ToArray();
 
-                Assert.Equal(new[] { "Normalny", "Ulgowy", "Grand Total" }, komorki(l => l.Contains("Normalny") && l.Contains("Ulgowy")));
-                Assert.Equal(new[] { Kwota(100), Kwota(30), Kwota(130) }, komorki(l => l.StartsWith("Koncert")));
-                Assert.Equal(new[] { Kwota(50), Kwota(0), Kwota(50) }, komorki(l => l.StartsWith("Spektakl")));
-                Assert.Equal(new[] { Kwota(150), Kwota(30), Kwota(180) }, komorki(l => l.StartsWith("Grand Total")));
-            }
-            finally
-            {
-                File.Delete(plik);
-            }
+            Assert.Equal(new[] { "Normalny", "Ulgowy", "Grand Total" }, komorki(l => l.Contains("Normalny") && l.Contains("Ulgowy")));
+            Assert.Equal(new[] { Kwota(100), Kwota(30), Kwota(130) }, komorki(l => l.StartsWith("Koncert")));
+            Assert.Equal(new[] { Kwota(50), Kwota(0), Kwota(50) }, komorki(l => l.StartsWith("Spektakl")));
+            Assert.Equal(new[] { Kwota(150), Kwota(30), Kwota(180) }, komorki(l => l.StartsWith("Grand Total")));
         }
 
         private static string Kwota(decimal kwota)
