@@ -5,7 +5,8 @@
 # Needs the Debian package cups-daemon.
 # Usage: bash stubs/Drukarka/drukarka-plik.sh [folder]   (default /tmp/drukarka)
 # then start the program with CUPS_SERVER=<folder>/cups.sock; a job lands in <folder>/wydruki/wydruk.ps
-# (each job replaces it); "Print to file" in the print dialog writes the file named there instead.
+# (each job replaces it; CUPS also keeps every job's data in <folder>/spool/d*-001); "Print to file" in the
+# print dialog writes the file named there instead.
 set -eu
 D=$(realpath -m "${1:-/tmp/drukarka}")
 mkdir -p "$D"/{log,spool,cache,state,tmp,filter,wydruki,ppd}
@@ -13,6 +14,8 @@ chown root:lp "$D" "$D/cache" "$D/spool"; chown lp:lp "$D/tmp"; chmod 0710 "$D/s
 cat > "$D/cupsd.conf" <<CONF
 Listen $D/cups.sock
 WebInterface No
+PreserveJobFiles Yes
+MaxJobs 0
 <Location />
   Order allow,deny
   Allow all

@@ -10,9 +10,9 @@ using System.Threading;
 namespace Tests.Documents15
 {
     /// <summary>
-    /// A printer "Plik" of a CUPS server of the test's own (cupsd from the cups-daemon package, on a socket in a
-    /// temporary folder, pointed at by CUPS_SERVER): a raw queue writing to /dev/null that keeps every job's data,
-    /// the PostScript Mono's PrintDocument sends. Wydruki() gives the text drawn in each job, in job order.
+    /// The printer "Plik" of the user's file printer (stubs/Drukarka/drukarka-plik.sh: cupsd from the cups-daemon
+    /// package, on a socket in a temporary folder, pointed at by CUPS_SERVER), started for the test; CUPS keeps
+    /// every job's data, the PostScript Mono's PrintDocument sends. Wydruki() gives the text drawn in each job, in job order.
     /// One server a test run (Mono keeps the printers it has seen), gone with the test process.
     /// </summary>
     internal sealed class DrukarkaPlikowa
@@ -26,24 +26,11 @@ namespace Tests.Documents15
         {
             if (!File.Exists("/usr/sbin/cupsd"))
                 throw new InvalidOperationException("no /usr/sbin/cupsd: the print test needs the cups-daemon package");
-            foreach (string d in new[] { "spool", "cache", "state", "tmp" })
-                Directory.CreateDirectory(Path.Combine(katalog, d));
             string gniazdo = Path.Combine(katalog, "cups.sock");
-            File.WriteAllText(Path.Combine(katalog, "cupsd.conf"),
-                "Listen " + gniazdo + "\nBrowsing No\nWebInterface No\nPreserveJobFiles Yes\nPreserveJobHistory Yes\nMaxJobs 0\n"
-                + "<Location />\n  Order allow,deny\n  Allow all\n</Location>\n");
-            File.WriteAllText(Path.Combine(katalog, "cups-files.conf"),
-                "ServerRoot " + katalog + "\nRequestRoot " + katalog + "/spool\nCacheDir " + katalog + "/cache\nStateDir " + katalog + "/state\n"
-                + "TempDir " + katalog + "/tmp\nPrintcap " + katalog + "/printcap\n"
-                + "ErrorLog " + katalog + "/error_log\nAccessLog " + katalog + "/access_log\nPageLog " + katalog + "/page_log\nUser lp\nGroup lp\n");
-            File.WriteAllText(Path.Combine(katalog, "printers.conf"),
-                "<DefaultPrinter " + Nazwa + ">\nState Idle\nAccepting Yes\nDeviceURI file:///dev/null\n</DefaultPrinter>\n");
-            foreach (string d in new[] { "spool", "cache", "state", "tmp" })
-                Process.Start("chown", "lp:lp " + Path.Combine(katalog, d)).WaitForExit();
-
             // A shell starts cupsd and, once this test process has gone (however it ends), stops it and removes the folder.
-            string skrypt = "/usr/sbin/cupsd -f -c " + katalog + "/cupsd.conf -s " + katalog + "/cups-files.conf & c=$!; "
-                + "while kill -0 " + Process.GetCurrentProcess().Id + " 2>/dev/null; do sleep 1; done; kill $c; wait $c; rm -rf " + katalog;
+            string skrypt = "bash " + TestDatabase.RepoFile("stubs/Drukarka/drukarka-plik.sh") + " " + katalog + " >/dev/null; "
+                + "while kill -0 " + Process.GetCurrentProcess().Id + " 2>/dev/null; do sleep 1; done; "
+                + "pkill -f '^cupsd -f -C " + katalog + "/'; while pgrep -f '^cupsd -f -C " + katalog + "/' >/dev/null; do sleep 0.2; done; rm -rf " + katalog;
             Process.Start(new ProcessStartInfo("/bin/sh", "-c \"" + skrypt + "\"")
                 { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             for (int i = 0; i < 100 && !File.Exists(gniazdo); i++)
@@ -55,7 +42,7 @@ namespace Tests.Documents15
 
         private string Log()
         {
-            string log = Path.Combine(katalog, "error_log");
+            string log = Path.Combine(katalog, "log", "error_log");
             return File.Exists(log) ? File.ReadAllText(log) : "";
         }
 
