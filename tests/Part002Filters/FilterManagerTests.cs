@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
 using AlraRel.iKSORIS.Common;
 using AlraRel.iKSORIS.Common.Exceptions;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.Filters.Implementations;
 using AlraRel.iKSORIS.Raporty.Raporty;
+using DevExpress.XtraEditors;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -186,6 +189,34 @@ namespace Tests.Part002Filters
 
             Assert.Equal(new List<string> { "wartosc" }, data.WydrukParams.GetStringListValue("wybrane_pola_danych"));
             Assert.Equal("{\"pola_danych\":[\"wartosc\"]}", data.JSONSettings["t_wydruk_pivot"].ToString(Newtonsoft.Json.Formatting.None));
+        }
+
+        [Fact]
+        public void GetFilterData_ZaiksPercentAndVatTypedGoAsNumbers()
+        {
+            var definicja = new Dictionary<string, FilterInformation>
+            {
+                { "zaiks", new FilterInformation(FILTER_TYPE.LABEL, new BaseSettings { DisplayName = "ZAIKS", Required = true }) }
+            };
+            FilterManager.UpdateFilters(definicja, new List<string>());
+            var kultura = Thread.CurrentThread.CurrentCulture;
+            // the program's culture (language pl), in which its editors show numbers
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("pl-PL");
+            try
+            {
+                var filtr = Assert.Single(FilterManager.AvailableFilters);
+                ((TextEdit)filtr.Controls.Find("tbProcentDlaZaiks", true)[0]).MaskBox.Text = "3,5";
+                ((TextEdit)filtr.Controls.Find("tbStawkaVatDlaZaiks", true)[0]).MaskBox.Text = "23";
+
+                FilterData data = FilterManager.GetFilterData();
+
+                Assert.Equal(3.5m, data.DBParams.GetDecimal("ProcentZaiks", 0m));
+                Assert.Equal(23, data.DBParams.GetInteger("StawkaZaiks", 0));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = kultura;
+            }
         }
 
         [Fact]

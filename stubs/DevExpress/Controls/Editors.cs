@@ -7,11 +7,13 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.Utils.Win;
 using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Mask;
 using DevExpress.XtraEditors.Popup;
 using DevExpress.XtraEditors.Registrator;
 using DevExpress.XtraEditors.Repository;
@@ -141,9 +143,19 @@ namespace DevExpress.XtraEditors
         public TextEdit()
         {
             maskBox = Host(new MaskBox());
-            maskBox.TextChanged += (s, e) => SetValueFromUser(maskBox.Text);
+            maskBox.TextChanged += (s, e) => SetValueFromUser(TypedValue(maskBox.Text));
             maskBox.KeyDown += (s, e) => OnKeyDown(e);
             ApplyProperties();
+        }
+
+        /// <summary>The value of the typed text: a numeric mask keeps a numeric EditValue of its type, the text read in the
+        /// culture it is shown in ("3" in a decimal field is 3m); text that is no such number leaves the value as it is.</summary>
+        object TypedValue(string text)
+        {
+            TypeCode type = Type.GetTypeCode(EditValue?.GetType());
+            if (Properties.Mask.MaskType != MaskType.Numeric || type < TypeCode.SByte || type > TypeCode.Decimal) return text;
+            try { return Convert.ChangeType(text, type, CultureInfo.CurrentCulture); }
+            catch (Exception e) when (e is FormatException || e is OverflowException) { return EditValue; }
         }
 
         protected override RepositoryItem CreateProperties() => new RepositoryItemTextEdit();
