@@ -172,6 +172,22 @@ namespace Tests.Reports13
             Assert.Equal(new Dictionary<string, decimal> { { "Pakiet 2x50", 100m }, { "Voucher 100", 100m } }, bony);
         }
 
+        /// <summary>The printed total line: count and values as numbers (unused vouchers on 28 February, the redeemed one).</summary>
+        [Theory]
+        [InlineData("Wlasne.Vouchery.Niewykorzystane", "bon_definicja", "3", 200, 185.19, 14.81)]
+        [InlineData("Wlasne.Vouchery.RealizacjaBilety", "termin_wydarzenie", "1", 100, 92.59, 7.41)]
+        public void VoucherReportPrintsItsTotals(string klasa, string pole, string ilosc, double brutto, double netto, double vat)
+        {
+            Raport raport = Wybierz(klasa);
+            FilterData filtr = Filtr(raport, pole);
+            filtr.DBParams.Add("stan_na_dzien", new DateTime(2026, 2, 28));
+            var xr = raport.Generate(filtr, null);
+            xr.CreateDocument();
+            string suma = Wydruk.Tekst(xr).Split('\n').Single(l => l.TrimStart().StartsWith("SUMA"));
+            Assert.Equal(new[] { ilosc, ((decimal)brutto).ToString("N2"), ((decimal)netto).ToString("N2"), ((decimal)vat).ToString("N2") },
+                suma.Split('|').Skip(1).Select(k => k.Trim()));
+        }
+
         [Fact]
         public void VoucherSalesListing()
         {

@@ -70,7 +70,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
                     ShowInGroup=true,
                     DetailValue="-",
                     AllowSummary = true,
-                    DataType = FieldType.DateTime,
+                    DataType = FieldType.Int32,
         Width = 80
                 },
                   new Kolumna()
@@ -80,7 +80,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
                     Typ = Kolumna_Typ.DANE,
                     ShowInGroup = true,
                     AllowSummary = true,
-                    DataType = FieldType.DateTime,
+                    DataType = FieldType.Decimal,
         Width = 80
                 },
                    new Kolumna()
@@ -90,7 +90,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
                     Typ = Kolumna_Typ.DANE,
                     ShowInGroup = true,
                     AllowSummary = true,
-                    DataType = FieldType.DateTime,
+                    DataType = FieldType.Decimal,
         Width = 80
                 },
                     new Kolumna()
@@ -100,7 +100,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
                     Typ = Kolumna_Typ.DANE,
                     ShowInGroup = true,
                     AllowSummary = true,
-                    DataType = FieldType.DateTime,
+                    DataType = FieldType.Decimal,
         Width = 80
                 }
             };

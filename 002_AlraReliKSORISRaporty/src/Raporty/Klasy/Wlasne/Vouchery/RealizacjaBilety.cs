@@ -35,10 +35,10 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
                 new Kolumna() { Header = TranslatorExtension.Translate("{nr_dokumentu_realizacji}", "Nr dokumentu realizacji"), DataField = "numer_dokumentu_realizacji", Typ = Kolumna_Typ.SZCZEGOLY, GroupValue = "-" , AllowSummary = false, DataType = FieldType.String, Width = 90 },
                 new Kolumna() { Header = TranslatorExtension.Translate("{uwagi}", "Uwagi"), DataField = "uwagi_do_realizacji", Typ = Kolumna_Typ.SZCZEGOLY, GroupValue = "-" , AllowSummary = false, DataType = FieldType.String, Width = 150 },
                 new Kolumna() { Header = TranslatorExtension.Translate("{pozycja_cennika}", "Pozycja cennika"), DataField = "pozycja_cennika", Typ = Kolumna_Typ.SZCZEGOLY, GroupValue = "-", AllowSummary = false, DataType = FieldType.DateTime,Format=XR_BaseRaport.DATETIME_FORMAT ,Width = 80 },
-                new Kolumna() { Header = TranslatorExtension.Translate("{ilosc}", "Ilość"), DataField = "ilosc", Typ = Kolumna_Typ.DANE, ShowInGroup=true, DetailValue="-" , AllowSummary = true, DataType = FieldType.DateTime, Width = 80 },
-                new Kolumna() { Header = TranslatorExtension.Translate("{wartosc_brutto}", "Wartość brutto"), DataField = "wartosc_brutto", Typ = Kolumna_Typ.DANE, ShowInGroup=true ,AllowSummary = true, DataType = FieldType.DateTime, Width = 90 },
-                new Kolumna() { Header = TranslatorExtension.Translate("{wartosc_netto}", "Wartość netto"), DataField = "wartosc_netto", Typ = Kolumna_Typ.DANE, ShowInGroup=true ,AllowSummary = true, DataType = FieldType.DateTime, Width = 90 },
-                new Kolumna() { Header = TranslatorExtension.Translate("{wartosc_vat}", "Wartość vat"), DataField = "wartosc_vat", Typ = Kolumna_Typ.DANE, ShowInGroup=true ,AllowSummary = true, DataType = FieldType.DateTime, Width = 90 },
+                new Kolumna() { Header = TranslatorExtension.Translate("{ilosc}", "Ilość"), DataField = "ilosc", Typ = Kolumna_Typ.DANE, ShowInGroup=true, DetailValue="-" , AllowSummary = true, DataType = FieldType.Int32, Width = 80 },
+                new Kolumna() { Header = TranslatorExtension.Translate("{wartosc_brutto}", "Wartość brutto"), DataField = "wartosc_brutto", Typ = Kolumna_Typ.DANE, ShowInGroup=true ,AllowSummary = true, DataType = FieldType.Decimal, Width = 90 },
+                new Kolumna() { Header = TranslatorExtension.Translate("{wartosc_netto}", "Wartość netto"), DataField = "wartosc_netto", Typ = Kolumna_Typ.DANE, ShowInGroup=true ,AllowSummary = true, DataType = FieldType.Decimal, Width = 90 },
+                new Kolumna() { Header = TranslatorExtension.Translate("{wartosc_vat}", "Wartość vat"), DataField = "wartosc_vat", Typ = Kolumna_Typ.DANE, ShowInGroup=true ,AllowSummary = true, DataType = FieldType.Decimal, Width = 90 },
             };
         }
 
