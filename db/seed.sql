@@ -143,11 +143,11 @@ WITH r (grupa, nazwa, opis, klasa, wydruk, kolejnosc) AS (VALUES
         ('Statystyczne', 'Kontrola biletów', 'Wejścia i wyjścia na bilety', 'Wlasne.Statystyczne.KontrolaBiletow', 'Raport_WlasnyXR', 3),
         ('Statystyczne', 'Kontrola przepustek', 'Wejścia i wyjścia na przepustki', 'Wlasne.Statystyczne.KontrolaPrzepustek', 'Raport_WlasnyXR', 4),
         ('Statystyczne', 'Karnety - zestawienie', 'Liczba karnetów', 'Wlasne.Karnety.Karnety', 'Raport_GrupowanieXR', 5),
-        ('Vouchery', 'Vouchery niewykorzystane', 'Vouchery sprzedane i niezrealizowane na dzień', 'Wlasne.Vouchery.Niewykorzystane', 'Raport_WlasnyXR', 1),
-        ('Vouchery', 'Realizacja voucherów - bilety', 'Bilety opłacone voucherami', 'Wlasne.Vouchery.RealizacjaBilety', 'Raport_WlasnyXR', 2),
+        ('Vouchery', 'Vouchery niewykorzystane', 'Vouchery sprzedane i niezrealizowane na dzień', 'Wlasne.Vouchery.Niewykorzystane', 'Raport_GrupowanieXR', 1),
+        ('Vouchery', 'Realizacja voucherów - bilety', 'Bilety opłacone voucherami', 'Wlasne.Vouchery.RealizacjaBilety', 'Raport_GrupowanieXR', 2),
         ('Vouchery', 'Sprzedaż pakietów voucherów', 'Sprzedaż i zwroty pakietów voucherów', 'Wlasne.Vouchery.SprzedazPakietow', 'Raport_WlasnyXR', 3),
         ('Vouchery', 'Sprzedaż voucherów', 'Sprzedaż i zwroty voucherów', 'Wlasne.Vouchery.SprzedazVoucheryWlasny', 'Raport_WlasnyXR', 4),
-        ('Vouchery', 'Zestawienie sprzedaży voucherów', 'Sprzedane i zwrócone vouchery', 'Wlasne.Vouchery.SprzedazZestawienie', 'Raport_WlasnyXR', 5),
+        ('Vouchery', 'Zestawienie sprzedaży voucherów', 'Sprzedane i zwrócone vouchery', 'Wlasne.Vouchery.SprzedazZestawienie', 'Raport_GrupowanieXR', 5),
         ('Inne', 'Tantiemy', 'Tantiemy od sprzedaży biletów wg wydarzeń', 'Wlasne.Inne.Tantiemy', 'Raport_WlasnyXR', 1)
 ), zmienione AS (
     UPDATE t_raporty SET rap_idgrupy = (SELECT rag_id FROM t_raportygrupy WHERE rag_nazwa = r.grupa ORDER BY rag_id LIMIT 1),

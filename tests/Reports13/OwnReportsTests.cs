@@ -196,6 +196,13 @@ namespace Tests.Reports13
             var bony = ((DataSet)wydruk.DataSource).Tables["master"].Rows.Cast<DataRow>()
                 .GroupBy(r => (string)r["bon_definicja_value"]).ToDictionary(g => g.Key, g => g.Sum(r => Convert.ToDecimal(r["sprzedane_wartosc"])));
             Assert.Equal(new Dictionary<string, decimal> { { "Pakiet 2x50", 100m }, { "Voucher 100", 200m } }, bony);
+
+            // each group's printed row sums its vouchers: sold count and value, returned count and value
+            wydruk.CreateDocument();
+            var linie = Wydruk.Tekst(wydruk).Split('\n');
+            Func<string, string[]> komorki = grupa => linie.Single(l => l.StartsWith(grupa)).Split('|').Skip(1).Select(k => k.Trim()).ToArray();
+            Assert.Equal(new[] { "2", 200m.ToString("N2"), "0", 0m.ToString("N2") }, komorki("Voucher 100"));
+            Assert.Equal(new[] { "2", 100m.ToString("N2"), "0", 0m.ToString("N2") }, komorki("Pakiet 2x50"));
         }
 
         /// <summary>A period filter that no event date falls in gives an empty report.</summary>
