@@ -106,6 +106,13 @@ namespace Tests.Reports11
                 d.Rows.Cast<DataRow>().Select(r => $"{r["stawka_vat"]}:{r["brutto"]}:{r["netto"]}:{r["vat"]}").OrderBy(s => s));
         }
 
+        [Fact]
+        public void Fiskalny_prints_the_sum_of_the_rates()
+        {
+            string t = Wydruk.Tekst(Generuj("Kasa.Fiskalny", f => Okres(f, "dokument_okres_wystawienia", Od, Do)));
+            Assert.Matches(@"SUMA\s+\|\s+231\.00\s+\|\s+31\.00\s+\|\s+200\.00", t);
+        }
+
         [Theory]
         [InlineData("Inne.RejestrVAT")]
         [InlineData("Inne.RejestrVAT2")]

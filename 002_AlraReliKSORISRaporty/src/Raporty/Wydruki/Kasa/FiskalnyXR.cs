@@ -75,8 +75,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kasa
                 _BaseGroupHeaderBand.Controls.Add(groupheadertable);
             }
 
-            // Every band below binds to the "Fiskalny" data member.
-            DataMember = "Fiskalny";
+            // Every band below binds to the "master" data member.
+            DataMember = "master";
 
             // grupowanie 1
             ExtendedGroupHeaderBand groupheader1 = new ExtendedGroupHeaderBand();
