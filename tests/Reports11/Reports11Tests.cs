@@ -148,6 +148,24 @@ namespace Tests.Reports11
             Assert.Contains("100.00", t);
         }
 
+        [Theory]
+        [InlineData("Kina.Dystrybutorzy")]
+        [InlineData("Kina.PISF")]
+        public void Distributor_reports_by_events_print_the_events_and_days_takings(string klasa)
+        {
+            string t = Wydruk.Tekst(Generuj(klasa, f =>
+            {
+                f.DBParams.Add("dystrybutorzy_grupowanie", 2);
+                f.DBParams.Add("dystrybutorzy_cena", 1);
+                f.DBParams.Add("pozycje_grupowanie", 1);
+                Okres(f, "termin_okres", Od, Do);
+                Lista(f, "organizatorzy", 501);
+            }));
+            // the event's sum, then the day's
+            Assert.Matches(@"\nFilm\s+54 zł[^\n]*\n\s*SUMA\s+\|\s+100\.00\s+\|\s+8\.00\s+\|\s+108\.00", t);
+            Assert.Matches(@"2026-03-02\s+\|\s+SUMA\s+\|\s+100\.00\s+\|\s+8\.00\s+\|\s+108\.00", t);
+        }
+
         [Fact]
         public void ZAIKS_lists_the_film_with_its_screenings_and_takings()
         {

@@ -62,9 +62,9 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
 
             #endregion
 
-            // Binds to the table named "DystrybutorzyDzieny"; the name must match the table in the
+            // Binds to the table named "Dystrybutorzy"; the name must match the table in the
             // daily dataset exactly.
-            DataMember = "DystrybutorzyDzieny";
+            DataMember = "Dystrybutorzy";
 
             Base.ExtendedGroupHeaderBand reportheaderdata = new Base.ExtendedGroupHeaderBand()
                                               {

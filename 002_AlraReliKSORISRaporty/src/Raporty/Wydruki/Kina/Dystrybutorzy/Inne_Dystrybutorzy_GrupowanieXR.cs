@@ -75,7 +75,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
 
             #endregion Konfiguracja Wymiarów w raporcie
 
-            DataMember = "Dystrubutorzy";
+            DataMember = "Dystrybutorzy";
 
             #region Konfiguracja danych w Raporcie
 
