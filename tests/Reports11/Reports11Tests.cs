@@ -124,6 +124,13 @@ namespace Tests.Reports11
         }
 
         [Fact]
+        public void VAT_register_prints_the_summary_of_the_rates()
+        {
+            string t = Wydruk.Tekst(Generuj("Inne.RejestrVAT", f => { f.DBParams.Add("rejestrvat_typdaty", 1); f.DBParams.Add("okres_od", Od); f.DBParams.Add("okres_do", Do); }));
+            Assert.Matches(@"Podsumowanie[\s\S]*SUMA\s+\|\s+200\.00\s+\|\s+31\.00\s+\|\s+231\.00", t);
+        }
+
+        [Fact]
         public void VAT_register_of_a_period_without_documents_is_empty()
         {
             XtraReport xr = Generuj("Inne.RejestrVAT", f => { f.DBParams.Add("rejestrvat_typdaty", 1); f.DBParams.Add("okres_od", Od.AddMonths(1)); f.DBParams.Add("okres_do", Do.AddMonths(1)); });

@@ -71,7 +71,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.RejestrVAT
 
             _BaseGroupHeaderBand.Controls.Add(groupheadertable);
 
-            DataMember = "RejestrVAT";
+            DataMember = "master";
 
             // Each VAT rate becomes one group header line and no detail rows are printed, so the
             // report shows one row per rate.
