@@ -146,6 +146,18 @@ namespace Tests.Reports13
                 "Spektakl|12.02.2026: sprzedaz_ilosc=0 zwroty_ilosc=1 roznica_brutto=-30");
         }
 
+        /// <summary>Each event's attendance on its own line: Koncert 6 of 8 seats sold, Spektakl 4 of 8.</summary>
+        [Fact]
+        public void AttendancePercentagePrintsEachGroupsOwnPercentage()
+        {
+            Raport raport = Wybierz("Wlasne.Statystyczne.FrekwencjaProcentowa");
+            var wydruk = raport.Generate(Filtr(raport, "termin_wydarzenie"), null);
+            wydruk.CreateDocument();
+            var linie = Wydruk.Tekst(wydruk).Split('\n');
+            Assert.Contains(linie, l => l.StartsWith("Koncert") && l.Contains(75m.ToString("n2") + "%"));
+            Assert.Contains(linie, l => l.StartsWith("Spektakl") && l.Contains(50m.ToString("n2") + "%"));
+        }
+
         /// <summary>Two periods of event dates side by side: 1 March (Koncert) and 2 March (Spektakl).</summary>
         [Fact]
         public void TicketSalesInTwoPeriods()

@@ -64,10 +64,10 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Wlasne.Statystyczne
             }
 
             // The band level picks how many leading grouping fields the group shares. With 3
-            // fields, level 0 matches on all 3 and level 2 only on the first.
+            // fields, level 1 matches on all 3 and level 3 only on the first.
             int level = ((GroupBand)(((XR_Extended_TableCell)sender).Band as ExtendedGroupHeaderBand)).Level;
             var indexstart = 0;
-            var indexlength = PolaGrupowania.Count - level;
+            var indexlength = PolaGrupowania.Count - level + 1;
 
             var polaWspolne = PolaGrupowania.GetRange(indexstart, indexlength);
 
@@ -153,7 +153,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Wlasne.Statystyczne
 
             int level = ((GroupBand)(((XR_Extended_TableCell)sender).Band as ExtendedGroupHeaderBand)).Level;
             var indexstart = 0;
-            var indexlength = PolaGrupowania.Count - level;
+            var indexlength = PolaGrupowania.Count - level + 1;
 
             var polaWspolne = PolaGrupowania.GetRange(indexstart, indexlength);
 
