@@ -128,7 +128,7 @@ namespace Tests.Reports13
         [InlineData("Wlasne.Vouchery.RealizacjaBilety", "termin_wydarzenie", "Koncert: ilosc=1 wartosc_brutto=100")]
         [InlineData("Wlasne.Vouchery.SprzedazPakietow", "pakietvoucherow_definicja", "Pakiet 2x50: sprzedaz_ilosc=1 sprzedaz_brutto=90")]
         [InlineData("Wlasne.Vouchery.SprzedazVoucheryWlasny", "bon_definicja", "Voucher 100: sprzedaz_ilosc=2 sprzedaz_brutto=200")]
-        [InlineData("Wlasne.Inne.Tantiemy", "termin_wydarzenie", "Koncert: tantiemy_brutto=0; Spektakl: roznica_brutto=50 tantiemy_brutto=2.50")]
+        [InlineData("Wlasne.Inne.Tantiemy", "termin_wydarzenie", "Koncert: roznica_ilosc=5 roznica_brutto=215 tantiemy_brutto=21.50; Spektakl: roznica_ilosc=3 roznica_brutto=115 tantiemy_brutto=5.75")]
         public void ReportGroupedByOneFieldShowsTheRowsCountsAndSums(string klasa, string pole, string oczekiwane)
         {
             Raport raport = Wybierz(klasa);
@@ -156,6 +156,17 @@ namespace Tests.Reports13
             var linie = Wydruk.Tekst(wydruk).Split('\n');
             Assert.Contains(linie, l => l.StartsWith("Koncert") && l.Contains(75m.ToString("n2") + "%"));
             Assert.Contains(linie, l => l.StartsWith("Spektakl") && l.Contains(50m.ToString("n2") + "%"));
+        }
+
+        /// <summary>Royalties on every ticket sold, at the desk or from a booking: Koncert 10% of 215.00.</summary>
+        [Fact]
+        public void RoyaltiesPrintTheTicketsSoldAtTheDesk()
+        {
+            Raport raport = Wybierz("Wlasne.Inne.Tantiemy");
+            var wydruk = raport.Generate(Filtr(raport, "termin_wydarzenie"), null);
+            wydruk.CreateDocument();
+            var linie = Wydruk.Tekst(wydruk).Split('\n');
+            Assert.Contains(linie, l => l.StartsWith("Koncert") && l.Contains(215m.ToString("n2")) && l.Contains(21.5m.ToString("n2")));
         }
 
         /// <summary>Two periods of event dates side by side: 1 March (Koncert) and 2 March (Spektakl).</summary>

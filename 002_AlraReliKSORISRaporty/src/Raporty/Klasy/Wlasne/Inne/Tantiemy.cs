@@ -581,7 +581,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Inne
             tmpQueryBuilder.AppendJoin("LEFT JOIN t_rabaty ON rab_id = dop_idrabatu");
             AppendStandardJoin(tmpQueryBuilder, "dokument", JOIN_TYPE.INNER, "dop_iddokumentu = dok_id");
             AppendStandardJoin(tmpQueryBuilder, "dokument_kontrahent", JOIN_TYPE.LEFT);
-            AppendStandardJoin(tmpQueryBuilder, "rezerwacja", JOIN_TYPE.INNER, "rez_id = dpb_idrezerwacji");
+            AppendStandardJoin(tmpQueryBuilder, "rezerwacja", JOIN_TYPE.LEFT, "rez_id = dpb_idrezerwacji");
             AppendStandardJoin(tmpQueryBuilder, "rezerwacja_odbiorca", JOIN_TYPE.LEFT);
             AppendStandardJoin(tmpQueryBuilder, "rezerwacja_klient", JOIN_TYPE.LEFT);
             AppendStandardJoin(tmpQueryBuilder, "pozycjacennika", JOIN_TYPE.INNER, "cpo_id = dpb_idpozycjicennika");
