@@ -106,6 +106,13 @@ namespace Tests.Reports11
                 d.Rows.Cast<DataRow>().Select(r => $"{r["stawka_vat"]}:{r["brutto"]}:{r["netto"]}:{r["vat"]}").OrderBy(s => s));
         }
 
+        [Fact]
+        public void Fiskalny_prints_the_sum_of_the_rates()
+        {
+            string t = Wydruk.Tekst(Generuj("Kasa.Fiskalny", f => Okres(f, "dokument_okres_wystawienia", Od, Do)));
+            Assert.Matches(@"SUMA\s+\|\s+231\.00\s+\|\s+31\.00\s+\|\s+200\.00", t);
+        }
+
         [Theory]
         [InlineData("Inne.RejestrVAT")]
         [InlineData("Inne.RejestrVAT2")]
@@ -114,6 +121,13 @@ namespace Tests.Reports11
             DataTable d = Dane(Generuj(klasa, f => { f.DBParams.Add("rejestrvat_typdaty", 1); f.DBParams.Add("okres_od", Od); f.DBParams.Add("okres_do", Do); }));
             Assert.Equal(new[] { "23:100:23:123", "8:100:8:108" },
                 d.Rows.Cast<DataRow>().Select(r => $"{r["stawkawartosc"]}:{Convert.ToDecimal(r["wartoscnetto"]):0.##}:{Convert.ToDecimal(r["wartoscvat"]):0.##}:{Convert.ToDecimal(r["wartoscbrutto"]):0.##}").OrderBy(s => s));
+        }
+
+        [Fact]
+        public void VAT_register_prints_the_summary_of_the_rates()
+        {
+            string t = Wydruk.Tekst(Generuj("Inne.RejestrVAT", f => { f.DBParams.Add("rejestrvat_typdaty", 1); f.DBParams.Add("okres_od", Od); f.DBParams.Add("okres_do", Do); }));
+            Assert.Matches(@"Podsumowanie[\s\S]*SUMA\s+\|\s+200\.00\s+\|\s+31\.00\s+\|\s+231\.00", t);
         }
 
         [Fact]
@@ -139,6 +153,24 @@ namespace Tests.Reports11
             Assert.Contains("Film", t);
             Assert.Contains("108.00", t);
             Assert.Contains("100.00", t);
+        }
+
+        [Theory]
+        [InlineData("Kina.Dystrybutorzy")]
+        [InlineData("Kina.PISF")]
+        public void Distributor_reports_by_events_print_the_events_and_days_takings(string klasa)
+        {
+            string t = Wydruk.Tekst(Generuj(klasa, f =>
+            {
+                f.DBParams.Add("dystrybutorzy_grupowanie", 2);
+                f.DBParams.Add("dystrybutorzy_cena", 1);
+                f.DBParams.Add("pozycje_grupowanie", 1);
+                Okres(f, "termin_okres", Od, Do);
+                Lista(f, "organizatorzy", 501);
+            }));
+            // the event's sum, then the day's
+            Assert.Matches(@"\nFilm\s+54 zł[^\n]*\n\s*SUMA\s+\|\s+100\.00\s+\|\s+8\.00\s+\|\s+108\.00", t);
+            Assert.Matches(@"2026-03-02\s+\|\s+SUMA\s+\|\s+100\.00\s+\|\s+8\.00\s+\|\s+108\.00", t);
         }
 
         [Fact]
