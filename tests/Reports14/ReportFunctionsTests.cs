@@ -159,6 +159,46 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
         }
 
         [Fact]
+        public void Podglad_ZmianaOrientacjiGenerujeRaportZWymaganymFiltremPonownie()
+        {
+            // the filters on the main window's panel
+            using (var okno = new System.Windows.Forms.Form())
+            using (var podglad = new AlraRel.iKSORIS.Raporty.GlobalForms.RaportPodgladForm())
+            {
+                var panel = new DevExpress.XtraEditors.XtraScrollableControl { Dock = System.Windows.Forms.DockStyle.Fill };
+                okno.Controls.Add(panel);
+                okno.Show();
+                FilterManager.FilterPanelControl = panel;
+                try
+                {
+                    var raport = Wybierz(SPRZEDAZ);
+                    FilterManager.UpdateValuesJSON(Ustawienia(1, "dokument_pracownik", "sprzedaz_brutto", "sprzedaz_ilosc"));
+                    // Podgląd (MainForm.btnPodglad_Click); under Mono the main window is disabled while the preview is open
+                    podglad.RaportXR = raport.Generate();
+                    podglad.Raport = raport;
+                    okno.Enabled = false;
+                    podglad.Show();
+                    string przed = Wydruk.Tekst(podglad.RaportXR);
+                    var strony = ((AlraRel.DevExpressTools.PrintControll.DevPrintControl)podglad.Controls.Find("devPrintControl1", true)[0]).PrintControl.PrintingSystem;
+                    bool landscape = !strony.PageSettings.Landscape;
+
+                    // the preview's Landscape box changed: the report is generated again in the other orientation
+                    strony.PageSettings.Landscape = landscape;
+
+                    Assert.Equal(landscape, podglad.RaportXR.Landscape);
+                    Func<string, string[]> suma = tekst => tekst.Split('\n').Single(l => l.Contains("SUMA")).Split('|').Skip(1).Select(k => k.Trim()).ToArray();
+                    Assert.Equal(new[] { Kwota(180), "4" }, suma(przed));
+                    Assert.Equal(suma(przed), suma(Wydruk.Tekst(podglad.RaportXR)));
+                }
+                finally
+                {
+                    // the filter controls are made once a run: they stay for the next tests
+                    panel.Controls.Clear();
+                }
+            }
+        }
+
+        [Fact]
         public void Pivot_SumujeWartosciWgPolWierszyIKolumn()
         {
             var raport = Wybierz("AlraRel.iKSORIS.Raporty.Raporty.Klasy." + SPRZEDAZ);

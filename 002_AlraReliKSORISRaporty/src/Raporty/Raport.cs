@@ -216,16 +216,16 @@ namespace AlraRel.iKSORIS.Raporty.Raporty
         /// </summary>
         public XtraReport Generate(Dictionary<string, object> opcje)
         {
-            FilterManager.CheckRequired();
             FilterData filtr;
             // Pod Mono okno z filtrami jest wyłączone (Enabled) na czas okna modalnego, np. podglądu, który przy zmianie
-            // orientacji generuje raport ponownie; filtry czytane są wtedy tak, jak w oknie włączonym.
+            // orientacji generuje raport ponownie; filtry sprawdzane i czytane są wtedy tak, jak w oknie włączonym.
             var okno = FilterManager.FilterPanelControl?.FindForm();
             if (okno != null && !okno.Enabled)
             {
                 okno.Enabled = true;
                 try
                 {
+                    FilterManager.CheckRequired();
                     filtr = FilterManager.GetFilterData();
                 }
                 finally
@@ -235,6 +235,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty
             }
             else
             {
+                FilterManager.CheckRequired();
                 filtr = FilterManager.GetFilterData();
             }
             return Generate(filtr, opcje);
