@@ -213,6 +213,9 @@ namespace iKSORIS_Raporty
             finally
             {
                 Application.Exit();
+                // Under Mono, Exit called inside a modal window's loop (e.g. the preview's) ends only that loop:
+                // the loop of Application.Run(new MainForm()) never gets its quit message.
+                Environment.Exit(1);
             }
         }
 
