@@ -33,10 +33,12 @@ namespace Tests.Part002Start
             iDB.instance = new pgDB();
             // the filter catalogue is built once per process; another test may have built it already
             ((Dictionary<string, List<string>>)typeof(FilterManager).GetField("_FilterGroups", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-            // As in Program.Main, the UI thread's context is the WinForms one: the initialization's BackgroundWorker
-            // reports its end there (xunit's own context would run it on another thread).
+            // As in Program.Main, the initialization's BackgroundWorker reports its end on this (UI) thread. Mono's
+            // WindowsFormsSynchronizationContext posts to the first thread that used it, which may be another test's, so
+            // the test's context posts through a control of this thread.
             var kontekst = System.Threading.SynchronizationContext.Current;
-            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new KontekstWatku());
             try
             {
                 using (var init = new InitializationForm())
@@ -54,8 +56,21 @@ namespace Tests.Part002Start
             finally
             {
                 System.Threading.SynchronizationContext.SetSynchronizationContext(kontekst);
+                WindowsFormsSynchronizationContext.AutoInstall = true;
                 FilterManager.FilterPanelControl = null;
             }
+        }
+
+        /// <summary>Runs posted callbacks on the thread that made it, through a control of that thread.</summary>
+        sealed class KontekstWatku : System.Threading.SynchronizationContext
+        {
+            readonly Control kontrolka = new Control();
+
+            public KontekstWatku() { kontrolka.CreateControl(); }
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state) => kontrolka.BeginInvoke(d, state);
+
+            public override void Send(System.Threading.SendOrPostCallback d, object state) => kontrolka.Invoke(d, state);
         }
 
         static void Zaloguj(LoginPanel2 panel, string login, string haslo)
