@@ -75,6 +75,16 @@ namespace Tests.Reports11
                 f.SQL.Add(nazwa, sql.Replace("$1", ":" + nazwa));
         }
 
+        /// <summary>The printed text of a distributor report for the month's screenings of distributor 501, grouped as given.</summary>
+        private static string Dystrybutorzy(string klasa, int grupowanie) => Wydruk.Tekst(Generuj(klasa, f =>
+        {
+            f.DBParams.Add("dystrybutorzy_grupowanie", grupowanie);
+            f.DBParams.Add("dystrybutorzy_cena", 1);
+            f.DBParams.Add("pozycje_grupowanie", 1);
+            Okres(f, "termin_okres", Od, Do);
+            Lista(f, "organizatorzy", 501);
+        }));
+
         private static decimal Suma(DataTable t, string kolumna, Func<DataRow, bool> warunek = null) =>
             t.Rows.Cast<DataRow>().Where(warunek ?? (r => true)).Sum(r => Convert.ToDecimal(r[kolumna]));
 
@@ -142,14 +152,7 @@ namespace Tests.Reports11
         [InlineData("Kina.PISF")]
         public void Distributor_reports_give_the_screenings_takings(string klasa)
         {
-            string t = Wydruk.Tekst(Generuj(klasa, f =>
-            {
-                f.DBParams.Add("dystrybutorzy_grupowanie", 1);
-                f.DBParams.Add("dystrybutorzy_cena", 1);
-                f.DBParams.Add("pozycje_grupowanie", 1);
-                Okres(f, "termin_okres", Od, Do);
-                Lista(f, "organizatorzy", 501);
-            }));
+            string t = Dystrybutorzy(klasa, 1);
             Assert.Contains("Film", t);
             Assert.Contains("108.00", t);
             Assert.Contains("100.00", t);
@@ -160,14 +163,7 @@ namespace Tests.Reports11
         [InlineData("Kina.PISF")]
         public void Distributor_reports_by_events_print_the_events_and_days_takings(string klasa)
         {
-            string t = Wydruk.Tekst(Generuj(klasa, f =>
-            {
-                f.DBParams.Add("dystrybutorzy_grupowanie", 2);
-                f.DBParams.Add("dystrybutorzy_cena", 1);
-                f.DBParams.Add("pozycje_grupowanie", 1);
-                Okres(f, "termin_okres", Od, Do);
-                Lista(f, "organizatorzy", 501);
-            }));
+            string t = Dystrybutorzy(klasa, 2);
             // the event's sum, then the day's
             Assert.Matches(@"\nFilm\s+54 zł[^\n]*\n\s*SUMA\s+\|\s+100\.00\s+\|\s+8\.00\s+\|\s+108\.00", t);
             Assert.Matches(@"2026-03-02\s+\|\s+SUMA\s+\|\s+100\.00\s+\|\s+8\.00\s+\|\s+108\.00", t);
