@@ -1356,6 +1356,8 @@ namespace AlraRel.iKSORIS.Raporty
                     if (XtraMessageBox.Show(this, "{czy_na_pewno_chcesz_usunac_szablon}".Translate("Czy na pewno chcesz usunąć szablon") + " :  " + AktualnySzablon.Nazwa + "?", "{powierdzenie}".Translate("Potwierdzenie"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
                         SzablonRaportu.Delete(AktualnySzablon.Id);
+                        _AktualneUstawienia = null;
+                        AktualnySzablon = null;
                         WczytajSzablony(true);
                     }
                 }

@@ -260,13 +260,21 @@ namespace Tests.Reports12
         [Fact]
         public void Rezerwacji_BiletyRezerwacjiIOdbiorca()
         {
-            var t = Dane("Zestawienia.Rezerwacji");
+            var raport = Wybierz("Zestawienia.Rezerwacji");
+            var f = Filtr(raport);
+            f.WydrukParams.GetStringListValue("kolumny").Add("ter_id");
+            var xr = raport.Generate(f, null);
+            var t = ((DataSet)xr.DataSource).Tables["master"];
 
             Assert.Equal(2, t.Rows.Count);
             var r = Wiersz(t, "rez_id", 1);
             Assert.Equal(3, r["rez_zarezerwowano"]);
             Assert.Equal("Jan Kowalski", r["odbiorca_nazwa"]);
             Assert.Equal("Grupowa", r["rek_nazwa"]);
+            // "Termin - numer" prints the term's number, between "Termin - data" and "Wydarzenie"
+            xr.CreateDocument();
+            string linia = Wydruk.Tekst(xr).Split('\n').First(l => l.TrimStart().StartsWith("1 |"));
+            Assert.Matches(@"\| +1 +\| +Koncert noworoczny", linia);
         }
 
         [Fact]

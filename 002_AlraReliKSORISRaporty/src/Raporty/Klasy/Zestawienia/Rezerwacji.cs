@@ -252,7 +252,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
                 new Kolumna {
                     Header = "{termin_numer}".Translate("Termin - numer"),
                     DataField="ter_id", Typ=Kolumna_Typ.DANE,
-                    DataType = DevExpress.XtraReports.UI.FieldType.DateTime,
+                    DataType = DevExpress.XtraReports.UI.FieldType.Int32,
                     Width = 50
                 },
                 new Kolumna {
