@@ -146,14 +146,20 @@ namespace Tests.Reports13
                 "Spektakl|12.02.2026: sprzedaz_ilosc=0 zwroty_ilosc=1 roznica_brutto=-30");
         }
 
+        /// <summary>The printed lines of the report grouped by one field.</summary>
+        private static string[] Linie(string klasa, string pole)
+        {
+            Raport raport = Wybierz(klasa);
+            var wydruk = raport.Generate(Filtr(raport, pole), null);
+            wydruk.CreateDocument();
+            return Wydruk.Tekst(wydruk).Split('\n');
+        }
+
         /// <summary>Each event's attendance on its own line: Koncert 6 of 8 seats sold, Spektakl 4 of 8.</summary>
         [Fact]
         public void AttendancePercentagePrintsEachGroupsOwnPercentage()
         {
-            Raport raport = Wybierz("Wlasne.Statystyczne.FrekwencjaProcentowa");
-            var wydruk = raport.Generate(Filtr(raport, "termin_wydarzenie"), null);
-            wydruk.CreateDocument();
-            var linie = Wydruk.Tekst(wydruk).Split('\n');
+            var linie = Linie("Wlasne.Statystyczne.FrekwencjaProcentowa", "termin_wydarzenie");
             Assert.Contains(linie, l => l.StartsWith("Koncert") && l.Contains(75m.ToString("n2") + "%"));
             Assert.Contains(linie, l => l.StartsWith("Spektakl") && l.Contains(50m.ToString("n2") + "%"));
         }
@@ -162,10 +168,7 @@ namespace Tests.Reports13
         [Fact]
         public void RoyaltiesPrintTheTicketsSoldAtTheDesk()
         {
-            Raport raport = Wybierz("Wlasne.Inne.Tantiemy");
-            var wydruk = raport.Generate(Filtr(raport, "termin_wydarzenie"), null);
-            wydruk.CreateDocument();
-            var linie = Wydruk.Tekst(wydruk).Split('\n');
+            var linie = Linie("Wlasne.Inne.Tantiemy", "termin_wydarzenie");
             Assert.Contains(linie, l => l.StartsWith("Koncert") && l.Contains(215m.ToString("n2")) && l.Contains(21.5m.ToString("n2")));
         }
 
