@@ -80,14 +80,14 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Towary
       this.DataMember = "master";
 
 
-      // Builds the bands from the innermost grouping outward. Level is set from i, so entry 0 of
+      // Builds the bands from the innermost grouping outward. Level is set from i so that entry 0 of
       // PolaGrupowania is the outermost group, and each group is keyed on both the "_id" and the
       // "_value" field.
       for (var i = this.PolaGrupowania.Count() - 1; i >= 0; i--)
       {
         ExtendedGroupHeaderBand groupHeader = new ExtendedGroupHeaderBand();
         groupHeader.HeightF = 20;
-        groupHeader.Level = i; //im mniejszy tym wyższy w hierarchii
+        groupHeader.Level = this.PolaGrupowania.Count() - 1 - i; //im mniejszy tym bliżej sekcji szczegółów
         this.Bands.Add(groupHeader);
         GroupField gidGroupField = new GroupField();
         gidGroupField.FieldName = this.PolaGrupowania[i] + "_id";
@@ -127,9 +127,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Towary
           // field stays unique across levels.
           AddDataBindCellCalculated(rowDataControl, "Iif(paragony_towary_ilosc>0,  towary_ilosc / paragony_towary_ilosc,0)", DevExpress.XtraReports.UI.FieldType.Decimal, "{0:n2}", Style_TableData, TextAlignment.MiddleRight, dictColumnsWidth["srednia"], "srednia" + i);
           AddDataBindCellCalculated(rowDataControl, "Iif(paragony_towary_ilosc>0, towary_wartosc / paragony_towary_ilosc,0)", DevExpress.XtraReports.UI.FieldType.Decimal, "{0:n2}", Style_TableData, TextAlignment.MiddleRight, dictColumnsWidth["koszyk"], "koszyk" + i);
-          // If paragony_towary_ilosc and bilety_ilosc are integer fields, the expression divides
-          // as integers before the *100. It then yields 0 whenever there are fewer receipts with
-          // goods than tickets.
+          // bilety_ilosc is a numeric sum (decimal), so the count of receipts with goods is not
+          // divided as integers before the *100.
           AddDataBindCellCalculated(rowDataControl, "Iif(bilety_ilosc > 0, paragony_towary_ilosc / bilety_ilosc *100,0)", DevExpress.XtraReports.UI.FieldType.Decimal, "{0:n2}", Style_TableData, TextAlignment.MiddleRight, dictColumnsWidth["procent"], "procent" + i);
 
           rowDataControl.SetColumnFill("pole");
