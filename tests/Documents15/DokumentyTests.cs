@@ -135,5 +135,40 @@ namespace Tests.Documents15
                 });
             }
         }
+
+        [Fact]
+        public void Blad_wydruku_dokumentu_pokazuje_komunikat_i_przywraca_przyciski()
+        {
+            var drukarka = DrukarkaPlikowa.Serwer;
+            using (var db = new TestDatabase())
+            {
+                db.Connect();
+                // a document without its subtype: its printout cannot be made
+                db.Execute(DANE + "UPDATE t_dokumenty SET dok_idpodtypu = NULL WHERE dok_id = 90002;");
+                using (var form = new DokumentyDrukujForm())
+                using (var zegar = new Timer { Interval = 50 })
+                {
+                    form.Dokumenty = new List<Dokument> { Dokument.GetDataById(90002) };
+                    form.Show();
+                    Pole<ComboBoxEdit>(form, "cbDrukarka").SelectedItem = DrukarkaPlikowa.Nazwa;
+                    Form komunikat = null;
+                    zegar.Tick += (s, e) =>
+                    {
+                        var okno = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Modal);
+                        if (okno == null) return;
+                        komunikat = okno;
+                        okno.Close();
+                    };
+                    zegar.Start();
+
+                    Pole<SimpleButton>(form, "btnDrukuj").PerformClick();
+                    Czekaj(() => Pole<SimpleButton>(form, "btnDrukuj").Enabled);
+
+                    Assert.Contains("Drukowanie dokumentu: PA/2/02/2025", Pole<MemoEdit>(form, "teLog").Text);
+                    Assert.NotNull(komunikat);
+                    Assert.False(Pole<SimpleButton>(form, "btnAnuluj").Enabled);
+                }
+            }
+        }
     }
 }

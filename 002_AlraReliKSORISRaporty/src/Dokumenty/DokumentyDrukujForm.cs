@@ -114,6 +114,18 @@ namespace AlraRel.iKSORIS.Raporty.Dokumenty
             catch (ThreadAbortException)
             {
             }
+            catch (Exception ex)
+            {
+                this.Invoke(new LogDelegate(PrintEndFailure), ex.Message);
+            }
+        }
+
+        private void PrintEndFailure(string message)
+        {
+            DevExpress.XtraEditors.XtraMessageBox.Show(this, message, "{blad}".Translate("Błąd"),
+                MessageBoxButtons.OK, MessageBoxIcon.Error);
+            btnAnuluj.Enabled = false;
+            btnDrukuj.Enabled = true;
         }
 
         private void Log(string message)
