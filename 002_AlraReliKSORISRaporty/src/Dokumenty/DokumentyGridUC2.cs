@@ -246,9 +246,8 @@ namespace AlraRel.iKSORIS.Raporty.Dokumenty
                 // show no row menu.
                 if (hitInfo.InRow && this.ShowPopupMenu)
                 {
-                    // The row under the cursor is focused before the menu opens, so
-                    // AktualnyDokument and the focused row point at the right-clicked document
-                    // when a menu item fires.
+                    // The row under the cursor is focused before the menu opens, so the focused
+                    // row, which a menu item acts on, is the right-clicked document.
                     view.FocusedRowHandle = hitInfo.RowHandle;
                     this.Menu.ShowPopup(barManager1, Control.MousePosition);
                 }
@@ -271,14 +270,14 @@ namespace AlraRel.iKSORIS.Raporty.Dokumenty
         }
 
         /// <summary>
-        /// Runs for every item of barManager1, sending the current document together with the
+        /// Runs for every item of barManager1, sending the focused document together with the
         /// clicked item so subscribers can tell which one was chosen.
         /// </summary>
         private void barManager1_ItemClick(object sender, ItemClickEventArgs e)
         {
             if(this.OnContextMenuItemClickedEvent != null)
             {
-                this.OnContextMenuItemClickedEvent(this.AktualnyDokument, e);
+                this.OnContextMenuItemClickedEvent(GridView.GetFocusedRow() as Dokument, e);
             }
         }
 
