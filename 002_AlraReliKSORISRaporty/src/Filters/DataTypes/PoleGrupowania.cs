@@ -718,7 +718,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters.DataTypes
                         Kategoria = kategoria,
                         SQLSelectId = "(date(dok_datasprzedazy) ||' -  '|| CASE WHEN date(ter_od) = date(dok_datasprzedazy) THEN '     sprzedaż' ELSE 'przedsprzedaz' END ) ",
                         SQLSelectValue = "(date(dok_datasprzedazy) ||' -  '|| CASE WHEN date(ter_od) = date(dok_datasprzedazy) THEN '     sprzedaż' ELSE 'przedsprzedaz' END )",
-                        SQLGroupBy = "dok_datasprzedazy, (date(dok_datasprzedazy) ||' -  '|| CASE WHEN date(ter_od) = date(dok_datasprzedazy) THEN '     sprzedaż' ELSE 'przedsprzedaz' END)"
+                        SQLGroupBy = "date(dok_datasprzedazy), (date(dok_datasprzedazy) ||' -  '|| CASE WHEN date(ter_od) = date(dok_datasprzedazy) THEN '     sprzedaż' ELSE 'przedsprzedaz' END)"
                     });
                     DodajPoleGrupowania(new PoleGrupowania() //przedsprzedaż
                     {
