@@ -106,7 +106,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
 				}
 				// Print filter settings restore themselves; only the common fields above are kept
 				// in the Reset* copies.
-				if (FilterType == FILTER_TYPE.WYDRUK_WLASNY)
+				if (FilterType == FILTER_TYPE.WYDRUK_WLASNY && Settings is WydrukWlasnyFilterSettings)
 				{
 					(Settings as WydrukWlasnyFilterSettings).Reset();
 				}
