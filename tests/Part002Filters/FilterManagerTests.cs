@@ -255,5 +255,20 @@ namespace Tests.Part002Filters
             Assert.True(ustawienia.Multiple);
             Assert.False(ustawienia.AlwaysVisible);
         }
+
+        [Fact]
+        public void UpdateValuesJSON_RequiredDateWithoutSavedValueStaysOn()
+        {
+            var definicja = new Dictionary<string, FilterInformation>
+            {
+                { "t_data", new FilterInformation(FILTER_TYPE.DATE, new DateFilterSettings { DisplayName = "Data", Required = true }) }
+            };
+            FilterManager.UpdateFilters(definicja, new List<string>());
+
+            // zapisane ustawienia bez tego filtra
+            FilterManager.UpdateValuesJSON(JObject.Parse("{ 't_inny': 1 }"));
+
+            Assert.Equal(DateTime.Today, FilterManager.GetFilterData().DBParams.GetDate("t_data"));
+        }
     }
 }

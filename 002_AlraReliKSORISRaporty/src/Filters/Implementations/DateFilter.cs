@@ -67,7 +67,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
             }
             else
             {
-                this.cbWlaczony.Checked = false;
+                this.cbWlaczony.Checked = this.Settings.Required;
             }
         }
 
