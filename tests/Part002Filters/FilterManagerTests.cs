@@ -270,5 +270,24 @@ namespace Tests.Part002Filters
 
             Assert.Equal(DateTime.Today, FilterManager.GetFilterData().DBParams.GetDate("t_data"));
         }
+
+        [Fact]
+        public void GetFilterData_WholeNumberRangeAboveIntGoesAsIntLimit()
+        {
+            var definicja = new Dictionary<string, FilterInformation>
+            {
+                { "t_ilosc", new FilterInformation(FILTER_TYPE.NUMERIC_RANGE, new NumericRangeFilterSettings { DisplayName = "Ilość", SQL = "ilosc BETWEEN $1 AND $2" }) }
+            };
+            FilterManager.UpdateFilters(definicja, new List<string> { "t_ilosc" });
+            var filtr = Assert.Single(FilterManager.AvailableFilters);
+            ((CheckEdit)filtr.Controls.Find("checkEdit1", true)[0]).Checked = true;
+            ((SpinEdit)filtr.Controls.Find("seOd", true)[0]).Value = 10;
+            ((SpinEdit)filtr.Controls.Find("seDo", true)[0]).Value = 5000000000m;
+
+            FilterData data = FilterManager.GetFilterData();
+
+            Assert.Equal(10, data.DBParams["t_ilosc_od"]);
+            Assert.Equal(int.MaxValue, data.DBParams["t_ilosc_do"]);
+        }
     }
 }

@@ -76,8 +76,8 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
                 {
                     // Without decimals the values go to the database as int; the cast drops any
                     // fraction, so 12.9 becomes 12.
-                    data.DBParams.Add(DataName + "_od", (int)seOd.Value);
-                    data.DBParams.Add(DataName + "_do", (int)seDo.Value);
+                    data.DBParams.Add(DataName + "_od", ToIntRange(seOd.Value));
+                    data.DBParams.Add(DataName + "_do", ToIntRange(seDo.Value));
                 }
                 else
                 {
@@ -93,6 +93,11 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
                         NumericSettings.SQL.Replace("$1", ":" + DataName + "_od")
                         .Replace("$2", ":" + DataName + "_do"));
             }
+        }
+
+        private static int ToIntRange(decimal value)
+        {
+            return (int)Math.Max(int.MinValue, Math.Min(int.MaxValue, value));
         }
 
         public override void UpdateValuesJSON(JObject values)
