@@ -22,7 +22,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
                 if (!Enabled) return string.Empty;
                 // The empty entry carries EmptyValue 0, an int, so an int selection means nothing
                 // chosen and maps to string.Empty.
-                if(comboBox.SelectedValue is int)
+                if(comboBox.SelectedValue is int || comboBox.SelectedValue == null)
                 {
                     return string.Empty;
                     
