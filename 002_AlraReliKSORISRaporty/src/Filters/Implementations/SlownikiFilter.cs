@@ -48,8 +48,10 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
                     // appear in the dictionaries' original order from top to bottom.
                     panele.Insert(0, panel);
                 }
-                // Earlier panels are not removed, so a kartoteka change adds a new set next to the
-                // old one.
+                // Earlier panels are removed first, so a kartoteka change replaces the old set.
+                List<Control> stare = this.Controls.Cast<Control>().ToList();
+                this.Controls.Clear();
+                stare.ForEach(c => c.Dispose());
                 this.Controls.AddRange(panele.ToArray());
                 switch (_AKTUALNA_KARTOTEKA)
                 {
