@@ -289,5 +289,28 @@ namespace Tests.Part002Filters
             Assert.Equal(10, data.DBParams["t_ilosc_od"]);
             Assert.Equal(int.MaxValue, data.DBParams["t_ilosc_do"]);
         }
+
+        [Fact]
+        public void UpdateValuesJSON_SavedSortOptionGivesItsSql()
+        {
+            var definicja = new Dictionary<string, FilterInformation>
+            {
+                { "t_wydruk", new FilterInformation(FILTER_TYPE.WYDRUK_WLASNY, new WydrukWlasnyFilterSettings
+                    {
+                        DisplayName = "Ustawienia wydruku", Required = true, OptionSortowanie = true,
+                        OpcjeSortowania = new List<SortOption>
+                        {
+                            new SortOption { Name = "Nazwa", SQL = "nazwa" },
+                            new SortOption { Name = "Wartość", SQL = "wartosc DESC" }
+                        }
+                    }) }
+            };
+            FilterManager.UpdateFilters(definicja, new List<string>());
+
+            FilterManager.UpdateValuesJSON(JObject.Parse("{ 't_wydruk': { 'sortowanie': 'Wartość' } }"));
+            FilterData data = FilterManager.GetFilterData();
+            Assert.Equal("wartosc DESC", data.DBParams["sortsql"]);
+            Assert.Equal("Wartość", (string)data.JSONSettings["t_wydruk"]["sortowanie"]);
+        }
     }
 }

@@ -268,12 +268,13 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
                     comboPolaDanych.EditValue = kolList;
                 }
 
-                // Sorting is restored by Name, matching what GetFilterData saves, even though the
-                // ValueMember set in UpdateSettings is SQL.
+                // Sorting is saved by Name, matching what GetFilterData saves, and the option of
+                // that name is selected as an item, since the item values follow the ValueMember
+                // in effect when UpdateSettings set the DataSource.
                 if (filterValue["sortowanie"] != null && pcSortowanie.Visible)
                 {
                     string val = filterValue["sortowanie"].Value<string>();
-                    cbSortowanie.EditValue = new List<string>() { val };
+                    cbSortowanie.SelectedItems = WydrukSettings.OpcjeSortowania.Where(o => o.Name == val).Cast<object>().ToList();
                 }
 
                 if (filterValue["dokladnosc_obliczen"] != null && pcDokladnoscObliczen.Visible)
