@@ -41,6 +41,7 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
             }
             catch (Exception ex)
             {
+                ABORT_FLAG = true;
                 Invoke(new ShowExceptionDelegate(showError), ex);
                 DialogResult = System.Windows.Forms.DialogResult.Cancel;
                 return;
@@ -398,7 +399,7 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
 
         private void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            InitializationComplete(!e.Cancelled);
+            InitializationComplete(!e.Cancelled && e.Error == null);
         }
 
     }
