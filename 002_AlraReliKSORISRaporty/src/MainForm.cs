@@ -997,7 +997,7 @@ namespace AlraRel.iKSORIS.Raporty
         /// <summary>
         /// The button is disabled and its caption changed while the report is fetched. Refresh
         /// repaints the form so the user sees this before the blocking call. The caption is
-        /// restored only on success.
+        /// restored when the call ends.
         /// </summary>
         private void DrukujNaInna()
         {
@@ -1022,6 +1022,17 @@ namespace AlraRel.iKSORIS.Raporty
             {
                 exc.log();
                 exc.Show(this);
+            }
+            catch (Exception ex)
+            {
+                var iex = new iKsorisException("Błąd podczas generowania raportu", "Błąd podczas generowania raportu - " + ex.Message, ex);
+                iex.log();
+                iex.Show(this);
+            }
+            finally
+            {
+                btnDrukujInna.Enabled = true;
+                btnDrukujInna.Text = "{drukuj_na_inna}".Translate("Drukuj na inną");
             }
 
         }
@@ -1048,13 +1059,19 @@ namespace AlraRel.iKSORIS.Raporty
                 exc.Show(this);
 
             }
+            finally
+            {
+                btnDrukujDomyslna.Enabled = true;
+                btnDrukujDomyslna.Text = "{drukuj_na_domyslna}".Translate("Drukuj na domyślną");
+            }
 
         }
 
 
         /// <summary>
         /// The report is fetched synchronously. Building the pages and saving continue in
-        /// PrintingSystem_AfterBuildPages, which re-enables the button.
+        /// PrintingSystem_AfterBuildPages, which re-enables the button; if fetching fails, the
+        /// button is re-enabled here.
         /// </summary>
         private void Eksport()
         {
@@ -1080,11 +1097,15 @@ namespace AlraRel.iKSORIS.Raporty
             }
             catch (iKsorisException exc)
             {
+                btnEksportuj.Enabled = true;
+                btnEksportuj.Text = "{zapisz}".Translate("Zapisz");
                 exc.log();
                 exc.Show(this);
             }
             catch (System.IO.IOException exc)
             {
+                btnEksportuj.Enabled = true;
+                btnEksportuj.Text = "{zapisz}".Translate("Zapisz");
                 iKsorisException iex = new iKsorisException("Błąd zapisu pliku", exc.Message, exc);
                 iex.log();
                 iex.Show(this);
@@ -1093,8 +1114,8 @@ namespace AlraRel.iKSORIS.Raporty
         #endregion
         /// <summary>
         /// This handler runs only after CreateDocument has finished building the pages. The export
-        /// button, disabled in Eksport, is re-enabled here and not there, so the user cannot start
-        /// a second export while one is still being built.
+        /// button, disabled in Eksport, is re-enabled here, and there only if fetching fails, so the
+        /// user cannot start a second export while one is still being built.
         /// </summary>
         private void PrintingSystem_AfterBuildPages(object sender, EventArgs e)
         {
@@ -1143,6 +1164,12 @@ namespace AlraRel.iKSORIS.Raporty
                 exc.Show(this);
             }
             catch (System.IO.IOException exc)
+            {
+                iKsorisException iex = new iKsorisException("Błąd zapisu pliku", exc.Message, exc);
+                iex.log();
+                iex.Show(this);
+            }
+            catch (UnauthorizedAccessException exc)
             {
                 iKsorisException iex = new iKsorisException("Błąd zapisu pliku", exc.Message, exc);
                 iex.log();
@@ -1516,6 +1543,7 @@ namespace AlraRel.iKSORIS.Raporty
                     // The report must be loaded first. The AktualnyRaport setter clears the
                     // current template, so assigning the template before this call would lose it.
                     WczytajRaport(szablon.Raport.Id);
+                    if (AktualnyRaport == null || AktualnyRaport.Id != szablon.Raport.Id) return;
 
                     AktualnySzablon = szablon;
 
@@ -1658,14 +1686,14 @@ namespace AlraRel.iKSORIS.Raporty
         }
 
         /// <summary>
-        /// Replaces each dictionary value with its translation. This must run before LoadSetting
+        /// Replaces each dictionary value with its XML-escaped translation. This must run before LoadSetting
         /// reads the dictionary.
         /// </summary>
         public void TranslateFirstTime()
         {
             foreach (var key in _TranslationDictionary.Keys.ToList())
             {
-                _TranslationDictionary[key] = key.Translate("");
+                _TranslationDictionary[key] = System.Security.SecurityElement.Escape(key.Translate(_TranslationDictionary[key]));
             }
             Dictionary<string, string> dict = new Dictionary<string, string>
             {

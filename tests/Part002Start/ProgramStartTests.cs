@@ -1,9 +1,11 @@
+using AlraRel.DevExpressTools.Translations;
 using AlraRel.iKSORIS;
 using AlraRel.iKSORIS.Common;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Raporty;
 using AlraRel.iKSORIS.Raporty.Filters;
 using AlraRel.iKSORIS.Raporty.GlobalForms;
+using DevExpress.XtraBars;
 using DevExpress.XtraBars.Navigation;
 using System;
 using System.Collections.Generic;
@@ -111,6 +113,33 @@ namespace Tests.Part002Start
                     Assert.Equal("Błędny login lub hasło", panel.Controls.Find("labelKomunikat", true)[0].Text);
                     Assert.False(Pracownik.Zalogowany.IsZalogowany);
                 });
+        }
+
+        /// <summary>The menu label Pomoc with a translation holding "&amp;", or with none: the main window opens and the label shows.</summary>
+        [Theory]
+        [InlineData("Pomoc & wsparcie", "Pomoc & wsparcie")]
+        [InlineData(null, "Pomoc")]
+        public void MenuLabelShowsItsTranslationOrTheBuiltInText(string tlumaczenie, string etykieta)
+        {
+            var slownik = typeof(TranslatorExtension).GetField("_Dictionary", BindingFlags.Static | BindingFlags.NonPublic);
+            var poprzedniSlownik = slownik.GetValue(null);
+            var poprzednieTlumaczenia = TranslatorExtension.GetDictionary;
+            // the translations the initialization reads (RefreshDictionary), as Program.AddTranslations sets them
+            TranslatorExtension.GetDictionary = lang => tlumaczenie == null ? new Dictionary<string, string>() : new Dictionary<string, string> { ["pomoc"] = tlumaczenie };
+            try
+            {
+                using (var db = new TestDatabase())
+                    Start(db, (form, panel) =>
+                    {
+                        var menu = (BarManager)typeof(MainForm).GetField("barManager1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                        Assert.Contains(etykieta, menu.Items.Cast<BarItem>().Select(i => i.Caption));
+                    });
+            }
+            finally
+            {
+                TranslatorExtension.GetDictionary = poprzednieTlumaczenia;
+                slownik.SetValue(null, poprzedniSlownik);
+            }
         }
     }
 }
