@@ -493,6 +493,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             query.AppendSelect("tow_cenabrutto");
             query.AppendSelect("tow_cenanettozakupu");
             query.AppendSelect("tow_idzewnetrzne");
+            query.AppendSelect("tow_kodkreskowy");
             query.AppendSelect("sta_wartosc");
             query.AppendSelect("sta_nazwa");
             query.AppendSelect("SUM(poczatek_ilosc) as poczatek_ilosc");
@@ -516,7 +517,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             query.AppendFrom($"({pod.GetQuery(false)}) pod ");
             // Every non-aggregated column selected above must appear here, or the database rejects
             // the query.
-            query.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_cenanettozakupu,tow_idzewnetrzne,sta_wartosc,sta_nazwa ");
+            query.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_cenanettozakupu,tow_idzewnetrzne,tow_kodkreskowy,sta_wartosc,sta_nazwa ");
             // When no sort option is chosen, the report is ordered by product name ascending.
             if (string.IsNullOrEmpty(SortSQL))
             {
@@ -632,7 +633,9 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             query.AppendSelect("tow_id");
             query.AppendSelect("tow_nazwa");
             query.AppendSelect("tow_cenabrutto");
+            query.AppendSelect("tow_cenanettozakupu");
             query.AppendSelect("tow_idzewnetrzne");
+            query.AppendSelect("tow_kodkreskowy");
             query.AppendSelect("sta_wartosc");
             query.AppendSelect("sta_nazwa");
             query.AppendSelect("SUM(poczatek_ilosc) as poczatek_ilosc");
@@ -652,7 +655,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             // The same two-level shape as wykonajZapytanieNew: per-warehouse rows inside, one row
             // per product outside.
             query.AppendFrom($"({pod.GetQuery(false)}) pod ");
-            query.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_idzewnetrzne,sta_wartosc,sta_nazwa ");
+            query.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_cenanettozakupu,tow_idzewnetrzne,tow_kodkreskowy,sta_wartosc,sta_nazwa ");
             if (string.IsNullOrEmpty(SortSQL))
             {
                 query.AppendOrderBy("tow_nazwa ASC");
