@@ -249,6 +249,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             querybuilder.AppendSelect("tow_cenabrutto");
             querybuilder.AppendSelect("tow_cenanettozakupu");
             querybuilder.AppendSelect("tow_idzewnetrzne");
+            querybuilder.AppendSelect("tow_kodkreskowy");
             querybuilder.AppendSelect("sta_wartosc");
             querybuilder.AppendSelect("sta_nazwa");
             querybuilder.AppendSelect("SUM(poczatek_ilosc) as poczatek_ilosc");
@@ -277,7 +278,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             
             // Every non-aggregated column selected above must appear in this GROUP BY. Adding a
             // product column to the select list means adding it here too.
-            querybuilder.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_cenanettozakupu,tow_idzewnetrzne,sta_wartosc,sta_nazwa ");
+            querybuilder.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_cenanettozakupu,tow_idzewnetrzne,tow_kodkreskowy,sta_wartosc,sta_nazwa ");
 
             // SortSQL comes from the options in GetOpcjeSortowania. When it is empty, the report
             // falls back to product name ascending.
@@ -403,7 +404,9 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             querybuilder.AppendSelect("tow_id");
             querybuilder.AppendSelect("tow_nazwa");
             querybuilder.AppendSelect("tow_cenabrutto");
+            querybuilder.AppendSelect("tow_cenanettozakupu");
             querybuilder.AppendSelect("tow_idzewnetrzne");
+            querybuilder.AppendSelect("tow_kodkreskowy");
             querybuilder.AppendSelect("sta_wartosc");
             querybuilder.AppendSelect("sta_nazwa");
             querybuilder.AppendSelect("SUM(poczatek_ilosc) as poczatek_ilosc");
@@ -424,7 +427,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             querybuilder.AppendFrom("(" + querybuilderPodzapytanie.GetQuery(false) + ") pod ");
 
             // Must list every non-aggregated column selected above.
-            querybuilder.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_idzewnetrzne,sta_wartosc,sta_nazwa ");
+            querybuilder.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_cenanettozakupu,tow_idzewnetrzne,tow_kodkreskowy,sta_wartosc,sta_nazwa ");
 
             if (string.IsNullOrEmpty(SortSQL))
             {
