@@ -369,6 +369,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             querybuilder.AppendSelect("tow_cenabrutto");
             querybuilder.AppendSelect("tow_cenanettozakupu");
             querybuilder.AppendSelect("tow_idzewnetrzne");
+            querybuilder.AppendSelect("tow_kodkreskowy");
             querybuilder.AppendSelect("sta_wartosc");
             querybuilder.AppendSelect("sta_nazwa");
             querybuilder.AppendSelect("SUM(dto_ilosc) as ilosc");
@@ -403,7 +404,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             // Every non-aggregated column in the SELECT must appear here. tow_cenanettozakupu is
             // selected but not listed, so the query depends on tow_id being the key of t_towary.
             // If that stops holding, the database will reject the query.
-            querybuilder.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_idzewnetrzne,sta_wartosc,sta_nazwa ");
+            querybuilder.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_idzewnetrzne,tow_kodkreskowy,sta_wartosc,sta_nazwa ");
             // This restriction is always applied, whatever the user picks in the document type
             // filter. That filter can only narrow the result further within TYPY_DOKUMENTOW.
             querybuilder.AppendWhere("dok_idtypudokumentu =ANY(" + DBHelper.ParseIntArrayToDB(TYPY_DOKUMENTOW) + ")");
