@@ -136,6 +136,19 @@ namespace Tests.Reports12
         }
 
         [Fact]
+        public void SprzedazZKosztami2_DomyslneKolumnyDrukujaCeneIKoszt()
+        {
+            var raport = Wybierz("Towary.SprzedazZKosztami2");
+            var xr = raport.Generate(Filtr(raport), null);
+            xr.CreateDocument();
+            string cola = Wydruk.Tekst(xr).Split('\n').Single(l => l.StartsWith("Cola"));
+
+            // gross price, quantity, sales gross, net and VAT, cost gross, net and VAT
+            Assert.Equal(new[] { 6.15m, 12m, 73.80m, 60.00m, 13.80m, 30.75m, 25.00m, 5.75m }.Select(v => v.ToString()),
+                cola.Split('|').Skip(1).Select(k => k.Trim()));
+        }
+
+        [Fact]
         public void Wiekowanie_StanWgWiekuPartii()
         {
             var t = Dane("Towary.Wiekowanie", f =>

@@ -30,7 +30,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             return new List<Kolumna>
         {
             new Kolumna { Grupa = string.Empty, Header = TranslatorExtension.Translate("{nazwa_towaru}","Nazwa towaru"), DataField="tow_nazwa", Typ = Kolumna_Typ.DANE, DataType = FieldType.String, WidthAuto = true },
-            new Kolumna { Grupa = string.Empty, Header = TranslatorExtension.Translate("{cena_brutto}","Cena brutto"), Typ = Kolumna_Typ.DANE, DataType = FieldType.String,Width=50 },
+            new Kolumna { Grupa = string.Empty, Header = TranslatorExtension.Translate("{cena_brutto}","Cena brutto"), DataField="tow_cenabrutto", Typ = Kolumna_Typ.DANE, DataType = FieldType.String,Width=50 },
             new Kolumna { Grupa = string.Empty, Header = TranslatorExtension.Translate("{cena_kart_netto}","Cena kart. netto"), DataField="tow_cenanettozakupu", Typ = Kolumna_Typ.DANE, DataType = FieldType.String,Width=50 },
             new Kolumna { Grupa = string.Empty, Header = TranslatorExtension.Translate("{id_zewnetrzne}","Id zewnętrzne"), DataField="tow_idzewnetrzne", Typ = Kolumna_Typ.DANE, DataType = FieldType.String, WidthAuto = true },
             new Kolumna { Grupa = string.Empty, Header = TranslatorExtension.Translate("{kod_kreskowy}","Kod kreskowy"), DataField="tow_kodkreskowy", Typ = Kolumna_Typ.DANE, DataType = FieldType.String, WidthAuto = true },
@@ -42,8 +42,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             new Kolumna { Grupa = TranslatorExtension.Translate("{sprzedaz}","Sprzedaż"),Header = TranslatorExtension.Translate("{wartosc_vat}","Wartość vat"), DataField="sprzedaz_vat", Typ = Kolumna_Typ.DANE, DataType = FieldType.Decimal, Width=100,AllowSummary=true},
             
             new Kolumna { Grupa = TranslatorExtension.Translate("{koszt}","Koszt"),Header = TranslatorExtension.Translate("{wartosc_brutto}","Wartość brutto"), DataField="koszt_brutto", Typ = Kolumna_Typ.DANE, DataType = FieldType.Decimal, Width=100,AllowSummary=true},
-            new Kolumna { Grupa = TranslatorExtension.Translate("{koszt}","Koszt"),Header = TranslatorExtension.Translate("{wartosc_netto}","Wartość netto"), Typ = Kolumna_Typ.DANE, DataType = FieldType.Decimal, Width=100,AllowSummary=true},
-            new Kolumna { Grupa = TranslatorExtension.Translate("{koszt}","Koszt"),Header = TranslatorExtension.Translate("{wartosc_vat}","Wartość vat"), Typ = Kolumna_Typ.DANE, DataType = FieldType.Decimal, Width=100,AllowSummary=true},
+            new Kolumna { Grupa = TranslatorExtension.Translate("{koszt}","Koszt"),Header = TranslatorExtension.Translate("{wartosc_netto}","Wartość netto"), DataField="koszt_netto", Typ = Kolumna_Typ.DANE, DataType = FieldType.Decimal, Width=100,AllowSummary=true},
+            new Kolumna { Grupa = TranslatorExtension.Translate("{koszt}","Koszt"),Header = TranslatorExtension.Translate("{wartosc_vat}","Wartość vat"), DataField="koszt_vat", Typ = Kolumna_Typ.DANE, DataType = FieldType.Decimal, Width=100,AllowSummary=true},
            
             new Kolumna { Grupa = TranslatorExtension.Translate("{koszt_kart}","Koszt kart."),Header = TranslatorExtension.Translate("{wartosc_brutto}","Wartość brutto"), DataField="koszt_kart_brutto", Typ = Kolumna_Typ.DANE, DataType = FieldType.Decimal, Width=100,AllowSummary=true},
             new Kolumna { Grupa = TranslatorExtension.Translate("{koszt_kart}","Koszt kart."),Header = TranslatorExtension.Translate("{wartosc_netto}","Wartość netto"), DataField="koszt_kart_netto", Typ = Kolumna_Typ.DANE, DataType = FieldType.Decimal, Width=100,AllowSummary=true},
@@ -57,8 +57,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
         }
 
         /// <summary>
-        /// Default column keys. "tow_cenabrutto" and "koszt_netto" match no DataField in
-        /// GetKolumny, so those columns only line up by whatever else the base class matches on.
+        /// Default column keys, each matching a DataField in GetKolumny.
         /// </summary>
         public override List<string> GetDomyslneKolumny()
         {
