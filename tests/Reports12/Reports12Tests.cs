@@ -192,6 +192,15 @@ namespace Tests.Reports12
         }
 
         [Fact]
+        public void Wskazniki_WykresBezPolaGrupowaniaKonczySieKomunikatem()
+        {
+            // the grouping filter of this report is optional: left empty, it hands over no list
+            var raport = Wybierz("Towary.Wskazniki");
+
+            Assert.Throws<AlraRel.iKSORIS.Common.Exceptions.iKsorisException>(() => raport.WykresGenerate(Filtr(raport)));
+        }
+
+        [Fact]
         public void Biletow_StatusyBiletowTerminu()
         {
             var t = Dane("Zestawienia.Biletow");

@@ -142,11 +142,11 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             return true;
         }
         /// <summary>
-        /// The chart has a single argument axis, so asking for more than one grouping field throws.
+        /// The chart has a single argument axis, so asking for other than exactly one grouping field throws.
         /// </summary>
         public override void WykresSprawdzWarunkiPoczatkowe(FilterData filtr)
         {
-            if (filtr.DBParams.GetStringListToObject("pola_grupowania").Count > 1)
+            if (filtr.DBParams.GetStringListToObject("pola_grupowania", new List<string>()).Count != 1)
             {
                 throw new iKsorisException("Wykres można wygenerować tylko dla jednego pola grupowania");
             }
