@@ -67,17 +67,17 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Sprzedaz
             querybuilder.AppendSelect($"ROUND(SUM(sprzedaz_brutto) - SUM(sprzedaz_brutto * sta_wartosc / (100 + sta_wartosc)),{DokladnoscObliczen})  as sprzedaz_netto");
             querybuilder.AppendSelect($"ROUND(SUM(sprzedaz_brutto * sta_wartosc / (100 + sta_wartosc)),{DokladnoscObliczen}) as sprzedaz_vat");
             querybuilder.AppendSelect($"ROUND(SUM(sprzedaz_brutto),{DokladnoscObliczen}) as sprzedaz_brutto");
-            // Sales and return quantities are cast to INT, which drops any fractional quantity;
-            // the difference is cast to BIGINT.
-            querybuilder.AppendSelect($"SUM(sprzedaz_ilosc) ::INT as sprzedaz_ilosc");
+            // Sales, return and difference quantities are summed without a cast, so fractional
+            // quantities are kept.
+            querybuilder.AppendSelect($"SUM(sprzedaz_ilosc) as sprzedaz_ilosc");
             querybuilder.AppendSelect($"ROUND(SUM(zwroty_brutto) - SUM(zwroty_brutto * sta_wartosc / (100 + sta_wartosc)),{DokladnoscObliczen}) as zwroty_netto");
             querybuilder.AppendSelect($"ROUND(SUM(zwroty_brutto * sta_wartosc / (100 + sta_wartosc)),{DokladnoscObliczen}) as zwroty_vat");
             querybuilder.AppendSelect($"ROUND(SUM(zwroty_brutto),{DokladnoscObliczen}) as zwroty_brutto");
-            querybuilder.AppendSelect($"SUM(zwroty_ilosc) ::INT as zwroty_ilosc");
+            querybuilder.AppendSelect($"SUM(zwroty_ilosc) as zwroty_ilosc");
             querybuilder.AppendSelect($"ROUND(SUM(roznica_brutto) - SUM(roznica_brutto * sta_wartosc / (100 + sta_wartosc)),{DokladnoscObliczen}) as roznica_netto");
             querybuilder.AppendSelect($"ROUND(SUM(roznica_brutto * sta_wartosc / (100 + sta_wartosc)),{DokladnoscObliczen}) as roznica_vat");
             querybuilder.AppendSelect($"ROUND(SUM(roznica_brutto),{DokladnoscObliczen}) as roznica_brutto");
-            querybuilder.AppendSelect($"SUM(roznica_ilosc) ::BIGINT as roznica_ilosc");
+            querybuilder.AppendSelect($"SUM(roznica_ilosc) as roznica_ilosc");
          }
         protected override void FromPart(DBQueryBuilder querybuilder, FilterData filtr)
         {
