@@ -172,6 +172,37 @@ namespace Tests.Reports13
             Assert.Contains(linie, l => l.StartsWith("Koncert") && l.Contains(215m.ToString("n2")) && l.Contains(21.5m.ToString("n2")));
         }
 
+        /// <summary>
+        /// Two more season passes sold on one line of two tickets at 35.00: each ticket's net is 35.00 less its own
+        /// 2.59 VAT, so the net difference of the four tickets is 4 × 32.41, as their sales net.
+        /// </summary>
+        [Fact]
+        public void SeasonPassesSoldTwoOnALineKeepEachTicketsNet()
+        {
+            _Baza.Db.Execute(@"
+INSERT INTO t_dokumenty (dok_id, dok_idtypudokumentu, dok_idformyplatnosci, dok_numerpelny, dok_datautworzenia, dok_datawystawienia,
+        dok_datasprzedazy, dok_anulowany, dok_idpracownika, dok_idstanowiska) VALUES
+    (9, 1, 1, 'PA/7/2026', '2026-02-13 10:00', '2026-02-13', '2026-02-13', false, 1, 101);
+INSERT INTO t_dokumentypozycje (dop_id, dop_iddokumentu, dop_typ, dop_nazwa, dop_ilosc, dop_zwrot, dop_cenabrutto, dop_idstawkivat,
+        dop_idpozycjicennika) VALUES (12, 9, 9, 'Abonament', 2, 0, 35, 8, 4);
+INSERT INTO t_karnety (kar_id, kar_iddefinicji, kar_idpozycjidokumentu, kar_idpozycjicennika, kar_status) VALUES (3, 2, 12, 4, 1), (4, 2, 12, 4, 1);
+INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb_idpozycjicennika, dpb_idrezerwacji,
+        dpb_iloscsprzedanych, dpb_ilosczwroconych, dpb_biletysprzedane, dpb_biletyzwrocone) VALUES (12, 1, 4, NULL, 2, 0, '{15,16}', '{}');
+INSERT INTO t_bilety (bil_id, bil_idterminu, bil_idpozycjicennika, bil_idpozycjidokumentu, bil_idkarnetu, bil_status) VALUES
+    (15, 1, 4, 12, 3, 1), (16, 1, 4, 12, 4, 1);");
+            try
+            {
+                Raport raport = Wybierz("Wlasne.Sprzedaz.Abonamenty");
+                Sprawdz(Generuj(raport, Filtr(raport, "karnet_definicja"), "karnet_definicja"),
+                    "Abonament sezonowy: sprzedaz_netto=129.64 roznica_netto=129.64");
+            }
+            finally
+            {
+                _Baza.Db.Execute(@"DELETE FROM t_bilety WHERE bil_id IN (15, 16); DELETE FROM t_dokumentypozycjebilety WHERE dpb_idpozycjidokumentu = 12;
+DELETE FROM t_karnety WHERE kar_id IN (3, 4); DELETE FROM t_dokumentypozycje WHERE dop_id = 12; DELETE FROM t_dokumenty WHERE dok_id = 9;");
+            }
+        }
+
         /// <summary>Two periods of event dates side by side: 1 March (Koncert) and 2 March (Spektakl).</summary>
         [Fact]
         public void TicketSalesInTwoPeriods()
