@@ -246,6 +246,16 @@ namespace Tests.Reports12
         }
 
         [Fact]
+        public void KPKW_WyplataBezDokumentuMaSwojaKwote()
+        {
+            var kw = Wiersz(Dane("Zestawienia.KPKW"), "spl_numerpelny", "KW/2/2026");
+
+            // as the cash-out of a document: its amount, negative, in the expense column
+            Assert.Equal(-20.00m, kw["rozchod"]);
+            Assert.Equal(0m, kw["przychod"]);
+        }
+
+        [Fact]
         public void Kontrahentow_DaneKontaktowe()
         {
             var t = Dane("Zestawienia.Kontrahentow");

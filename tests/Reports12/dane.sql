@@ -76,7 +76,8 @@ INSERT INTO t_bilety (bil_id, bil_identyfikator, bil_status, bil_idterminu, bil_
 INSERT INTO t_transakcje (tra_iddokumentu, tra_status, tra_kwota, tra_datazakonczenia, tra_identyfikatoroperatora, tra_kanalplatnosci)
     VALUES (9, 6, 100.00, '2026-01-18 08:04', 'TX-1001', 'BLIK');
 
--- cash payments: in for the ticket sale, out for its return
+-- cash payments: in for the ticket sale, out for its return, and a cash-out linked to no document
 INSERT INTO t_splaty (spl_id, spl_numerpelny, spl_datautworzenia, spl_kwota, spl_idformyplatnosci, spl_iddanychkontrahenta, spl_idpracownika, spl_idstanowiska) VALUES
-    (1, 'KP/1/2026', '2026-01-20 18:00', 100.00, 1, 2, 1, 1), (2, 'KW/1/2026', '2026-01-21 09:30', -50.00, 1, 2, 1, 1);
+    (1, 'KP/1/2026', '2026-01-20 18:00', 100.00, 1, 2, 1, 1), (2, 'KW/1/2026', '2026-01-21 09:30', -50.00, 1, 2, 1, 1),
+    (3, 'KW/2/2026', '2026-01-22 09:30', -20.00, 1, NULL, 1, 1);
 INSERT INTO t_dokumentysplaty (dos_idsplaty, dos_iddokumentu, dos_kwota) VALUES (1, 5, 100.00), (2, 6, -50.00);

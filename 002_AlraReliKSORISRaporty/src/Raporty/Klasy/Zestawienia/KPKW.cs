@@ -149,9 +149,10 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia {
             DBQueryBuilder db = new DBQueryBuilder();
             db.UseNewLine = true;
             // Income and expense are split on the sign of spl_kwota but take their amount from
-            // dos_kwota, so each joined document row carries its own share of the payment. A
+            // dos_kwota (or from spl_kwota when no document is linked), so each joined document
+            // row carries its own share of the payment. A
             // payment with spl_kwota 0 lands in neither column.
-            db.AppendSelect("*, CASE WHEN spl_kwota > 0 THEN dos_kwota ELSE 0::NUMERIC END as przychod, CASE WHEN spl_kwota < 0 THEN dos_kwota ELSE 0::NUMERIC END as rozchod ");
+            db.AppendSelect("*, CASE WHEN spl_kwota > 0 THEN COALESCE(dos_kwota, spl_kwota) ELSE 0::NUMERIC END as przychod, CASE WHEN spl_kwota < 0 THEN COALESCE(dos_kwota, spl_kwota) ELSE 0::NUMERIC END as rozchod ");
 
             // When the name field is under personal-data rules, counterparties with a processing
             // restriction show '****', and rows with no counterparty data show an empty string
