@@ -190,7 +190,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
                 "typ_platnosci",
                 "zamowienie_dok_numerpelny",
                 "sprzedaz_dok_numerpelny",
-                "kontrahent",
+                "nabywca",
                 "sprzedaz_dok_wartoscbrutto",
                 "sprzedaz_dok_wartoscnetto",
                 "sprzedaz_dok_wartoscvat"
