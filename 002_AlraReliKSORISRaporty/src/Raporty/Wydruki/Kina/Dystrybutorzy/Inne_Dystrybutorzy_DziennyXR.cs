@@ -130,7 +130,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
             // Share is computed per line as net difference times Procent over 100; the decimal is
             // concatenated into the expression text, so its string form must parse as an
             // expression literal.
-            if (Procent > decimal.Zero) AddDataBindCellCalculated(rowdetail, "[roznica_netto] *" + Procent + " /100", DevExpress.XtraReports.UI.FieldType.Decimal, MONEY_FORMAT, Style_TableData, TextAlignment.MiddleRight, cellsizes["procent"], "procent");
+            if (Procent > decimal.Zero) AddDataBindCellCalculated(rowdetail, "[roznica_netto] *" + Procent.ToString(System.Globalization.CultureInfo.InvariantCulture) + " /100", DevExpress.XtraReports.UI.FieldType.Decimal, MONEY_FORMAT, Style_TableData, TextAlignment.MiddleRight, cellsizes["procent"], "procent");
 
             rowdetail.SetColumnFill("pole", 0);
 
