@@ -209,7 +209,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
             table3.WidthF = (float)PageUsableWidth;
             XR_Extended_TableRow SumaRow2 = new XR_Extended_TableRow();
             table3.Rows.Add(SumaRow2);
-            // The label column has no fixed width and fills the space that the four value columns
+            // The label column has no fixed width and fills the space that the value columns
             // leave.
             var sumacol2 = AddDataCell(SumaRow2, "{^razem}".Translate("RAZEM"), Style_SummaryData, TextAlignment.MiddleRight, 0, "razem");
 
@@ -217,6 +217,11 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
             var sumacell5 = AddDataBindCellSummary(SumaRow2, "roznica_vat", MONEY_FORMAT, Style_SummaryData, TextAlignment.MiddleRight, columnSize["vat"], "roznica_vat", SummaryRunning.Group, SummaryFunc.Sum, MONEY_FORMAT);
             var sumacell6 = AddDataBindCellSummary(SumaRow2, "roznica_brutto", MONEY_FORMAT, Style_SummaryData, TextAlignment.MiddleRight, columnSize["brutto"], "roznica_brutto", SummaryRunning.Group, SummaryFunc.Sum, MONEY_FORMAT);
             var sumacell7 = AddDataBindCellSummary(SumaRow2, "roznica_ilosc", String.Empty, Style_SummaryData, TextAlignment.MiddleRight, columnSize["liczba"], "roznica_ilosc", SummaryRunning.Group, SummaryFunc.Sum, String.Empty);
+            if (Procent > 0)
+            {
+                var procentCell = AddDataCell(SumaRow2, String.Empty, Style_SummaryData, TextAlignment.MiddleRight, columnSize["procent"], "procent");
+                procentCell.BeforePrint += procentCell_BeforePrint;
+            }
 
             SumaRow2.SetColumnFill("razem");
 
