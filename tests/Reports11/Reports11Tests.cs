@@ -141,6 +141,17 @@ namespace Tests.Reports11
         }
 
         [Fact]
+        public void VAT_register_made_again_numbers_its_entries_from_1()
+        {
+            XtraReport xr = Generuj("Inne.RejestrVAT", f => { f.DBParams.Add("rejestrvat_typdaty", 1); f.DBParams.Add("okres_od", Od); f.DBParams.Add("okres_do", Do); });
+            // a second document of the same report, as for a print or an export after the preview
+            xr.CreateDocument();
+            string t = Wydruk.Tekst(xr);
+            Assert.Matches(@"\n\s*1 \|\s+Sprzedaż detaliczna na stanowisku: Kasa 2", t);
+            Assert.Matches(@"\n\s*2 \|\s+FV/1/03/2026", t);
+        }
+
+        [Fact]
         public void VAT_register_of_a_period_without_documents_is_empty()
         {
             XtraReport xr = Generuj("Inne.RejestrVAT", f => { f.DBParams.Add("rejestrvat_typdaty", 1); f.DBParams.Add("okres_od", Od.AddMonths(1)); f.DBParams.Add("okres_do", Do.AddMonths(1)); });

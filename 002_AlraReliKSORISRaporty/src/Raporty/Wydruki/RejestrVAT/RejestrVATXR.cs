@@ -14,13 +14,14 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.RejestrVAT
     class RejestrVATXR : XR_BaseRaport
     {
         /// <summary>
-        /// Running heading number for LPCell_BeforePrint2; starts at 1 and is only ever
-        /// incremented, never reset inside this class.
+        /// Running heading number for LPCell_BeforePrint2; starts at 1, is reset to 1 each time
+        /// the report starts building its document, and is otherwise only incremented.
         /// </summary>
         private int lp_group = 1;
         public RejestrVATXR()
             : base(false)
         {
+            this.BeforePrint += (s, e) => this.lp_group = 1;
         }
 
         public override void GenerateRaport(KlasaRaportuBase klasaraportu)
@@ -260,8 +261,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.RejestrVAT
         /// <summary>
         /// Numbers heading rows by a field counter, not by the hidden label's record number: each
         /// call takes the current value and increments it, so the first printed heading gets 1, the
-        /// next 2, and so on. The count grows on every BeforePrint, so a heading printed again (for
-        /// example on a reprint or repeated group) takes the next number.
+        /// next 2, and so on. The count grows on every BeforePrint, so a heading printed again within
+        /// one run (for example a repeated group) takes the next number.
         /// </summary>
         private void LPCell_BeforePrint2(object sender, PrintEventArgs e)
         {
