@@ -132,8 +132,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Wlasne.Statystyczne
         private void FrekwencjaProcentowaSredniaSuma_BeforePrint(object sender, System.Drawing.Printing.PrintEventArgs e)
         {
             var komorka = (XR_Extended_TableCell)sender;
-            decimal frekwencjaWgPolaWartosc = frekwencjaWgPolaSredniaPodzapytanie((DataSource as DataSet).Tables["master"].AsEnumerable(),
-                PolaGrupowania).Average();
+            decimal frekwencjaWgPolaWartosc = frekwencjaWgPolaSredniaPodzapytanie((DataSource as DataSet).Tables["master"].AsEnumerable().Where(d => (long)d["liczba_miejsc"] > 0),
+                PolaGrupowania).DefaultIfEmpty(0m).Average();
             komorka.Text = $"{frekwencjaWgPolaWartosc * 100:n2}%";
         }
 
@@ -162,7 +162,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Wlasne.Statystyczne
                                    select rekord;
 
             decimal frekwencjaWgPolaWartosc = frekwencjaWgPolaSredniaPodzapytanie(frekwencjaWgPola,
-                polaWspolne).Average();
+                polaWspolne).DefaultIfEmpty(0m).Average();
 
             komorka.Text = $"{frekwencjaWgPolaWartosc * 100:n2}%";
         }
