@@ -65,7 +65,7 @@ namespace iKSORIS_Raporty
                     try
                     {
                         Process proc = Process.GetProcessById(Int32.Parse(arg.Substring(8)));
-                        MessageBox.Show(proc.Id.ToString());
+                        log.Debug(proc.Id.ToString());
                         proc.WaitForExit(5000);
                         proc.Kill();
                     }
