@@ -860,6 +860,11 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                 parameters.Add(p1);
 
                 this.ExecuteCommand(parameters.ToArray(), "#r", "");
+                var errorCode = GetErrorCode();
+                if (errorCode != 0)
+                {
+                    throw new FiscalPrinterException(this.ParseErrorCode(errorCode), "Błąd:" + errorCode.ToString(), "Innova");
+                }
             }
             catch (FiscalPrinterException ex)
             {
@@ -943,12 +948,7 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                 }
                 else
                 {
-                    errorCode = this.OtwarcieSzuflady();
-                    if (errorCode != 0)
-                    {
-                        throw new FiscalPrinterException(this.ParseErrorCode(errorCode), "Błąd:" + errorCode.ToString(), "Innova");
-                    }
-                    return true;
+                    throw new FiscalPrinterException(this.ParseErrorCode(errorCode), "Błąd:" + errorCode.ToString(), "Innova");
                 }
             }
             catch (FiscalPrinterException fe)
