@@ -359,7 +359,7 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                     throw CreateException("Drukarka fiskalna nie odpowiada", "Drukarka fiskalna nie odpowiada");
                 }
                 // A transaction left open (PAR) is cancelled before a new one starts. When the
-                // cancel fails, the else branch only opens the drawer.
+                // cancel fails, the else branch throws the cancel error.
                 if (GetENQ().PAR)
                 {
                     errorCode = AnulowanieTransakcji();
@@ -446,12 +446,7 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                 }
                 else
                 {
-                    errorCode = OtwarcieSzuflady();
-                    if (errorCode != 0)
-                    {
-                        throw new FiscalPrinterException(ParseErrorCode(errorCode), "Błąd:" + errorCode.ToString(), "Innova");
-                    }
-                    return true;
+                    throw new FiscalPrinterException(ParseErrorCode(errorCode), "Błąd:" + errorCode.ToString(), "Innova");
                 }
             }
             catch (FiscalPrinterException ex)
