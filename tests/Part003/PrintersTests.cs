@@ -16,6 +16,7 @@ namespace Tests.Part003
         [Theory]
         [InlineData("sid", null, "\u0002sid\t#8A94\u0003")]
         [InlineData("trinit", "0", "\u0002trinit\tbm0\t#4825\u0003")]
+        [InlineData("pccfgget", null, "\u0002pccfgget\t#04AF\u0003")]
         public void Command_frame_ends_with_crc16_ccitt_of_id_and_params(string id, string bm, string expected)
         {
             var cmd = new PosnetCommand(Encoding.ASCII) { Id = id };

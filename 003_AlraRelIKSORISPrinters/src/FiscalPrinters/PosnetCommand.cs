@@ -19,9 +19,9 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
         {
             var crc = new Crc16Ccitt(InitialCrcValue.Zeros);            
             var bytes = Encoder.GetBytes(StringBezSumy());
-            // The CRC is formatted as hex without zero padding, so a value such as 0x1A2 becomes
-            // "1A2". Only one-character results are padded to two characters.
-            var crcstring = Convert.ToString(crc.ComputeChecksum(bytes), 16);
+            // The CRC is formatted as hex zero-padded to four digits, so a value such as 0x1A2 becomes
+            // "01A2".
+            var crcstring = Convert.ToString(crc.ComputeChecksum(bytes), 16).PadLeft(4, '0');
             if (crcstring.Length == 0)
             {
                 crcstring = "00";
