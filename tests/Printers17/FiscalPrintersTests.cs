@@ -96,6 +96,34 @@ namespace Tests.Printers17
             }
         }
 
+        [Fact]
+        public void Posnet_invoice_line_without_description_reaches_the_device()
+        {
+            using (var urzadzenie = new UrzadzenieFiskalne("posnet"))
+            {
+                var drukarka = (PosnetFiscalPrinter)Drukarka(2, urzadzenie.Port);
+                var faktura = new Faktura
+                {
+                    NumerFaktury = "FV/8/2024", NazwaNabywcy = "Teatr Nowy sp. z o.o.", AdresNabywcy = "ul. Długa 1", NumerNip = "5260001246",
+                    FormaPlatnosci = "przelew", TerminPlatnosci = "14 dni", Uwagi = "", WartoscBrutto = 7.50M, ImieNazwiskoKasjera = "Jan Kowalski", ImieNazwiskoKlienta = "Anna Nowak"
+                };
+                var pozycje = new List<IPozycjaParagonu> { new Pozycja { NazwaTowaru = "Program", PTU = "A", Cena = 7.50M, Ilosc = 1, OpisTowaru = null } };
+                Assert.True(drukarka.DrukujFakture(faktura, "123456", "1", "Jan", 1, pozycje));
+                drukarka.ClosePort();
+
+                var ramki = urzadzenie.Ramki.Select(r => r.Substring(0, r.LastIndexOf('#'))).ToList();
+                Assert.Contains(@"trline\tnaProgram\tvt0\tpr750\til1\t", ramki);
+                Assert.Equal(@"trend\tto750\tfeT\t", ramki.Last());
+            }
+        }
+
+        [Fact]
+        public void Posnet_daily_report_on_a_port_that_fails_throws()
+        {
+            var drukarka = new PosnetFiscalPrinter { PortName = "/dev/brak-drukarki" };
+            Assert.Throws<FiscalPrinterException>(() => drukarka.RaportDobowy());
+        }
+
         [Theory]
         [InlineData(1, "1;0;0$lBilet normalny\\r2\\rB/25.00/50.00/0/\\r", "1;1$b40/\\r")]
         [InlineData(5, "1;0;0;1$lBilet normalny\\r2\\rB/25.00/50.00/", "$b40.00/ \\r")]

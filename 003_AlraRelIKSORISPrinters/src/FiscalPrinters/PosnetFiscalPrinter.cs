@@ -233,9 +233,8 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
             return DrukujParagon(numerSystemowy, kodKreskowy, kasa, kasjer, suma, pozycje, formaPlatnosci, wplaty, NIP);
         }
         /// <summary>
-        /// Errors here, including a port failure, are only logged and never thrown, so callers
-        /// cannot tell whether the report was printed. The answer is also never checked with
-        /// IsError.
+        /// Errors here, including a port failure or an error answer, are logged and thrown as
+        /// FiscalPrinterException.
         /// </summary>
         public void RaportDobowy(DateTime? data = null)
         {
@@ -253,10 +252,16 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                     cmd.Params.Add(new PosnetParameter("da", data.Value, true));
                 }
                 PosnetAnswer ans = SendCommand(cmd);
+                if (ans.IsError())
+                {
+                    throw CreateException("Błąd podczas wydruku raportu dobowego.", cmd, ans, "RaportDobowy");
+                }
             }
             catch (Exception ex)
             {
                 LogujZdarzenie("Błąd" + ex.Message);
+                if (ex is FiscalPrinterException) throw;
+                throw CreateException("Błąd podczas wydruku raportu dobowego", "Błąd podczas wydruku raportu dobowego", ex);
             }
             finally
             {
@@ -273,10 +278,16 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                 // When true, only the summary of the monthly report is requested.
                 cmd.Params.Add(new PosnetParameter("su", tylko_podsumowanie));
                 PosnetAnswer ans = SendCommand(cmd);
+                if (ans.IsError())
+                {
+                    throw CreateException("Błąd podczas wydruku raportu miesięcznego.", cmd, ans, "RaportMiesieczny");
+                }
             }
             catch (Exception ex)
             {
                 LogujZdarzenie("Błąd" + ex.Message);
+                if (ex is FiscalPrinterException) throw;
+                throw CreateException("Błąd podczas wydruku raportu miesięcznego", "Błąd podczas wydruku raportu miesięcznego", ex);
             }
             finally
             {
@@ -424,7 +435,7 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                     // The item name is cut to the line width, the description to 35 characters,
                     // and the PKWiU code to 34.
                     cmd.Params.Add(new PosnetParameter("na", pozycja.NazwaTowaru.ToString().Substring(0, Math.Min(pozycja.NazwaTowaru.Length, this.LiczbaZnakowWLinii))));
-                    if (pozycja.OpisTowaru.Length > 0)
+                    if (!string.IsNullOrEmpty(pozycja.OpisTowaru))
                     {
                         cmd.Params.Add(new PosnetParameter("op", pozycja.OpisTowaru.ToString().Substring(0, Math.Min(pozycja.OpisTowaru.Length, 35))));
                     }
