@@ -24,15 +24,18 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.BOCA
 
         Socket _socket;
         public bool Connected;
+        byte[] _receiveBuffer;
+        IAsyncResult _pendingReceive;
 
         private object sync = new object();
 
         public event EventHandler<PrintInfoEventArgs> PrintInfoEvent;
 
         /// <summary>
-        /// Each call opens a new connection. On success the socket stays open for the background
-        /// progress thread, which disconnects and clears the buffer when it finishes. On failure
-        /// both happen here before the exception is rethrown.
+        /// Each call opens a new connection, and a call made while an earlier job is still being
+        /// monitored throws InvalidOperationException. On success the socket stays open for the
+        /// background progress thread, which disconnects and clears the buffer when it finishes. On
+        /// failure both happen here before the exception is rethrown.
         /// </summary>
         public override bool PrintTickets(int wzorzecalternatywny, Dictionary<string, string> additionaData = null)
         {
@@ -41,6 +44,8 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.BOCA
             {
                 return true;
             }
+            if (Connected)
+                throw new InvalidOperationException("Printer connection is in use.");
             try
             {
 			Connect();
@@ -95,6 +100,8 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.BOCA
                     // Null means nothing arrived within 5 seconds. The loop then keeps polling, so
                     // a printer that never answers keeps this thread alive.
                     byte[] data = ReadPrinter();
+                    if (data != null && data.Length == 0)
+                        throw new IOException("Connection closed by printer.");
                     if (data != null)
                         foreach (var res in data)
                         {
@@ -199,6 +206,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.BOCA
             lock (sync)
             {
                 Connected = false;
+                _pendingReceive = null;
                 if (_socket != null)
                 {
                     if (_socket.Connected)
@@ -245,6 +253,8 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.BOCA
         /// </summary>
         public void SendCommand(string command)
         {
+            if (Connected)
+                throw new InvalidOperationException("Printer connection is in use.");
             try
             {
                 Connect();
@@ -325,18 +335,23 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.BOCA
         }
 
         /// <summary>
-        /// Returns null on a 5-second timeout. An empty array means the connection returned no
-        /// bytes.
+        /// Returns null on a 5-second timeout; the receive then stays pending and the next call
+        /// waits on it again. An empty array means the connection returned no bytes.
         /// </summary>
         public byte[] ReadPrinter()
         {
-            var buffer = new byte[_socket.ReceiveBufferSize];
             byte[] ret = null;
-            IAsyncResult result = _socket.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, null, _socket);
+            if (_pendingReceive == null)
+            {
+                _receiveBuffer = new byte[_socket.ReceiveBufferSize];
+                _pendingReceive = _socket.BeginReceive(_receiveBuffer, 0, _receiveBuffer.Length, SocketFlags.None, null, _socket);
+            }
+            IAsyncResult result = _pendingReceive;
             if (result.AsyncWaitHandle.WaitOne(5000, true))
             {
+                _pendingReceive = null;
                     int read = _socket.EndReceive(result);
-                ret = buffer.Take(read).ToArray();
+                ret = _receiveBuffer.Take(read).ToArray();
             }
             return ret;
         }
@@ -344,8 +359,8 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.BOCA
       
 
         /// <summary>
-        /// Sends "&lt;S1&gt;" and decodes the last byte of the reply. It closes the socket only if
-        /// it opened it, so a job already being monitored keeps its connection.
+        /// Sends "&lt;S1&gt;" and decodes the last byte of the reply. While a job is being monitored
+        /// it throws InvalidOperationException and leaves that job's connection open.
         /// </summary>
         public void ReadStatus(out BocaPrinterStatus data)
         {
@@ -355,7 +370,10 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.BOCA
                 if (!Connected)
                     Connect();
                 else
+                {
                     connect = false;
+                    throw new InvalidOperationException("Printer connection is in use.");
+                }
                 if (Connected)
                 {
                     byte[] bufByte = Encoding.UTF8.GetBytes("<S1>");
