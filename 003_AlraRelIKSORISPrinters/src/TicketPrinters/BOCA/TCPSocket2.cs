@@ -84,6 +84,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.BOCA
                     incomingMessageLength = 0;
                     incomingMessageReceived = 0;
                     incomingMessage = null;
+                    pendingPrefixByte = -1;
                     socket.BeginReceive(_receivedDataBuffer, 0, _receivedDataBuffer.Length, SocketFlags.None, OnDataReceived, socket);
                     OnSocketConnected?.Invoke();
                 }
@@ -133,6 +134,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.BOCA
         int incomingMessageLength = 0;
         int incomingMessageReceived = 0;
         byte[] incomingMessage = null;
+        int pendingPrefixByte = -1;
 
         /// <summary>
         /// Takes the length prefix only at the start of a message; e.g. bytes 0x01 0x02 give
@@ -144,8 +146,14 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.BOCA
             byte[] data;
             if (incomingMessageLength == 0)
             {
-                // The prefix is assumed to arrive complete in one chunk. A chunk of only one byte
-                // would index past its end.
+                // A prefix split across chunks is completed from the byte held back from the
+                // previous chunk.
+                if (pendingPrefixByte >= 0)
+                {
+                    input_data = new[] { (byte)pendingPrefixByte }.Concat(input_data).ToArray();
+                    pendingPrefixByte = -1;
+                }
+                if (input_data.Length == 1) { pendingPrefixByte = input_data[0]; return; }
                 incomingMessageLength = 256*input_data[0] + input_data[1];
                 data = input_data.Skip(2).ToArray();
                 incomingMessage = new byte[incomingMessageLength];
