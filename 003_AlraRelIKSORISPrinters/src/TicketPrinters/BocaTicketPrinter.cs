@@ -10,6 +10,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
 {
     public class BocaTicketPrinter : TicketPrinterRAW
     {
+        private bool sendFailed = false;
 
         protected void PrintStringWithParsingImages(string data)
         {
@@ -57,7 +58,8 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
             IntPtr pnt = Marshal.AllocCoTaskMem(printbytes.Length + 1);
 
             Marshal.Copy(printbytes, 0, pnt, printbytes.Length);
-            RawPrinterHelper.SendBytesToPrinter("iKSORIS - bilety", Name, pnt, printbytes.Length);
+            if (!RawPrinterHelper.SendBytesToPrinter("iKSORIS - bilety", Name, pnt, printbytes.Length))
+                sendFailed = true;
             Marshal.FreeCoTaskMem(pnt);
 
 
@@ -65,6 +67,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
 
         protected override bool PrintFunction(object data)
         {
+            sendFailed = false;
             if (data is string[])
             {
                 // Tickets are joined with no separator into one job unless DrukujJakoOsobneZadania
@@ -83,7 +86,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                 }
             }
             // Data other than string[] is ignored and still reports true.
-            return true;
+            return !sendFailed;
         }
     }
 }
