@@ -135,9 +135,9 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                 if (parameters.TransactionType == PaymentTerminalDesktop.Models.TransactionType.Sale || parameters.TransactionType == PaymentTerminalDesktop.Models.TransactionType.SaleWithCashBack)
                 {
                     // For DCC the sale line shows the amount without the fee. For example, Kwota
-                    // 105.00 with DCCFee "5.00" gives 100.00. DCCFee is parsed with the current
-                    // culture, so its decimal separator must match.
-                    sb.AppendFormat("<ESC>!<56>{0} {1} {2}<ESC>!<0>\n", names["Sprzedaż"], parameters.Waluta, (parameters.Kwota - decimal.Parse(parameters.DCCFee)));
+                    // 105.00 with DCCFee "5.00" gives 100.00. DCCFee is parsed with the invariant
+                    // culture, so its decimal separator is a dot.
+                    sb.AppendFormat("<ESC>!<56>{0} {1} {2}<ESC>!<0>\n", names["Sprzedaż"], parameters.Waluta, (parameters.Kwota - decimal.Parse(parameters.DCCFee, System.Globalization.CultureInfo.InvariantCulture)));
                 }
                 else if (parameters.TransactionType == PaymentTerminalDesktop.Models.TransactionType.Refund)
                 {
@@ -209,7 +209,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
 
         /// <summary>
         /// Builds a plain receipt, one line per item and then one total line per tax rate (PTU),
-        /// summed from item prices.
+        /// summed from item values.
         /// </summary>
         private string WzorzecParagonuFirstData(string numerSystemowy, string kodKreskowy, string kasa, string kasjer, decimal suma, List<IPozycjaParagonu> pozycje, IFormaPlatnosci formaPlatnosci, List<Wplata> wplaty, string NIP = null)
         {
@@ -230,13 +230,12 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
             {
                 if (PTUKwotaMap.ContainsKey(pozycja.PTU))
                 {
-                    // Sums Cena, the unit price, not Wartosc, so the per-rate totals show price
-                    // sums regardless of quantity.
-                    PTUKwotaMap[pozycja.PTU] += pozycja.Cena;
+                    // Sums Wartosc, the line value, so the per-rate totals include the quantity.
+                    PTUKwotaMap[pozycja.PTU] += pozycja.Wartosc;
                 }
                 else
                 {
-                    PTUKwotaMap.Add(pozycja.PTU, pozycja.Cena);
+                    PTUKwotaMap.Add(pozycja.PTU, pozycja.Wartosc);
                 }
                 String lewa = pozycja.NazwaTowaru;
                 String prawa = String.Format("{0} x{1} {2} {3}", pozycja.Ilosc, pozycja.Cena, pozycja.Wartosc, pozycja.PTU);
@@ -376,11 +375,11 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                             {
                                 builder.Append(ESC + "a" + Convert.ToChar(1).ToString());
                                 // Sets the barcode height to 90 and the module width to 2, then
-                                // selects CODE128 (GS k 73) with a fixed data length of 10. That
-                                // length covers "{C" plus 8 packed bytes, so the value must hold
-                                // exactly 16 digits.
-                                builder.Append(GS + "h" + Convert.ToChar(90).ToString() + GS + "w" + Convert.ToChar(2).ToString() + GS + "k" + Convert.ToChar(73).ToString() + Convert.ToChar(10).ToString() + "{C");
-                                builder.Append(CustomCommandParser.Get128CodeBytes(line.Parts[0].Value));
+                                // selects CODE128 (GS k 73) with a data length that covers "{C"
+                                // plus the packed bytes of the value.
+                                string kod128 = CustomCommandParser.Get128CodeBytes(line.Parts[0].Value);
+                                builder.Append(GS + "h" + Convert.ToChar(90).ToString() + GS + "w" + Convert.ToChar(2).ToString() + GS + "k" + Convert.ToChar(73).ToString() + Convert.ToChar(kod128.Length + 2).ToString() + "{C");
+                                builder.Append(kod128);
                                 builder.AppendLine(ESC + "a" + Convert.ToChar(0).ToString());
                             }
                         }
