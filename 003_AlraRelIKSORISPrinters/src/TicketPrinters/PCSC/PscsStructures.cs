@@ -14,9 +14,9 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters.PCSC
         public UInt32 m_dwEventState;/* state of reader after state change */
         public UInt32 m_cbAtr;/* Number of bytes in the returned ATR. */
         /// <summary>
-        /// The ATR buffer is a fixed 32 bytes; m_cbAtr gives how many of them are valid.
+        /// The ATR buffer is a fixed 36 bytes; m_cbAtr gives how many of them are valid.
         /// </summary>
-        [MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 32)]
+        [MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 36)]
         public byte[] m_rgbAtr;/* Atr of currently inserted card, if any. */
     };
 
