@@ -58,6 +58,18 @@ namespace Tests.Printers17
             Assert.True(Zawiera(wydruk, new byte[] { 0x1D, (byte)'k', 73, 10, (byte)'{', (byte)'C', 0, 12, 34, 56, 78, 90, 12, 34, 0x0A }));
         }
 
+        [Fact]
+        public void Sanei_receipt_sums_line_values_per_tax_rate()
+        {
+            var drukarka = (IFiscalPrintable)new PrintersFactory().GetTicketPrinter(new Sterownik { Id = 1, Nazwa = "Sanei", Typ = 15 });
+            var pozycje = new List<IPozycjaParagonu> { new Pozycja { NazwaTowaru = "Bilet normalny", PTU = "B", Cena = 25.00M, Ilosc = 2 } };
+
+            Assert.True(drukarka.Drukuj("P/1/2024", "123456", "1", "Jan", 50.00M, pozycje, null, new List<Wplata>()));
+
+            string wydruk = Encoding.ASCII.GetString(Wydruk);
+            Assert.Matches("POZYCJA OPODATK\\. B +" + System.Text.RegularExpressions.Regex.Escape(50.00M.ToString()) + "\r?\n", wydruk);
+        }
+
         private static LPDocument Dokument()
         {
             var doc = new LPDocument { Title = "POTWIERDZENIE" };

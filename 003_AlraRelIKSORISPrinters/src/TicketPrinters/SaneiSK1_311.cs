@@ -224,25 +224,25 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
             builder.AppendLine("<ESC>!<0>");
 
 
-            // Keyed by PTU and summed in item order. Each item adds its unit price Cena, not its
-            // value Wartosc, so two units at 2.50 add 2.50.
+            // Keyed by PTU and summed in item order. Each item adds its value Wartosc, so two
+            // units at 2.50 add 5.00.
             Dictionary<string, decimal> opodatkowanie = new Dictionary<string, decimal>();
 
             foreach (IPozycjaParagonu poz in pozycje)
             {
                 if (opodatkowanie.ContainsKey(poz.PTU))
                 {
-                    opodatkowanie[poz.PTU] += poz.Cena;
+                    opodatkowanie[poz.PTU] += poz.Wartosc;
                 }
                 else
                 {
-                    opodatkowanie.Add(poz.PTU, poz.Cena);
+                    opodatkowanie.Add(poz.PTU, poz.Wartosc);
                 }
 
                 string lewa = poz.NazwaTowaru;
-                // Index 0 (Ilosc) is skipped by the format, so the right side prints price, "x"
-                // and value, then PTU, e.g. "2.50 x5.00 A".
-                string prawa = string.Format("{1} x{2} {3}", poz.Ilosc, poz.Cena, poz.Wartosc, poz.PTU);
+                // The right side prints quantity, "x" and price, then value and PTU,
+                // e.g. "2 x2.50 5.00 A".
+                string prawa = string.Format("{0} x{1} {2} {3}", poz.Ilosc, poz.Cena, poz.Wartosc, poz.PTU);
 
                 string linia = GenerujLinie(lewa, prawa);
 
@@ -434,10 +434,11 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                             //Wyśrodkuj
                             builder.Append(ESC + "a" + Convert.ToChar(1).ToString());
                             //Ustaw jawnie wysokość kodu kreskowego i parametry druku
+                            string kodBajty = SaneiSK1_311.GetEpson128CodeBytes(line.Parts[0].Value);
                             builder.Append(GS + "h" + Convert.ToChar(90).ToString() +
                                 GS + "w" + Convert.ToChar(2).ToString() +
-                                GS + "k" + Convert.ToChar(73).ToString() + Convert.ToChar(10).ToString() + "{C");
-                            builder.Append(SaneiSK1_311.GetEpson128CodeBytes(line.Parts[0].Value));
+                                GS + "k" + Convert.ToChar(73).ToString() + Convert.ToChar(kodBajty.Length + 2).ToString() + "{C");
+                            builder.Append(kodBajty);
                             builder.AppendLine(ESC + "a" + Convert.ToChar(0).ToString());
                         }
                         break;
