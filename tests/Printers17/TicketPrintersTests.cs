@@ -94,6 +94,29 @@ namespace Tests.Printers17
         }
 
         [Fact]
+        public void Barcode_of_twelve_digits_on_the_epson_printer_declares_its_own_length()
+        {
+            ILinePrinter drukarka = (ILinePrinter)new PrintersFactory().GetTicketPrinter(new Sterownik { Id = 1, Nazwa = "Epson", Typ = 12 });
+            var doc = new LPDocument();
+            doc.Lines.Add(new LPLine(new LPLinePart { Value = "123456789012" }) { Type = LPLineType.BARCODE });
+
+            Assert.True(drukarka.PrintLPDocument(doc));
+
+            Assert.True(Zawiera(Wydruk, new byte[] { 0x1D, (byte)'k', 73, 8, (byte)'{', (byte)'C', 12, 34, 56, 78, 90, 12, 0x1B }));
+        }
+
+        [Fact]
+        public void Tsc_ticket_that_the_spooler_refuses_is_reported_as_not_printed()
+        {
+            ITicketPrinter drukarka = new PrintersFactory().GetTicketPrinter(new Sterownik { Id = 1, Nazwa = "TSC", Typ = 1 });
+            drukarka.AddTicketToPrintBuffer(new Bilet { Wzorzec = "SIZE 80 mm,50 mm\nTEXT 10,10,\"3\",0,1,1,\"Hamlet\"\nPRINT 1\n" });
+            // The printer's queue cannot be opened, as when the printer is offline.
+            Environment.SetEnvironmentVariable("WINSPOOL_DIR", Path.Combine(katalog, "brak"));
+
+            Assert.False(drukarka.PrintTickets(0));
+        }
+
+        [Fact]
         public void Line_document_on_the_posnet_printer_reaches_the_fiscal_device_as_form_lines()
         {
             using (var urzadzenie = new UrzadzenieFiskalne("posnet"))

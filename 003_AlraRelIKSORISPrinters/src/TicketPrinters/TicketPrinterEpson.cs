@@ -149,11 +149,11 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                             {
                                 sb.Append(ESC + "a" + Convert.ToChar(1));
                                 // Sets height 90 and module width 2, then uses GS k type 73 for
-                                // CODE128. The length byte is fixed at 10: the 2-byte "{C" prefix
-                                // plus 8 code bytes. Data that does not pack to exactly 8 pairs,
-                                // which is 16 digits, will not match this length.
-                                sb.Append(GS + "h" + Convert.ToChar(90) + GS + "w" + Convert.ToChar(2) + GS + "k" + Convert.ToChar(73) + Convert.ToChar(10) + "{C");
-                                sb.Append(GetEpson128CodeBytes(line.Parts[0].Value));
+                                // CODE128. The length byte is the 2-byte "{C" prefix plus the
+                                // number of code bytes.
+                                string codeBytes = GetEpson128CodeBytes(line.Parts[0].Value);
+                                sb.Append(GS + "h" + Convert.ToChar(90) + GS + "w" + Convert.ToChar(2) + GS + "k" + Convert.ToChar(73) + Convert.ToChar(codeBytes.Length + 2) + "{C");
+                                sb.Append(codeBytes);
                                 sb.AppendLine(ESC + "a" + Convert.ToChar(0));
                             }
                             break;
@@ -318,6 +318,8 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
 
     class TSCTicketPrinterRAW : TicketPrinterRAW
     {
+        private bool sendFailed = false;
+
         protected override string ParseTicket(IPrintableTicket ticket, int wzorzecalternatywny, Func<string, string> escapeFunc = null, Dictionary<string, string> additionaData = null)
         {
             return base.ParseTicket(ticket, wzorzecalternatywny, EscapeFunction, additionaData);
@@ -405,12 +407,14 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
             var output = dataToPrint.ToArray();
             IntPtr unmanagedBytes = Marshal.AllocCoTaskMem(output.Length + 1);
             Marshal.Copy(output, 0, unmanagedBytes, output.Length);
-            RawPrinterHelper.SendBytesToPrinter("iKSORIS - bilety", Name, unmanagedBytes, output.Length);
+            if (!RawPrinterHelper.SendBytesToPrinter("iKSORIS - bilety", Name, unmanagedBytes, output.Length))
+                sendFailed = true;
             Marshal.FreeCoTaskMem(unmanagedBytes);
         }
 
         protected override bool PrintFunction(object data)
         {
+            sendFailed = false;
             if (data is string[])
             {
                 // Sends either one joined job or one job per element, depending on
@@ -426,7 +430,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                 }
             }
 
-            return true;
+            return !sendFailed;
         }
     };
 }
