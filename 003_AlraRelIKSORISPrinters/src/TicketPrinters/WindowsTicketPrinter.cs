@@ -79,6 +79,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
             // branch starts a new document per ticket.
             if (!DrukujJakoOsobneZadania)
             {
+                Pages = new List<Page>();
                 foreach (IPrintableTicket t in printBuffer)
                 {
                     // RemoveEmptyEntries drops empty chunks, so a template that ends with
@@ -106,15 +107,15 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                 pd.PrinterSettings.PrinterName = this.Name;
                 pd.DocumentName = "iKSORIS - bilety";
 
-                // Margins are set on PrinterSettings.DefaultPageSettings after the document takes
-                // that object, so both refer to the same settings.
+                // Margins are set on the document's DefaultPageSettings after it takes the printer
+                // defaults, so the document keeps them.
                 pd.DefaultPageSettings = pd.PrinterSettings.DefaultPageSettings;
                 // A zero hard margin means the printer can print edge to edge, so no margin is
                 // added; otherwise 17 hundredths of an inch are kept on each side.
-                if (pd.PrinterSettings.DefaultPageSettings.HardMarginX == 0)
-                    pd.PrinterSettings.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(0, 0, 0, 0);
+                if (pd.DefaultPageSettings.HardMarginX == 0)
+                    pd.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(0, 0, 0, 0);
                 else
-                    pd.PrinterSettings.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(17, 17, 17, 17);
+                    pd.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(17, 17, 17, 17);
                 // Drawing coordinates start at the margin corner, so template positions are
                 // measured from inside the margins.
                 pd.OriginAtMargins = true;
@@ -143,10 +144,10 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                     pd.PrinterSettings.PrinterName = this.Name;
                     pd.DocumentName = "iKSORIS - bilety";
                     pd.DefaultPageSettings = pd.PrinterSettings.DefaultPageSettings;
-                    if (pd.PrinterSettings.DefaultPageSettings.HardMarginX == 0)
-                        pd.PrinterSettings.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(0, 0, 0, 0);
+                    if (pd.DefaultPageSettings.HardMarginX == 0)
+                        pd.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(0, 0, 0, 0);
                     else
-                        pd.PrinterSettings.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(17, 17, 17, 17);
+                        pd.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(17, 17, 17, 17);
                     pd.OriginAtMargins = true;
                     pd.Print();
                 }
