@@ -129,6 +129,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                     nsSCEncodeAppFrameWork.ZSCEncodeAP SCEncodeAppClss = new nsSCEncodeAppFrameWork.ZSCEncodeAP();
                     string DisconnectErrorMsg = "";
                     SCEncodeAppClss.DisconnectFromReader(ref DisconnectErrorMsg);
+                    ethreaderConnected = false;
                 }
                 
             }
@@ -381,7 +382,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
 
                                     var response = pc.Transmit(apdu);
 
-                                    if (response.SW2 != 0x00)
+                                    if (response.SW1 != 0x90 || response.SW2 != 0x00)
                                     {
                                         throw new Exception("Błąd kodowania karty RFID - błędna odpowiedź na transmit SW2=" + response.SW2);
                                     } 
@@ -390,6 +391,9 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                             }
                             catch (Exception)
                             {
+                                _printer.EndSmartCard(out this._error);
+                                graph.CloseGraphics(out this._error);
+                                return false;
                             }
 
                             if (_printer.EndSmartCard(out this._error) == 0)
@@ -403,9 +407,14 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                 }
             }
 
-            // The result of PrintGraphics is overwritten by CloseGraphics. Only the close result
-            // decides the return value.
+            // PrintGraphics and CloseGraphics must both succeed for the ticket to count as
+            // printed.
             _lastresult = graph.PrintGraphics(out this._error);
+            if (_lastresult != 1 || this._error > 0)
+            {
+                graph.CloseGraphics(out this._error);
+                return false;
+            }
             
             _lastresult = graph.CloseGraphics(out this._error);
             if (_lastresult != 1 || this._error > 0)
