@@ -362,6 +362,7 @@ namespace boca_sample
 
             IntPtr printerHandle = Write_Printer_Handle; //Copy Handle to a local
 
+            GCHandle hCommand = GCHandle.Alloc(command, GCHandleType.Pinned);
             IntPtr pBytes = Marshal.UnsafeAddrOfPinnedArrayElement(command, 0);
             lenBuf = command.Length;
 
@@ -371,6 +372,7 @@ namespace boca_sample
                 retVal = PrinterExtern.WritePrinter(printerHandle, pBytes, lenBuf, out bytesWritten);
                 PrinterExtern.EndPagePrinter(printerHandle);
             }
+            hCommand.Free();
 
             //The following is a work around for a bug in the driver.  The bug does not correctly
             //reset the read port for the next read
@@ -418,12 +420,14 @@ namespace boca_sample
                 }
                 remaining -= lenBuf;
 
+                GCHandle hCommand = GCHandle.Alloc(command, GCHandleType.Pinned);
                 IntPtr pBytes = Marshal.UnsafeAddrOfPinnedArrayElement(command, offset);
 
                 if (PrinterExtern.StartPagePrinter(Write_Printer_Handle))
                 {
                     retVal = PrinterExtern.WritePrinter(Write_Printer_Handle, pBytes, lenBuf, out bytesWritten);
                 }
+                hCommand.Free();
 
                 offset += bytesWritten;
 
