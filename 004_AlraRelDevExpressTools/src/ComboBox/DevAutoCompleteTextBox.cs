@@ -229,7 +229,7 @@ namespace AlraRel.DevExpressTools.ComboBox
         {
             var view = sender as GridView;
             var row = view.GetRowHandle(e.ListSourceRow);
-            var data = view.GetRow(row);
+            var data = view.DataController.GetListSourceRow(e.ListSourceRow);
             // The popup data source must expose a "MatchStrings" column of type string[]; the cast
             // throws if it holds any other type, and a null value only disables the extra
             // matching.

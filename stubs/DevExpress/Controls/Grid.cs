@@ -24,6 +24,14 @@ namespace DevExpress.Data
 {
     public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
     public enum ColumnSortOrder { None, Ascending, Descending }
+
+    /// <summary>The rows of a view by their index in its data source, hidden ones included.</summary>
+    public class BaseGridController
+    {
+        readonly ColumnView view;
+        internal BaseGridController(ColumnView view) { this.view = view; }
+        public object GetListSourceRow(int listSourceRow) => listSourceRow >= 0 && listSourceRow < view.source.Count ? view.source[listSourceRow] : null;
+    }
 }
 
 namespace DevExpress.XtraGrid
@@ -340,6 +348,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public object GetFocusedRow() => GetRow(FocusedRowHandle);
         public int GetRowHandle(int listSourceIndex) => listSourceIndex >= 0 && listSourceIndex < source.Count ? shown.IndexOf(source[listSourceIndex]) : int.MinValue;
         public int GetVisibleRowHandle(int rowVisibleIndex) => rowVisibleIndex;
+        public BaseGridController DataController => new BaseGridController(this);
         public object GetListSourceRowCellValue(int listSourceRow, string fieldName) => listSourceRow >= 0 && listSourceRow < source.Count ? GetValue(source[listSourceRow], fieldName) : null;
         public void MoveFirst() { FocusedRowHandle = 0; }
 
