@@ -184,9 +184,10 @@ namespace AlraRel.DevExpressTools.ComboBox
         {
             if (value != null)
             {
-                // Expects an original source object and reads its ValueMember. Null selects
-                // EmptyValue.
-                object newSelectedValue = GetPropertyValue(value, ValueMember);
+                // Expects an original source object and reads its ValueMember; an enum item, or
+                // any item when ValueMember is empty, is its own value, as in DataSource. Null
+                // selects EmptyValue.
+                object newSelectedValue = value.GetType().IsEnum || string.IsNullOrEmpty(ValueMember) ? value : GetPropertyValue(value, ValueMember);
                 if (newSelectedValue != EditValue)
                     EditValue = newSelectedValue;
             }
