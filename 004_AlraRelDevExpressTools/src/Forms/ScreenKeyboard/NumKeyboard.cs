@@ -17,7 +17,7 @@ namespace AlraRel.DevExpressTools.Forms.ScreenKeyboard
         {
             // Focus entering the keyboard moves on to the parent's next control, so the keystrokes
             // the keys send reach an editor rather than this panel.
-            Parent.SelectNextControl(Parent, true, false, true, false);
+            Parent.SelectNextControl(this, true, false, true, true);
         }
 
         private void NumKeyboard_Resize(object sender, EventArgs e)
