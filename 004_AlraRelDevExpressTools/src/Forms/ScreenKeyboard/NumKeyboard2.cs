@@ -14,6 +14,7 @@ namespace AlraRel.DevExpressTools.Forms.ScreenKeyboard
 
         public NumKeyboard2()
         {
+            SetDefaultValues = true;
             InitializeComponent();
         }
 
@@ -183,6 +184,12 @@ namespace AlraRel.DevExpressTools.Forms.ScreenKeyboard
             // The control is sized to four key columns and five key rows, with a gap between
             // neighbours only. With 58x46 keys and spacing 1 that is 58*4 + 3 = 235 by 46*5 + 4 =
             // 234.
+            if (SizeCalculationMode == SizeCalculationMode.ControlSize)
+            {
+                this.MinimumSize = Size.Empty;
+                this.MaximumSize = Size.Empty;
+                return;
+            }
             var width = ButtonSize.Width * 4 + ButtonsSpacing * 3;
             var height = ButtonSize.Height * 5 + ButtonsSpacing * 4;
             this.MinimumSize = new Size(width, height);
@@ -204,8 +211,8 @@ namespace AlraRel.DevExpressTools.Forms.ScreenKeyboard
             var buttonHeight = this.Height / 5;
             var buttonWidth = this.Width / 4;
             var buttonSize = new Size(buttonWidth, buttonHeight);
-            // This runs UpdateSize, which sets MinimumSize and MaximumSize from ButtonSize, not
-            // from the size computed here.
+            // This runs UpdateSize, which in this mode leaves MinimumSize and MaximumSize unset so
+            // the control can follow its own size.
             UpdateButtonSize(buttonSize);
         }
     }
