@@ -126,6 +126,7 @@ namespace AlraRel.DevExpressTools.TimeEdit
             // is changed later.
             this.Properties.AllowNullInput = DevExpress.Utils.DefaultBoolean.False;
             this.QueryPopUp += DevDateEdit_QueryPopUp;
+            this.ButtonClick += DevDateEdit_ButtonClick;
         }
 
         //Pokus o zabránění zobrazení kalendáře, pokud je uzamčeno
@@ -149,6 +150,7 @@ namespace AlraRel.DevExpressTools.TimeEdit
 
         protected override void OnPropertiesChanged()
         {
+            base.OnPropertiesChanged();
             if (this.Properties.AllowNullInput == DevExpress.Utils.DefaultBoolean.False)
             {
                 if (this.EditValue == null || this.EditValue == DBNull.Value)
