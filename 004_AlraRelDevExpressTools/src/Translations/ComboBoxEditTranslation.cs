@@ -16,11 +16,14 @@ namespace AlraRel.DevExpressTools.Translations
                 var val = component.EditValue as string;
                 for (int i = 0; i < component.Properties.Items.Count; i++)
                 {
-                    // Items that are not strings become null before Translate is called on them.
-                    component.Properties.Items[i] = (component.Properties.Items[i] as string).Translate(alternative_dictionary);
+                    // Only string items are translated; other items are left as they are.
+                    var item = component.Properties.Items[i] as string;
+                    if (item != null)
+                        component.Properties.Items[i] = item.Translate(alternative_dictionary);
                 }
-                // A null or non-string value becomes null, clearing the selection.
-                component.EditValue = val == null ? null : val.Translate(alternative_dictionary);
+                // A string value is mapped to its translated text; any other value is left as it is.
+                if (val != null)
+                    component.EditValue = val.Translate(alternative_dictionary);
             }
         }
     }
