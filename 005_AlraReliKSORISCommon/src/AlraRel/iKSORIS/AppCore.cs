@@ -205,23 +205,34 @@ namespace AlraRel.iKSORIS.Common
         /// </summary>
         public static Akcja GetById(int id)
         {
-            if (!_Akcje.ContainsKey(id))
+            bool brak;
+            lock (_Akcje)
+            {
+                brak = !_Akcje.ContainsKey(id);
+            }
+            if (brak)
             {
                 AlraRel.Tools.Common.DBFilterData filter = new AlraRel.Tools.Common.DBFilterData();
                 filter.Add("Id", id);
                 AkcjaCollections akcje = Akcja.GetData(filter);
                 if (akcje.ContainsKey(id))
                 {
-                    _Akcje.Add(id, akcje[id]);
+                    lock (_Akcje)
+                    {
+                        _Akcje[id] = akcje[id];
+                    }
                 }
             }
-            if (_Akcje.ContainsKey(id))
+            lock (_Akcje)
             {
-                return _Akcje[id];
-            }
-            else
-            {
-                return null;
+                if (_Akcje.ContainsKey(id))
+                {
+                    return _Akcje[id];
+                }
+                else
+                {
+                    return null;
+                }
             }
         }
 
@@ -229,7 +240,11 @@ namespace AlraRel.iKSORIS.Common
         {
             // The cache lookup matches controller and action only. The module is checked only in
             // the database query below.
-            Akcja akc = _Akcje.GetByName(kontroler, akcja);
+            Akcja akc;
+            lock (_Akcje)
+            {
+                akc = _Akcje.GetByName(kontroler, akcja);
+            }
             if (akc != null)
             {
                 return akc;
@@ -244,7 +259,10 @@ namespace AlraRel.iKSORIS.Common
             // matches throw.
             if (items.Count == 1)
             {
-                _Akcje.Add(items.GetList()[0].Id, items.GetList()[0]);
+                lock (_Akcje)
+                {
+                    _Akcje[items.GetList()[0].Id] = items.GetList()[0];
+                }
                 return items.GetList()[0];
             }
             throw new AlraRel.iKSORIS.Common.Exceptions.iKsorisException(string.Format("Nie znaleziono akcji {0} - {1}", kontroler, akcja));
@@ -256,7 +274,12 @@ namespace AlraRel.iKSORIS.Common
         /// </summary>
         public static bool Exists(string kontroler, string akcja)
         {
-            if (_Akcje.GetByName(kontroler, akcja) != null)
+            bool jest;
+            lock (_Akcje)
+            {
+                jest = _Akcje.GetByName(kontroler, akcja) != null;
+            }
+            if (jest)
             {
                 return true;
             }
