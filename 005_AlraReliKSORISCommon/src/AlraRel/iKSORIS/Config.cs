@@ -213,7 +213,7 @@ namespace AlraRel.iKSORIS
         /// name.
         /// </summary>
         public static string LogFileBackupName { get { return ApplicationDataPath + "\\log" + DateTime.Now.ToString("yyyy-MM-dd_HH_mm") + ".txt"; } }
-        public static string LogFileBackupFullName { get { return ApplicationDataPath + "\\" + LogFileBackupName; } }
+        public static string LogFileBackupFullName { get { return LogFileBackupName; } }
         public const long LOG_FILE_SIZE_LIMIT = 2000000;
 
         public static List<string> Aktualizacje_URLs = new List<string>();
