@@ -212,10 +212,10 @@ namespace AlraRel.iKSORIS.Common
                     else { 
                 wartosc = Karnet.DokumentPozycja != null ? Karnet.DokumentPozycja.CenaBrutto.ToString("F2") : PozycjaCennika.CenaBrutto.ToString("F2"); }
                 break;
-            // Returns before the max_len trimming; any seat group with an unnumbered seat id other
-            // than 0 prints False.
+            // Returns before the max_len trimming; a ticket with no seat group, or any seat group
+            // with an unnumbered seat id other than 0, prints False.
             case "NUMEROWANE_BOOL":
-                if (GrupaMiejsc.IdMiejscaNienumerowanego != 0)
+                if (GrupaMiejsc == null || GrupaMiejsc.IdMiejscaNienumerowanego != 0)
                 {
                     return bool.FalseString;  //miejsce nienumerowane
                 }

@@ -1,6 +1,7 @@
 using AlraRel.iKSORIS.Common;
 using AlraRel.iKSORIS.Common.Dokumenty;
 using AlraRel.iKSORIS.Common.KartyKlienta;
+using AlraRel.iKSORIS.Common.Wydruki;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -69,6 +70,14 @@ namespace Tests
 
             Assert.Equal(doZwrotu ? 1 : 0, doWymiany.GetPozycjeBiletyDoZwrotu().Count);
             Assert.Equal(doZwrotu ? 1 : 0, sprzedane.GetPozycjeBiletyDoZwrotu().Count);
+        }
+
+        [Fact]
+        public void SeasonPassTicketWithoutSeatGroupPrintsAsUnnumbered()
+        {
+            var bilet = new BiletDoKarnetu(Row(("bil_id", 7)));
+
+            Assert.Equal("False", ParserZnacznikow.Parse("[NUMEROWANE_BOOL]", bilet));
         }
 
         [Theory]
