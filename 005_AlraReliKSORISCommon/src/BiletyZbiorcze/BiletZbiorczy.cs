@@ -155,7 +155,7 @@ namespace AlraRel.iKSORIS.Common.BiletyZbiorcze
             DBQueryBuilder dbQuery = new DBQueryBuilder();
             dbQuery.AppendFrom("t_biletyzbiorcze");
             dbQuery.AppendJoin("INNER JOIN t_wzorcebiletow ON wzb_id = bzb_idwzorcawydruku");
-            dbQuery.AppendWhere("bzb_usuniety IS NULL");
+            bool usunieteWFiltrze = false;
             dbQuery.AppendOrderBy("bzb_id");
             foreach (KeyValuePair<string, object> val in filter)
             {
@@ -170,6 +170,7 @@ namespace AlraRel.iKSORIS.Common.BiletyZbiorcze
                         dbQuery.SetParamValue("IdDokumentu", DBHelper.ParseIntToDB(val.Value));
                         break;
                     case "Usuniete":
+                        usunieteWFiltrze = true;
                         if ((bool)val.Value)
                         {
                             dbQuery.AppendWhere(" bzb_usuniety IS NOT NULL");
@@ -182,6 +183,10 @@ namespace AlraRel.iKSORIS.Common.BiletyZbiorcze
                     default:
                         break;
                 }
+            }
+            if (!usunieteWFiltrze)
+            {
+                dbQuery.AppendWhere("bzb_usuniety IS NULL");
             }
             string query = dbQuery.GetQuery();
             DataSet ds = (DataSet)iDB.instance.Query(query, "BiletyZbiorcze").Result;
