@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using AlraRel.Tools.Configuration;
 using System.Xml;
@@ -36,7 +37,7 @@ namespace AlraRel.iKSORIS.Common
         public string GetValue(string folder, string name, bool cached)
         {
             if (cached && _ConfigCache.ContainsKey(folder + "/" + name))
-                return _ConfigCache[folder + "/" + name].ToString();
+                return Convert.ToString(_ConfigCache[folder + "/" + name]);
             _ConfigCache[folder + "/" + name] = _ConfigFile.Settings[folder][name].Value;
             return _ConfigFile.Settings[folder][name].Value;
         }
@@ -59,10 +60,9 @@ namespace AlraRel.iKSORIS.Common
 
         public int GetValueInt(string folder, string name, int defaultValue, bool cached)
         {
-            // The cast assumes the cached object is an int; a value cached by SetValue as a string
-            // would fail here.
-            if (cached && _ConfigCache.ContainsKey(folder + "/" + name))
-                return (int)_ConfigCache[folder + "/" + name];
+            // Only a cached int is returned; any other cached object is read again from the file.
+            if (cached && _ConfigCache.TryGetValue(folder + "/" + name, out object cachedValue) && cachedValue is int cachedInt)
+                return cachedInt;
 
             if (cached)
                 _ConfigCache[folder + "/" + name] = _ConfigFile.Settings[folder][name].GetIntValue(defaultValue);

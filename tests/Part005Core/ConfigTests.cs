@@ -1,4 +1,5 @@
 using AlraRel.iKSORIS;
+using AlraRel.iKSORIS.Common;
 using System.IO;
 using Xunit;
 
@@ -32,6 +33,22 @@ namespace Tests
             finally
             {
                 File.Delete(Config.AppSettingsFileFullName);
+            }
+        }
+
+        [Fact]
+        public void ClearedSettingIsReadBackEmptyFromTheCache()
+        {
+            string plik = Path.Combine(Path.GetTempPath(), "Ustawienia_" + System.Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                var ustawienia = new ConfigFileManager(plik);
+                ustawienia.SetValue("Terminal", "Klucz", (string)null);
+                Assert.Equal("", ustawienia.GetValue("Terminal", "Klucz", true));
+            }
+            finally
+            {
+                File.Delete(plik);
             }
         }
     }
