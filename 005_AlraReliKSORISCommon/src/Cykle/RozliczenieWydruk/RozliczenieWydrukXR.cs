@@ -179,13 +179,12 @@ namespace AlraRel.iKSORIS.Common.Cykle.RozliczenieWydruk
       {
         this.GetNaglowekHeader("Bilet", DevExpress.XtraPrinting.BorderSide.Left | DevExpress.XtraPrinting.BorderSide.Right | DevExpress.XtraPrinting.BorderSide.Bottom)
       });
-      // Null-conditional access leaves a cell empty when the cycle has no ticket or document, but
-      // PozycjaCennika after Bilet is not guarded, so a ticket without a price-list item is not
-      // covered here.
+      // Null-conditional access leaves a cell empty when the cycle has no ticket, price-list item
+      // or document.
       lists.Add(new List<XRTableCell>()
       {
         this.GetNaglowekCellTitle("Nazwa"),
-        this.GetNaglowekCellValue(this.Cykl.Bilet?.PozycjaCennika.Nazwa),
+        this.GetNaglowekCellValue(this.Cykl.Bilet?.PozycjaCennika?.Nazwa),
         this.GetNaglowekCellTitle("Data sprzedaży"),
         this.GetNaglowekCellValue(this.Cykl.Dokument?.DataUtworzenia.ToString(Config.DateTimeFormat))
       });
