@@ -104,9 +104,9 @@ namespace AlraRel.iKSORIS.Common.Cykle.RozliczenieWydruk
 
             #region Sumy
 
-            // The total is a per-page sum of crp_cenabrutto; on a single page it equals the sum
+            // The total is the sum of crp_cenabrutto over the whole report, i.e. the sum
             // for the whole cycle.
-            XRSummary summary = new XRSummary { Func = SummaryFunc.Sum, Running = SummaryRunning.Page };
+            XRSummary summary = new XRSummary { Func = SummaryFunc.Sum, Running = SummaryRunning.Report };
             ExtendedXRTable table3 = new ExtendedXRTable();
             table3.BeginInit();
             table3.WidthF = table2.WidthF;
