@@ -121,9 +121,9 @@ namespace AlraRel.iKSORIS.Common.Cykle.RozliczenieWydruk
 
             #region Sumy
 
-            // This sums per page, so on a printout that spans several pages each page shows only
-            // the total of its own rows.
-            XRSummary summary = new XRSummary { Func = SummaryFunc.Sum, Running = SummaryRunning.Page };
+            // This sums over the whole report, so on a printout that spans several pages the
+            // footer shows the total of all rows.
+            XRSummary summary = new XRSummary { Func = SummaryFunc.Sum, Running = SummaryRunning.Report };
             ExtendedXRTable table3 = new ExtendedXRTable();
             table3.BeginInit();
             table3.WidthF = table2.WidthF;
