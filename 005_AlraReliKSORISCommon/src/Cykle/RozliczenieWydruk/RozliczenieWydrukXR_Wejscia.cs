@@ -99,7 +99,7 @@ namespace AlraRel.iKSORIS.Common.Cykle.RozliczenieWydruk
             DevExpress.XtraReports.UI.XRSummary summ = new DevExpress.XtraReports.UI.XRSummary()
             {
                 Func = DevExpress.XtraReports.UI.SummaryFunc.Sum,
-                Running = DevExpress.XtraReports.UI.SummaryRunning.Page
+                Running = DevExpress.XtraReports.UI.SummaryRunning.Report
             };
 
             ExtendedXRTable tableF = new ExtendedXRTable();
