@@ -50,7 +50,7 @@ namespace AlraRel.iKSORIS.Common.Database
         {
             this.status = 2;
             this.Exception = ex;
-            this.developerMessage = ex.Statement.SQL;
+            if (ex.Statement != null) this.developerMessage = ex.Statement.SQL;
             if (ex.Message.IndexOf("[iKSORIS]") >= 0 && ex.Message.EndsWith("[iKSORIS]"))
             {
                 // The 9 skips the length of the "[iKSORIS]" marker, and Replace removes the
