@@ -428,11 +428,12 @@ namespace AlraRel.iKSORIS.Common.Database
                     }
                     else
                     {
-                        // Rollback transaction if any kind of error
-                        dbTransaction.Rollback();
-                        // Setting transaction to null makes finally dispose the connection,
-                        // including one that belonged to the caller.
-                        transaction = null;
+                        // Rollback transaction if any kind of error; a caller's transaction is
+                        // left for the caller to end.
+                        if (transaction == null)
+                        {
+                            dbTransaction.Rollback();
+                        }
                     }
 
                     // Commit or rollback has already happened by now; Ok_Info still throws after a
