@@ -2931,7 +2931,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
         {
             using (TextWriter vcf = new StreamWriter(fileName))
             {
-                foreach (Bilet b in BiletyDoDruku)
+                foreach (BiletZwykly b in BiletyDoDruku)
                 {
                     vcf.WriteLine(b.Kod);
                     vcf.Flush();
