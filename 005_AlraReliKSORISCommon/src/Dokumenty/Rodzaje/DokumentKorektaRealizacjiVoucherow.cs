@@ -74,7 +74,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rodzaje
                 item.Value.Clearbuffer();
                 // Loose vouchers, and vouchers whose package series prints type 2, are printed one
                 // by one.
-                foreach (var bilet in biletyDoWydrukowania.Where(bon=> bon.Pakiet == null || bon.Seria.PakietTypWydruku == 2))
+                foreach (var bilet in biletyDoWydrukowania.Where(bon=> bon.Pakiet == null || bon.Pakiet.Seria.PakietTypWydruku == 2))
                 {
                     // A voucher goes only to a printer that holds its series' print template; a
                     // voucher matching no printer is not printed at all.
