@@ -117,9 +117,10 @@ namespace AlraRel.iKSORIS.Common
             WartosciSlownikow = new WartosciSlownikow(DBHelper.GetStringVal("gmi_wartoscislownikow", row), KARTOTEKA_ENUM.GRUPAMIEJSC);
             PolaDodatkowe = new PolaDodatkoweWartosci(DBHelper.GetStringVal("gmi_poladodatkowe", row), KARTOTEKA_ENUM.GRUPAMIEJSC);
 
-            // The id_grupymiejsc column comes from the per-group free-seat function join. Only
-            // that shape carries a total count, so in the other branch MiejscaWszystkie keeps its
-            // default of 0.
+            // Only a row with the id_grupymiejsc column carries a total count, so in the other
+            // branch MiejscaWszystkie keeps its default of 0. The per-group free-seat function
+            // joined by GetData names its group column mie_idgrupymiejsc and so takes the other
+            // branch, with wolne and wlaczone read as the refresh methods read them.
             if (DBHelper.ConstainsColumn("id_grupymiejsc", row))
             { 
                 MiejscaWlaczone = DBHelper.GetInt64Val("wolne", row);
@@ -128,8 +129,8 @@ namespace AlraRel.iKSORIS.Common
             }
             else
             {
-                MiejscaWlaczone = DBHelper.GetInt64Val("wolne", row);
-                MiejscaWolne = DBHelper.GetInt64Val("wlaczone", row);
+                MiejscaWlaczone = DBHelper.GetInt64Val("wlaczone", row);
+                MiejscaWolne = DBHelper.GetInt64Val("wolne", row);
             }
 
             // The term columns exist only when the query joined t_terminy (the IdTerminu filter).
