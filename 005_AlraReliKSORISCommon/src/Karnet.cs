@@ -1243,7 +1243,7 @@ namespace AlraRel.iKSORIS.Common
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.Id.GetHashCode();
         }
     }
 }
