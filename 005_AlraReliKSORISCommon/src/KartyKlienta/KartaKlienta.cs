@@ -663,8 +663,7 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
             {
                 return false;
             }
-            PrinterManager.TicketPrinters.Keys.Any(k => wzorzec.NumeryDrukarek.Contains(k));
-            return true;
+            return PrinterManager.TicketPrinters.Keys.Any(k => wzorzec.NumeryDrukarek.Contains(k));
         }
         /// <summary>
         /// Sends the card to every configured printer listed in the template, not just the first.
