@@ -121,7 +121,7 @@ namespace AlraRel.iKSORIS.Common.PakietyVoucherow
 			Seria = new BonSeria(row);
 			Id = DBHelper.GetIntVal("pav_id", row);
 			Identyfikator = DBHelper.GetStringVal("pav_identyfikator", row);
-			IdSerii = DBHelper.GetIntVal("pav_idserii", row);
+			IdSerii = DBHelper.GetIntVal("pav_idseriibonow", row);
 			IdStawkiVat = DBHelper.GetIntVal("pav_idstawkivat", row);
 			TerminWaznosciOd = DBHelper.GetDateTimeVal("pav_terminwaznosciod", row);
 			TerminWaznosciDo = DBHelper.GetDateTimeVal("pav_terminwaznoscido", row);
