@@ -69,9 +69,9 @@ namespace AlraRel.iKSORIS.Common.Parking
             Status = DBHelper.GetIntVal("bpa_status", row);
             NumerRejestracyjny = DBHelper.GetStringVal("bpa_numerrejestracyjny", row);
             IdAktualnejStrefy = DBHelper.GetIntVal("bpa_idaktualnejstrefy", row);
-            // The amount is read as an int, so any fractional part stored in the column is not
+            // The amount is read as a decimal, so any fractional part stored in the column is
             // kept.
-            ZaplaconaKwotaBrutto = DBHelper.GetIntVal("bpa_zaplaconakwotabrutto", row);
+            ZaplaconaKwotaBrutto = row["bpa_zaplaconakwotabrutto"] is DBNull ? 0m : Convert.ToDecimal(row["bpa_zaplaconakwotabrutto"]);
             Wjazd = DBHelper.GetDateTimeNullableVal("bpa_wjazd", row);
             WyjazdDo = DBHelper.GetDateTimeNullableVal("bpa_wyjazddo", row);
             DataWydania = DBHelper.GetDateTimeNullableVal("bpa_datawydania", row);
@@ -399,9 +399,9 @@ namespace AlraRel.iKSORIS.Common.Parking
                         }
                     case "Status":
                         {
-                            // Only a List<int> is accepted; any other value, including int[],
+                            // A single int, a List<int> or an int[] is accepted; any other value
                             // becomes null and the Count check below throws.
-                            statusy = kvp.Value as List<int>;
+                            statusy = kvp.Value is int s ? new List<int> { s } : (kvp.Value as IEnumerable<int>)?.ToList();
                             break;
                         }
                 }
