@@ -26,9 +26,9 @@ namespace AlraRel.iKSORIS.Common.Pliki
         {
             if (!_Pliki.ContainsKey(symbolKategorii))
             {
-                // The entry is added before the query; if GetData throws, the symbol stays cached
-                // as empty and is not queried again.
-                _Pliki[symbolKategorii] = new Dictionary<string, Plik>();
+                // The entry is added after the query; if GetData throws, nothing is cached and
+                // the symbol is queried again on the next call.
+                var wynik = new Dictionary<string, Plik>();
                 if (KategoriaPliku.KategorieBySymbol.ContainsKey(symbolKategorii))
                 {
                     var kategoria = KategoriaPliku.KategorieBySymbol[symbolKategorii];
@@ -39,10 +39,11 @@ namespace AlraRel.iKSORIS.Common.Pliki
                     {
                         // On a duplicate file symbol within a category the first row in pli_id
                         // order is kept.
-                        if (!_Pliki[symbolKategorii].ContainsKey(p.Symbol))
-                            _Pliki[symbolKategorii][p.Symbol] = p;
+                        if (!wynik.ContainsKey(p.Symbol))
+                            wynik[p.Symbol] = p;
                     }
                 }
+                _Pliki[symbolKategorii] = wynik;
             }
             return _Pliki[symbolKategorii];
         }
