@@ -83,19 +83,20 @@ namespace AlraRel.iKSORIS.Common.PolaDodatkowe
         }
 
         /// <summary>
-        /// The dictionary is assigned before the query, so if the query throws, _Pola stays as an
-        /// empty cache and later calls return empty lists without retrying.
+        /// The dictionary is filled locally and assigned after the query, so if the query throws,
+        /// _Pola stays null and the next call tries again.
         /// </summary>
         private static void WczytajPola()
         {
-            _Pola = new Dictionary<int, List<PoleDodatkowe>>();
+            var pola = new Dictionary<int, List<PoleDodatkowe>>();
             var wszystkiePola = PoleDodatkowe.GetData(new DBFilterData());
             foreach (var pole in wszystkiePola)
             {
-                if (!_Pola.ContainsKey(pole.IdKartoteki))
-                    _Pola.Add(pole.IdKartoteki, new List<PoleDodatkowe>());
-                _Pola[pole.IdKartoteki].Add(pole);
+                if (!pola.ContainsKey(pole.IdKartoteki))
+                    pola.Add(pole.IdKartoteki, new List<PoleDodatkowe>());
+                pola[pole.IdKartoteki].Add(pole);
             }
+            _Pola = pola;
         }
     }
 }
