@@ -52,7 +52,7 @@ namespace AlraRel.iKSORIS.Common
                 }
 
                 var dici = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(RawValue);
-                values = dici;
+                values = dici ?? new Dictionary<string, string>();
             }
             catch
             {
