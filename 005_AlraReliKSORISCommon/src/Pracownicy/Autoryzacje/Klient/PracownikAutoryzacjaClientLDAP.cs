@@ -28,6 +28,9 @@ namespace AlraRel.iKSORIS.Common.Pracownicy.Autoryzacje.Klient
         {
             try
             {
+                if (string.IsNullOrEmpty(haslo))
+                    throw new iKsorisException("Hasło nie może być puste");
+
                 using (LdapConnection ldapConnection = new LdapConnection(new LdapDirectoryIdentifier(this.Autoryzacja.Serwer)))
                 {
                     ldapConnection.SessionOptions.ProtocolVersion = 3;
