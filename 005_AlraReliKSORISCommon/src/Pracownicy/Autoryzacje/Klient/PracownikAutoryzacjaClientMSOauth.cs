@@ -137,11 +137,16 @@ namespace AlraRel.iKSORIS.Common.Pracownicy.Autoryzacje.Klient
         }
 
         /// <summary>
-        /// async void: callers cannot await or catch its errors, and it throws if no client was
-        /// ever built.
+        /// async void: callers cannot await or catch its errors, and it does nothing if no client
+        /// was ever built.
         /// </summary>
         public static async void Wyloguj()
         {
+            if (PublicClientApp == null)
+            {
+                return;
+            }
+
             var accounts = await PublicClientApp.GetAccountsAsync();
 
             if (accounts.Any())
