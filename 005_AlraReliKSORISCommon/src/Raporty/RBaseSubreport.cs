@@ -263,8 +263,8 @@ namespace AlraRel.iKSORIS.Common.Raporty
                         }
                         else
                         {
-                            // The result is used with no null check at this point.
-                            cell.Text = objSummaryResult.ToString();
+                            // A null result prints as an empty string.
+                            cell.Text = Convert.ToString(objSummaryResult);
                         }
                     }
                 }
