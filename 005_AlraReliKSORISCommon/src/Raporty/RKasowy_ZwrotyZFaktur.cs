@@ -13,7 +13,7 @@ using DevExpress.XtraPrinting;
 namespace AlraRel.iKSORIS.Common.Raporty
 {
     /// <summary>
-    /// Cash report section listing returns booked as invoice corrections, with page totals in the
+    /// Cash report section listing returns booked as invoice corrections, with report totals in the
     /// footer.
     /// </summary>
     class RKasowy_ZwrotyZFaktur : RBaseSubreport, ITranslatedReport
@@ -133,16 +133,15 @@ namespace AlraRel.iKSORIS.Common.Raporty
             #region footer
             XRSummary bilansSummary = new XRSummary();
             bilansSummary.Func = DevExpress.XtraReports.UI.SummaryFunc.Sum;
-            // Running per page, so the totals are for the rows on each page, not for the whole
-            // report.
-            bilansSummary.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+            // Running over the whole report, so the totals cover the rows on every page.
+            bilansSummary.Running = DevExpress.XtraReports.UI.SummaryRunning.Report;
             XRSummary nettoSummary = new XRSummary();
             nettoSummary.Func = DevExpress.XtraReports.UI.SummaryFunc.Sum;
-            nettoSummary.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+            nettoSummary.Running = DevExpress.XtraReports.UI.SummaryRunning.Report;
             XRSummary vatSummary = new XRSummary();
             vatSummary.Func = DevExpress.XtraReports.UI.SummaryFunc.Sum;
-            vatSummary.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
-            XRSummary iloscSummary = new XRSummary(DevExpress.XtraReports.UI.SummaryRunning.Page, DevExpress.XtraReports.UI.SummaryFunc.Sum, "{0:0.######}");
+            vatSummary.Running = DevExpress.XtraReports.UI.SummaryRunning.Report;
+            XRSummary iloscSummary = new XRSummary(DevExpress.XtraReports.UI.SummaryRunning.Report, DevExpress.XtraReports.UI.SummaryFunc.Sum, "{0:0.######}");
 
 
             ExtendedXRTable listTableFooter = new ExtendedXRTable();
