@@ -385,18 +385,18 @@ namespace AlraRel.iKSORIS.Common.Raporty
             AddDataCell(trFooter, "RAZEM", Style_SummaryData, TextAlignment.MiddleRight, 0, "razem");
             // Sum of the bound column across the detail rows, printed with the same format as the
             // detail cells.
-            AddDataBindCellSummary(trFooter, "sprzedaz_netto", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["sprzedaz_netto"], "sprzedaz_netto", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.00}");
-            AddDataBindCellSummary(trFooter, "sprzedaz_vat", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["sprzedaz_vat"], "sprzedaz_vat", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.00}");
-            AddDataBindCellSummary(trFooter, "sprzedaz_brutto", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["sprzedaz_brutto"], "sprzedaz_brutto", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.00}");
-            AddDataBindCellSummary(trFooter, "sprzedaz_ilosc", "{0:0.####}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["sprzedaz_ilosc"], "sprzedaz_ilosc", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.####}");
-            AddDataBindCellSummary(trFooter, "zwrot_netto", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["zwrot_netto"], "zwrot_netto", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.00}");
-            AddDataBindCellSummary(trFooter, "zwrot_vat", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["zwrot_vat"], "zwrot_vat", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.00}");
-            AddDataBindCellSummary(trFooter, "zwrot_brutto", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["zwrot_brutto"], "zwrot_brutto", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.00}");
-            AddDataBindCellSummary(trFooter, "zwrot_ilosc", "{0:0.####}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["zwrot_ilosc"], "zwrot_ilosc", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.####}");
-            AddDataBindCellSummary(trFooter, "roznica_netto_calc", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["roznica_netto"], "roznica_netto", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.00}");
-            AddDataBindCellSummary(trFooter, "roznica_vat_calc", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["roznica_vat"], "roznica_vat", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.00}");
-            AddDataBindCellSummary(trFooter, "roznica_brutto_calc", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["roznica_brutto"], "roznica_brutto", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.00}");
-            AddDataBindCellSummary(trFooter, "roznica_ilosc_calc", "{0:0.####}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["roznica_ilosc"], "roznica_ilosc", SummaryRunning.Page, SummaryFunc.Sum, "{0:0.####}");
+            AddDataBindCellSummary(trFooter, "sprzedaz_netto", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["sprzedaz_netto"], "sprzedaz_netto", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.00}");
+            AddDataBindCellSummary(trFooter, "sprzedaz_vat", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["sprzedaz_vat"], "sprzedaz_vat", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.00}");
+            AddDataBindCellSummary(trFooter, "sprzedaz_brutto", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["sprzedaz_brutto"], "sprzedaz_brutto", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.00}");
+            AddDataBindCellSummary(trFooter, "sprzedaz_ilosc", "{0:0.####}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["sprzedaz_ilosc"], "sprzedaz_ilosc", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.####}");
+            AddDataBindCellSummary(trFooter, "zwrot_netto", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["zwrot_netto"], "zwrot_netto", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.00}");
+            AddDataBindCellSummary(trFooter, "zwrot_vat", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["zwrot_vat"], "zwrot_vat", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.00}");
+            AddDataBindCellSummary(trFooter, "zwrot_brutto", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["zwrot_brutto"], "zwrot_brutto", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.00}");
+            AddDataBindCellSummary(trFooter, "zwrot_ilosc", "{0:0.####}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["zwrot_ilosc"], "zwrot_ilosc", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.####}");
+            AddDataBindCellSummary(trFooter, "roznica_netto_calc", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["roznica_netto"], "roznica_netto", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.00}");
+            AddDataBindCellSummary(trFooter, "roznica_vat_calc", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["roznica_vat"], "roznica_vat", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.00}");
+            AddDataBindCellSummary(trFooter, "roznica_brutto_calc", "{0:0.00}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["roznica_brutto"], "roznica_brutto", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.00}");
+            AddDataBindCellSummary(trFooter, "roznica_ilosc_calc", "{0:0.####}", Style_SummaryData, TextAlignment.MiddleRight, layoutTotWidth["roznica_ilosc"], "roznica_ilosc", SummaryRunning.Report, SummaryFunc.Sum, "{0:0.####}");
             trFooter.SetColumnFill("razem");
             tFooter.EndInit();
             _ReportFooterBand.Controls.Add(tFooter);
