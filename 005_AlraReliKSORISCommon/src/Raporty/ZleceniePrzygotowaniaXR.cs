@@ -97,7 +97,14 @@ namespace AlraRel.iKSORIS.Common.Raporty
         {
             Thread X = new System.Threading.Thread(new ParameterizedThreadStart(delegate (object args)
             {
-                this.Print(args.ToString());
+                try
+                {
+                    this.Print(args.ToString());
+                }
+                catch (System.Exception)
+                {
+                    // Print errors are not passed back to the caller.
+                }
                 return;
             }));
             X.Start(printerName);
