@@ -830,8 +830,8 @@ namespace AlraRel.iKSORIS.Common.Rezerwacje
                         Builder.SetParamValue("IdKategorii", DBHelper.ParseIntToDB(fe.Value));
                         break;
                     case "IdKategorii<>":
-                        Builder.AppendWhere("rez_idkategorii <> :IdKategorii");
-                        Builder.SetParamValue("IdKategorii", DBHelper.ParseIntToDB(fe.Value));
+                        Builder.AppendWhere("rez_idkategorii <> :IdKategoriiWyklucz");
+                        Builder.SetParamValue("IdKategoriiWyklucz", DBHelper.ParseIntToDB(fe.Value));
                         break;
                     case "IdTerminu":
                         Builder.AppendWhere("rez_idterminu = :IdTerminu");
