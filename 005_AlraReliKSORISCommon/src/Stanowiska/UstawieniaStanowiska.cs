@@ -197,6 +197,10 @@ namespace AlraRel.iKSORIS.Common.Stanowiska
                                 args.ErrorContext.Handled = true;
                             }
                         });
+                        if (_Data == null)
+                        {
+                            _Data = new UstawieniaStanowiska(); // Wstaw pusty obiekt
+                        }
                     }
                     catch (System.Exception e)
                     {
