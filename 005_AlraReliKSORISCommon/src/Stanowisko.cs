@@ -25,7 +25,7 @@ namespace AlraRel.iKSORIS.Common
         /// Używane tylko wtedy gdy na jednym stanowisku pracuje usługobiorca
         /// Z reguły oznacza stanowisko kasowe
         /// </summary>
-        public static Stanowisko Aktualne { get { return _Aktualne; } set { _Aktualne = value; if (_Aktualne.IdFirmy == 0) throw new iKsorisException("Nieokreślona firma dla stanowiska"); } }
+        public static Stanowisko Aktualne { get { return _Aktualne; } set { if (value != null && value.IdFirmy == 0) throw new iKsorisException("Nieokreślona firma dla stanowiska"); _Aktualne = value; } }
        
         public static bool IsSet { get { return Aktualne != null; } }
 
