@@ -691,9 +691,9 @@ namespace AlraRel.iKSORIS.Common
                         builder.SetParamValue("IdDostepnosci", DBHelper.ParseIntToDB(pair.Value));
                         break;
                     case "IdDostepnosciLeft":
-                        // Same join as IdDostepnosci despite the name, so the date is still
-                        // excluded when it has no current availability row.
-                        builder.AppendJoin(" INNER JOIN t_terminydostepnosci ON (t_terminy.ter_id=tdo_idterminu) AND tdo_iddostepnosci = :IdDostepnosci AND (now() BETWEEN COALESCE(tdo_od,now()) AND COALESCE(tdo_do,now())) ");
+                        // Same conditions as IdDostepnosci but as a left join, so a date with no
+                        // current availability row is kept and marked unavailable.
+                        builder.AppendJoin(" LEFT JOIN t_terminydostepnosci ON (t_terminy.ter_id=tdo_idterminu) AND tdo_iddostepnosci = :IdDostepnosci AND (now() BETWEEN COALESCE(tdo_od,now()) AND COALESCE(tdo_do,now())) ");
                         builder.SetParamValue("IdDostepnosci", DBHelper.ParseIntToDB(pair.Value));
                         break;
                     case "MinIloscWolnych":
