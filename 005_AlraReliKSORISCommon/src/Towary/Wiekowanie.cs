@@ -34,7 +34,7 @@ namespace AlraRel.iKSORIS.Common.Towary
 		{
 			Id = DBHelper.GetIntVal("tmw_id", row);
 			Nazwa = DBHelper.GetStringVal("tmw_nazwa", row);
-			Aktywna = DBHelper.GetBoolVal("tmw_aktywna", row);
+			Aktywna = DBHelper.GetBoolVal("tmw_aktywny", row);
 		}
 
 		private static DBQueryBuilder GetQuery(DBFilterData filter)
