@@ -198,8 +198,8 @@ namespace AlraRel.iKSORIS.Common.Transpondery
             queryBuilder.AppendJoin("LEFT JOIN t_pracownicy ON t_transpondery.tra_idpracownika = t_pracownicy.pra_id");
             queryBuilder.AppendJoin("LEFT JOIN t_kontrahenci ON t_kartyklienta.kkl_idkontrahenta = t_kontrahenci.kon_id");
             queryBuilder.AppendJoin("LEFT JOIN t_kontrahencidane ON t_kontrahencidane.kod_id = t_kontrahenci.kon_iddanych");
-            // A tag with several passes pointing at it appears once per pass.
-            queryBuilder.AppendJoin("LEFT JOIN t_przepustki ON t_przepustki.prz_idtranspondera = t_transpondery.tra_id");
+            // A tag with several passes pointing at it appears once, with the pass of the lowest id.
+            queryBuilder.AppendJoin("LEFT JOIN t_przepustki ON t_przepustki.prz_id = (SELECT MIN(p.prz_id) FROM t_przepustki p WHERE p.prz_idtranspondera = t_transpondery.tra_id)");
 
             foreach (KeyValuePair<string, object> dataField in filter)
             {
@@ -220,9 +220,9 @@ namespace AlraRel.iKSORIS.Common.Transpondery
                         }
                         break;
                     case "UUID":
-                        queryBuilder.AppendWhere("t_transpondery.tra_uuid = :UUID");
-                        // UUIDs are compared lower-cased, so stored tra_uuid values must be lower
-                        // case to match.
+                        queryBuilder.AppendWhere("lower(t_transpondery.tra_uuid) = :UUID");
+                        // UUIDs are compared lower-cased on both sides, so stored tra_uuid values
+                        // match whatever their case.
                         queryBuilder.SetParamValue("UUID", DBHelper.ParseStringToDB(dataField.Value.ToString().ToLower()));
                         break;
                     case "Numer":
@@ -249,7 +249,7 @@ namespace AlraRel.iKSORIS.Common.Transpondery
                     case "NumerLubUUID":
                         // Matches either the number as given or the lower-cased UUID. The value is
                         // sent as two parameters because only the UUID is lower-cased.
-                        queryBuilder.AppendWhere("t_transpondery.tra_numer = :Numer OR t_transpondery.tra_uuid = :NumerUUID");
+                        queryBuilder.AppendWhere("t_transpondery.tra_numer = :Numer OR lower(t_transpondery.tra_uuid) = :NumerUUID");
                         queryBuilder.SetParamValue("Numer", DBHelper.ParseStringToDB(dataField.Value));
                         queryBuilder.SetParamValue("NumerUUID", DBHelper.ParseStringToDB(dataField.Value.ToString().ToLower()));
                         break;
@@ -363,8 +363,7 @@ namespace AlraRel.iKSORIS.Common.Transpondery
 
             List<Transponder> list = GetData(filter);
 
-            // Returns null both when no tag matches and when the pass join duplicates the row into
-            // several results.
+            // Returns null when no tag matches.
             if (list.Count == 1)
                 return list[0];
             else
@@ -373,7 +372,7 @@ namespace AlraRel.iKSORIS.Common.Transpondery
 
         /// <summary>
         /// Looks up a tag by lower-cased UUID and type id. SingleOrDefault throws when more than
-        /// one row matches, including duplicates caused by the pass join.
+        /// one tag matches.
         /// </summary>
         public static Transponder GetDataByCardAndUUID(string uuid, RFID_CARD_TYPE cardType)
         {
