@@ -129,9 +129,9 @@ namespace AlraRel.iKSORIS.Common
             if (String.IsNullOrEmpty(rootNode.InnerText))
                 return defaultValue;
             decimal retVal = defaultValue;  
-            // Dots are turned into commas so the parse under the current culture accepts "1.5"
+            // Dots are turned into the current culture's decimal separator so the parse accepts "1.5"
             // where the decimal separator is a comma; a failed parse gives 0, not the default.
-            decimal.TryParse(rootNode.InnerText.Replace(".", ","), out retVal);
+            decimal.TryParse(rootNode.InnerText.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out retVal);
             return retVal;
         }
 
