@@ -119,23 +119,23 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty.Czesci
             _podsumowanieTN.DataBindings.Add("Text", DataSource, "WartoscNetto");
             _podsumowanieTN.Summary.FormatString = "{0:n2}";
             _podsumowanieTN.Summary.Func = SummaryFunc.Sum;
-            // Page running sums only the rows on the current page; if the table spills over a
-            // page, the totals row shows that page's amounts, not the overall total.
-            _podsumowanieTN.Summary.Running = SummaryRunning.Page;
+            // Report running sums all rows of the report; if the table spills over a page,
+            // the totals row still shows the overall total.
+            _podsumowanieTN.Summary.Running = SummaryRunning.Report;
             _podsumowanieTN.WidthF = 100f;
             XRTableCell _podsumowanieTV = new XRTableCell();
             _podsumowanieTV.TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
             _podsumowanieTV.DataBindings.Add("Text", DataSource, "WartoscVAT");
             _podsumowanieTV.Summary.FormatString = "{0:n2}";
             _podsumowanieTV.Summary.Func = SummaryFunc.Sum;
-            _podsumowanieTV.Summary.Running = SummaryRunning.Page;
+            _podsumowanieTV.Summary.Running = SummaryRunning.Report;
             _podsumowanieTV.WidthF = 100f;
             XRTableCell _podsumowanieTB = new XRTableCell();
             _podsumowanieTB.TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleRight;
             _podsumowanieTB.DataBindings.Add("Text", DataSource, "WartoscBrutto");
             _podsumowanieTB.Summary.FormatString = "{0:n2}";
             _podsumowanieTB.Summary.Func = SummaryFunc.Sum;
-            _podsumowanieTB.Summary.Running = SummaryRunning.Page;
+            _podsumowanieTB.Summary.Running = SummaryRunning.Report;
             _podsumowanieTB.WidthF = 120f;
             _podsumowanieTR.Cells.AddRange(new[] { _podsumowanieTS, _podsumowanieTN, _podsumowanieTV, _podsumowanieTB });
             _podsumowanieTable.Rows.Add(_podsumowanieTR);
