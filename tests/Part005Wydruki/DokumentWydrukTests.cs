@@ -118,6 +118,24 @@ namespace Tests.Part005Wydruki
         }
 
         [Fact]
+        public void Invoice_over_two_pages_numbers_its_lines_on_across_the_page_break()
+        {
+            ZFaktura(dokument =>
+            {
+                for (int i = 3; i <= 100; i++)
+                    dokument.PozycjeDokumentu.Add(new DokumentPozycja(Wiersz(("dop_id", i), ("dop_typ", (short)2), ("dop_nazwa", "Pozycja " + i),
+                        ("dop_ilosc", 1m), ("dop_cenabrutto", 1.00m), ("dop_wartoscbrutto", 1.00m), ("dop_wartoscnetto", 0.81m),
+                        ("dop_wartoscvat", 0.19m), ("sta_id", 1), ("sta_wartosc", 23), ("sta_nazwa", "23%"))));
+                DokumentXR wydruk = DokumentXR.CreateDokument(dokument, Wzorzec(WZORZEC));
+                wydruk.CreateDocument();
+                string tekst = Wydruk.Tekst(wydruk);
+
+                Assert.Contains("Faktura VAT FV/15/03/2024 - Strona 2 z 2", tekst);
+                Assert.Matches(@"(?m)^\W*100 \| Pozycja 100\s+\|", tekst);
+            });
+        }
+
+        [Fact]
         public void Invoice_on_a_line_printer_gives_each_line_its_values_and_the_rate_totals()
         {
             ZFaktura(dokument =>

@@ -541,12 +541,12 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty
             {
                 case "Lp":
                     // The binding to Id is overridden by the RecordNumber summary, so the cell
-                    // shows the row's ordinal number. Running per page, the numbering starts again
-                    // at 1 on each new page.
+                    // shows the row's ordinal number. Running over the whole report, the numbering
+                    // continues across pages.
                     tbCell.DataBindings.Add("Text", DataSource, "Id");
                     tbCell.TextAlignment = TextAlignment.MiddleRight;
                     tbCell.Summary.Func = DevExpress.XtraReports.UI.SummaryFunc.RecordNumber;
-                    tbCell.Summary.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+                    tbCell.Summary.Running = DevExpress.XtraReports.UI.SummaryRunning.Report;
                     tbCell.Summary.FormatString = "{0:#}";
                     break;
                 case "Nazwa":
