@@ -267,10 +267,10 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty.Rodzaje
             xrRowDetailOpis.HeightF = 5;
 
             FormattingRule rule = new FormattingRule();
-            // The rule's visibility setting is False, so whenever the description is non-empty the
-            // row is still hidden.
+            // The rule's visibility setting is True, so whenever the description is non-empty the
+            // row is shown.
             rule.Condition = "Len(OpisDoPozycji)>0";
-            rule.Formatting.Visible = DevExpress.Utils.DefaultBoolean.False;
+            rule.Formatting.Visible = DevExpress.Utils.DefaultBoolean.True;
             this.FormattingRuleSheet.Add(rule);
             xrRowDetailOpis.FormattingRules.Add(rule);
 
