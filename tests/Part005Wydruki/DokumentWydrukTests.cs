@@ -136,6 +136,28 @@ namespace Tests.Part005Wydruki
         }
 
         [Fact]
+        public void Return_slip_prints_the_remarks_under_its_line()
+        {
+            ZFaktura(faktura =>
+            {
+                Dokument zwrot = Dokument.UtworzObiektKlasy(Wiersz(
+                    ("dok_id", 16), ("dok_idtypudokumentu", 14), ("dok_idpodtypu", 200), ("dok_numerpelny", "ZB/1/03/2024"),
+                    ("dok_datawystawienia", new DateTime(2024, 3, 7)), ("dot_id", 14), ("dot_nazwa", "Zwrot bezpłatnych"), ("dot_skrot", "ZB")));
+                zwrot.PozycjeDokumentu = new BindingList<DokumentPozycja>
+                {
+                    new DokumentPozycja(Wiersz(("dop_id", 1), ("dop_typ", (short)2), ("dop_nazwa", "Program teatralny"), ("dop_ilosc", 2m),
+                        ("dop_uwaginadokumencie", "Zwrot po odwołaniu spektaklu")))
+                };
+                string opisy = "<sekcja name=\"pozycje\"><pozycja name=\"pozycje_opisy\"><widoczna>1</widoczna></pozycja></sekcja>";
+                DokumentXR wydruk = DokumentXR.CreateDokument(zwrot, Wzorzec("<wzorzec>" + opisy + "</wzorzec>"));
+                Assert.IsType<AlraRel.iKSORIS.Common.Wydruki.Dokumenty.Rodzaje.DokumentXR_ZB>(wydruk);
+                wydruk.CreateDocument();
+
+                Assert.Contains("Zwrot po odwołaniu spektaklu", Wydruk.Tekst(wydruk));
+            });
+        }
+
+        [Fact]
         public void Invoice_on_a_line_printer_gives_each_line_its_values_and_the_rate_totals()
         {
             ZFaktura(dokument =>

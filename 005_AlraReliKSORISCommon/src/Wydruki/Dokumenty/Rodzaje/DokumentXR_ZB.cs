@@ -101,7 +101,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty.Rodzaje
             xrTableDetailOpis.Padding = new DevExpress.XtraPrinting.PaddingInfo(_Style_DetailCell.Padding.Left + (int)xrTableCell2.WidthF, _Style_DetailCell.Padding.Right, _Style_DetailCell.Padding.Top, _Style_DetailCell.Padding.Bottom);
 
             xrRowDetailOpis.Cells.Add(xrTableDetailOpis);
-            // Hidden by default. The rule below, whose visibility setting is False, is the only
+            // Hidden by default. The rule below, whose visibility setting is True, is the only
             // thing that changes it when a description exists.
             xrRowDetailOpis.Visible = false;
             xrRowDetailOpis.HeightF = 5;
@@ -109,7 +109,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty.Rodzaje
             
             FormattingRule rule = new FormattingRule();
             rule.Condition = "Len(OpisDoPozycji)>0";
-            rule.Formatting.Visible = DevExpress.Utils.DefaultBoolean.False;
+            rule.Formatting.Visible = DevExpress.Utils.DefaultBoolean.True;
             this.FormattingRuleSheet.Add(rule);
             xrRowDetailOpis.FormattingRules.Add(rule);
 
