@@ -179,5 +179,22 @@ namespace Tests.Part005Wydruki
                 Assert.Contains(linie, l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^\s*200\.00\s+31\.00\s+231\.00$"));
             });
         }
+
+        [Fact]
+        public void Copies_only_on_a_line_printer_marks_the_printout_as_a_copy()
+        {
+            ZFaktura(dokument =>
+            {
+                var drukarka = new Drukarka();
+                string naglowek = "<sekcja name=\"naglowek\"><pozycja name=\"oryginalkopia\"><widoczna>1</widoczna></pozycja>" +
+                    "<pozycja name=\"oryginal\"><etykieta>ORYGINAŁ</etykieta></pozycja><pozycja name=\"kopia\"><etykieta>KOPIA</etykieta></pozycja></sekcja>";
+                DokumentLP wydruk = DokumentLP.CreateDokument(dokument, Wzorzec("<wzorzec>" + naglowek + "<sekcja name=\"pozycjevat\"/></wzorzec>"));
+                Assert.True(wydruk.DokumentPrintFull(drukarka, 1, true));
+
+                var linie = Drukarka.Linie(Assert.Single(drukarka.Dokumenty));
+                Assert.Contains("KOPIA", linie);
+                Assert.DoesNotContain("ORYGINAŁ", linie);
+            });
+        }
     }
 }

@@ -145,10 +145,10 @@ namespace AlraRel.iKSORIS.Common.Wydruki.DokumentyLinePrinter
             // When ilosc is zero or negative, nothing is printed and the method returns true.
             for (int i = 1; i <= ilosc; i++)
             {
-                // The first pass is always the original. Later passes are marked as copies only
-                // when TylkoKopie is false. When TylkoKopie is true, every pass is printed with
-                // IsKopia false.
-                if (i > 1 && !TylkoKopie)
+                // The first pass is the original unless TylkoKopie is true. Later passes are
+                // always marked as copies. When TylkoKopie is true, every pass is printed with
+                // IsKopia true.
+                if (i > 1 || TylkoKopie)
                     IsKopia = true;
                 else
                     IsKopia = false;
