@@ -121,13 +121,20 @@ namespace AlraRel.iKSORIS.Common.Wydruki
 
         /// <summary>
         /// Printing runs on a new thread, so this returns before the job is spooled, and any
-        /// exception from Print is raised on that thread, not to the caller.
+        /// exception from Print is caught and traced on that thread, not passed to the caller.
         /// </summary>
         public void DokumentPrintFull(string printerName)
         {
              new System.Threading.Thread(delegate (object args)
             {
-                this.Print(args.ToString());
+                try
+                {
+                    this.Print(args.ToString());
+                }
+                catch (System.Exception ex)
+                {
+                    System.Diagnostics.Trace.TraceError(ex.ToString());
+                }
             }).Start(printerName);
         }
 
