@@ -36,6 +36,7 @@ namespace Tests.Part005Wydruki
         [InlineData("[Nieznane]", "[Nieznane]")]
         [InlineData("[Typ.Nieznane]", "[Typ.Nieznane]")]
         [InlineData("[DANEDODATKOWE@brak]", "")]
+        [InlineData("[Nazwa, lacznik='; '] / [Tid, lacznik='; ']", "Terminal kasa 1 / T0012345")]
         public void Marker_options_and_unknown_names(string wzorzec, string oczekiwany)
         {
             Assert.Equal(oczekiwany, ParserZnacznikow.Parse(wzorzec, NowyTerminal()));

@@ -42,7 +42,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki
                 // Tag syntax is [!name.path!n#n@field%line:len, options], where the options are
                 // jezyk, znaki, format, format2, linia, tryb, lacznik, limit and params. A leading
                 // "!" sets quiet mode.
-                var regFormat = new Regex(@"(\[(?<trybreczny>!)?((?<name>((\w|\.|-)*)))(!(?<kolejnoscobiektu>(\d)))?(#(?<idobiektu>(\d)))?(@(?<numerpola>(\d)+))?(%(?<numerlinii>(\d)+))?((:(?<max_len>((\d+)))){0,1})((,(\W)*jezyk=(?<jezyk>(\w+)))|(,(\W)*znaki=(?<znaki>(\w+)))|(,(\W)*format=(?<format>((\w|-|\.|:|,)+)))|(,(\W)*format2=(?<format2>((\w|-|\.|:|,)+)))|(,(\W)*linia=(?<linia>(\d+)))|(,(\W)*tryb=(?<tryb>(\w+)))|(,(\W)*lacznik=(&#39;|&quot;|""|\')(?<lacznik>(.+))(&#39;|&quot;|""|\'))|(,(\W)*limit=(?<limit>(\d+)))|(,(\W)*params=(?<params>(((\w|-)|;)+))))*(\]))");
+                var regFormat = new Regex(@"(\[(?<trybreczny>!)?((?<name>((\w|\.|-)*)))(!(?<kolejnoscobiektu>(\d)))?(#(?<idobiektu>(\d)))?(@(?<numerpola>(\d)+))?(%(?<numerlinii>(\d)+))?((:(?<max_len>((\d+)))){0,1})((,(\W)*jezyk=(?<jezyk>(\w+)))|(,(\W)*znaki=(?<znaki>(\w+)))|(,(\W)*format=(?<format>((\w|-|\.|:|,)+)))|(,(\W)*format2=(?<format2>((\w|-|\.|:|,)+)))|(,(\W)*linia=(?<linia>(\d+)))|(,(\W)*tryb=(?<tryb>(\w+)))|(,(\W)*lacznik=(&#39;|&quot;|""|\')(?<lacznik>(.+?))(&#39;|&quot;|""|\'))|(,(\W)*limit=(?<limit>(\d+)))|(,(\W)*params=(?<params>(((\w|-)|;)+))))*(\]))");
                 MatchEvaluator evaluator = podmienZnacznik;
                 // Property tags are replaced first. The later patterns only match their own
                 // prefixes, and the property pattern also matches an ETYKIETA@, PLIK@ or
@@ -105,7 +105,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki
             string pmsSlownik = m.Groups["params"].Value;
             MethodInfo metInfo = GetMethod(_CurrentObject, "PodmienZnacznik");
             string result = "";
-            if (metInfo != null)
+            if (metInfo != null && metInfo.GetParameters().Length == 1)
             {
                 result = (string)metInfo.Invoke(_CurrentObject, new object[] { m });
             }
