@@ -31,11 +31,11 @@ namespace AlraRel.iKSORIS.Common.Wydruki
                     {
                         ((ITerminalPrinter)PrinterManager.FiskalPrinter).DrukujPotwierdzenie(((TransakcjaFirstData)transakcja).TransactionPrintout, KopiaDlaKlienta);
                     }
-                    else if (transakcja.Operator == PaymentOperator.Eservice)
+                    else if (transakcja.Operator == PaymentOperator.Eservice && PrinterManager.FiskalPrinter is ILinePrinter)
                     {
                         PotwierdzenieTransakcjiLP.Create(((TransakcjaEservice)transakcja).TransactionPrintout, false).Print((ILinePrinter)PrinterManager.FiskalPrinter, KopiaDlaKlienta);
                     }
-                    else if (transakcja.Operator == PaymentOperator.PEP && transakcja.KodBledu != "02")
+                    else if (transakcja.Operator == PaymentOperator.PEP && transakcja.KodBledu != "02" && PrinterManager.FiskalPrinter is ILinePrinter)
                     {
                         // PEP transactions with error code "02" get no confirmation.
                         PotwierdzenieTransakcjiLP.Create(((TransakcjaPep)transakcja).TransactionPrintout, false).Print((ILinePrinter)PrinterManager.FiskalPrinter, KopiaDlaKlienta);
