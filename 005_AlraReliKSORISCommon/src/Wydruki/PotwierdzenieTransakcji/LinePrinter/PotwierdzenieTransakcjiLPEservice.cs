@@ -65,12 +65,12 @@ namespace AlraRel.iKSORIS.Common.Wydruki.PotwierdzenieTransakcji.LinePrinter
                             {
                                 // Half of the overflow; for a 44-character text on a 40-column
                                 // printer this is 2, so two characters are tested at each end. An
-                                // odd overflow rounds down.
+                                // odd overflow rounds down; the extra character is tested at the right end.
                                 int odpowiedni = (l.text.Length - printerLineWidth) / 2;
                                 // Only when both ends are blank is the text just padded centring,
                                 // and cutting the same amount from each side keeps the visible
                                 // part centred.
-                                if (string.IsNullOrWhiteSpace(l.text.Substring(0, odpowiedni)) && string.IsNullOrWhiteSpace(l.text.Substring(l.text.Length - odpowiedni, odpowiedni)))
+                                if (string.IsNullOrWhiteSpace(l.text.Substring(0, odpowiedni)) && string.IsNullOrWhiteSpace(l.text.Substring(odpowiedni + printerLineWidth)))
                                 { 
                                     // The kept middle is exactly printerLineWidth characters,
                                     // starting at the offset, so the line fills the printer
