@@ -202,8 +202,8 @@ namespace AlraRel.iKSORIS.Common.Wydruki
             set
             {
                 // Closes the port of the printer being replaced before the reference is
-                // overwritten. Assigning null through this setter is how DetachFiskalPrinter drops
-                // the printer.
+                // overwritten. DetachFiskalPrinter closes the port itself and then clears the field
+                // directly.
                 if (IsFiscalPrinter)
                 {
                     _FiskalPrinter.ClosePort();
@@ -520,7 +520,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki
                     FiskalPrinter.ClosePort();
                 }
                 catch { return; }
-                finally { FiskalPrinter = null; }
+                finally { _FiskalPrinter = null; }
             }
         }
 
