@@ -63,7 +63,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.RaportyTransakcji.LinePrinter
                             bool cutInSpaceLeft = string.IsNullOrWhiteSpace(linia.text.Substring(0, spaces));
                             // Trimming is used only when both cut-off ends are pure whitespace, so
                             // no visible character is dropped.
-                            bool cutInSpaceRight = string.IsNullOrWhiteSpace(linia.text.Substring(linia.text.Length - spaces, spaces));
+                            bool cutInSpaceRight = string.IsNullOrWhiteSpace(linia.text.Substring(spaces + maxlength));
                             // przyciecie znalazlo bialy srodek
                             if (cutInSpaceLeft && cutInSpaceRight)
                             {
