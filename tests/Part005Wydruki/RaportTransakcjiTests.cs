@@ -40,6 +40,20 @@ namespace Tests.Part005Wydruki
             Assert.True(suma.Parts[1].Bold == true);
         }
 
+        [Fact]
+        public void Worldline_report_line_one_character_too_wide_keeps_its_last_digit()
+        {
+            RaportWysylki raport = RaportWysylki.UtworzObiektKlasy(DokumentWydrukTests.Wiersz(
+                ("tpw_id", 7), ("tpl_idtyputerminala", 104),
+                ("tpw_danedodatkowe", "{\"Response\":{\"PrintData\":{\"MerchantReceipt\":\"RAPORT DZIENNY\\nSUMA SPRZEDAZY KARTAMI (3 TRANS.) 1250,50\"}}}")));
+            var drukarka = new Drukarka();
+
+            Assert.True(RaportTransakcjiLP.Create(raport).Print(drukarka));
+
+            LPLine suma = Assert.Single(drukarka.Dokumenty).Lines.Last();
+            Assert.Equal("1250,50", suma.Parts.Last().Value);
+        }
+
         [Theory]
         [InlineData(100, typeof(RaportWysylkiFirstData))]
         [InlineData(1, typeof(RaportWysylkiFirstData))]

@@ -36,7 +36,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.RaportyTransakcji.LinePrinter
                     {
                         // Half of the overflow is dropped from each end, e.g. 46 characters on a
                         // 40-wide line gives 3, leaving 40 after the cut.
-                        int spaces = (linia.Length - maxlength) / 2;
+                        int spaces = (linia.Length - maxlength + 1) / 2;
                         // sprawdz czy ciecie jest na spacji do lewej
                         bool cutInSpaceLeft = string.IsNullOrWhiteSpace(linia.Substring(0, spaces));
                         // Both removed ends must be whitespace, or the line is wrapped by words
