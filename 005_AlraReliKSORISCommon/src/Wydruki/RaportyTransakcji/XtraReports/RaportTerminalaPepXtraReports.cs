@@ -40,7 +40,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.RaportyTransakcji.XtraReports
         public void PrintFull(string printerName)
         {
             // Printing runs on a separate thread so the caller is not blocked; nothing waits for
-            // it or catches its errors.
+            // it, and its errors are caught on the print thread.
             System.Threading.Thread printThread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(this.PrintThreadFunction));
             printThread.Start(printerName);
         }
@@ -55,10 +55,17 @@ namespace AlraRel.iKSORIS.Common.Wydruki.RaportyTransakcji.XtraReports
             }
             // A fresh report is built from the same data on the print thread instead of reusing
             // this instance.
-            RaportTerminalaPepXtraReports Raport = new RaportTerminalaPepXtraReports(this.Raport);
-            Raport.CreateDocument();
-            Raport.PrintingSystem.ShowMarginsWarning = false;
-            Raport.Print(printerName);
+            try
+            {
+                RaportTerminalaPepXtraReports Raport = new RaportTerminalaPepXtraReports(this.Raport);
+                Raport.CreateDocument();
+                Raport.PrintingSystem.ShowMarginsWarning = false;
+                Raport.Print(printerName);
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine(ex);
+            }
         }
 
         private XRPanel GetBreakPanel()
