@@ -41,7 +41,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.RaportyTransakcji.XtraReports
         public void PrintFull(string printerName)
         {
             // Printing runs on a separate thread so the caller is not blocked; nothing waits for
-            // it or catches its errors.
+            // it, and its errors are caught on that thread.
             System.Threading.Thread printThread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(this.PrintThreadFunction));
             printThread.Start(printerName);
         }
@@ -56,11 +56,18 @@ namespace AlraRel.iKSORIS.Common.Wydruki.RaportyTransakcji.XtraReports
             }
             // A fresh report is built from the same data on the print thread instead of reusing
             // this instance.
-            RaportTerminalaWorldLineXtraReports Raport = new RaportTerminalaWorldLineXtraReports(this.Raport);
-            Raport.CreateDocument();
-            // Switched off so no margins prompt appears during a background print.
-            Raport.PrintingSystem.ShowMarginsWarning = false;
-            Raport.Print(printerName);
+            try
+            {
+                RaportTerminalaWorldLineXtraReports Raport = new RaportTerminalaWorldLineXtraReports(this.Raport);
+                Raport.CreateDocument();
+                // Switched off so no margins prompt appears during a background print.
+                Raport.PrintingSystem.ShowMarginsWarning = false;
+                Raport.Print(printerName);
+            }
+            catch (Exception)
+            {
+                // A failed background print must not end the process.
+            }
         }
 
         private XRPanel GetBreakPanel()
