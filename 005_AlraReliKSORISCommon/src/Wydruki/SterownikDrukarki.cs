@@ -246,9 +246,9 @@ namespace AlraRel.iKSORIS.Common.Wydruki
                 switch (i.Key)
                 {
                     case "Systemowe":
-                        // The filter column here is std_systemowe, while the constructor reads
-                        // std_systemowy.
-                        builder.AppendWhere(" std_systemowe = :Systemowe");
+                        // The filter column here is std_systemowy, the same one the constructor
+                        // reads.
+                        builder.AppendWhere(" std_systemowy = :Systemowe");
                         builder.SetParamValue("Systemowe", DBHelper.ParseBoolToDB(i.Value));
                         break;
                 }
