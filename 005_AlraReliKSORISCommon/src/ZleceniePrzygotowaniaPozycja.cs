@@ -45,11 +45,11 @@ namespace AlraRel.iKSORIS.Common
                         queryBuilder.AppendWhere("zpp_id = :Id");
                         queryBuilder.SetParamValue(DBFilterData.Id, DBHelper.ParseIntToDB(param.Value));
                         break;
-                    // The order id is bound under the Id parameter name, so combining the Id and
-                    // IdZlecenia filters makes both conditions compare against one value.
+                    // The order id is bound under its own parameter name, so the Id and
+                    // IdZlecenia filters can be combined.
                     case DBFilterData.IdZlecenia:
-                        queryBuilder.AppendWhere("zpp_idzlecenia = :Id");
-                        queryBuilder.SetParamValue(DBFilterData.Id, DBHelper.ParseIntToDB(param.Value));
+                        queryBuilder.AppendWhere("zpp_idzlecenia = :" + DBFilterData.IdZlecenia);
+                        queryBuilder.SetParamValue(DBFilterData.IdZlecenia, DBHelper.ParseIntToDB(param.Value));
                         break;
                 }
             }
