@@ -30,8 +30,7 @@ namespace AlraRel.iKSORIS.Common
       public DownloadInfo CheckUpdates()
       {
          WebRequest.DefaultWebProxy = null;
-         System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3
-           | System.Net.SecurityProtocolType.Tls
+         System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls
            | System.Net.SecurityProtocolType.Tls11
            | System.Net.SecurityProtocolType.Tls12;
 
@@ -165,6 +164,10 @@ namespace AlraRel.iKSORIS.Common
       {
          if (e.Error != null)
          {
+            if (DownloadCompleted != null)
+            {
+               DownloadCompleted(e);
+            }
             ma.Set();
             return;
          }
@@ -173,6 +176,7 @@ namespace AlraRel.iKSORIS.Common
          {
             DownloadCompleted(e);
          }
+         ma.Set();
       }
 
    }
