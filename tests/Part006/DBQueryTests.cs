@@ -95,6 +95,15 @@ namespace Tests.Part006
         }
 
         [Fact]
+        public void NullGuidReadsAsEmpty()
+        {
+            var table = new DataTable();
+            table.Columns.Add("pli_identyfikator", typeof(Guid));
+            table.Rows.Add(DBNull.Value);
+            Assert.Equal(Guid.Empty, DBHelper.GetGuidVal("pli_identyfikator", table.Rows[0]));
+        }
+
+        [Fact]
         public void StringArrayOverloadWritesNullForEmptyItems()
         {
             Assert.Equal("ARRAY[E'a',null,E'b''c']::varchar[]", DBHelper.ParseStringArrayToDB(new[] { "a", "", "b'c" }));

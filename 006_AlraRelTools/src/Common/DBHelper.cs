@@ -61,7 +61,7 @@ namespace AlraRel.Tools.Common {
 		public static Guid GetGuidVal(string name, DataRow row)
 		{			
 			DataColumn column = row.Table.Columns[name];
-			if (column != null && column.DataType == Type.GetType("System.Guid"))
+			if (column != null && column.DataType == Type.GetType("System.Guid") && !row.IsNull(name))
 			{				
 				return (Guid) row[name];
 			} 
