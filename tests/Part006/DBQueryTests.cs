@@ -48,6 +48,16 @@ namespace Tests.Part006
         }
 
         [Fact]
+        public void PagedCountQueryKeepsItsOnlyRow()
+        {
+            var qb = KontrahenciQuery();
+            qb.SetLimit(10);
+            qb.SetOffset(20);
+            Assert.EndsWith(" LIMIT 10 OFFSET 20", qb.GetQuery());
+            Assert.DoesNotContain("OFFSET", qb.GetQuery(true));
+        }
+
+        [Fact]
         public void UnsetParameterStaysAndQueryPartIsReplaced()
         {
             var qb = new DBQueryBuilder();

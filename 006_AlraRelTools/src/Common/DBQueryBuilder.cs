@@ -237,12 +237,13 @@ namespace AlraRel.Tools.Common
                     if (with_clause.Count>0) {
                         foreach (var item in with_clause)
                         {
-                            query.Append("WITH ");
+                            query.Append(query.Length == 0 ? "WITH " : ", ");
                             query.Append(item.Key);
                             query.Append(" AS ( ");
                             query.Append(item.Value);
                             query.Append(" )");
                         }
+                        query.Append(" ");
                     }
                     
                     if (count)
@@ -298,7 +299,7 @@ namespace AlraRel.Tools.Common
                     {
                         query.Append(" LIMIT "+_Limit);
                     }
-                    if (_Offset > 0)
+                    if (!count && _Offset > 0)
                     {
                         query.Append(" OFFSET " + _Offset);
                     }
@@ -344,7 +345,7 @@ namespace AlraRel.Tools.Common
             MatchEvaluator MS = new MatchEvaluator(this.PodmienQueryPart);
             file = S.Replace(file, MS);
 
-            var r = new Regex(@"((:(?<name>([\w\.]*)))(?=([,\s\)])))");
+            var r = new Regex(@"((:(?<name>([\w\.]*)))(?=([,\s\)]|$)))");
             MatchEvaluator m = new MatchEvaluator(this.PodmienParam);
             file = r.Replace(file, m);
 
