@@ -14,6 +14,7 @@ namespace AlraRel.Tools.Forms
         bool isNumeric;
         bool isSeparator;
         bool isMinus;
+        bool settingStr;
         
         bool _AcceptNegative;
 
@@ -99,7 +100,9 @@ namespace AlraRel.Tools.Forms
                     str = digits + "," + sentents;
                 }
                 SelectionStart = (str.Length == 0 ? 1 : str.Length) + (isMinus ? 1 : 0);
+                settingStr = true;
                 Text = string_full;
+                settingStr = false;
             }
             get
             {
@@ -122,6 +125,10 @@ namespace AlraRel.Tools.Forms
                         isMinus = true;
                         value = value.Replace("-", "");
                     }
+                    else if (!settingStr)
+                        isMinus = false;
+                    if (!settingStr)
+                        str = value;
                     base.Text = value;
                 }
                 else
