@@ -551,10 +551,18 @@ namespace AlraRel.Tools.Forms
                         dgvC.Visible = settings.Settings["Views"][this.Name][dgvC.Name]["visible"].boolValue;
                     }
                 }
-                // The sort column is found by its saved Index; if no sort was saved, the value
-                // read from intValue decides the column. An out-of-range index throws here.
-                DataGridViewColumn sortColumn = this.Columns[settings.Settings["Views"][this.Name]["SortColumn"].intValue];
-                if (sortColumn.SortMode != DataGridViewColumnSortMode.NotSortable && sortColumn != null)
+                // The sort column is found by its saved Index; if no sort was saved or the index
+                // is outside the current columns, no sort is applied.
+                DataGridViewColumn sortColumn = null;
+                if (settings.Settings["Views"][this.Name]["SortColumn"].IsSet)
+                {
+                    int sortIndex = settings.Settings["Views"][this.Name]["SortColumn"].intValue;
+                    if (sortIndex >= 0 && sortIndex < this.ColumnCount)
+                    {
+                        sortColumn = this.Columns[sortIndex];
+                    }
+                }
+                if (sortColumn != null && sortColumn.SortMode != DataGridViewColumnSortMode.NotSortable)
                 {
                     // A missing or unknown SortMode falls back to ascending.
                     if (settings.Settings["Views"][this.Name]["SortMode"].IsSet && Enum.IsDefined(typeof(ListSortDirection), settings.Settings["Views"][this.Name]["SortMode"].Value))
