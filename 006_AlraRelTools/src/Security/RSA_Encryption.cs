@@ -17,7 +17,7 @@ namespace AlraRel.Tools.Security
 
         public static string EncryptData(string data2Encrypt) 
         {
-            byte[] dataToEncrypt = Converter.GetBytes(data2Encrypt);
+            byte[] dataToEncrypt = Encoding.UTF8.GetBytes(data2Encrypt);
             return Convert.ToBase64String(rsa.Encrypt(dataToEncrypt, false)); // Not OAEP padding
         }
 
@@ -27,7 +27,7 @@ namespace AlraRel.Tools.Security
             try
             {
                 byte[] decryptedData = rsa.Decrypt(dataToDecrypt, false);
-                return Converter.GetString(decryptedData);
+                return Encoding.UTF8.GetString(decryptedData);
             }
             catch (CryptographicException e)
             {
