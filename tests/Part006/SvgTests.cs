@@ -84,5 +84,15 @@ namespace Tests.Part006
             Assert.Contains("Błąd parsowania SVG", ex.Message);
             Assert.Contains("matrix(1)", ex.Message);
         }
+
+        [Fact]
+        public void CompactPathDataSplitsNumbersAtMinusSigns()
+        {
+            var parser = new SvgParser();
+            parser.Parse("<path d=\"M100 100l40-40 0 40z\"/>");
+            SvgElement triangle = parser.GetElemsList().Single();
+            Assert.True(triangle.Contains(new Point(130, 90)));
+            Assert.False(triangle.Contains(new Point(110, 70)));
+        }
     }
 }

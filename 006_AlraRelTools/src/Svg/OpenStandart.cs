@@ -53,6 +53,7 @@ namespace AlraRel.Tools.Svg
             List<PointF> points = new List<PointF>();
             PointF p = new PointF(0, 0);
             PointF tmpp = new PointF(0, 0);
+            PointF subpathStart = new PointF(0, 0);
             bool lastControlSet = false;
             bool lastQControlSet = false;
             
@@ -71,10 +72,10 @@ namespace AlraRel.Tools.Svg
                 string dat = s.Substring(1, s.Length - 1);
 
                 // разбиваем строку на компоненты
-                const string regexString = @"[\s*,?\s*]";
+                const string regexString = @"[\s*,?]|(?<=[\d.])(?=-)";
                 // The character class splits on any single whitespace, '*', ',' or '?' character,
                 // so runs of separators leave empty strings that removeEmpty drops; a minus sign
-                // is not a separator, so "10-5" stays one token.
+                // after a digit or point also starts a new token, so "10-5" gives two tokens.
                 string[] a = Regex.Split(dat, regexString);
                 a = removeEmpty(a);
 
@@ -89,6 +90,7 @@ namespace AlraRel.Tools.Svg
                         {
                             p = new PointF(ParseFloatValue(a[0]), ParseFloatValue(a[1]));
                         }
+                        subpathStart = p;
                         if (a.Length <= 2)
                         {
                             lastControlSet = false;
@@ -114,6 +116,7 @@ namespace AlraRel.Tools.Svg
                         {
                             p = new PointF(p.X + ParseFloatValue(a[0]), p.Y + ParseFloatValue(a[1]));
                         }
+                        subpathStart = p;
                         if (a.Length <= 2)
                         {
                             lastControlSet = false;
@@ -136,10 +139,12 @@ namespace AlraRel.Tools.Svg
                     // close, so a following T still reflects the last quadratic control point.
                     case "z":
                         path.CloseFigure();
+                        p = subpathStart;
                         lastControlSet = false;
                         break;
                     case "Z":
                         path.CloseFigure();
+                        p = subpathStart;
                         lastControlSet = false;
                         break;
                     case "L":
@@ -783,13 +788,15 @@ namespace AlraRel.Tools.Svg
         {
             try
             {
-                // A new bitmap is loaded on each paint and not disposed; load or draw failures are
-                // swallowed so the element just stays blank.
-                var img = new Bitmap(GetImagePath(GetAttribute("xlink:href")));
-                // DrawImage with a point array uses the first three points as the upper left,
-                // upper right and lower left corners, so the transformed rectangle's first three
-                // corners place the picture, including rotation or skew.
-                g.DrawImage(img, GraphicsPath.PathPoints);
+                // A new bitmap is loaded on each paint and disposed after drawing; load or draw
+                // failures are swallowed so the element just stays blank.
+                using (var img = new Bitmap(GetImagePath(GetAttribute("xlink:href"))))
+                {
+                    // DrawImage with a point array uses the first three points as the upper left,
+                    // upper right and lower left corners, so the transformed rectangle's first three
+                    // corners place the picture, including rotation or skew.
+                    g.DrawImage(img, GraphicsPath.PathPoints);
+                }
             }
             catch (Exception)
             {
