@@ -412,30 +412,47 @@ namespace AlraRel.Tools.Svg
         {
             try
             {
-                // Only the exact form rgb(r,g,b) with decimal integers and no spaces matches.
-                // "rgb(255, 0, 0)" has no match, so match[0] throws and the catch returns pink.
-                System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"rgb\((?<r>(\d+)),(?<g>(\d+)),(?<b>(\d+))\)");
+                // Integer or percentage components with optional spaces match, for example
+                // "rgb(255, 0, 0)" or "rgb(100%,0%,0%)". Other forms have no match, so match[0]
+                // throws and the catch returns pink.
+                System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"rgb\(\s*(?<r>\d+(\.\d+)?%?)\s*,\s*(?<g>\d+(\.\d+)?%?)\s*,\s*(?<b>\d+(\.\d+)?%?)\s*\)");
                 System.Text.RegularExpressions.MatchCollection match = regex.Matches(rgb);
                 string r = match[0].Groups["r"].Value;
                 string g = match[0].Groups["g"].Value;
                 string b = match[0].Groups["b"].Value;
 
                 int red;
-                if (!int.TryParse(r, out red))
+                if (!TryParseRgbComponent(r, out red))
                     return Color.Black;
 
                 int green;
-                if (!int.TryParse(g, out green))
+                if (!TryParseRgbComponent(g, out green))
                     return Color.Black;
 
                 int blue;
-                if (!int.TryParse(b, out blue))
+                if (!TryParseRgbComponent(b, out blue))
                     return Color.Black;
 
                 // Components outside 0..255 make FromArgb throw, which also ends in the catch.
                 return Color.FromArgb(red, green, blue);
             }
             catch { return Color.Pink; }
+        }
+
+        private static bool TryParseRgbComponent(string s, out int value)
+        {
+            if (s.EndsWith("%"))
+            {
+                double percent;
+                if (!double.TryParse(s.TrimEnd('%'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out percent))
+                {
+                    value = 0;
+                    return false;
+                }
+                value = (int)Math.Round(percent * 255 / 100);
+                return true;
+            }
+            return int.TryParse(s, out value);
         }
 
         /// <summary>
