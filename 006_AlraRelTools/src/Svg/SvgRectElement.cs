@@ -209,7 +209,8 @@ namespace AlraRel.Tools.Svg
             // stroke attribute alone does not trigger it.
             if (Style.GetProperty("stroke") != "")
                 using (Pen pen = GetPen())
-                    g.DrawPath(pen, GetPath());
+                using (GraphicsPath path = GetPath())
+                    g.DrawPath(pen, path);
         }
 
         /// <summary>
