@@ -249,6 +249,8 @@ namespace AlraRel.Tools.Svg
                                         }
                                     }
             }
+            if (emSize == 0)
+                emSize = 10;
             return emSize;
         }
 
