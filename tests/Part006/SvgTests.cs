@@ -60,6 +60,15 @@ namespace Tests.Part006
         }
 
         [Fact]
+        public void TransformListAppliesItsLastItemFirst()
+        {
+            var parser = new SvgParser();
+            parser.Parse("<rect x=\"0\" y=\"0\" width=\"20\" height=\"10\" transform=\"translate(100,0) rotate(90)\"/>");
+            SvgElement rect = parser.GetElemsList().Single();
+            Assert.True(rect.Contains(new Point(95, 10)));
+        }
+
+        [Fact]
         public void ShapesPaintOnBitmap()
         {
             SvgCollection svg = Parse();

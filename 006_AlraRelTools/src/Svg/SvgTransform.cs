@@ -24,7 +24,7 @@ namespace AlraRel.Tools.Svg
                     foreach (Match match in result)
                     {
                         _typeList.Add(match.Groups["typ"].Value);
-                        string[] wspD = match.Groups["val"].Value.Replace("(", "").Replace(")", "").Split(new char[] { ' ', ',' });
+                        string[] wspD = match.Groups["val"].Value.Replace("(", "").Replace(")", "").Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                         List<Single> wspT = new List<Single>();
                         foreach (string s in wspD)
                         {
@@ -74,7 +74,7 @@ namespace AlraRel.Tools.Svg
                 }
                 else if (_type[i] == "translate")
                 {
-                    m.Translate(_wsp[i][0], _wsp[i][1]);
+                    m.Translate(_wsp[i][0], _wsp[i].Length > 1 ? _wsp[i][1] : 0);
                 }
                 else if (_type[i] == "scale")
                 {
@@ -95,9 +95,10 @@ namespace AlraRel.Tools.Svg
         }
         public void Transform(GraphicsPath gp)
         {
-            foreach (Matrix i in GetMatrixCollection())
+            Matrix[] mc = GetMatrixCollection();
+            for (int k = mc.Length - 1; k >= 0; k--)
             {
-                gp.Transform(i);
+                gp.Transform(mc[k]);
             }
         }
     }
