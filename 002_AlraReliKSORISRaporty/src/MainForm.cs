@@ -1059,6 +1059,12 @@ namespace AlraRel.iKSORIS.Raporty
                 exc.Show(this);
 
             }
+            catch (Exception ex)
+            {
+                var iex = new iKsorisException("Błąd podczas generowania raportu", "Błąd podczas generowania raportu - " + ex.Message, ex);
+                iex.log();
+                iex.Show(this);
+            }
             finally
             {
                 btnDrukujDomyslna.Enabled = true;
@@ -1107,6 +1113,14 @@ namespace AlraRel.iKSORIS.Raporty
                 btnEksportuj.Enabled = true;
                 btnEksportuj.Text = "{zapisz}".Translate("Zapisz");
                 iKsorisException iex = new iKsorisException("Błąd zapisu pliku", exc.Message, exc);
+                iex.log();
+                iex.Show(this);
+            }
+            catch (Exception ex)
+            {
+                btnEksportuj.Enabled = true;
+                btnEksportuj.Text = "{zapisz}".Translate("Zapisz");
+                var iex = new iKsorisException("Błąd podczas generowania raportu", "Błąd podczas generowania raportu - " + ex.Message, ex);
                 iex.log();
                 iex.Show(this);
             }
