@@ -130,6 +130,12 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
 				ex2.log();
 				ex2.Show(this);
 			}
+			catch (UnauthorizedAccessException ex)
+			{
+				iKsorisException ex2 = new iKsorisException("Błąd zapisu pliku", ex.Message, ex);
+				ex2.log();
+				ex2.Show(this);
+			}
 		}
 
 		private void btnDrukujDomyslna_Click(object sender, EventArgs e)
