@@ -149,6 +149,12 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
 				ex.Show(this);
 				ex.log();
 			}
+			catch (Exception ex)
+			{
+				var iex = new iKsorisException("Błąd podczas wydruku", "Błąd podczas wydruku - " + ex.Message, ex);
+				iex.Show(this);
+				iex.log();
+			}
 		}
 
 		private void btnDrukujInna_Click(object sender, EventArgs e)
@@ -164,6 +170,12 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
 			{
 				ex.Show(this);
 				ex.log();
+			}
+			catch (Exception ex)
+			{
+				var iex = new iKsorisException("Błąd podczas wydruku", "Błąd podczas wydruku - " + ex.Message, ex);
+				iex.Show(this);
+				iex.log();
 			}
 		}
 
