@@ -471,8 +471,7 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                     throw CreateException("Drukarka fiskalna nie odpowiada", "Drukarka fiskalna nie odpowiada");
                 }
                 // A receipt left open by an earlier run (PAR set) is cancelled before a new one is
-                // started. If that cancel fails, the code falls through to the drawer branch
-                // below.
+                // started. If that cancel fails, the else branch below throws the cancel error.
                 if (GetENQ().PAR == true)
                 {
                     error = AnulowanieTransakcji();
@@ -565,14 +564,8 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                 }
                 else
                 {
-                    // Reached only when cancelling an already open receipt failed. The drawer is
-                    // opened and true is returned without printing.
-                    error = OtwarcieSzuflady();
-                    if (error != NO_ERROR)
-                    {
-                        throw new FiscalPrinterException(ParseErrorCode(error), "Błąd:" + error.ToString(), "Posnet");
-                    }
-                    return true;
+                    // Reached only when cancelling an already open receipt failed.
+                    throw new FiscalPrinterException(ParseErrorCode(error), "Błąd:" + error.ToString(), "Posnet");
                 }
             }
             catch (FiscalPrinterException ex)
