@@ -585,6 +585,11 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                 List<object> parameters = new List<object>();
                 parameters.Add(0); //zerowanie: 0 - bez zerowania
                 ExecuteCommand(parameters.ToArray(), "#r", "");
+                int error = GetErrorCode();
+                if (error != 0)
+                {
+                    throw new FiscalPrinterException(ParseErrorCode(error), "Błąd:" + error.ToString(), "Innova");
+                }
             }
             catch (FiscalPrinterException) { throw; }
 
@@ -627,6 +632,11 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                 }
 
                 ExecuteCommand(parameters.ToArray(), "#o", "");
+                int error = GetErrorCode();
+                if (error != 0)
+                {
+                    throw new FiscalPrinterException(ParseErrorCode(error), "Błąd:" + error.ToString(), "Innova");
+                }
             }
             catch (FiscalPrinterException) { throw; }
 

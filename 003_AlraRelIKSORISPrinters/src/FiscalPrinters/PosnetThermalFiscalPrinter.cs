@@ -868,8 +868,8 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
         }
 
         /// <summary>
-        /// The date argument is not used. The report is only requested, and its outcome is not
-        /// checked here.
+        /// The date argument is not used. An error code of the printer is thrown as
+        /// FiscalPrinterException.
         /// </summary>
         public void RaportDobowy(DateTime? data = null)
         {
@@ -879,6 +879,11 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                 List<object> parameters = new List<object>();
                 parameters.Add(0);
                 this.ExecuteCommand(parameters.ToArray(), "#r", "");
+                int error = GetErrorCode();
+                if (error != NO_ERROR)
+                {
+                    throw new FiscalPrinterException(ParseErrorCode(error), "Błąd:" + error.ToString(), "Posnet");
+                }
             }
             catch (FiscalPrinterException)
             {
@@ -913,6 +918,11 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                     parameters.Add(6);
                 }
                 this.ExecuteCommand(parameters.ToArray(), "#o", "");
+                int error = GetErrorCode();
+                if (error != NO_ERROR)
+                {
+                    throw new FiscalPrinterException(ParseErrorCode(error), "Błąd:" + error.ToString(), "Posnet");
+                }
             }
             catch (FiscalPrinterException)
             {
