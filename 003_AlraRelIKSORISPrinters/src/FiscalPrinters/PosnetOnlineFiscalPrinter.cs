@@ -148,9 +148,8 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                     // shorter names pass unchanged.
                     cmd.Params.Add(new PosnetParameter("na", pozycja.NazwaTowaru.Substring(0, Math.Min(pozycja.NazwaTowaru.Length, LiczbaZnakowWLinii))));
 
-                    // OpisTowaru must not be null here, since Length is read directly; an empty
-                    // description omits the parameter entirely.
-                    if (pozycja.OpisTowaru.Length > 0)
+                    // A null or empty description omits the parameter entirely.
+                    if (!string.IsNullOrEmpty(pozycja.OpisTowaru))
                     {
                         cmd.Params.Add(new PosnetParameter("op", pozycja.OpisTowaru.Substring(0, Math.Min(pozycja.OpisTowaru.Length, 35))));
                     }
