@@ -87,9 +87,9 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                 if ((parameters.TransactionType == TransactionType.PURCHASE || parameters.TransactionType == TransactionType.PURCHASE_WITH_CASH_DISBURSEMENT))
                 {
                     // For a DCC sale the printed sale amount excludes the fee, e.g. Kwota 105.00
-                    // with DCCFee "5.00" prints 100.00. DCCFee must parse as a decimal in the
-                    // current culture, or Decimal.Parse throws.
-                    builder.AppendFormat("<ESC>!<56>{0} {1} {2}<ESC>!<0>\n", tlumaczenia["Sprzedaż"], parameters.Waluta, parameters.Kwota - Decimal.Parse(parameters.DCCFee));
+                    // with DCCFee "5.00" prints 100.00. DCCFee is parsed with the invariant
+                    // culture, so its decimal separator is a dot.
+                    builder.AppendFormat("<ESC>!<56>{0} {1} {2}<ESC>!<0>\n", tlumaczenia["Sprzedaż"], parameters.Waluta, parameters.Kwota - Decimal.Parse(parameters.DCCFee, System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else if (parameters.TransactionType == TransactionType.REFUND)
                 {
