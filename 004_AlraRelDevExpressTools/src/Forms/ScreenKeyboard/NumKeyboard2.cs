@@ -125,7 +125,7 @@ namespace AlraRel.DevExpressTools.Forms.ScreenKeyboard
         /// </summary>
         private void NumKeyboard_Enter(object sender, EventArgs e)
         {
-            this.Parent.SelectNextControl(this.Parent, true, false, true, false);
+            this.Parent.SelectNextControl(this, true, false, true, true);
         }
 
         private List<DevExpress.XtraEditors.SimpleButton> _Buttons;
