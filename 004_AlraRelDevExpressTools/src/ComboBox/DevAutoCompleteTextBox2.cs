@@ -612,7 +612,7 @@ namespace AlraRel.DevExpressTools.ComboBox
         {
             GridView grid = sender as GridView;
             int rowHandle = grid.GetRowHandle(e.ListSourceRow);
-            var row = grid.GetRow(rowHandle);
+            var row = grid.DataController.GetListSourceRow(e.ListSourceRow);
             System.Console.WriteLine("filter:" + row);
             // MatchStrings is read as an extra set of strings to match. Rows without it match on
             // the display value only.
