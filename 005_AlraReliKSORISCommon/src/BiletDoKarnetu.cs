@@ -346,7 +346,7 @@ namespace AlraRel.iKSORIS.Common
                 wartosc = ParserZnacznikow.GetLine(Termin.Lokalizacja.PolaDodatkowe.getText("text" + numerpola, "pl"), numerlinii);
                 break;
             case "NAZWA_GRUPY":
-                wartosc = GrupaMiejsc.Nazwa;
+                wartosc = GrupaMiejsc?.Nazwa;
                 break;
 
             //część dotycząca miejsca
