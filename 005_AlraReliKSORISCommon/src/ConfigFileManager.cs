@@ -46,7 +46,7 @@ namespace AlraRel.iKSORIS.Common
         public string GetValue(string folder, string name, bool cached, string defaultValue)
         {
             if (cached && _ConfigCache.ContainsKey(folder + "/" + name))
-                return _ConfigCache[folder + "/" + name].ToString();
+                return Convert.ToString(_ConfigCache[folder + "/" + name]);
 
             if (cached)
                 _ConfigCache[folder + "/" + name] = _ConfigFile.Settings[folder][name].GetStringValue(defaultValue);
