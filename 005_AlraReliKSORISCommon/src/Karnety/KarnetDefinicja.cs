@@ -242,12 +242,12 @@ namespace AlraRel.iKSORIS.Common.Karnety
             }
         }
         /// <summary>
-        /// Equals compares Id, but the hash comes from the base class, so two equal definitions may
-        /// hash differently in dictionaries and sets.
+        /// Equals compares Id, and the hash comes from Id too, so two equal definitions hash alike
+        /// in dictionaries and sets.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
     }
 
