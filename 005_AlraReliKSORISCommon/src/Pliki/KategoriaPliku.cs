@@ -37,16 +37,16 @@ namespace AlraRel.iKSORIS.Common.Pliki
         }
 
         /// <summary>
-        /// Both dictionaries are created before loading, so a failed query leaves empty caches
-        /// rather than null and nothing is reloaded until CleanKategorie.
+        /// Both dictionaries are created after the query, so a failed query leaves the caches null
+        /// and the next read loads again.
         /// </summary>
         private static void LoadKategorie()
         {
-            _KategorieBySymbol = new Dictionary<string, KategoriaPliku>();
-            _KategorieById = new Dictionary<int, KategoriaPliku>();
             DBFilterData filter = new DBFilterData();
             filter.Add("IdModulu", Config.ID_MODULU);
             var kategorie = KategoriaPliku.GetData(filter);
+            _KategorieBySymbol = new Dictionary<string, KategoriaPliku>();
+            _KategorieById = new Dictionary<int, KategoriaPliku>();
             foreach (var k in kategorie)
             {
                 // On a duplicate id or symbol the first row in plk_id order wins.
