@@ -68,11 +68,11 @@ namespace AlraRel.iKSORIS.Common
                         queryBuilder.AppendWhere("zpr_id = ANY (:ZleceniaIds)");
                         queryBuilder.SetParamValue("ZleceniaIds", DBHelper.ParseIntArrayToDB(param.Value));
                         break;
-                    // The document number is bound under the Id parameter name. If the filter also
-                    // holds Id, both conditions use one parameter and the value set last wins.
+                    // The document number is bound under its own parameter name, so the Id and
+                    // IdDokumentu filters can be combined.
                     case DBFilterData.IdDokumentu:
-                        queryBuilder.AppendWhere("zpr_iddokumentu = :Id");
-                        queryBuilder.SetParamValue(DBFilterData.Id, DBHelper.ParseIntToDB(param.Value));
+                        queryBuilder.AppendWhere("zpr_iddokumentu = :IdDokumentu");
+                        queryBuilder.SetParamValue(DBFilterData.IdDokumentu, DBHelper.ParseIntToDB(param.Value));
                         break;
                 }
             }
