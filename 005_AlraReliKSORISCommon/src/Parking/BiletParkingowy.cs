@@ -100,10 +100,8 @@ namespace AlraRel.iKSORIS.Common.Parking
                         }
                     case "IdParkingu":
                         {
-                            // Reuses the ":Id" parameter name, so combining "Id" and "IdParkingu"
-                            // in one filter sets the same parameter for both conditions.
-                            queryBuilder.AppendWhere($"bpa_idparkingu = :Id");
-                            queryBuilder.SetParamValue("Id", DBHelper.ParseIdToDB(kvp.Value));
+                            queryBuilder.AppendWhere($"bpa_idparkingu = :IdParkingu");
+                            queryBuilder.SetParamValue("IdParkingu", DBHelper.ParseIdToDB(kvp.Value));
                             break;
                         }
                     case "Status":
