@@ -98,11 +98,18 @@ namespace AlraRel.iKSORIS.Common.Wydruki.RaportyTransakcji.XtraReports
                 return;
 
             // Builds a fresh report from the same data on this thread instead of printing this
-            // instance.
-            RaportTerminalaFirstDataXtraReports report = new RaportTerminalaFirstDataXtraReports(Raport);
-            report.CreateDocument();
-            report.PrintingSystem.ShowMarginsWarning = false;
-            report.Print(printerName);
+            // instance. Its errors are caught and traced on this thread.
+            try
+            {
+                RaportTerminalaFirstDataXtraReports report = new RaportTerminalaFirstDataXtraReports(Raport);
+                report.CreateDocument();
+                report.PrintingSystem.ShowMarginsWarning = false;
+                report.Print(printerName);
+            }
+            catch (System.Exception ex)
+            {
+                System.Diagnostics.Trace.WriteLine(ex);
+            }
         }
 
         /// <summary>
