@@ -86,15 +86,14 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia {
         }
 
         /// <summary>
-        /// "kod_nazwa" matches no DataField in GetKolumny, whose counterparty column uses
-        /// "nabywca".
+        /// Default column keys, each matching a DataField in GetKolumny.
         /// </summary>
         public override List<string> GetDomyslneKolumny() {
             List<string> kolumny = new List<string>() {
                 "spl_datautworzenia",
                 "spl_numerpelny",
                 "dok_numerpelny",
-                "kod_nazwa",
+                "nabywca",
                 "przychod",
                 "rozchod"
             };
