@@ -135,7 +135,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Sprzedaz
 
 			querybuilder.AppendSelect("ROUND(COALESCE(SUM(CASE WHEN kar_id =ANY(dpk_karnetysprzedane) " + warunekS + " THEN " +
 				"wartosc_biletu - ROUND( wartosc_biletu * t_stawkivat.sta_wartosc / " +
-				"(100 + t_stawkivat.sta_wartosc), 2) ELSE 0 END),0) " +
+				"(100 + t_stawkivat.sta_wartosc), " + DokladnoscObliczen + ") ELSE 0 END),0) " +
 				"- COALESCE(SUM(CASE WHEN kar_id =ANY(dpk_karnetyzwrocone) " + warunekS + " THEN " +
 				"wartosc_biletu - " +
 				"ROUND( wartosc_biletu * t_stawkivat.sta_wartosc / " +

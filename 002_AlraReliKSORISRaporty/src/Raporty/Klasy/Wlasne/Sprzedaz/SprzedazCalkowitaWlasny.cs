@@ -50,14 +50,14 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Sprzedaz
 
             // Returns use the same formulas as sales, with dop_zwrot in place of dop_ilosc.
             querybuilder.AppendSelect("ROUND(COALESCE(SUM(ROUND(dop_zwrot * dop_cenabrutto,2) - ROUND( ROUND(dop_zwrot * dop_cenabrutto,2) * t_stawkivat.sta_wartosc / (100 + t_stawkivat.sta_wartosc), " + DokladnoscObliczen + ")),0)," + DokladnoscObliczen + ") as zwroty_netto");
-            querybuilder.AppendSelect("ROUND(COALESCE(SUM(ROUND(ROUND(dop_zwrot * dop_cenabrutto,2) * t_stawkivat.sta_wartosc / (100 + t_stawkivat.sta_wartosc), 2)),0),2) as zwroty_vat");
+            querybuilder.AppendSelect("ROUND(COALESCE(SUM(ROUND(ROUND(dop_zwrot * dop_cenabrutto,2) * t_stawkivat.sta_wartosc / (100 + t_stawkivat.sta_wartosc), " + DokladnoscObliczen + ")),0)," + DokladnoscObliczen + ") as zwroty_vat");
             querybuilder.AppendSelect("ROUND(COALESCE(SUM(ROUND(dop_zwrot * dop_cenabrutto,2)), 0)," + DokladnoscObliczen + ") as zwroty_brutto");
             querybuilder.AppendSelect("COALESCE(SUM(dop_zwrot), 0) as zwroty_ilosc");
 
             // The difference is the sales sum minus the returns sum, each taken separately, then
             // rounded once to DokladnoscObliczen.
             querybuilder.AppendSelect("ROUND(COALESCE(SUM(ROUND(dop_ilosc * dop_cenabrutto,2) - ROUND( ROUND(dop_ilosc * dop_cenabrutto,2) * t_stawkivat.sta_wartosc / (100 + t_stawkivat.sta_wartosc), " + DokladnoscObliczen + ")),0) - COALESCE(SUM(ROUND(dop_zwrot * dop_cenabrutto,2) - ROUND( ROUND(dop_zwrot * dop_cenabrutto,2) * t_stawkivat.sta_wartosc / (100 + t_stawkivat.sta_wartosc), " + DokladnoscObliczen + ")),0)," + DokladnoscObliczen + ") as roznica_netto");
-            querybuilder.AppendSelect("ROUND(COALESCE(SUM(ROUND( ROUND(dop_ilosc * dop_cenabrutto,2) * t_stawkivat.sta_wartosc / (100 + t_stawkivat.sta_wartosc), 2)),0) - COALESCE(SUM(ROUND( ROUND(dop_zwrot * dop_cenabrutto,2) * t_stawkivat.sta_wartosc / (100 + t_stawkivat.sta_wartosc), " + DokladnoscObliczen + ")),0)," + DokladnoscObliczen + ") as roznica_vat");
+            querybuilder.AppendSelect("ROUND(COALESCE(SUM(ROUND( ROUND(dop_ilosc * dop_cenabrutto,2) * t_stawkivat.sta_wartosc / (100 + t_stawkivat.sta_wartosc), " + DokladnoscObliczen + ")),0) - COALESCE(SUM(ROUND( ROUND(dop_zwrot * dop_cenabrutto,2) * t_stawkivat.sta_wartosc / (100 + t_stawkivat.sta_wartosc), " + DokladnoscObliczen + ")),0)," + DokladnoscObliczen + ") as roznica_vat");
             querybuilder.AppendSelect("ROUND(COALESCE(SUM(ROUND(dop_ilosc * dop_cenabrutto,2)), 0) - COALESCE(SUM(ROUND(dop_zwrot * dop_cenabrutto,2)), 0)," + DokladnoscObliczen + ") as roznica_brutto");
             querybuilder.AppendSelect("COALESCE(SUM(dop_ilosc), 0) - COALESCE(SUM(dop_zwrot), 0) as roznica_ilosc");
         }
