@@ -147,6 +147,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             query.AppendSelect("tow_cenabrutto");
             query.AppendSelect("tow_cenanettozakupu");
             query.AppendSelect("tow_idzewnetrzne");
+            query.AppendSelect("tow_kodkreskowy");
             query.AppendSelect("sta_wartosc");
             query.AppendSelect("sta_nazwa");
             query.AppendSelect("dop_cenabrutto");
@@ -185,6 +186,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             query.AppendSelect("tow_cenabrutto");
             query.AppendSelect("tow_cenanettozakupu");
             query.AppendSelect("tow_idzewnetrzne");
+            query.AppendSelect("tow_kodkreskowy");
             query.AppendSelect("sta_wartosc");
             query.AppendSelect("sta_nazwa");
             query.AppendSelect("SUM(ilosc) as ilosc");
@@ -197,7 +199,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             query.AppendSelect("SUM(f_cena_wylicz_netto(tow_cenanettozakupu,ilosc,sta_wartosc,true)) as koszt_kart_netto");
 
             // Grouping has to list every non-aggregated column selected above, or the query fails.
-            query.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_cenanettozakupu,tow_idzewnetrzne,sta_wartosc,sta_nazwa ");
+            query.AppendGroupBy("tow_id,tow_nazwa,tow_cenabrutto,tow_cenanettozakupu,tow_idzewnetrzne,tow_kodkreskowy,sta_wartosc,sta_nazwa ");
             query.AppendFrom("(" + dataquery + ") pod"); 
             dataquery = query.GetQuery(false);
 
