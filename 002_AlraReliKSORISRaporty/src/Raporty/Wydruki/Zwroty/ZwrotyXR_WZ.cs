@@ -176,6 +176,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Zwroty
                 // Sums the "bilans" column, labelled Brutto in the header, and places it under
                 // that column by reusing its width.
                 AddDataBindCellTotalRunning(row2, "bilans", MONEY_FORMAT, Style_SummaryData, TextAlignment.MiddleRight, colms["bilans"], "bilans", DevExpress.XtraReports.UI.SummaryFunc.Sum, 1);
+                AddDataCell(row2, string.Empty, Style_SummaryData, TextAlignment.MiddleRight, colms["netto"], "netto");
+                AddDataCell(row2, string.Empty, Style_SummaryData, TextAlignment.MiddleRight, colms["vat"], "vat");
                 row2.SetColumnFill("razem", 0);
                 table2.EndInit();
                 _ReportFooterBand.Controls.Add(table2);
