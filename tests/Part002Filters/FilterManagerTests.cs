@@ -26,7 +26,7 @@ namespace Tests.Part002Filters
             };
         }
 
-        /// <summary>Definicja raportu jak w FilterManager.2 (druga nazwa typów): okres wymagany, typy, numer.</summary>
+        /// <summary>Definicja raportu jak w FilterManager.Initialize (druga nazwa typów): okres wymagany, typy, numer.</summary>
         private static Dictionary<string, FilterInformation> Definicja()
         {
             return new Dictionary<string, FilterInformation>

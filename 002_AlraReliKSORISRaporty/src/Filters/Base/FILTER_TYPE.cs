@@ -2,7 +2,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters
 {
     /// <summary>
     /// Typ filtra - wybiera kontrolkę tworzoną przez FilterManager.GetFilter.
-    /// Drugie nazwy (FilterManager.2) oznaczają ten sam typ.
+    /// Drugie nazwy (FilterManager.Initialize) oznaczają ten sam typ.
     /// </summary>
     public enum FILTER_TYPE
     {
