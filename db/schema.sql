@@ -489,7 +489,7 @@ CREATE TABLE t_kontrahencidane (
     kod_kmiejscowosc varchar,
     kod_kidkraju integer REFERENCES t_kraje (kra_id)
 );
--- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
+-- ===== reports: cash, cinema, other and customer-card reports =====
 -- Tables, views and functions read by the reports Kasa/Automat, Kasa/Fiskalny, Kasa/Kasowy (005 RKasowy),
 -- Kina/Dystrybutorzy, Kina/PISF, Kina/ZAIKS, Inne/Prowizje, Inne/RejestrVAT, Inne/RejestrVAT2,
 -- KartyKlienta/KartyPrzedplaconeSalda and KartyKlienta/Zestawienie (with the columns the program's lists for
@@ -1274,7 +1274,7 @@ CREATE TABLE IF NOT EXISTS t_dokumentykategorie (dka_id serial PRIMARY KEY);
 ALTER TABLE t_dokumentykategorie ADD COLUMN IF NOT EXISTS dka_nazwa varchar;
 
 ALTER TABLE t_kasy ADD COLUMN IF NOT EXISTS kas_nazwa varchar;
--- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
+-- ===== reports: own reports (sales, passes, reservations, statistics, vouchers, royalties) =====
 -- Tables, view and functions the own reports read (report SQL, standard joins, grouping fields,
 -- filter templates) with the columns that SQL and the domain objects behind the filters use.
 -- Each table is made with its key only if missing, then gets the columns, so the block loads
@@ -1934,7 +1934,7 @@ CREATE OR REPLACE FUNCTION f_admin_kod_na_wojewodztwo(kod varchar) RETURNS varch
     SELECT string_agg(DISTINCT kpo_wojewodztwo, ',') FROM t_kodypocztowe WHERE kpo_kod = kod;
 $$ LANGUAGE sql STABLE;
 
--- ===== issue 16: internal messages (send, read) =====
+-- ===== internal messages (send, read) =====
 -- A message from the employee id_wykonawcy; with wysylka it is sent at once: every employee named in the
 -- employee arrays, or belonging to a department or group named in theirs, gets a recipient row.
 CREATE OR REPLACE FUNCTION f_wiadomosciwewnetrzne_dodaj(id_akcji integer, id_wykonawcy integer, id_kategorii integer,
@@ -1985,7 +1985,7 @@ BEGIN
 END;
 $$ LANGUAGE plpgsql;
 
--- ===== issue 15: documents browse, details and print =====
+-- ===== documents browse, details and print =====
 -- What the documents window (browse, details, printouts) reads beyond the blocks above.
 -- A delivery address with its country under the prefix the document join reads it with.
 ALTER TABLE t_adresydostaw ADD COLUMN IF NOT EXISTS ado_idkraju integer;
@@ -2000,7 +2000,7 @@ CREATE TABLE IF NOT EXISTS t_wzorcedokumentow (wzd_id serial PRIMARY KEY);
 ALTER TABLE t_wzorcedokumentow ADD COLUMN IF NOT EXISTS wzd_nazwa varchar, ADD COLUMN IF NOT EXISTS wzd_idtypowdokumentow integer[],
     ADD COLUMN IF NOT EXISTS wzd_zablokowany boolean NOT NULL DEFAULT false, ADD COLUMN IF NOT EXISTS wzd_wzorzec text;
 
--- ===== issue 14: report functions (preview, export, print, templates, last filters, chart, pivot) =====
+-- ===== report functions (preview, export, print, templates, last filters, chart, pivot) =====
 -- Consents (005 Zgoda, read when a report's filters are built: the contractor-consents filter) and
 -- their settings per module; a consent without a row for this module is not shown in it.
 CREATE TABLE IF NOT EXISTS t_zgody (

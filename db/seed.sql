@@ -42,7 +42,7 @@ INSERT INTO t_raportygrupy (rag_nazwa, rag_kolejnosc) VALUES
     ('Vouchery', 9),
     ('Zestawienia', 10);
 
--- ===== reports: issue 11 (cash, cinema, other and customer-card reports) =====
+-- ===== reports: cash, cinema, other and customer-card reports =====
 -- Document types (fixed ids the program and the report functions use).
 INSERT INTO t_dokumentytypy (dot_id, dot_nazwa, dot_skrot) VALUES
     (1, 'Paragon', 'PA'), (2, 'Faktura VAT', 'FV'), (3, 'Faktura korygująca', 'FK'), (4, 'Zamówienie', 'ZAM'),
@@ -120,7 +120,7 @@ INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, 
     INNER JOIN t_raportygrupy ON rag_nazwa = r.grupa
     WHERE NOT EXISTS (SELECT 1 FROM t_raporty WHERE rap_klasa = r.klasa);
 
--- ===== reports: issue 13 (own reports: sales, passes, reservations, statistics, vouchers, royalties) =====
+-- ===== reports: own reports (sales, passes, reservations, statistics, vouchers, royalties) =====
 -- Groups are found by name (made at the top); rap_klasa is relative to
 -- AlraRel.iKSORIS.Raporty.Raporty.Klasy., rap_wydruk to AlraRel.iKSORIS.Raporty.Raporty.Wydruki.
 -- A report already in the list (same class, in any letter case) gets these names and printout.
@@ -167,7 +167,7 @@ INSERT INTO t_tlumaczenia (tlu_etykieta, tlu_tlumaczenia, tlu_moduly) VALUES
     ('o_programie', '{"pl": "O programie"}', '{10}'), ('ustawienia', '{"pl": "Ustawienia"}', '{10}')
     ON CONFLICT (tlu_etykieta) DO NOTHING;
 
--- ===== issue 18: outside services joined to the stand-ins of stubs/WebServices =====
+-- ===== outside services joined to the stand-ins of stubs/WebServices =====
 -- The iKSORIS web service (JSON, REST API; also asked by the updater) at the stand-in's default
 -- address; the LDAP and Microsoft sign-in methods pointing at the stand-ins (an employee uses one
 -- when pra_idautoryzacji names it; the seed's admin stays on the local sign-in).
@@ -181,7 +181,7 @@ INSERT INTO t_pracownicyautoryzacje (pau_nazwa, pau_idtypu, pau_ustawienia) VALU
 UPDATE t_pracownicyautoryzacjetypy SET pat_ustawienia = '{"scope": "user.read", "desktop_redirect_url": "http://127.0.0.1:8018/oauth2/nativeclient"}'
     WHERE pat_id = 3;
 
--- ===== issue 16: message categories (the update server's address: issue 18's block) =====
+-- ===== message categories (the update server's address: in the outside services block) =====
 -- Categories of internal messages (the program files the messages it sends under 2).
 INSERT INTO t_wiadomosciwewnetrznekategorie (wwk_id, wwk_nazwa) VALUES (1, 'Komunikat'), (2, 'Wiadomość')
     ON CONFLICT (wwk_id) DO NOTHING;
@@ -193,7 +193,7 @@ UPDATE t_tlumaczenia SET tlu_tlumaczenia = tlu_tlumaczenia || jsonb_build_object
         ('pomoc_zdalna', 'Remote help'), ('o_programie', 'About'), ('ustawienia', 'Settings')) AS e(etykieta, tekst)
     WHERE tlu_etykieta = e.etykieta;
 
--- ===== issue 15: documents browse, details and print =====
+-- ===== documents browse, details and print =====
 -- Three receipts (two of today, one of three days ago) and an invoice of today to a school, with their lines,
 -- payments and printout templates, so the documents window (Dokumenty) has something to show and print.
 -- Every row has its id, from 1501 on, clear of the rows tests insert (with their own ids or the sequences').
@@ -235,7 +235,7 @@ INSERT INTO t_splaty (spl_id, spl_data, spl_datautworzenia, spl_idformyplatnosci
 INSERT INTO t_dokumentysplaty (dos_id, dos_iddokumentu, dos_idsplaty, dos_kwota)
     SELECT dok_id, dok_id, dok_id, dok_wartoscbrutto FROM t_dokumenty WHERE dok_id BETWEEN 1501 AND 1504;
 
--- ===== issue 14: report functions =====
+-- ===== report functions =====
 -- Ticket sales as a pivot printout: the grouping fields go to its rows and columns, the chosen values are summed.
 -- The class by its full name: the ticket sales report (Raport_WlasnyXR) keeps the short one.
 INSERT INTO t_raporty (rap_idgrupy, rap_nazwa, rap_opis, rap_klasa, rap_wydruk, rap_kolejnosc)

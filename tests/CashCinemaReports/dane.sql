@@ -1,4 +1,4 @@
--- Rows of the issue 11 report tests: two documents of different VAT rates on two cash desks, a
+-- Rows of the cash, cinema, other and customer-card report tests: two documents of different VAT rates on two cash desks, a
 -- distributor's screenings with a reservation, a guide's assignment, a prepaid card's history.
 INSERT INTO t_stawkivat (sta_id, sta_nazwa, sta_wartosc) VALUES (101, '23%', 23), (102, '8%', 8);
 INSERT INTO t_stanowiska (stn_id, stn_nazwa, stn_idmodulu) VALUES (101, 'Kasa 1', 1), (102, 'Kasa 2', 4);
