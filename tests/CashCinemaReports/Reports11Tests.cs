@@ -12,15 +12,15 @@ using AlraRel.iKSORIS.Raporty.Raporty;
 using DevExpress.XtraReports.UI;
 using Xunit;
 
-namespace Tests.Reports11
+namespace Tests.CashCinemaReports
 {
     /// <summary>
     /// The cash, cinema, other and customer-card reports run as the program runs them: logged in, the report
     /// taken from the report list, its filter values handed to Raport.Generate; checked on what its printout
-    /// gets (the query's data set) or prints. Rows: tests/Reports11/dane.sql.
+    /// gets (the query's data set) or prints. Rows: tests/CashCinemaReports/dane.sql.
     /// </summary>
     [Collection("Database")]
-    public class Reports11Tests
+    public class CashCinemaReportsTests
     {
         private static readonly DateTime Od = new DateTime(2026, 3, 1), Do = new DateTime(2026, 3, 31);
 
@@ -33,7 +33,7 @@ namespace Tests.Reports11
             {
                 using (var db = new TestDatabase())
                 {
-                    db.Execute(File.ReadAllText(TestDatabase.RepoFile("tests/Reports11/dane.sql")));
+                    db.Execute(File.ReadAllText(TestDatabase.RepoFile("tests/CashCinemaReports/dane.sql")));
                     db.Connect();
                     Pracownik.LoginUser("admin", "admin", null);
                     // the program builds the filter catalogue once per run

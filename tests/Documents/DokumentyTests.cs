@@ -10,7 +10,7 @@ using AlraRel.iKSORIS.Raporty.Dokumenty;
 using DevExpress.XtraEditors;
 using Xunit;
 
-namespace Tests.Documents15
+namespace Tests.Documents
 {
     /// <summary>
     /// The documents window (menu Dokumenty): the filter's choices through Dokument.GetData onto the list, and the

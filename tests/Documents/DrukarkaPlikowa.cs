@@ -7,7 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 
-namespace Tests.Documents15
+namespace Tests.Documents
 {
     /// <summary>
     /// The printer "Plik" of the user's file printer (stubs/Drukarka/drukarka-plik.sh: cupsd from the cups-daemon

@@ -8,16 +8,16 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-namespace Tests.Reports12
+namespace Tests.ListingReports
 {
     /// <summary>One database with the rows of dane.sql for all the listings and goods report tests.</summary>
-    public sealed class Reports12Baza : IDisposable
+    public sealed class ListingReportsBaza : IDisposable
     {
         public TestDatabase Db { get; } = new TestDatabase();
 
-        public Reports12Baza()
+        public ListingReportsBaza()
         {
-            Db.Execute(File.ReadAllText(TestDatabase.RepoFile("tests/Reports12/dane.sql")));
+            Db.Execute(File.ReadAllText(TestDatabase.RepoFile("tests/ListingReports/dane.sql")));
         }
 
         public void Dispose() => Db.Dispose();
@@ -28,9 +28,9 @@ namespace Tests.Reports12
     /// filter controls hand them over, generated; the checks read the data its printout got.
     /// </summary>
     [Collection("Database")]
-    public class Reports12Tests : IClassFixture<Reports12Baza>
+    public class ListingReportsTests : IClassFixture<ListingReportsBaza>
     {
-        public Reports12Tests(Reports12Baza baza)
+        public ListingReportsTests(ListingReportsBaza baza)
         {
             baza.Db.Connect();
             Pracownik.LoginUser("admin", "admin", null);

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
-namespace Tests.Menu16
+namespace Tests.Menu
 {
     /// <summary>
     /// The main window's menu item Program → Komunikaty, run through its forms (the password change round trip is

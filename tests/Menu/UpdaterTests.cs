@@ -8,7 +8,7 @@ using System.Net;
 using System.Net.Sockets;
 using Xunit;
 
-namespace Tests.Menu16
+namespace Tests.Menu
 {
     /// <summary>
     /// The update check at start (iKsorisUpdater.CheckUpdates, called by InitializationForm) against the update-server

@@ -5,7 +5,7 @@ using AlraRel.iKSORIS.Raporty.GlobalForms;
 using System.Windows.Forms;
 using Xunit;
 
-namespace Tests.Menu16
+namespace Tests.Menu
 {
     /// <summary>
     /// The start with a wrong database port: InitializationForm shows DatabasePropertiesForm, and its next try connects

@@ -9,10 +9,10 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-namespace Tests.Reports13
+namespace Tests.OwnReports
 {
     /// <summary>
-    /// A database with the own reports' test rows (tests/Reports13/dane.sql), shared by the tests of a class.
+    /// A database with the own reports' test rows (tests/OwnReports/dane.sql), shared by the tests of a class.
     /// </summary>
     public sealed class OwnReportsDatabase : IDisposable
     {
@@ -20,7 +20,7 @@ namespace Tests.Reports13
 
         public OwnReportsDatabase()
         {
-            Db.Execute(File.ReadAllText(TestDatabase.RepoFile("tests/Reports13/dane.sql")));
+            Db.Execute(File.ReadAllText(TestDatabase.RepoFile("tests/OwnReports/dane.sql")));
         }
 
         public void Dispose() => Db.Dispose();

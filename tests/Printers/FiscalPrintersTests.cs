@@ -5,9 +5,9 @@ using AlraRel.IKSORIS.Printers.FiscalPrinters;
 using AlraRel.IKSORIS.Printers.FiscalPrintersModels;
 using Xunit;
 
-namespace Tests.Printers17
+namespace Tests.Printers
 {
-    [Collection("Printers17")]
+    [Collection("Printers")]
     public class FiscalPrintersTests
     {
         private static readonly Forma Gotowka = new Forma { Nazwa = "Gotówka", TypNaParagonie = FiscalFormyPlatnosci.GOTOWKA };

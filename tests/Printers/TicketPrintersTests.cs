@@ -9,14 +9,14 @@ using AlraRel.IKSORIS.Printers.FiscalPrinters;
 using AlraRel.IKSORIS.Printers.LinePrinterInterface;
 using Xunit;
 
-namespace Tests.Printers17
+namespace Tests.Printers
 {
     /// <summary>
     /// RAW printers through RawPrinterHelper: on this machine the spooler stand-in
     /// (stubs/Winspool) writes each job into WINSPOOL_DIR/&lt;printer&gt;.prn. No printer is
     /// installed here, so the drivers keep the empty printer name and the job lands in default.prn.
     /// </summary>
-    [Collection("Printers17")]
+    [Collection("Printers")]
     public class RawPrintersTests : IDisposable
     {
         private readonly string katalog = Path.Combine(Path.GetTempPath(), "winspool17-" + Guid.NewGuid().ToString("N"));
@@ -137,7 +137,7 @@ namespace Tests.Printers17
         }
     }
 
-    [Collection("Printers17")]
+    [Collection("Printers")]
     public class BocaEthernetTests
     {
         [Fact]

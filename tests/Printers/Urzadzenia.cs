@@ -6,7 +6,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using AlraRel.IKSORIS.Printers;
 
-namespace Tests.Printers17
+namespace Tests.Printers
 {
     /// <summary>
     /// Runs a device stand-in (stubs/&lt;projekt&gt;) as its own process; the first line it prints

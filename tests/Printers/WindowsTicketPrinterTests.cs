@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using AlraRel.IKSORIS.Printers;
-using Tests.Documents15;
+using Tests.Documents;
 using Xunit;
 
-namespace Tests.Printers17
+namespace Tests.Printers
 {
     /// <summary>
     /// The Windows (GDI) ticket printer draws the ticket with PrintDocument; under Mono that goes to CUPS, here the

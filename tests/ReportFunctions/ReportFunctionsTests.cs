@@ -9,7 +9,7 @@ using DevExpress.XtraReports.UI;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-namespace Tests.Reports14
+namespace Tests.ReportFunctions
 {
     /// <summary>
     /// The functions every report offers, the way the main window joins them: the report's filters on the panel,
@@ -51,7 +51,7 @@ INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb
         {
             baza.Execute(DANE);
             // connected and logged in, the filter catalogue made once a run, the report list read anew
-            Reports13.OwnReportsTests.Polacz(baza);
+            OwnReports.OwnReportsTests.Polacz(baza);
             FilterManager.FilterPanelControl = Panel;
         }
 

@@ -9,7 +9,7 @@ using AlraRel.iKSORIS.Common.Pracownicy.Autoryzacje.Klient;
 using WebServices;
 using Xunit;
 
-namespace Tests.Services18
+namespace Tests.Services
 {
     /// <summary>
     /// Microsoft sign-in of an employee: the sign-in window of the MSAL stand-in is filled in as a user does, the token

@@ -11,7 +11,7 @@ using PaymentTerminalDesktop;
 using PaymentTerminalDesktop.Models;
 using Xunit;
 
-namespace Tests.Services18
+namespace Tests.Services
 {
     /// <summary>
     /// Card payments on the payment-terminal stand-in: the printouts it returns are kept as the sale keeps them (JSON)

@@ -13,7 +13,7 @@ using AlraRel.iKSORIS.Common.PIU.BenefitKasa;
 using WebServices;
 using Xunit;
 
-namespace Tests.Services18
+namespace Tests.Services
 {
     /// <summary>
     /// The program's clients of outside services, each against its stand-in (stubs/WebServices on a free loopback
