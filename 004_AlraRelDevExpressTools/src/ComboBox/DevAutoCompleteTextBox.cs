@@ -228,7 +228,6 @@ namespace AlraRel.DevExpressTools.ComboBox
         private void PopupView_CustomRowFilter(object sender, RowFilterEventArgs e)
         {
             var view = sender as GridView;
-            var row = view.GetRowHandle(e.ListSourceRow);
             var data = view.DataController.GetListSourceRow(e.ListSourceRow);
             // The popup data source must expose a "MatchStrings" column of type string[]; the cast
             // throws if it holds any other type, and a null value only disables the extra

@@ -611,7 +611,6 @@ namespace AlraRel.DevExpressTools.ComboBox
         private void PopupView_CustomRowFilter(object sender, RowFilterEventArgs e)
         {
             GridView grid = sender as GridView;
-            int rowHandle = grid.GetRowHandle(e.ListSourceRow);
             var row = grid.DataController.GetListSourceRow(e.ListSourceRow);
             System.Console.WriteLine("filter:" + row);
             // MatchStrings is read as an extra set of strings to match. Rows without it match on
