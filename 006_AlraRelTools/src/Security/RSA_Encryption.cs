@@ -6,7 +6,6 @@ namespace AlraRel.Tools.Security
 {
     public class RSA_Encryption
     {
-        static ASCIIEncoding Converter = new System.Text.ASCIIEncoding();
         static RSACryptoServiceProvider rsa;
 
         public static void AssignParameter(string key)
