@@ -1221,12 +1221,12 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
 
             switch (errorCode)
             {
-                case -52: return "ERR_FMT_ENQ : Nieprawidłowe odpowiedź na ENQ";
-                case -53: return "ERR_FMT_DLE : Nieprawidłowe odpowiedź na DLE";
-                case -55: return "Stano offline";
-                case -54: return "Brak papieru lub problem z akumulatorem";
-                case -56: return "Błąd mechanizumu strującego";
-                case -57: return "Nie rozpoznano komendy";
+                case ERR_FMT_ENQ: return "ERR_FMT_ENQ : Nieprawidłowe odpowiedź na ENQ";
+                case ERR_FMT_DLE: return "ERR_FMT_DLE : Nieprawidłowe odpowiedź na DLE";
+                case STAN_OFFLINE: return "Stano offline";
+                case BRAK_PAPIERU_LUB_AKUMULATOR: return "Brak papieru lub problem z akumulatorem";
+                case BLAD_MECH_STER: return "Błąd mechanizumu strującego";
+                case NIE_ROZPOZNANO_KOMENDY: return "Nie rozpoznano komendy";
                 case 1: return "Nie zainicjalizowany zegar RTC";
                 case 2: return "Błąd bajtu kontrolnego";
                 case 8: return "Błąd operacji - niezerowe totalizery. Wykonaj raport dobowy i spróbuj ponownie.";
