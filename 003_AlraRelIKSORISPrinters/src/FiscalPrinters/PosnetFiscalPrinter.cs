@@ -1094,7 +1094,7 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                     string paramName = "v" + stawka.Symbol.ToLower();
                     if (stawka.Zwolniona)
                     {
-                        cmd.Params.Add(new PosnetParameter(paramName, (int)100));
+                        cmd.Params.Add(new PosnetParameter(paramName, 100));
                     }
                     else
                     {
