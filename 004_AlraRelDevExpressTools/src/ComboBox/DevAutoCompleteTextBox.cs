@@ -220,7 +220,7 @@ namespace AlraRel.DevExpressTools.ComboBox
             // accepts that row.
             if (e.KeyData == Return)
             {
-                ((GridView)((GridView)form.OwnerEdit.Properties.PopupView)).FocusedRowHandle = 0;
+                ((GridView)form.OwnerEdit.Properties.PopupView).FocusedRowHandle = 0;
                 form.OwnerEdit.ClosePopup();
             }
         }
