@@ -126,7 +126,7 @@ namespace AlraRel.DevExpressTools.ComboBox
         private object GetPropertyValue(object ob, string propertyName)
         {
             return
-               ((IEnumerable<PropertyInfo>)ob.GetType().GetProperties())
+               ob.GetType().GetProperties()
                .Single(pi => pi.Name == propertyName).GetValue(ob, null);
         }
     }
