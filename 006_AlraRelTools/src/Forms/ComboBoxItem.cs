@@ -174,9 +174,8 @@ namespace AlraRel.Tools.Forms
 		/// </summary>
         public override bool Equals(object obj)
         {
-            ComboBoxItem me = this as ComboBoxItem;
             if (this == null || (obj as ComboBoxItem) == null) return false;
-            return (this._IntValue == ((ComboBoxItem)obj)._IntValue) && (me.StringValue == ((ComboBoxItem)obj)._StringValue);
+            return (this._IntValue == ((ComboBoxItem)obj)._IntValue) && (this.StringValue == ((ComboBoxItem)obj)._StringValue);
         }
 		#endregion
 		#region IComparable Members
