@@ -413,8 +413,7 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
             try
             {
                 String toPrint = builder.ToString();
-                var result = RawPrinterHelper.SendStringToPrinter("Customprinting", this.Name, toPrint, this.codePage);
-                return result;
+                return RawPrinterHelper.SendStringToPrinter("Customprinting", this.Name, toPrint, this.codePage);
             }
             catch (Exception ex)
             {
