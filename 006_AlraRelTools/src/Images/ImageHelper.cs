@@ -23,8 +23,7 @@ namespace AlraRel.Tools.Images
             if (byteArrayIn.Length == 0)
                 return null;
             MemoryStream ms = new MemoryStream(byteArrayIn);
-            Image returnImage = Image.FromStream(ms);
-            return returnImage;
+            return Image.FromStream(ms);
         }
     }
 }
