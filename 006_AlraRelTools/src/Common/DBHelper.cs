@@ -131,8 +131,7 @@ namespace AlraRel.Tools.Common {
 			}	
 		    // A missing column yields zero, not null, unlike the null from a null or mistyped
 		    // value.
-		    decimal val = new decimal();
-            return val;
+		    return new decimal();
 		} 
 		#endregion 	
 
