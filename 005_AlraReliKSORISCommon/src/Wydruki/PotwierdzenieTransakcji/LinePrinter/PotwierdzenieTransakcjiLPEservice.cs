@@ -66,30 +66,30 @@ namespace AlraRel.iKSORIS.Common.Wydruki.PotwierdzenieTransakcji.LinePrinter
                                 // Half of the overflow; for a 44-character text on a 40-column
                                 // printer this is 2, so two characters are tested at each end. An
                                 // odd overflow rounds down; the extra character is tested at the right end.
-                                int odpowiedni = (l.text.Length - printerLineWidth) / 2;
+                                int polowaNadmiaru = (l.text.Length - printerLineWidth) / 2;
                                 // Only when both ends are blank is the text just padded centring,
                                 // and cutting the same amount from each side keeps the visible
                                 // part centred.
-                                if (string.IsNullOrWhiteSpace(l.text.Substring(0, odpowiedni)) && string.IsNullOrWhiteSpace(l.text.Substring(odpowiedni + printerLineWidth)))
+                                if (string.IsNullOrWhiteSpace(l.text.Substring(0, polowaNadmiaru)) && string.IsNullOrWhiteSpace(l.text.Substring(polowaNadmiaru + printerLineWidth)))
                                 { 
                                     // The kept middle is exactly printerLineWidth characters,
                                     // starting at the offset, so the line fills the printer
                                     // without wrapping.
-                                    LPLine trymenda = new LPLine()
+                                    LPLine przycietaLinia = new LPLine()
                                     {
                                         Bold = isBold,
                                         FontSizeType = fsize,
                                         Negative = invertowanyWydruk,
                                     };
-                                    trymenda.Parts.Add(new LPLinePart()
+                                    przycietaLinia.Parts.Add(new LPLinePart()
                                     {
                                         Align = LPAlignment.Left,
                                         Bold = isBold,
                                         FontSizeType = fsize,
-                                        Value = l.text.Substring(odpowiedni, printerLineWidth),
+                                        Value = l.text.Substring(polowaNadmiaru, printerLineWidth),
                                         Negative = invertowanyWydruk,
                                     });
-                                    doc.Lines.Add(trymenda);
+                                    doc.Lines.Add(przycietaLinia);
                                 }
                                 else
                                 {
