@@ -32,7 +32,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki
 
         public static string Parse(string tresc, Object obj, Func<string, string> escapeFunc = null, Dictionary<string, string> additionaData = null)
         {
-            string dza = tresc;
+            string wynik = tresc;
 
             lock (SyncObject)
             {
@@ -48,25 +48,25 @@ namespace AlraRel.iKSORIS.Common.Wydruki
                 // prefixes, and the property pattern also matches an ETYKIETA@, PLIK@ or
                 // DANEDODATKOWE@ prefix, but such a match cannot resolve a property, so the tag is
                 // left in place for the later passes.
-                dza = regFormat.Replace(dza, evaluator);
+                wynik = regFormat.Replace(wynik, evaluator);
 
                 //obsluga etykiet
                 var regEtyketaBile = new Regex(@"(\[)(ETYKIETA@)(?<symbol>(\w+))((,(\W)*jezyk=(?<jezyk>(\w+)))|(,(\W)*znaki=(?<znaki>(\w+))))*(\])");
                 evaluator = podmienEtykiete;
-                dza = regEtyketaBile.Replace(dza, evaluator);
+                wynik = regEtyketaBile.Replace(wynik, evaluator);
 
                 //obsługa pliki
                 var regPliki = new Regex(@"(\[)(PLIK@)(?<symbol>([\w-]+))(\])");
                 evaluator = podmienPliki;
-                dza = regPliki.Replace(dza, evaluator);
+                wynik = regPliki.Replace(wynik, evaluator);
 
                 //obsługa danych dodatkowych
                 var regDodatkowe = new Regex(@"(\[)(DANEDODATKOWE@)(?<symbol>([\w-]+))(\])");
                 evaluator = podmienDaneDodatkowe;
-                dza = regDodatkowe.Replace(dza, evaluator);
+                wynik = regDodatkowe.Replace(wynik, evaluator);
             }
 
-            return dza;
+            return wynik;
         }
 
         /// <summary>
