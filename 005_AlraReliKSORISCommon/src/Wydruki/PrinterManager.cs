@@ -1121,12 +1121,12 @@ namespace AlraRel.iKSORIS.Common.Wydruki
         public static void RefreshWzorceWydruku()
         {
             DBFilterData filter = new DBFilterData();
-            List<int> sterowniczki = new List<int>();
+            List<int> idSterownikow = new List<int>();
             foreach (KeyValuePair<int, AlraRel.IKSORIS.Printers.ITicketPrinter> item in TicketPrinters)
             {
-                sterowniczki.Add(item.Value.Driver.Id);
+                idSterownikow.Add(item.Value.Driver.Id);
             }
-            filter.AddValue("Sterowniki", sterowniczki.ToArray());
+            filter.AddValue("Sterowniki", idSterownikow.ToArray());
             // Two separate loads with the same filter, so the two collections are distinct
             // objects.
             _WzorceWydruku = iKSORIS.Common.Wydruki.WzorzecWydruku.GetDataZeSterownikami(filter);
