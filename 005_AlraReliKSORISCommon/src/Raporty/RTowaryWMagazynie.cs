@@ -33,7 +33,7 @@ namespace AlraRel.iKSORIS.Common.Raporty {
       // The external-id column is shown only when the result has an "id_zewnetrzne" column and at
       // least one row whose value is not an empty string; a row holding DBNull passes that test,
       // since "as string" gives null and null differs from "".
-      bool pokazfolie = (bool)(((DataTable)DataSource).Columns.Contains("id_zewnetrzne") ?
+      bool pokazIdZewnetrzne = (bool)(((DataTable)DataSource).Columns.Contains("id_zewnetrzne") ?
         ((DataTable)DataSource).AsEnumerable().Where(dr => (dr["id_zewnetrzne"] as string) != "").Count() > 0 :
         false);
 
@@ -85,7 +85,7 @@ namespace AlraRel.iKSORIS.Common.Raporty {
       AddHeaderCell(headerRow2, "Nazwa", Style_TableHeader, TextAlignment.MiddleCenter, 0, "nazwa");
       // Added under the same condition as the detail cell, so the header and data columns stay
       // aligned.
-      if (pokazfolie) AddHeaderCell(headerRow2, "Id zew.", Style_TableHeader, TextAlignment.MiddleCenter, kolsize["idzew"], "idzew");
+      if (pokazIdZewnetrzne) AddHeaderCell(headerRow2, "Id zew.", Style_TableHeader, TextAlignment.MiddleCenter, kolsize["idzew"], "idzew");
       AddHeaderCell(headerRow2, "Stan", Style_TableHeader, TextAlignment.MiddleCenter, kolsize["stan"]);
       AddHeaderCell(headerRow2, "Dost.", Style_TableHeader, TextAlignment.MiddleCenter, kolsize["dostepne"]);
       AddHeaderCell(headerRow2, "Zam.", Style_TableHeader, TextAlignment.MiddleCenter, kolsize["zamowione"]);
@@ -115,7 +115,7 @@ namespace AlraRel.iKSORIS.Common.Raporty {
       _DetailBand.HeightF = 1f;
       AddLPCell(_xrTableRow1, Style_TableData, TextAlignment.BottomRight, kolsize["lp"], "lp");
       AddDataBindCell(_xrTableRow1, "tow_nazwa", "", Style_TableData, TextAlignment.MiddleRight, 0, "nazwa");
-      if (pokazfolie) AddDataBindCell(_xrTableRow1, "tow_idzewnetrzne", "", Style_TableData, TextAlignment.MiddleRight, kolsize["idzew"], "idzew");
+      if (pokazIdZewnetrzne) AddDataBindCell(_xrTableRow1, "tow_idzewnetrzne", "", Style_TableData, TextAlignment.MiddleRight, kolsize["idzew"], "idzew");
       // "0.######" prints up to six decimals and drops trailing zeros, e.g. 2.500000 becomes 2.5
       // and 3 stays 3.
       AddDataBindCell(_xrTableRow1, "tom_stan", "{0:0.######}", Style_TableData, TextAlignment.MiddleRight, kolsize["stan"]);
