@@ -33,7 +33,7 @@ namespace AlraRel.iKSORIS.Common.Raporty {
       // The external-id column is shown only when the result has an "id_zewnetrzne" column and at
       // least one row whose value is not an empty string; a row holding DBNull passes that test,
       // since "as string" gives null and null differs from "".
-      bool pokazIdZewnetrzne = (bool)(((DataTable)DataSource).Columns.Contains("id_zewnetrzne") ?
+      bool pokazIdZewnetrzne = (((DataTable)DataSource).Columns.Contains("id_zewnetrzne") ?
         ((DataTable)DataSource).AsEnumerable().Where(dr => (dr["id_zewnetrzne"] as string) != "").Count() > 0 :
         false);
 
