@@ -243,12 +243,12 @@ namespace AlraRel.iKSORIS.Common.Raporty
             XRTableRow detailRow1 = new XRTableRow();
             detailRow1.HeightF = 0;
             detailRow1.CanShrink = true;
-            XRTableCell fieldTutkaCell = new XRTableCell();
-            fieldTutkaCell.DataBindings.Add("Text", DataSource, fieldKwota, "{0:n2}");
-            fieldTutkaCell.Font = new Font(ExtendedXtraReport.FONTFAMILY, 7, FontStyle.Regular);
-            fieldTutkaCell.WidthF = cell.WidthF;
-            fieldTutkaCell.TextAlignment = TextAlignment.MiddleRight;
-            detailRow1.Cells.Add(fieldTutkaCell);
+            XRTableCell fieldKwotaCell = new XRTableCell();
+            fieldKwotaCell.DataBindings.Add("Text", DataSource, fieldKwota, "{0:n2}");
+            fieldKwotaCell.Font = new Font(ExtendedXtraReport.FONTFAMILY, 7, FontStyle.Regular);
+            fieldKwotaCell.WidthF = cell.WidthF;
+            fieldKwotaCell.TextAlignment = TextAlignment.MiddleRight;
+            detailRow1.Cells.Add(fieldKwotaCell);
             detail.Rows.Add(detailRow1);
 
             XRTableRow detailRow2 = new XRTableRow();
@@ -283,15 +283,15 @@ namespace AlraRel.iKSORIS.Common.Raporty
 
             XRTableRow footerRow1 = new XRTableRow();
             footerCell.Rows.Add(footerRow1);
-            XRTableCell fieldTutkaCell = new XRTableCell();
+            XRTableCell fieldKwotaCell = new XRTableCell();
             // The amount binding has no format string of its own; the "{0:n2}" in the summary
             // decides how the total is shown.
-            fieldTutkaCell.DataBindings.Add("Text", DataSource, fieldKwota);
-            fieldTutkaCell.Summary = new XRSummary(SummaryRunning.Report, DevExpress.XtraReports.UI.SummaryFunc.Sum, "{0:n2}");
-            fieldTutkaCell.Font = new Font(ExtendedXtraReport.FONTFAMILY, 7, FontStyle.Bold);
-            fieldTutkaCell.WidthF = cell.WidthF;
-            fieldTutkaCell.TextAlignment = TextAlignment.MiddleRight;
-            footerRow1.Cells.Add(fieldTutkaCell);
+            fieldKwotaCell.DataBindings.Add("Text", DataSource, fieldKwota);
+            fieldKwotaCell.Summary = new XRSummary(SummaryRunning.Report, DevExpress.XtraReports.UI.SummaryFunc.Sum, "{0:n2}");
+            fieldKwotaCell.Font = new Font(ExtendedXtraReport.FONTFAMILY, 7, FontStyle.Bold);
+            fieldKwotaCell.WidthF = cell.WidthF;
+            fieldKwotaCell.TextAlignment = TextAlignment.MiddleRight;
+            footerRow1.Cells.Add(fieldKwotaCell);
 
             XRTableRow footerRow2 = new XRTableRow();
             footerCell.Rows.Add(footerRow2);
