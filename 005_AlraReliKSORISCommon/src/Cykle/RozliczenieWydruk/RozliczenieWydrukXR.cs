@@ -31,7 +31,7 @@ namespace AlraRel.iKSORIS.Common.Cykle.RozliczenieWydruk
     public RozliczenieWydrukXR(Cykl cykl)
     {
       this.Cykl = cykl;
-      this.pNazwaRaportu.Value = (object) "Rozliczenie cyklu";
+      this.pNazwaRaportu.Value = "Rozliczenie cyklu";
       this.NaglowekRaportu();
       // The header controls are stacked top to bottom starting below whatever the base class
       // already placed in the header band, and the band height is then set to the bottom of the
@@ -59,39 +59,39 @@ namespace AlraRel.iKSORIS.Common.Cykle.RozliczenieWydruk
       XRSubreport xrSubreport1 = new XRSubreport();
       // Each section is a separate subreport in its own sub-band of the detail band, so the
       // sections print in the order the sub-bands are added: bills, entries, paid entries, zones.
-      xrSubreport1.ReportSource = (XtraReport) new RozliczenieWydrukXR_Rachunki((RozliczenieWydrukXR) this, this.Cykl);
+      xrSubreport1.ReportSource = new RozliczenieWydrukXR_Rachunki(this, this.Cykl);
       SubBand subBand1 = new SubBand();
       // A height of 1 only gives the sub-band a starting size; KeepTogether keeps each section
       // from being split across a page break where possible.
       subBand1.HeightF = 1f;
       this._DetailBand.SubBands.Add(subBand1);
       subBand1.KeepTogether = true;
-      subBand1.Controls.Add((XRControl) xrSubreport1);
+      subBand1.Controls.Add(xrSubreport1);
       XRSubreport xrSubreport2 = new XRSubreport();
-      xrSubreport2.ReportSource = (XtraReport) new RozliczenieWydrukXR_Wejscia((RozliczenieWydrukXR) this, this.Cykl);
+      xrSubreport2.ReportSource = new RozliczenieWydrukXR_Wejscia(this, this.Cykl);
       SubBand subBand2 = new SubBand();
       subBand2.HeightF = 1f;
       this._DetailBand.SubBands.Add(subBand2);
       subBand2.KeepTogether = true;
-      subBand2.Controls.Add((XRControl) xrSubreport2);
+      subBand2.Controls.Add(xrSubreport2);
       XRSubreport xrSubreport3 = new XRSubreport();
-      xrSubreport3.ReportSource = (XtraReport) new RozliczenieWydrukXR_PlatneWejscia((RozliczenieWydrukXR) this, this.Cykl);
+      xrSubreport3.ReportSource = new RozliczenieWydrukXR_PlatneWejscia(this, this.Cykl);
       SubBand subBand3 = new SubBand();
       subBand3.HeightF = 1f;
       subBand3.KeepTogether = true;
-      subBand3.Controls.Add((XRControl) xrSubreport3);
+      subBand3.Controls.Add(xrSubreport3);
       // The paid-entries subreport's band is attached only when the subreport is visible, unlike
       // the other three, which are always added; the visibility check runs right after
       // ReportSource is set, so it sees whatever state the subreport has at that point.
       if (xrSubreport3.Visible)
         this._DetailBand.SubBands.Add(subBand3);
       XRSubreport xrSubreport4 = new XRSubreport();
-      xrSubreport4.ReportSource = (XtraReport) new RozliczenieWydrukXR_RozliczenieStref((RozliczenieWydrukXR) this, this.Cykl);
+      xrSubreport4.ReportSource = new RozliczenieWydrukXR_RozliczenieStref(this, this.Cykl);
       SubBand subBand4 = new SubBand();
       subBand4.HeightF = 1f;
       this._DetailBand.SubBands.Add(subBand4);
       subBand4.KeepTogether = true;
-      subBand4.Controls.Add((XRControl) xrSubreport4);
+      subBand4.Controls.Add(xrSubreport4);
     }
 
     /// <summary>
@@ -101,7 +101,7 @@ namespace AlraRel.iKSORIS.Common.Cykle.RozliczenieWydruk
     protected float GetCurrentTopInPanel(XRPanel panel)
     {
       float currentTopInPanel = 0.0f;
-      foreach (XRControl control in (CollectionBase) panel.Controls)
+      foreach (XRControl control in panel.Controls)
       {
         if ((double) currentTopInPanel < (double) control.TopF + (double) control.HeightF)
           currentTopInPanel = control.TopF + control.HeightF;
@@ -144,7 +144,7 @@ namespace AlraRel.iKSORIS.Common.Cykle.RozliczenieWydruk
       ctl.WidthF = (float) this.PageUsableWidth;
       // The transponder is loaded separately only to read its locker; when IdTranspondera is 0 or
       // less the locker cell stays empty.
-      Transponder transponder = (Transponder) null;
+      Transponder transponder = null;
       if (this.Cykl.IdTranspondera > 0)
         transponder = Transponder.GetDataById(this.Cykl.IdTranspondera);
       List<List<XRTableCell>> lists = new List<List<XRTableCell>>()
@@ -227,9 +227,9 @@ namespace AlraRel.iKSORIS.Common.Cykle.RozliczenieWydruk
         ExtendedXRTableRow extendedXrTableRow = new ExtendedXRTableRow();
         foreach (XRTableCell xrTableCell in xrTableCellList)
           extendedXrTableRow.Cells.Add(xrTableCell);
-        extendedXrTable.Rows.Add((XRTableRow) extendedXrTableRow);
+        extendedXrTable.Rows.Add(extendedXrTableRow);
       }
-      this.ReportHeaderControls.Add((XRControl) extendedXrTable);
+      this.ReportHeaderControls.Add(extendedXrTable);
     }
 
     /// <summary>
