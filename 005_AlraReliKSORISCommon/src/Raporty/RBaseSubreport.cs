@@ -247,7 +247,7 @@ namespace AlraRel.iKSORIS.Common.Raporty
             XRTableCell cell = (XRTableCell)sender;
             if (cell.Controls.Count > 0)
             {
-                XRControl control = ((XRControl)cell.Controls[0]);
+                XRControl control = cell.Controls[0];
                 if (control.Name == "SUM_" + cell.Name)
                 {
                     XRLabel lab_Sum = control as XRLabel;
