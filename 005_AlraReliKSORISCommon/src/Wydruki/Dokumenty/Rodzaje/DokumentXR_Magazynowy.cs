@@ -41,7 +41,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty.Rodzaje
             Magazyn magazynZrodlowy = Magazyn.GetDataById(Dokument.IdMagazynu);
             // Type 11 prints both source and target store; every other type prints only the single
             // store.
-            if (Dokument.IdTypuDokumentu == 11)
+            if (Dokument.IdTypuDokumentu == (int)DokumentyTypEnum.MM)
             {
                 Magazyn magazynDocelowy = Magazyn.GetDataById(Dokument.IdMagazynuDo);
                 SekcjaMagazyn("Magazyn źródłowy", magazynZrodlowy.Nazwa);
