@@ -34,7 +34,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.Dokumenty.Rodzaje
 
                 // Only rows with Typ 1 get text built from the template's "wzorzec_bilet" pattern.
                 // An empty pattern leaves the text empty.
-                if (dp.Typ == 1) // to pozycja z biletem
+                if (dp.Typ == (int)AlraRel.iKSORIS.Common.Dokumenty.TypPozycjiDokumentu.Bilet) // to pozycja z biletem
                 {
                     pattern = WzorzecDokumentu.GetValueDlaPozycji("pozycje", "pozycje_opisy", "wzorzec_bilet", "");
 
