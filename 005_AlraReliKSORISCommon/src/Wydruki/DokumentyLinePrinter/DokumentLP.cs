@@ -876,7 +876,7 @@ namespace AlraRel.iKSORIS.Common.Wydruki.DokumentyLinePrinter
             string labelDoZaplaty;
             // Correction-type documents use the refund label and everything else uses the payment
             // label. A label set on the payment form overrides either built-in text.
-            if (Dokument.IdTypuDokumentu == Config.TYP_DOKUMENTU_KOREKTA || Dokument.IdTypuDokumentu == 6
+            if (Dokument.IdTypuDokumentu == Config.TYP_DOKUMENTU_KOREKTA || Dokument.IdTypuDokumentu == Dokument.ID_TYPU_DOKUMENTU_KBB
                 || Dokument.IdTypuDokumentu == Config.TYP_DOKUMENTU_KOREKTAPARAGONU || Dokument.IdTypuDokumentu == Config.TYP_DOKUMENTU_KWZ
                 || Dokument.IdTypuDokumentu == Config.TYP_DOKUMENTU_KOREKTAREJESTRZURNALOWY || Dokument.IdTypuDokumentu == Config.TYP_DOKUMENTU_KWZ
                 || Dokument.IdTypuDokumentu == Config.TYP_DOKUMENTU_KOREKTA_NOTY)
