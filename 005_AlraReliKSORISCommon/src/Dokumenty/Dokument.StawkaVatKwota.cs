@@ -95,7 +95,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
 
         public string StawkaNazwa { get { return this.StawkaVAT.Nazwa; } }
 
-        public decimal StawkaWartosc { get { return (decimal)StawkaVAT.Wartosc; } }
+        public decimal StawkaWartosc { get { return StawkaVAT.Wartosc; } }
 
         #endregion
 

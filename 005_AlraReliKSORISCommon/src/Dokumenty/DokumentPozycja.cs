@@ -557,7 +557,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
         /// </summary>
         public decimal CenaNetto
         {
-            get { return this.CenaBrutto / ((new decimal(100) + (decimal)this.StawkaVAT_Wartosc) / new decimal(100)); }
+            get { return this.CenaBrutto / ((new decimal(100) + this.StawkaVAT_Wartosc) / new decimal(100)); }
         }
 
         /// <summary>
@@ -572,7 +572,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
 
         public decimal AktWartoscNetto
         {
-            get { return this.AktWartoscBrutto / ((new decimal(100) + (decimal)this.StawkaVAT_Wartosc) / new decimal(100)); }
+            get { return this.AktWartoscBrutto / ((new decimal(100) + this.StawkaVAT_Wartosc) / new decimal(100)); }
         }
 
         /// <summary>
@@ -594,7 +594,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
 
         public decimal ZwrotWartoscNetto
         {
-            get { return this.ZwrotWartoscBrutto / ((new decimal(100) + (decimal)this.StawkaVAT_Wartosc) / new decimal(100)); }
+            get { return this.ZwrotWartoscBrutto / ((new decimal(100) + this.StawkaVAT_Wartosc) / new decimal(100)); }
         }
 
         public decimal ZwrotWartoscVat

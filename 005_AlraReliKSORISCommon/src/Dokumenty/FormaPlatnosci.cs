@@ -113,7 +113,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
         public FormaPlatnosci(DataRow row)
         {
             //Przypisanie wartości do pól
-            this.Id = (int)DBHelper.GetIntVal("dof_id", row); ;
+            this.Id = DBHelper.GetIntVal("dof_id", row); ;
             this.Nazwa = DBHelper.GetStringVal("dof_nazwa", row);
             this.EtykietaWKasie = DBHelper.GetStringVal("dof_etykieta_w_kasie", row);
             this.OtwieranieSzuflady = DBHelper.GetBoolVal("dof_otwieranieszuflady", row);

@@ -90,7 +90,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty.Rabaty
 		{
 			get
 			{
-				switch((Rabat.RABAT_TYP)Rabat.Typ)
+				switch(Rabat.Typ)
 				{
 					case Rabat.RABAT_TYP.BEZ_KODU:
 						return "ręczny";
