@@ -142,7 +142,7 @@ namespace AlraRel.iKSORIS.Common
                 if (Wartosci[symbol].Type == JTokenType.Float)
                     return (decimal)Wartosci[symbol].Value<float>();
                 else if (Wartosci[symbol].Type == JTokenType.Integer)
-                    return (decimal)Wartosci[symbol].Value<int>();
+                    return Wartosci[symbol].Value<int>();
                 else
                 {
                     try
@@ -154,11 +154,11 @@ namespace AlraRel.iKSORIS.Common
                     catch
                     {
                         Wartosci.Remove(symbol);
-                        return (decimal)defaultValue;
+                        return defaultValue;
                     }
                 }
             }
-            return (decimal)defaultValue;
+            return defaultValue;
         }
 
         public static string GetStringValue(string symbol, string defaultValue = "")
