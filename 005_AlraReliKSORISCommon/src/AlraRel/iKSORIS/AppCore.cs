@@ -329,7 +329,7 @@ namespace AlraRel.iKSORIS.Common
             {
                 return def;
             }
-            int val = (int)def;
+            int val = def;
             if (Int32.TryParse(node.InnerText, out val))
             {
                 return val;
