@@ -117,7 +117,7 @@ namespace AlraRel.iKSORIS.Common.Exceptions
                         if (jSON["message_params"] != null && jSON["message_params"].Type == JTokenType.Array)
                         {
                             var s = jSON["message_params"].ToObject<string[]>();
-                            string input = ((object)jSON["message"]).ToString();
+                            string input = jSON["message"].ToString();
                             object[] @params = s;
                             // Each %x placeholder in the message is replaced in order by
                             // message_params; for example "Brak %s w %s" with ["A","B"] gives
@@ -126,7 +126,7 @@ namespace AlraRel.iKSORIS.Common.Exceptions
                         }
                         else
                         {
-                            this.UserMessage = ((object)jSON["message"]).ToString();
+                            this.UserMessage = jSON["message"].ToString();
                         }
                         this.Typ = iKsorisExceptionType.WARNING;
                     }
