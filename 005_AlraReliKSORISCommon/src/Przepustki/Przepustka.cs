@@ -360,7 +360,7 @@ namespace AlraRel.iKSORIS.Common.Przepustki
 
         public string GetPattern(ITicketPrinterDriver driver, int wzorzecalternatywny, Func<string, string> escapeFunc = null, Dictionary<string, string> additionaData = null)
         {
-            return ParserZnacznikow.Parse((String)PrinterManager.GetPattern(driver, this.GetIdWzorcaWydruku(wzorzecalternatywny)), (IPrintableTicket)this, escapeFunc, additionaData);
+            return ParserZnacznikow.Parse(PrinterManager.GetPattern(driver, this.GetIdWzorcaWydruku(wzorzecalternatywny)), this, escapeFunc, additionaData);
 
         }
 
