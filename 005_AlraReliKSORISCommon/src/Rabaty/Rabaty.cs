@@ -377,7 +377,7 @@ namespace AlraRel.iKSORIS.Common.Rabaty
                 // When Kwota is also set, it caps how much the percentage may take off. With
                 // 200.00, 10% and Kwota 15.00, the 20.00 reduction exceeds 15.00, so the result
                 // becomes 185.00. A Kwota of zero means no cap.
-                if (this.Kwota > (decimal)0 && wartoscPrzedRabatem - wartoscPoRabacie > this.Kwota)
+                if (this.Kwota > 0 && wartoscPrzedRabatem - wartoscPoRabacie > this.Kwota)
                 {
                     wartoscPoRabacie = (wartoscPrzedRabatem - (this.Kwota));
                 }
