@@ -9,6 +9,7 @@ using AlraRel.IKSORIS.Printers;
 using AlraRel.Tools.Common;
 using AlraRel.iKSORIS.Common.Database;
 using AlraRel.iKSORIS.Common.Exceptions;
+using AlraRel.iKSORIS.Common.KartyKlienta.Kategoria;
 using AlraRel.iKSORIS.Common.PIU.KartyKlienta;
 using AlraRel.iKSORIS.Common.OpenApi.Iksoris.Models;
 using AlraRel.iKSORIS.Common.Slowniki;
@@ -654,7 +655,7 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
                 return false;
             }
 
-            if (this.Kategoria.Typ.Id == 2)
+            if (this.Kategoria.Typ.Id == (int)KartaKlientaTyp.ZEWNETRZNA)
             {
                 return false;
             }
@@ -679,7 +680,7 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
                     throw new iKsorisException("Nie wybrano wzorca wydruku dla tej kategorii", null);
                 }
 
-                if (this.Kategoria.Typ.Id == 2)
+                if (this.Kategoria.Typ.Id == (int)KartaKlientaTyp.ZEWNETRZNA)
                 {
                     throw new iKsorisException("Nie można drukować kart zewnętrznych", null);
                 }
