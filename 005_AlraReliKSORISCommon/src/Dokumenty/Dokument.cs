@@ -1723,7 +1723,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
         {
             // Payments can be added only to unpaid receipts, VAT invoices and VAT corrections
             // (types 1, 2 and 3).
-            return !Splacony && (IdTypuDokumentu == 2 || IdTypuDokumentu == 3 || IdTypuDokumentu == 1);
+            return !Splacony && (IdTypuDokumentu == ID_TYPU_DOKUMENTU_FAKTURA_VAT || IdTypuDokumentu == ID_TYPU_DOKUMENTU_FAKTURA_KORYGUJACA || IdTypuDokumentu == ID_TYPU_DOKUMENTU_PARAGON);
         }
 
         public Boolean CzyGenerowanieBiletowZbiorczych()
