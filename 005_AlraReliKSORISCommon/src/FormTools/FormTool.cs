@@ -182,8 +182,7 @@ namespace AlraRel.iKSORIS.Common.FormTools
 
         public Control GetControl(string name)
         {
-            Control C = LC.GetControlByName($"Control_{name}");
-            return C;
+            return LC.GetControlByName($"Control_{name}");
         }
 
         public LayoutItem GetItem(string name)
