@@ -328,8 +328,7 @@ namespace AlraRel.iKSORIS.Common.Dokumenty
 
 		public ComboBoxItem GetComboBoxItem()
 		{
-			var item = new ComboBoxItem(this.Nazwa, this.Id);
-			return item;
+			return new ComboBoxItem(this.Nazwa, this.Id);
 		}
 	}
 
