@@ -200,8 +200,7 @@ namespace AlraRel.iKSORIS.Common.Kontrahenci
         public ComboBoxItem GetComboBoxItem()
         {
             // The combo box item shows the category name and uses its Id as the value.
-            ComboBoxItem item = new ComboBoxItem(this.Nazwa, this.Id);                
-            return item;
+            return new ComboBoxItem(this.Nazwa, this.Id);
         }
 
         public override String ToString()
