@@ -155,7 +155,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
             string query = builder.GetQuery(false);
             // The result comes back as an object and is cast to DataSet; the query runs on the
             // "master" connection.
-            return (DataSet)(object)iDB.instance.Query(query, "master").Result;
+            return (DataSet)iDB.instance.Query(query, "master").Result;
         }
 
     }

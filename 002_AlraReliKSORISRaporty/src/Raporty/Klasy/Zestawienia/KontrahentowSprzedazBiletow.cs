@@ -174,7 +174,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
             }
 
             string query = builder.GetQuery(false);
-            return (DataSet)(object)iDB.instance.Query(query, "master").Result;
+            return (DataSet)iDB.instance.Query(query, "master").Result;
         }
 
     }
