@@ -254,7 +254,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki
 
                 XR_Extended_Table totaltable = new XR_Extended_Table();
                 totaltable.BeginInit();
-                totaltable.WidthF = (float)PageUsableWidth;
+                totaltable.WidthF = PageUsableWidth;
                 XR_Extended_TableRow totaltablerow = new XR_Extended_TableRow();
                 totaltable.Rows.Add(totaltablerow);
                 // With height 1 and CanShrink, the row's height is driven by its cell contents.
@@ -335,7 +335,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki
             {
                 XR_Extended_Table totaltable = new XR_Extended_Table();
                 totaltable.BeginInit();
-                totaltable.WidthF = (float)PageUsableWidth;
+                totaltable.WidthF = PageUsableWidth;
                 XR_Extended_TableRow totaltablerow = new XR_Extended_TableRow();
                 totaltable.Rows.Add(totaltablerow);
                 totaltablerow.HeightF = 1;
@@ -389,7 +389,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki
 
             XR_Extended_Table footer = new XR_Extended_Table();
             footer.BeginInit();
-            footer.WidthF = (float)PageUsableWidth;
+            footer.WidthF = PageUsableWidth;
             GenerateSummary(footer, klasaraportu);
             footer.EndInit();
 

@@ -52,7 +52,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kasa
 
                 // These tables span the whole usable page width, while the column widths below add
                 // up to less than that.
-                groupheadertable.WidthF = (float)PageUsableWidth;
+                groupheadertable.WidthF = PageUsableWidth;
 
                 XR_Extended_TableRow groupheaderrow = new XR_Extended_TableRow();
                 groupheadertable.Rows.Add(groupheaderrow);
@@ -103,7 +103,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kasa
 
             group1table.BeginInit();
 
-            group1table.WidthF = (float)PageUsableWidth;
+            group1table.WidthF = PageUsableWidth;
 
             XR_Extended_TableRow group1row = new XR_Extended_TableRow();
             group1table.Rows.Add(group1row);
@@ -147,7 +147,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kasa
 
             detailtable.BeginInit();
 
-            detailtable.WidthF = (float)PageUsableWidth;
+            detailtable.WidthF = PageUsableWidth;
 
             XR_Extended_TableRow detailrow = new XR_Extended_TableRow();
             detailtable.Rows.Add(detailrow);
@@ -181,7 +181,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kasa
 
             footerkasjertotals.BeginInit();
 
-            footerkasjertotals.WidthF = (float)PageUsableWidth;
+            footerkasjertotals.WidthF = PageUsableWidth;
 
             XR_Extended_TableRow footerkasjertotalsrow = new XR_Extended_TableRow();
             footerkasjertotals.Rows.Add(footerkasjertotalsrow);
@@ -218,7 +218,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kasa
 
             daytotals.BeginInit();
 
-            daytotals.WidthF = (float)PageUsableWidth;
+            daytotals.WidthF = PageUsableWidth;
 
             XR_Extended_TableRow daytotalsrow = new XR_Extended_TableRow();
             daytotals.Rows.Add(daytotalsrow);
@@ -246,7 +246,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kasa
 
             summarytable.BeginInit();
 
-            summarytable.WidthF = (float)PageUsableWidth;
+            summarytable.WidthF = PageUsableWidth;
 
             XR_Extended_TableRow summaryrow = new XR_Extended_TableRow();
             summarytable.Rows.Add(summaryrow);

@@ -53,7 +53,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
             _BaseGroupHeaderBand.Visible = true;
             var header_table = new XR_Extended_Table();
             header_table.BeginInit();
-            header_table.WidthF = (float)PageUsableWidth;
+            header_table.WidthF = PageUsableWidth;
             var header_row = new XR_Extended_TableRow();
             header_table.Rows.Add(header_row);
             // This empty cell sits above the name column so the header columns line up with the
@@ -96,7 +96,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
 
             var table = new XR_Extended_Table();
             table.BeginInit();
-            table.WidthF = (float)PageUsableWidth;
+            table.WidthF = PageUsableWidth;
             var headerRow = new XR_Extended_TableRow();
             table.Rows.Add(headerRow);
             // A height of 1 with CanShrink keeps the row compact. The band height sets the spacing
@@ -143,7 +143,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
 
             var table1 = new XR_Extended_Table();
             table1.BeginInit();
-            table1.WidthF = (float)PageUsableWidth;
+            table1.WidthF = PageUsableWidth;
             var headerRow1 = new XR_Extended_TableRow();
             table1.Rows.Add(headerRow1);
             headerRow1.HeightF = 1;
@@ -175,7 +175,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
 
             XR_Extended_Table table2 = new XR_Extended_Table();
             table2.BeginInit();
-            table2.WidthF = (float)PageUsableWidth;
+            table2.WidthF = PageUsableWidth;
             XR_Extended_TableRow SumaRow = new XR_Extended_TableRow();
             table2.Rows.Add(SumaRow);
             SumaRow.HeightF = 1;
@@ -206,7 +206,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
             // The closing total goes in the report footer, after the last category subtotal.
             XR_Extended_Table table3 = new XR_Extended_Table();
             table3.BeginInit();
-            table3.WidthF = (float)PageUsableWidth;
+            table3.WidthF = PageUsableWidth;
             XR_Extended_TableRow SumaRow2 = new XR_Extended_TableRow();
             table3.Rows.Add(SumaRow2);
             // The label column has no fixed width and fills the space that the value columns

@@ -27,7 +27,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
 
             XRLabel tabelaInLabel = new XRLabel { Text = "Podsumowanie", 
                 Font = new Font(FONTFAMILY, 12, FontStyle.Regular), TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleLeft, 
-                WidthF = (float)PageUsableWidth, TopF = GetCurrentTop(_ReportHeaderBand), HeightF = 30 };
+                WidthF = PageUsableWidth, TopF = GetCurrentTop(_ReportHeaderBand), HeightF = 30 };
             _ReportHeaderBand.Controls.Add(tabelaInLabel);
 
             Dictionary<string, float> collumnWidth = new Dictionary<string, float>()//skroty nazw pol 
