@@ -144,7 +144,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
             }
             // Height is 25 px per visible option row; e.g. four visible options give a minimum
             // height of 100, while the width set in the designer is kept.
-            MinimumSize = new Size(MinimumSize.Width, itemsCount * (int)(25));
+            MinimumSize = new Size(MinimumSize.Width, itemsCount * 25);
         }
 
         /// <summary>
@@ -174,12 +174,12 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
                 // Sorting allows a single choice, so only the first selected SortOption is used:
                 // its Name is saved in JSON and its SQL goes to the database parameters as
                 // "sortsql".
-                if (pcSortowanie.Visible && (cbSortowanie.SelectedItems as List<object>).Count > 0)
+                if (pcSortowanie.Visible && cbSortowanie.SelectedItems.Count > 0)
                 {
                     filterIsNotDefault = true;
                     data.HeaderParams.Add("{sortowanie}".Translate("Sortowanie"), cbSortowanie.Text);
-                    filterSettings.Add("sortowanie", ((cbSortowanie.SelectedItems as List<object>).First() as SortOption).Name);
-                    data.DBParams.Add("sortsql", ((cbSortowanie.SelectedItems as List<object>).First() as SortOption).SQL);
+                    filterSettings.Add("sortowanie", (cbSortowanie.SelectedItems.First() as SortOption).Name);
+                    data.DBParams.Add("sortsql", (cbSortowanie.SelectedItems.First() as SortOption).SQL);
                 }
 
                 if (pcDokladnoscObliczen.Visible)
@@ -288,7 +288,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
                     else
                     {
                         int val = filterValue["dokladnosc_obliczen"].Value<int>();
-                        spinEdit1.Value = (decimal)val;
+                        spinEdit1.Value = val;
                     }
                 }
 
