@@ -73,7 +73,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Kina
             {
                 // First() throws on an empty list, so this relies on the key being present only
                 // when at least one id is selected.
-                dBQueryBuilder.SetParamValue("IdOrganizatora", DBHelper.ParseIdToDB(((IEnumerable<int>)parameters.DBParams.GetIntegerListToObject("organizatorzy")).First()));
+                dBQueryBuilder.SetParamValue("IdOrganizatora", DBHelper.ParseIdToDB(parameters.DBParams.GetIntegerListToObject("organizatorzy").First()));
             }
             else
             {
@@ -83,7 +83,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Kina
             }
             if (parameters.DBParams.ContainsKey("grupy_wydarzen"))
             {
-                dBQueryBuilder.SetParamValue("IdGrupy", DBHelper.ParseIdToDB(((IEnumerable<int>)parameters.DBParams.GetIntegerListToObject("grupy_wydarzen")).First()));
+                dBQueryBuilder.SetParamValue("IdGrupy", DBHelper.ParseIdToDB(parameters.DBParams.GetIntegerListToObject("grupy_wydarzen").First()));
             }
             else
             {
@@ -91,7 +91,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Kina
             }
             if (parameters.DBParams.ContainsKey("wydarzenia"))
             {
-                dBQueryBuilder.SetParamValue("IdWydarzenia", DBHelper.ParseIdToDB(((IEnumerable<int>)parameters.DBParams.GetIntegerListToObject("wydarzenia")).First()));
+                dBQueryBuilder.SetParamValue("IdWydarzenia", DBHelper.ParseIdToDB(parameters.DBParams.GetIntegerListToObject("wydarzenia").First()));
             }
             else
             {
@@ -99,7 +99,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Kina
             }
             if (parameters.DBParams.ContainsKey("obiekty"))
             {
-                dBQueryBuilder.SetParamValue("IdObiektu", DBHelper.ParseIdToDB(((IEnumerable<int>)parameters.DBParams.GetIntegerListToObject("obiekty")).First()));
+                dBQueryBuilder.SetParamValue("IdObiektu", DBHelper.ParseIdToDB(parameters.DBParams.GetIntegerListToObject("obiekty").First()));
             }
             else
             {
