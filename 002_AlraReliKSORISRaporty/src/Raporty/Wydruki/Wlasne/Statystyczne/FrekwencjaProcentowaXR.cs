@@ -60,7 +60,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Wlasne.Statystyczne
 
             if (this.Report.GetCurrentRow() != null)
             {
-                rekordRow = (DataRow)((DataRowView)this.Report.GetCurrentRow()).Row;
+                rekordRow = ((DataRowView)this.Report.GetCurrentRow()).Row;
             }
 
             // The band level picks how many leading grouping fields the group shares. With 3
@@ -148,7 +148,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Wlasne.Statystyczne
 
             if (this.Report.GetCurrentRow() != null)
             {
-                rekordRow = (DataRow)((DataRowView)this.Report.GetCurrentRow()).Row;
+                rekordRow = ((DataRowView)this.Report.GetCurrentRow()).Row;
             }
 
             int level = ((GroupBand)(((XR_Extended_TableCell)sender).Band as ExtendedGroupHeaderBand)).Level;
