@@ -138,7 +138,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Zwroty
 
             // The document cell is computed per row from several columns, so it has no single
             // bound field.
-            XRLabel numerZwrotuCell = (XRLabel)AddDataBindCellCalculated(dataRow1, string.Empty, FieldType.String, string.Empty, korekta_GetValue, Style_TableData, TextAlignment.MiddleLeft, 0, "korekta");
+            XRLabel numerZwrotuCell = AddDataBindCellCalculated(dataRow1, string.Empty, FieldType.String, string.Empty, korekta_GetValue, Style_TableData, TextAlignment.MiddleLeft, 0, "korekta");
             numerZwrotuCell.Multiline = true;
 
             AddDataBindCell(dataRow1, "pracownik", String.Empty, Style_TableData, TextAlignment.MiddleRight, columnWidths["kasjer"]);

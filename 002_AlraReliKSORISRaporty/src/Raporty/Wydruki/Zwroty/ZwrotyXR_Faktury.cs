@@ -134,7 +134,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Zwroty
 
             // The correction cell is computed per row from several columns; Multiline is needed
             // for the embedded line break.
-            XRLabel numerKorektyCell = (XRLabel)AddDataBindCellCalculated(dataRow1, string.Empty, FieldType.String, string.Empty, korekta_GetValue, Style_TableData, TextAlignment.MiddleLeft, 0, "korekta");
+            XRLabel numerKorektyCell = AddDataBindCellCalculated(dataRow1, string.Empty, FieldType.String, string.Empty, korekta_GetValue, Style_TableData, TextAlignment.MiddleLeft, 0, "korekta");
             numerKorektyCell.Multiline = true;
 
             AddDataBindCell(dataRow1, "pracownik", String.Empty, Style_TableData, TextAlignment.MiddleRight, columnWidths["kasjer"]);
