@@ -65,9 +65,7 @@ namespace AlraRel.iKSORIS.Raporty.Filters.Implementations
                     return null;
 
                 // Convert back to integers
-                List<int> Values = SelValue.Cast<int>().ToList();
-
-                return Values;
+                return SelValue.Cast<int>().ToList();
             }
         }
 

@@ -47,8 +47,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Sprzedaz
 
         public override List<Kolumna> GetKolumny()
         {
-            var m = base.GetKolumny();
-            return m;
+            return base.GetKolumny();
         }
 
 		public KarnetyTerminy()
