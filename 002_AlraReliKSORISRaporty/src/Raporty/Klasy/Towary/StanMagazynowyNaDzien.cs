@@ -280,11 +280,9 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Towary
             {
                 // Detail and master results are named differently so that Merge in the public
                 // wykonajZapytanie produces two separate tables.
-                var ds2 = (DataSet)iDB.instance.Query(qs, "detail").Result;
-                return ds2;
+                return (DataSet)iDB.instance.Query(qs, "detail").Result;
             }
-            var ds = (DataSet)iDB.instance.Query(qs, "master").Result;
-            return ds;
+            return (DataSet)iDB.instance.Query(qs, "master").Result;
         }
     }
 }

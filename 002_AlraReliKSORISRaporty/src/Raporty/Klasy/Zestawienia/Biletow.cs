@@ -246,8 +246,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
 
             string querySQL = queryBuilder.GetQuery(false);
 
-			var data = (DataSet)iDB.instance.Query(querySQL, "master").Result;
-			return data;
+			return (DataSet)iDB.instance.Query(querySQL, "master").Result;
 		}
     }
 }

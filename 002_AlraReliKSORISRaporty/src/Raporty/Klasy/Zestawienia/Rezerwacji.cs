@@ -465,9 +465,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
 
             // This call blocks on Result, so the UI thread waits until the query on the "master"
             // connection has finished.
-            DataSet result = (DataSet)iDB.instance.Query(sql, "master").Result;
-            
-            return result;
+            return (DataSet)iDB.instance.Query(sql, "master").Result;
         }
     }
 }

@@ -467,9 +467,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Sprzedaz
       }
 
       // Runs against the "master" connection and blocks on .Result until the query finishes.
-      DataSet ds = (DataSet)iDB.instance.Query(q, "master").Result;
-
-      return ds;
+      return (DataSet)iDB.instance.Query(q, "master").Result;
     }
 
     /// <summary>

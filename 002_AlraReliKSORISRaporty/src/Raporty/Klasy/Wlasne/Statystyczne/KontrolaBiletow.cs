@@ -182,8 +182,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Statystyczne
       string sql = querybuilder.GetQuery(false);
 
       //Pobierz dane z bazy
-      var results = (DataSet)iDB.instance.Query(sql, "master").Result;
-      return results;
+      return (DataSet)iDB.instance.Query(sql, "master").Result;
     }
 
     public override bool WykresCzyDostepny()
