@@ -190,28 +190,28 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Zestawienia
             dBQueryBBilety.AppendGroupBy(kolumnaKontrahenta);
 
 
-            var banquest = new DBQueryBuilder();
-            banquest.UseNewLine = true;
-            banquest.AppendFrom("t_kontrahenci");
-            banquest.AppendJoin("INNER JOIN t_kontrahencidane ON kon_iddanych = kod_id");
-            banquest.AppendJoin("LEFT JOIN t_kontrahencikategorie ON kon_idkategorii = kok_id");
-            banquest.AppendJoin("LEFT JOIN t_kraje ON kod_idkraju = kra_id");
-            banquest.AppendJoin($"INNER JOIN ({dBQueryBRezerwacja.GetQuery(false)}) prezerwacje ON prezerwacje.idkontrahenta = kon_id");
+            var dBQueryBKontrahenci = new DBQueryBuilder();
+            dBQueryBKontrahenci.UseNewLine = true;
+            dBQueryBKontrahenci.AppendFrom("t_kontrahenci");
+            dBQueryBKontrahenci.AppendJoin("INNER JOIN t_kontrahencidane ON kon_iddanych = kod_id");
+            dBQueryBKontrahenci.AppendJoin("LEFT JOIN t_kontrahencikategorie ON kon_idkategorii = kok_id");
+            dBQueryBKontrahenci.AppendJoin("LEFT JOIN t_kraje ON kod_idkraju = kra_id");
+            dBQueryBKontrahenci.AppendJoin($"INNER JOIN ({dBQueryBRezerwacja.GetQuery(false)}) prezerwacje ON prezerwacje.idkontrahenta = kon_id");
             // Both joins are INNER, so a customer needs matching reservations and at least one
             // ticket row under the filters to be listed.
-            banquest.AppendJoin($"INNER JOIN ({dBQueryBBilety.GetQuery(false)}) pbilety ON pbilety.idkontrahenta = kon_id");
-            FilterPart(banquest, filtr);
-            banquest.AppendWhere("kon_usuniety = FALSE AND kon_zapomniany IS NULL AND kon_ograniczenieprzetwarzania IS NULL AND kon_ukryty IS NULL");
+            dBQueryBKontrahenci.AppendJoin($"INNER JOIN ({dBQueryBBilety.GetQuery(false)}) pbilety ON pbilety.idkontrahenta = kon_id");
+            FilterPart(dBQueryBKontrahenci, filtr);
+            dBQueryBKontrahenci.AppendWhere("kon_usuniety = FALSE AND kon_zapomniany IS NULL AND kon_ograniczenieprzetwarzania IS NULL AND kon_ukryty IS NULL");
             if (string.IsNullOrEmpty(SortSQL))
             {
-                banquest.AppendOrderBy("kon_id ASC");
+                dBQueryBKontrahenci.AppendOrderBy("kon_id ASC");
             }
             else
             {
-                banquest.AppendOrderBy(SortSQL);
+                dBQueryBKontrahenci.AppendOrderBy(SortSQL);
             }
 
-            var sql = banquest.GetQuery(false);
+            var sql = dBQueryBKontrahenci.GetQuery(false);
 
             return (DataSet)iDB.instance.Query(sql, "master").Result;
         }
