@@ -101,8 +101,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
             AddDataBindCellSummary(rowDane4Dane, "roznica_ilosc", string.Empty, Style_TableData, DevExpress.XtraPrinting.TextAlignment.MiddleRight, collumnWidth["liczba"], "roznica_ilosc", SummaryFunc.Sum);
             if (Procent > 0)
             {
-                var proventCell = AddDataCell(rowDane4Dane, string.Empty, Style_TableData, DevExpress.XtraPrinting.TextAlignment.MiddleRight, collumnWidth["procent"], "procent");
-                proventCell.BeforePrint += procentSumCell_BeforePrint;
+                var procentCell = AddDataCell(rowDane4Dane, string.Empty, Style_TableData, DevExpress.XtraPrinting.TextAlignment.MiddleRight, collumnWidth["procent"], "procent");
+                procentCell.BeforePrint += procentSumCell_BeforePrint;
             }
 
             rowDane4Dane.SetColumnFill("pole", 0);
@@ -132,8 +132,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Kina.Dystrybutorzy
             AddDataBindCellSummary(rowFooterSummary, "roznica_ilosc", string.Empty, Style_SummaryData, DevExpress.XtraPrinting.TextAlignment.MiddleRight, collumnWidth["liczba"], "roznica_ilosc", SummaryRunning.Group, SummaryFunc.Sum, string.Empty);
             if (Procent > 0)
             {
-                var proventCell = AddDataCell(rowFooterSummary, string.Empty, Style_SummaryData, DevExpress.XtraPrinting.TextAlignment.MiddleRight, collumnWidth["procent"], "procent");
-                proventCell.BeforePrint += procentSumCell_BeforePrint;
+                var procentCell = AddDataCell(rowFooterSummary, string.Empty, Style_SummaryData, DevExpress.XtraPrinting.TextAlignment.MiddleRight, collumnWidth["procent"], "procent");
+                procentCell.BeforePrint += procentSumCell_BeforePrint;
             }
             rowFooterSummary.SetColumnFill("razem", 0);
 
