@@ -374,12 +374,12 @@ namespace iKSORIS_Raporty
                     {
                         var key = AlraRel.Tools.Common.DBHelper.GetStringVal("tlu_etykieta", row);
                         String value = AlraRel.Tools.Common.DBHelper.GetStringVal("lang", row);
-                        int ros = -1;
+                        int placeholderIndex = -1;
                         // Each "%s" becomes a numbered placeholder in order. For example, "a %s b
                         // %s" becomes "a {0} b {1}", ready for string.Format.
                         value = Regex.Replace(value, "%s", m =>
                         {
-                            return "{" + (++ros) + "}";
+                            return "{" + (++placeholderIndex) + "}";
                         });
 
                         // Add throws on a duplicate tlu_etykieta. The catch below wraps the error,
