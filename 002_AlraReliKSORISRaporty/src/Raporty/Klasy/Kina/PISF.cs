@@ -48,9 +48,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Kina
             }
             Inne_DystrybutorzyXR inne_DystrybutorzyXR = new Inne_DystrybutorzyXR();
             inne_DystrybutorzyXR.DisplayName = "PISF";
-            // These fixed values are set before Init, like DisplayName. The static Procent field
-            // above is not read here.
-            inne_DystrybutorzyXR.Procent = 50m;
+            // These fixed values are set before Init, like DisplayName.
+            inne_DystrybutorzyXR.Procent = Procent;
             inne_DystrybutorzyXR.ProcentPISF = 1.5m;
             inne_DystrybutorzyXR.Init();
             inne_DystrybutorzyXR.ParametryRaportu = dbfilters.HeaderParams;
