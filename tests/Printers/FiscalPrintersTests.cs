@@ -144,6 +144,21 @@ namespace Tests.Printers
             }
         }
 
+        [Fact]
+        public void Novitus_line_with_description_ends_with_cr()
+        {
+            using (var urzadzenie = new UrzadzenieFiskalne("thermal"))
+            {
+                var drukarka = Drukarka(5, urzadzenie.Port);
+                var pozycje = new List<IPozycjaParagonu> { new Pozycja { NazwaTowaru = "Program", PTU = "A", Cena = 7.50M, Ilosc = 1, OpisTowaru = "Hamlet" } };
+                Assert.True(drukarka.Drukuj("P/3/2024", "123456", "1", "Jan", 7.50M, pozycje, Gotowka, new List<Wplata> { new Wplata { FormaPlatnosci = Gotowka, Kwota = 7.50M, Przyjeto = 7.50M } }));
+                drukarka.ClosePort();
+
+                var linia = urzadzenie.Ramki.Single(r => r.Contains("$l"));
+                Assert.Equal("1;0;0;1$lProgram\\r1\\rA/7.50/7.50/Hamlet\\r", linia.Substring(0, linia.Length - 2));
+            }
+        }
+
         [Theory]
         [InlineData("posnet", 2, "zakończenia pozytywnego paragonu z wartością 0")]
         [InlineData("thermal", 1, "41")]

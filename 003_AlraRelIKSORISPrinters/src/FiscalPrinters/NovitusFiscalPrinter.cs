@@ -731,9 +731,8 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                 paramString += rabat.ToString("F2").Replace(",", ".") + "/" + opisRabatu + "\r";
             }
 
-            // When opisTowaru is not null it is appended without a trailing CR; the CR is added
-            // only when it is null.
-            paramString += (opisTowaru != null) ? opisTowaru : "" + CR;
+            // The description (empty when null) is appended and ends with CR.
+            paramString += ((opisTowaru != null) ? opisTowaru : "") + CR;
 
             ExecuteCommand(parameters.ToArray(), "$l", paramString);
 
