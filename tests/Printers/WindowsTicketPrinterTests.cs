@@ -31,5 +31,15 @@ namespace Tests.Printers
             Assert.Contains("Hamlet - rzad 5, miejsce 12", wydruki[0]);
             Assert.Contains("Kasa 1", wydruki[0]);
         }
+
+        [Fact]
+        public void Gdi_ticket_with_text_of_size_zero_is_reported_as_a_printer_error()
+        {
+            ITicketPrinter drukarka = new PrintersFactory().GetTicketPrinter(new Sterownik { Id = 2, Nazwa = "Windows", Typ = 2 });
+            drukarka.Name = DrukarkaPlikowa.Nazwa;
+            drukarka.AddTicketToPrintBuffer(new Bilet { Wzorzec = "SIZE(80;50)\nTEXT(5;5;0;0;b;\"\";\"Hamlet - rzad 5, miejsce 12\")\n" });
+
+            Assert.Throws<TicketPrinterException>(() => drukarka.PrintTickets(0));
+        }
     }
 }

@@ -272,8 +272,8 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                                 else if (styl == "s") fs = System.Drawing.FontStyle.Strikeout;
 
                                 // Size is in millimetres because PageUnit is Millimeter; a size of
-                                // 0 or less makes Font throw, which the outer catch ends as a
-                                // silent stop of the page.
+                                // 0 or less makes Font throw, which the outer catch reports to the
+                                // caller of PrintTickets as a TicketPrinterException.
                                 System.Drawing.Font f = new System.Drawing.Font(currentFont.FontFamily, TextSize, fs);
                                 System.Drawing.StringFormat stringFormat = new System.Drawing.StringFormat();
 
@@ -627,8 +627,9 @@ namespace AlraRel.IKSORIS.Printers.TicketPrinters
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                throw new TicketPrinterException("Błąd podczas wydruku biletów.", "Błąd w toPrinter() Windows", "WindowsTicketPrinter", ex);
             }
         }
 
