@@ -85,6 +85,27 @@ namespace Tests.Part006
         }
 
         [Fact]
+        public void TextSitsOnItsBaselineY()
+        {
+            var parser = new SvgParser();
+            parser.Parse("<text x=\"10\" y=\"100\" style=\"font-size:40px\" fill=\"black\">H</text>");
+            SvgElement text = parser.GetElemsList().Single();
+            using (var bmp = new Bitmap(200, 200))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                text.Paint(g);
+                int lowest = -1;
+                for (int y = 0; y < bmp.Height; y++)
+                    for (int x = 0; x < bmp.Width; x++)
+                        if (bmp.GetPixel(x, y).A > 128)
+                            lowest = y;
+                // "H" has no descender, so it ends at the baseline y=100 (its outline pen may
+                // reach one row further).
+                Assert.InRange(lowest, 98, 101);
+            }
+        }
+
+        [Fact]
         public void BrokenElementReportsItsMarkup()
         {
             var parser = new SvgParser();

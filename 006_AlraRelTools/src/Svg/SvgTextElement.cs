@@ -96,7 +96,7 @@ namespace AlraRel.Tools.Svg
             int ascent, descent;
             float spaceSize;
 
-            Font newFont = new Font(font, size, style);
+            Font newFont = new Font(font, size, style, GraphicsUnit.Pixel);
 
             // Wysokość czcionki w pikselach
             height = font.GetEmHeight(style);
@@ -108,10 +108,10 @@ namespace AlraRel.Tools.Svg
 
             // Wysokość "poniżej linii"
             spaceSize = (fontSizeInPixels / height) * descent;
-            // The offset is ascent minus descent, in pixels. For an em height of 2048, an ascent
-            // of 1854, a descent of 434 and a size of 20 px, it is about 18.1 − 4.2 = 13.9. SVG y
-            // marks the baseline, while AddString places text by its top.
-            fontHeight = (fontSizeInPixels / height) * ascent - spaceSize;
+            // The offset is the ascent, in pixels. For an em height of 2048, an ascent of 1854
+            // and a size of 20 px, it is about 18.1. SVG y marks the baseline, while AddString
+            // places text by its top.
+            fontHeight = (fontSizeInPixels / height) * ascent;
 
             return new PointF(x, y - fontHeight);
         }
