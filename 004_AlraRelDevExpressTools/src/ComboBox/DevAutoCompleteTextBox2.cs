@@ -143,9 +143,9 @@ namespace AlraRel.DevExpressTools.ComboBox
 
         private void MaskBox_Validating(object sender, CancelEventArgs e)
         {
-            // An empty text cancels validation, so focus stays in the box until something is
-            // typed.
-            if (this.MaskBox.MaskBoxText == "")
+            // An empty text cancels validation only when null input is not allowed, so focus then
+            // stays in the box until something is typed.
+            if (this.MaskBox.MaskBoxText == "" && Properties.AllowNullInput == DefaultBoolean.False)
             {
                 e.Cancel = true;
             }
