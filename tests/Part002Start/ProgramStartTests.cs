@@ -23,8 +23,11 @@ namespace Tests.Part002Start
     [Collection("WinForms")]
     public class ProgramStartTests
     {
-        /// <summary>Runs InitializationForm on the test database (settings as start.sh writes them) and opens MainForm.</summary>
-        static void Start(TestDatabase db, Action<MainForm, LoginPanel2> check)
+        /// <summary>
+        /// Runs InitializationForm on the test database (settings as start.sh writes them) and opens MainForm; with anuluj,
+        /// the user clicks Anuluj as the window shows and the start ends there.
+        /// </summary>
+        static void Start(TestDatabase db, Action<MainForm, LoginPanel2> check, bool anuluj = false)
         {
             db.Connect();
             Config.DB_Server = TestDatabase.Host;
@@ -33,8 +36,9 @@ namespace Tests.Part002Start
             if (Config.DB_Password == "") Config.DB_Password = TestDatabase.Password; // the first read gives Config its RSA key
             Config.DB_Database = db.Name;
             iDB.instance = new pgDB();
-            // the filter catalogue is built once per process; another test may have built it already
-            ((Dictionary<string, List<string>>)typeof(FilterManager).GetField("_FilterGroups", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+            // the filter catalogue is built once per process; another test may have built it already (a cancelled start
+            // builds none, so the catalogue is kept for the tests after it)
+            if (!anuluj) ((Dictionary<string, List<string>>)typeof(FilterManager).GetField("_FilterGroups", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
             // As in Program.Main, the initialization's BackgroundWorker reports its end on this (UI) thread. Mono's
             // WindowsFormsSynchronizationContext posts to the first thread that used it, which may be another test's, so
             // the test's context posts through a control of this thread.
@@ -44,7 +48,19 @@ namespace Tests.Part002Start
             try
             {
                 using (var init = new InitializationForm())
+                using (var komunikaty = new Timer { Interval = 100 })
+                {
+                    if (anuluj)
+                    {
+                        init.Shown += (s, e) => ((Button)init.Controls["btnAnuluj"]).PerformClick();
+                        // the message about the stopped start is closed as the user would
+                        komunikaty.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(o => o != init).ToList().ForEach(o => o.Close());
+                        komunikaty.Start();
+                        Assert.Equal(DialogResult.Abort, init.ShowDialog());
+                        return;
+                    }
                     Assert.Equal(DialogResult.OK, init.ShowDialog());
+                }
                 Assert.Equal(db.Name, iDB.instance.Database);
                 Assert.True(FilterManager.StandardFiltersInformation.ContainsKey("okres"));
 
@@ -113,6 +129,13 @@ namespace Tests.Part002Start
                     Assert.Equal("Błędny login lub hasło", panel.Controls.Find("labelKomunikat", true)[0].Text);
                     Assert.False(Pracownik.Zalogowany.IsZalogowany);
                 });
+        }
+
+        [Fact]
+        public void CancelButtonStopsTheInitialization()
+        {
+            using (var db = new TestDatabase())
+                Start(db, null, anuluj: true);
         }
 
         /// <summary>The menu label Pomoc with a translation holding "&amp;", or with none: the main window opens and the label shows.</summary>

@@ -88,6 +88,7 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
             this.btnAnuluj.Size = new System.Drawing.Size(75, 34);
             this.btnAnuluj.TabIndex = 4;
             this.btnAnuluj.Text = "Anuluj";
+            this.btnAnuluj.Click += new System.EventHandler(this.btnAnuluj_Click);
             // 
             // backgroundWorker
             // 

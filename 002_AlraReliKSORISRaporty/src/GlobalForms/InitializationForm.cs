@@ -402,6 +402,11 @@ namespace AlraRel.iKSORIS.Raporty.GlobalForms
             InitializationComplete(!e.Cancelled && e.Error == null);
         }
 
+        private void btnAnuluj_Click(object sender, EventArgs e)
+        {
+            ABORT_FLAG = true;
+        }
+
     }
 
 
