@@ -213,9 +213,9 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Zwroty
             // A fill cell of width 0 pushes the total right; empty Netto and Vat cells after it
             // keep it under the Brutto column of the same width.
             AddDataCell(totalRow, "{^suma}".Translate("SUMA"), Style_SummaryData, TextAlignment.MiddleRight, 0, "razem");
-            // The running Sum of bilans prints once in the report footer. The value is taken per
-            // detail row, so a correction with several items may be counted more than once unless
-            // bilans is split across rows.
+            // The Sum of bilans prints once in the report footer. Group level 1 takes one bilans per
+            // correction group (sort field, id_korekty), so a correction with several items counts
+            // once.
             AddDataBindCellTotalRunning(totalRow, "bilans", MONEY_FORMAT, Style_SummaryData, TextAlignment.MiddleRight, columnWidths["bilans"], "bilans", SummaryFunc.Sum, 1);
             AddDataCell(totalRow, string.Empty, Style_SummaryData, TextAlignment.MiddleRight, columnWidths["netto"], "netto");
             AddDataCell(totalRow, string.Empty, Style_SummaryData, TextAlignment.MiddleRight, columnWidths["vat"], "vat");

@@ -238,8 +238,8 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Wydruki.Zwroty
             // The label cell fills the space left of the totals, so the sums sit under the value
             // columns whose widths they reuse.
             AddDataCell(rozliczenie_tableRow, "{^suma}".Translate("SUMA"), Style_SummaryData, TextAlignment.MiddleRight, 0, "razem");
-            // Sums run over the whole report; each return's values repeat on all its item rows, so
-            // these totals count per data row, not per return.
+            // Sums run over the whole report; each return's values repeat on all its item rows, and
+            // group level 1 takes one value per return group (sort field, original, return).
             AddDataBindCellTotalRunning(rozliczenie_tableRow, "wartosc", MONEY_FORMAT, Style_SummaryData, TextAlignment.MiddleRight, nazwa: "wartosc_oryginalu", summaryFunc: DevExpress.XtraReports.UI.SummaryFunc.Sum, groupLevel: 1, width: szerokosci["wartosc"]);
             AddDataBindCellTotalRunning(rozliczenie_tableRow, "wartosc_netto", MONEY_FORMAT, Style_SummaryData, TextAlignment.MiddleRight, nazwa: "wartosc_netto_oryginalu", summaryFunc: DevExpress.XtraReports.UI.SummaryFunc.Sum, groupLevel: 1, width: szerokosci["wartosc_netto"]);
             AddDataBindCellTotalRunning(rozliczenie_tableRow, "wartosc_vat", MONEY_FORMAT, Style_SummaryData, alignment: TextAlignment.MiddleRight, nazwa: "wartosc_vat_oryginalu", summaryFunc: DevExpress.XtraReports.UI.SummaryFunc.Sum, groupLevel: 1, width: szerokosci["wartosc_vat"]);
