@@ -24,8 +24,8 @@ namespace Tests.CashCinemaReports
     {
         private static readonly DateTime Od = new DateTime(2026, 3, 1), Do = new DateTime(2026, 3, 31);
 
-        /// <summary>The report of that class from the list, generated with the filter values given.</summary>
-        private static XtraReport Generuj(string klasa, Action<FilterData> filtry)
+        /// <summary>The report of that class from the list, generated with the filter values given (and the rows given added).</summary>
+        private static XtraReport Generuj(string klasa, Action<FilterData> filtry, string dane = null)
         {
             var kultura = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
@@ -34,6 +34,8 @@ namespace Tests.CashCinemaReports
                 using (var db = new TestDatabase())
                 {
                     db.Execute(File.ReadAllText(TestDatabase.RepoFile("tests/CashCinemaReports/dane.sql")));
+                    if (dane != null)
+                        db.Execute(dane);
                     db.Connect();
                     Pracownik.LoginUser("admin", "admin", null);
                     // the program builds the filter catalogue once per run
@@ -131,6 +133,19 @@ namespace Tests.CashCinemaReports
             DataTable d = Dane(Generuj(klasa, f => { f.DBParams.Add("rejestrvat_typdaty", 1); f.DBParams.Add("okres_od", Od); f.DBParams.Add("okres_do", Do); }));
             Assert.Equal(new[] { "23:100:23:123", "8:100:8:108" },
                 d.Rows.Cast<DataRow>().Select(r => $"{r["stawkawartosc"]}:{Convert.ToDecimal(r["wartoscnetto"]):0.##}:{Convert.ToDecimal(r["wartoscvat"]):0.##}:{Convert.ToDecimal(r["wartoscbrutto"]):0.##}").OrderBy(s => s));
+        }
+
+        /// <summary>A second paragon at desk 2, cancelled: the retail sales of the desk stay 108.00.</summary>
+        [Fact]
+        public void VAT_register_leaves_a_cancelled_paragon_out_of_the_retail_sales()
+        {
+            DataTable d = Dane(Generuj("Inne.RejestrVAT", f => { f.DBParams.Add("rejestrvat_typdaty", 1); f.DBParams.Add("okres_od", Od); f.DBParams.Add("okres_do", Do); }, @"
+INSERT INTO t_dokumenty (dok_id, dok_numerpelny, dok_idtypudokumentu, dok_idformyplatnosci, dok_idpracownika, dok_idstanowiska, dok_idkasy,
+        dok_iddanychsprzedawcy, dok_datawystawienia, dok_datasprzedazy, dok_dataobowiazkupodatkowego, dok_wartoscbrutto, dok_anulowany)
+    VALUES (203, 'PA/2/03/2026', 1, 2, 1, 102, 102, 1, '2026-03-02', '2026-03-02', '2026-03-02', 54, true);
+INSERT INTO t_dokumentypozycje (dop_id, dop_iddokumentu, dop_typ, dop_nazwa, dop_ilosc, dop_cenabrutto, dop_wartoscbrutto, dop_wartoscnetto,
+        dop_wartoscvat, dop_idstawkivat, dop_idpozycjicennika) VALUES (303, 203, 1, 'Bilet normalny', 1, 54, 54, 50, 4, 102, 401);"));
+            Assert.Equal(108m, Suma(d, "wartoscbrutto", r => Convert.ToInt32(r["stawkawartosc"]) == 8));
         }
 
         [Fact]

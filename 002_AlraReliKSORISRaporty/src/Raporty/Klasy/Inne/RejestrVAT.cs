@@ -177,6 +177,7 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Inne
             query2.AppendJoin("INNER JOIN t_stanowiska ON t_dokumenty.dok_idstanowiska = t_stanowiska.stn_id ");
             query2.AppendWhere("dop_cenabrutto > 0");
             query2.AppendWhere("t_dokumenty.dok_idtypudokumentu = 1");
+            query2.AppendWhere("t_dokumenty.dok_anulowany = FALSE");
             query2.AppendWhere("date(" + dataField + ") >= " + filtr.DBParams.GetDateToDB("okres_od"));
             query2.AppendWhere("date(" + dataField + ") <= " + filtr.DBParams.GetDateToDB("okres_do"));
 
