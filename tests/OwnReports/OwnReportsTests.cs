@@ -245,6 +245,42 @@ DELETE FROM t_karnety WHERE kar_id IN (3, 4); DELETE FROM t_dokumentypozycje WHE
                 suma.Split('|').Skip(1).Select(k => k.Trim()));
         }
 
+        /// <summary>
+        /// A voucher of the package (3, 50.00) sold again on its own and redeemed for a Koncert ticket: counted once,
+        /// beside voucher 1, in the printed total.
+        /// </summary>
+        [Fact]
+        public void VoucherSoldInAPackageAndOnItsOwnIsRedeemedOnce()
+        {
+            _Baza.Db.Execute(@"
+INSERT INTO t_dokumenty (dok_id, dok_idtypudokumentu, dok_idformyplatnosci, dok_numerpelny, dok_datautworzenia, dok_datawystawienia,
+        dok_datasprzedazy, dok_anulowany, dok_idpracownika, dok_idstanowiska) VALUES
+    (9, 1, 1, 'PA/7/2026', '2026-02-13 10:00', '2026-02-13', '2026-02-13', false, 1, 101),
+    (10, 18, 1, 'RV/2/2026', '2026-02-14 10:00', '2026-02-14', '2026-02-14', false, 1, 101);
+INSERT INTO t_dokumentypozycje (dop_id, dop_iddokumentu, dop_typ, dop_nazwa, dop_ilosc, dop_zwrot, dop_cenabrutto, dop_idstawkivat,
+        dop_idpozycjicennika, dop_idseriibonu, dop_idbonu) VALUES
+    (12, 9, 5, 'Pakiet 2x50', 1, 0, 50, 8, NULL, 2, NULL), (13, 10, 1, 'Normalny', 1, 0, 50, 8, 1, NULL, 3);
+INSERT INTO t_dokumentypozycjebony (dpo_idpozycjidokumentu, dpo_idseriibonu, dpo_iloscsprzedanych, dpo_ilosczwroconych, dpo_bonysprzedane,
+        dpo_bonyzwrocone) VALUES (12, 2, 1, 0, '{3}', '{}');
+INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb_idpozycjicennika, dpb_idrezerwacji,
+        dpb_iloscsprzedanych, dpb_ilosczwroconych, dpb_biletysprzedane, dpb_biletyzwrocone) VALUES (13, 1, 1, NULL, 1, 0, '{15}', '{}');
+INSERT INTO t_bilety (bil_id, bil_idterminu, bil_idpozycjicennika, bil_idpozycjidokumentu, bil_status) VALUES (15, 1, 1, 13, 1);");
+            try
+            {
+                Raport raport = Wybierz("Wlasne.Vouchery.RealizacjaBilety");
+                var xr = raport.Generate(Filtr(raport, "termin_wydarzenie"), null);
+                xr.CreateDocument();
+                string suma = Wydruk.Tekst(xr).Split('\n').Single(l => l.TrimStart().StartsWith("SUMA"));
+                Assert.Equal(new[] { "2", 150m.ToString("N2") }, suma.Split('|').Skip(1).Take(2).Select(k => k.Trim()));
+            }
+            finally
+            {
+                _Baza.Db.Execute(@"DELETE FROM t_bilety WHERE bil_id = 15; DELETE FROM t_dokumentypozycjebilety WHERE dpb_idpozycjidokumentu = 13;
+DELETE FROM t_dokumentypozycjebony WHERE dpo_idpozycjidokumentu = 12; DELETE FROM t_dokumentypozycje WHERE dop_id IN (12, 13);
+DELETE FROM t_dokumenty WHERE dok_id IN (9, 10);");
+            }
+        }
+
         [Fact]
         public void VoucherSalesListing()
         {

@@ -129,10 +129,10 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
                 {
                     qbpodzapytaniepakiety.AppendWhere("$$$" + key + "$$$");
                 }
-                // ORDER BY follows the second SELECT, so it sorts the whole UNION; DISTINCT ON
-                // works only within each part, so one voucher sold both singly and in a package
-                // can give two rows.
-                podzapytanie = qbpodzapytanie.GetQuery(false) + Environment.NewLine + " UNION " + Environment.NewLine + qbpodzapytaniepakiety.GetQuery(false) + " ORDER BY 1, 2 ";
+                // Each part is ordered for its own DISTINCT ON, and the outer DISTINCT ON keeps one
+                // row per voucher over the UNION, so one voucher sold both singly and in a package
+                // gives one row, its lowest sales document.
+                podzapytanie = "SELECT DISTINCT ON (id_bonu) * FROM ((" + qbpodzapytanie.GetQuery(false) + " ORDER BY 1, 2)" + Environment.NewLine + " UNION " + Environment.NewLine + "(" + qbpodzapytaniepakiety.GetQuery(false) + " ORDER BY 1, 2)) AS sprzedaz ORDER BY 1, 2 ";
             }
             else
             {
