@@ -229,6 +229,32 @@ DELETE FROM t_karnety WHERE kar_id IN (3, 4); DELETE FROM t_dokumentypozycje WHE
             Assert.Equal(new Dictionary<string, decimal> { { "Pakiet 2x50", 100m }, { "Voucher 100", 100m } }, bony);
         }
 
+        /// <summary>A voucher of the package (3, 50.00) sold again on its own: the package's vouchers still count 100.00.</summary>
+        [Fact]
+        public void UnusedVoucherSoldInAPackageAndOnItsOwnCountsOnce()
+        {
+            _Baza.Db.Execute(@"
+INSERT INTO t_dokumenty (dok_id, dok_idtypudokumentu, dok_idformyplatnosci, dok_numerpelny, dok_datautworzenia, dok_datawystawienia,
+        dok_datasprzedazy, dok_anulowany, dok_idpracownika, dok_idstanowiska) VALUES
+    (9, 1, 1, 'PA/7/2026', '2026-02-13 10:00', '2026-02-13', '2026-02-13', false, 1, 101);
+INSERT INTO t_dokumentypozycje (dop_id, dop_iddokumentu, dop_typ, dop_nazwa, dop_ilosc, dop_zwrot, dop_cenabrutto, dop_idstawkivat,
+        dop_idseriibonu) VALUES (12, 9, 5, 'Pakiet 2x50', 1, 0, 50, 8, 2);
+INSERT INTO t_dokumentypozycjebony (dpo_idpozycjidokumentu, dpo_idseriibonu, dpo_iloscsprzedanych, dpo_ilosczwroconych, dpo_bonysprzedane,
+        dpo_bonyzwrocone) VALUES (12, 2, 1, 0, '{3}', '{}');");
+            try
+            {
+                Raport raport = Wybierz("Wlasne.Vouchery.Niewykorzystane");
+                FilterData filtr = Filtr(raport, "bon_definicja");
+                filtr.DBParams.Add("stan_na_dzien", new DateTime(2026, 2, 28));
+                var wiersze = ((DataSet)raport.Generate(filtr, null).DataSource).Tables["master"].Rows.Cast<DataRow>();
+                Assert.Equal(100m, wiersze.Where(r => (string)r["bon_definicja_value"] == "Pakiet 2x50").Sum(r => Convert.ToDecimal(r["wartosc_brutto"])));
+            }
+            finally
+            {
+                _Baza.Db.Execute("DELETE FROM t_dokumentypozycjebony WHERE dpo_idpozycjidokumentu = 12; DELETE FROM t_dokumentypozycje WHERE dop_id = 12; DELETE FROM t_dokumenty WHERE dok_id = 9;");
+            }
+        }
+
         /// <summary>The printed total line: count and values as numbers (unused vouchers on 28 February, the redeemed one).</summary>
         [Theory]
         [InlineData("Wlasne.Vouchery.Niewykorzystane", "bon_definicja", "3", 200, 185.19, 14.81)]

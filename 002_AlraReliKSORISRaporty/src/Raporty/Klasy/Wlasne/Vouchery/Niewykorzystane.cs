@@ -160,14 +160,14 @@ namespace AlraRel.iKSORIS.Raporty.Raporty.Klasy.Wlasne.Vouchery
             }
             pakietyPodzapytanieSprzedaz.AppendOrderBy("bon_id, dok_id");
 
-            // UNION also removes rows that are identical in both halves. A voucher found through
-            // both paths with the same position data appears once.
-            innerSelectBonySprzedaz = "SELECT * FROM (" + Environment.NewLine +
+            // The outer DISTINCT ON keeps one row per voucher over the UNION, its lowest sale
+            // document, so a voucher found through both paths appears once.
+            innerSelectBonySprzedaz = "SELECT DISTINCT ON (id_bonu) * FROM (SELECT * FROM (" + Environment.NewLine +
                                         bonyPodzapytanieSprzedaz.GetQuery(false) +
                                         ") bony_sprzedaz " + Environment.NewLine +
                                         " UNION SELECT * FROM (" + Environment.NewLine +
                                         pakietyPodzapytanieSprzedaz.GetQuery(false) + Environment.NewLine +
-                                            " ) pakiety_sprzedaz";
+                                            " ) pakiety_sprzedaz) AS sprzedaz ORDER BY 1, 2";
 
 
             DBQueryBuilder db = new DBQueryBuilder();
