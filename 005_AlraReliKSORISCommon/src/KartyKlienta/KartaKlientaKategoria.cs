@@ -275,9 +275,9 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
                 switch (e.Key)
                 {
                     case "Aktywna":
-                        // Only the value false adds a condition, limiting the result to active
-                        // rows; true or a missing key returns all rows.
-                        if (!(bool)e.Value)
+                        // Only the value true adds a condition, limiting the result to active
+                        // rows; false or a missing key returns all rows.
+                        if ((bool)e.Value)
                         {
                             sel.AppendWhere(" kkk_aktywna = true ");
                         }
