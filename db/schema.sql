@@ -760,6 +760,20 @@ CREATE TABLE IF NOT EXISTS t_kartyklientahistoria (
     kkh_datawprowadzenia timestamp NOT NULL DEFAULT now()
 );
 
+-- Top-up categories of customer cards (each with its VAT rate) and the amounts offered in them.
+CREATE TABLE IF NOT EXISTS t_kartyklientakategoriezasilen (
+    kza_id serial PRIMARY KEY,
+    kza_nazwa varchar NOT NULL,
+    kza_idstawkivat integer NOT NULL REFERENCES t_stawkivat (sta_id)
+);
+
+CREATE TABLE IF NOT EXISTS t_kartyklientakategoriezasilenkwoty (
+    kzo_id serial PRIMARY KEY,
+    kzo_idkategorii integer NOT NULL REFERENCES t_kartyklientakategoriezasilen (kza_id),
+    kzo_nazwa varchar NOT NULL,
+    kzo_kolejnosc integer NOT NULL DEFAULT 0
+);
+
 -- Gross, net and VAT of each document per VAT rate: the sums of its lines' values (the columns the
 -- listings' block below gives this view too, then the rate's value and name).
 CREATE OR REPLACE VIEW v_dokumentystawkivat AS

@@ -46,6 +46,7 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
             result.AppendFrom("t_kartyklientakategoriezasilenkwoty");
             // Inner join: amounts whose category row is missing are not returned.
             result.AppendJoin(" INNER JOIN t_kartyklientakategoriezasilen ON kzo_idkategorii = kza_id ");
+            result.AppendJoin(" INNER JOIN t_stawkivat ON kza_idstawkivat = sta_id ");
             // Ties on order and name fall back to id, so the sequence is stable between calls.
             result.AppendOrderBy(" kzo_kolejnosc, kzo_nazwa, kzo_id ");
 
