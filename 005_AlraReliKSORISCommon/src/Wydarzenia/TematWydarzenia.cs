@@ -40,9 +40,8 @@ namespace AlraRel.iKSORIS.Common.Wydarzenia
 
         public TematWydarzenia(DataRow row)
         {
-            // GetData does not join the category table, so the ktw_ columns are absent from its
-            // rows. Kategoria is then filled only from whatever DBHelper returns for missing
-            // columns.
+            // GetData joins the category table, so Kategoria is read from the ktw_ columns of the
+            // same row.
             Kategoria = new KategoriaTematowWydarzen(row);
             this.Id = DBHelper.GetIntVal("twd_id", row);
             this.IdKategorii = DBHelper.GetIntVal("twd_idkategorii", row);
@@ -61,6 +60,7 @@ namespace AlraRel.iKSORIS.Common.Wydarzenia
 
             DBQueryBuilder queryBuilder = new DBQueryBuilder();
             queryBuilder.AppendFrom("t_tematywydarzen");
+            queryBuilder.AppendJoin("LEFT JOIN t_tematywydarzenkategorie ON twd_idkategorii = ktw_id");
             queryBuilder.AppendOrderBy("twd_kolejnosc,twd_nazwa");
             foreach (KeyValuePair<string, object> keyValue in filter)
             {
