@@ -133,6 +133,7 @@ CREATE TABLE t_pracownicyautoryzacje (
     pau_ustawienia text,
     pau_aktywna boolean NOT NULL DEFAULT true,
     pau_podwojnaautoryzacja integer NOT NULL DEFAULT 0,
+    pau_podwojnaautoryzacja_moduly integer[],
     pau_hasla_zmiana_liczba_dni integer NOT NULL DEFAULT 0,
     pau_hasla_minimalna_dlugosc integer NOT NULL DEFAULT 0,
     pau_hasla_wielkie_litery boolean NOT NULL DEFAULT false,

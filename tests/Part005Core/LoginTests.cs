@@ -75,6 +75,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TwoFactorAppliesOnlyToTheModulesListedForTheSignInMethod()
+        {
+            using (var db = new TestDatabase())
+            {
+                db.Execute("UPDATE t_pracownicyautoryzacje SET pau_podwojnaautoryzacja = 1, pau_podwojnaautoryzacja_moduly = '{1}'");
+                db.Connect();
+                Pracownik.LoginUser("admin", "admin", null);
+
+                Assert.False(Pracownik.Zalogowany.KoniecznaPodwojnaAutentykacja());
+            }
+        }
+
+        [Fact]
         public void ExternalSignInLogsInTheEmployeeByLogin()
         {
             using (var db = new TestDatabase())

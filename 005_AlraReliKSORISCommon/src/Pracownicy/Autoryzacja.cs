@@ -47,8 +47,7 @@ namespace AlraRel.iKSORIS.Common.Pracownicy
             this.Ustawienia = new JSONObject(AlraRel.Tools.Common.DBHelper.GetStringVal("pau_ustawienia", row));
             this.Aktywna = AlraRel.Tools.Common.DBHelper.GetBoolVal("pau_aktywna", row);
             this.PodwojnaAutoryzacja = AlraRel.Tools.Common.DBHelper.GetIntVal("pau_podwojnaautoryzacja", row);
-            // The same column is read both as a number and as an integer array.
-            this.PodwojnaAutoryzacjaModuly = AlraRel.Tools.Common.DBHelper.GetIntArrayVal("pau_podwojnaautoryzacja", row);
+            this.PodwojnaAutoryzacjaModuly = AlraRel.Tools.Common.DBHelper.GetIntArrayVal("pau_podwojnaautoryzacja_moduly", row);
             // The policy switch comes from the joined type table, while the other rules come from
             // the method's own columns.
             this.PolitykaHasel = AlraRel.Tools.Common.DBHelper.GetBoolVal("pat_politykahasel", row);
