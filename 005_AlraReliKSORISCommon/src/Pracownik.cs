@@ -78,8 +78,8 @@ namespace AlraRel.iKSORIS.Common
         {
             get
             {
-                if (_Autoryzacja == null && IdAutoryzacji > 0)
-                    _Autoryzacja = Autoryzacja.GetDataById(IdAutoryzacji);
+                if (_Autoryzacja == null)
+                    _Autoryzacja = Autoryzacja.GetDataById(IdAutoryzacji > 0 ? IdAutoryzacji : 1);
                 return _Autoryzacja; 
             }
             set { _Autoryzacja = value; }
@@ -158,7 +158,7 @@ namespace AlraRel.iKSORIS.Common
             PuleMiejsc = new List<int>(DBHelper.GetIntArrayVal("pra_pulemiejsc", row));
             PodwojnaAutentykacjaKlucz = DBHelper.GetStringVal("pra_podwojna_autentykacja_klucz", row);
             WymaganaZmianaHasla = DBHelper.GetBoolVal("pra_wymagana_zmiana_hasla", row);
-            if (DBHelper.ConstainsColumn("pau_id", row)) Autoryzacja = new Autoryzacja(row);
+            if (DBHelper.GetIntVal("pau_id", row) > 0) Autoryzacja = new Autoryzacja(row);
         
         }
         public static PracownikCollection GetData(DBFilterData filter)
@@ -482,7 +482,7 @@ namespace AlraRel.iKSORIS.Common
         }
         protected void SprawdzPoprawnoscHasla(string haslo)
         {
-            Autoryzacja autoryzacja = Autoryzacja.GetDataById(IdAutoryzacji);
+            Autoryzacja autoryzacja = Autoryzacja.GetDataById(IdAutoryzacji > 0 ? IdAutoryzacji : 1);
             if (!autoryzacja.PolitykaHasel) return;
             if (!checkSpace(haslo))
                 throw new iKsorisException("Hasło nie spełnia kryteriów - spacje");

@@ -75,6 +75,22 @@ namespace Tests
         }
 
         [Fact]
+        public void EmployeeWithoutSignInMethodChangesPasswordUnderTheLocalOne()
+        {
+            using (var db = new TestDatabase())
+            {
+                db.Execute("UPDATE t_pracownicy SET pra_idautoryzacji = NULL");
+                db.Connect();
+                Pracownik.LoginUser("admin", "admin", null);
+
+                Pracownik.Zalogowany.ZmienHaslo("admin", "Nowe1");
+                Pracownik.Zalogowany.Logout();
+
+                Assert.True(Pracownik.LoginUser("admin", "Nowe1", null).IsZalogowany);
+            }
+        }
+
+        [Fact]
         public void TwoFactorAppliesOnlyToTheModulesListedForTheSignInMethod()
         {
             using (var db = new TestDatabase())
