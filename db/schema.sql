@@ -772,7 +772,8 @@ CREATE TABLE IF NOT EXISTS t_kartyklientakategoriezasilenkwoty (
     kzo_id serial PRIMARY KEY,
     kzo_idkategorii integer NOT NULL REFERENCES t_kartyklientakategoriezasilen (kza_id),
     kzo_nazwa varchar NOT NULL,
-    kzo_kolejnosc integer NOT NULL DEFAULT 0
+    kzo_kolejnosc integer NOT NULL DEFAULT 0,
+    kzo_terminwaznosci timestamp
 );
 
 -- Gross, net and VAT of each document per VAT rate: the sums of its lines' values (the columns the

@@ -34,7 +34,7 @@ namespace AlraRel.iKSORIS.Common.KartyKlienta
             Nazwa = DBHelper.GetStringVal("kzo_nazwa", row);
             CenaBrutto = DBHelper.GetDecimalNullableVal("kzo_cenabrutto", row);
             KwotaZasilenia = DBHelper.GetDecimalNullableVal("kzo_kwotazasilenia", row);
-            TerminWaznosci = DBHelper.GetDateTimeVal("kzo_terminwaznosci", row);
+            TerminWaznosci = DBHelper.GetDateTimeNullableVal("kzo_terminwaznosci", row);
             PrzedluzenieWaznosci = DBHelper.GetBoolVal("kzo_przedluzeniewaznosci", row);
             Aktywna = DBHelper.GetBoolVal("kzo_aktywna", row);
         }
