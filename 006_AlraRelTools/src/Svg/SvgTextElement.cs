@@ -93,8 +93,7 @@ namespace AlraRel.Tools.Svg
                 y = 0f;
             }
             float height, fontHeight;
-            int ascent, descent;
-            float spaceSize;
+            int ascent;
 
             Font newFont = new Font(font, size, style, GraphicsUnit.Pixel);
 
@@ -104,10 +103,7 @@ namespace AlraRel.Tools.Svg
 
             // Wysokośc "ponad linią"
             ascent = font.GetCellAscent(style);
-            descent = font.GetCellDescent(style);
 
-            // Wysokość "poniżej linii"
-            spaceSize = (fontSizeInPixels / height) * descent;
             // The offset is the ascent, in pixels. For an em height of 2048, an ascent of 1854
             // and a size of 20 px, it is about 18.1. SVG y marks the baseline, while AddString
             // places text by its top.
