@@ -229,18 +229,23 @@ DELETE FROM t_karnety WHERE kar_id IN (3, 4); DELETE FROM t_dokumentypozycje WHE
             Assert.Equal(new Dictionary<string, decimal> { { "Pakiet 2x50", 100m }, { "Voucher 100", 100m } }, bony);
         }
 
-        /// <summary>A voucher of the package (3, 50.00) sold again on its own: the package's vouchers still count 100.00.</summary>
-        [Fact]
-        public void UnusedVoucherSoldInAPackageAndOnItsOwnCountsOnce()
-        {
-            _Baza.Db.Execute(@"
+        /// <summary>Voucher 3 of the package (50.00) sold again on its own, on PA/7/2026 (document 9, line 12).</summary>
+        const string VoucherPakietuSprzedanyOsobno = @"
 INSERT INTO t_dokumenty (dok_id, dok_idtypudokumentu, dok_idformyplatnosci, dok_numerpelny, dok_datautworzenia, dok_datawystawienia,
         dok_datasprzedazy, dok_anulowany, dok_idpracownika, dok_idstanowiska) VALUES
     (9, 1, 1, 'PA/7/2026', '2026-02-13 10:00', '2026-02-13', '2026-02-13', false, 1, 101);
 INSERT INTO t_dokumentypozycje (dop_id, dop_iddokumentu, dop_typ, dop_nazwa, dop_ilosc, dop_zwrot, dop_cenabrutto, dop_idstawkivat,
         dop_idseriibonu) VALUES (12, 9, 5, 'Pakiet 2x50', 1, 0, 50, 8, 2);
 INSERT INTO t_dokumentypozycjebony (dpo_idpozycjidokumentu, dpo_idseriibonu, dpo_iloscsprzedanych, dpo_ilosczwroconych, dpo_bonysprzedane,
-        dpo_bonyzwrocone) VALUES (12, 2, 1, 0, '{3}', '{}');");
+        dpo_bonyzwrocone) VALUES (12, 2, 1, 0, '{3}', '{}');";
+
+        const string UsunVoucherPakietuSprzedanyOsobno = "DELETE FROM t_dokumentypozycjebony WHERE dpo_idpozycjidokumentu = 12; DELETE FROM t_dokumentypozycje WHERE dop_id = 12; DELETE FROM t_dokumenty WHERE dok_id = 9;";
+
+        /// <summary>A voucher of the package (3, 50.00) sold again on its own: the package's vouchers still count 100.00.</summary>
+        [Fact]
+        public void UnusedVoucherSoldInAPackageAndOnItsOwnCountsOnce()
+        {
+            _Baza.Db.Execute(VoucherPakietuSprzedanyOsobno);
             try
             {
                 Raport raport = Wybierz("Wlasne.Vouchery.Niewykorzystane");
@@ -251,7 +256,7 @@ INSERT INTO t_dokumentypozycjebony (dpo_idpozycjidokumentu, dpo_idseriibonu, dpo
             }
             finally
             {
-                _Baza.Db.Execute("DELETE FROM t_dokumentypozycjebony WHERE dpo_idpozycjidokumentu = 12; DELETE FROM t_dokumentypozycje WHERE dop_id = 12; DELETE FROM t_dokumenty WHERE dok_id = 9;");
+                _Baza.Db.Execute(UsunVoucherPakietuSprzedanyOsobno);
             }
         }
 
@@ -278,16 +283,12 @@ INSERT INTO t_dokumentypozycjebony (dpo_idpozycjidokumentu, dpo_idseriibonu, dpo
         [Fact]
         public void VoucherSoldInAPackageAndOnItsOwnIsRedeemedOnce()
         {
-            _Baza.Db.Execute(@"
+            _Baza.Db.Execute(VoucherPakietuSprzedanyOsobno + @"
 INSERT INTO t_dokumenty (dok_id, dok_idtypudokumentu, dok_idformyplatnosci, dok_numerpelny, dok_datautworzenia, dok_datawystawienia,
         dok_datasprzedazy, dok_anulowany, dok_idpracownika, dok_idstanowiska) VALUES
-    (9, 1, 1, 'PA/7/2026', '2026-02-13 10:00', '2026-02-13', '2026-02-13', false, 1, 101),
     (10, 18, 1, 'RV/2/2026', '2026-02-14 10:00', '2026-02-14', '2026-02-14', false, 1, 101);
 INSERT INTO t_dokumentypozycje (dop_id, dop_iddokumentu, dop_typ, dop_nazwa, dop_ilosc, dop_zwrot, dop_cenabrutto, dop_idstawkivat,
-        dop_idpozycjicennika, dop_idseriibonu, dop_idbonu) VALUES
-    (12, 9, 5, 'Pakiet 2x50', 1, 0, 50, 8, NULL, 2, NULL), (13, 10, 1, 'Normalny', 1, 0, 50, 8, 1, NULL, 3);
-INSERT INTO t_dokumentypozycjebony (dpo_idpozycjidokumentu, dpo_idseriibonu, dpo_iloscsprzedanych, dpo_ilosczwroconych, dpo_bonysprzedane,
-        dpo_bonyzwrocone) VALUES (12, 2, 1, 0, '{3}', '{}');
+        dop_idpozycjicennika, dop_idbonu) VALUES (13, 10, 1, 'Normalny', 1, 0, 50, 8, 1, 3);
 INSERT INTO t_dokumentypozycjebilety (dpb_idpozycjidokumentu, dpb_idterminu, dpb_idpozycjicennika, dpb_idrezerwacji,
         dpb_iloscsprzedanych, dpb_ilosczwroconych, dpb_biletysprzedane, dpb_biletyzwrocone) VALUES (13, 1, 1, NULL, 1, 0, '{15}', '{}');
 INSERT INTO t_bilety (bil_id, bil_idterminu, bil_idpozycjicennika, bil_idpozycjidokumentu, bil_status) VALUES (15, 1, 1, 13, 1);");
@@ -302,8 +303,7 @@ INSERT INTO t_bilety (bil_id, bil_idterminu, bil_idpozycjicennika, bil_idpozycji
             finally
             {
                 _Baza.Db.Execute(@"DELETE FROM t_bilety WHERE bil_id = 15; DELETE FROM t_dokumentypozycjebilety WHERE dpb_idpozycjidokumentu = 13;
-DELETE FROM t_dokumentypozycjebony WHERE dpo_idpozycjidokumentu = 12; DELETE FROM t_dokumentypozycje WHERE dop_id IN (12, 13);
-DELETE FROM t_dokumenty WHERE dok_id IN (9, 10);");
+DELETE FROM t_dokumentypozycje WHERE dop_id = 13; DELETE FROM t_dokumenty WHERE dok_id = 10;" + UsunVoucherPakietuSprzedanyOsobno);
             }
         }
 

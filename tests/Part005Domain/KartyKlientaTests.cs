@@ -35,19 +35,8 @@ namespace Tests
 
                 Assert.Equal("Bar", kwota.KategoriaZasileniaKartyKlienta.Nazwa);
                 Assert.Equal(8, kwota.KategoriaZasileniaKartyKlienta.StawkaVat.Wartosc);
-            }
-        }
-
-        [Fact]
-        public void TopUpAmountWithoutExpiryHasNoExpiryDate()
-        {
-            using (var db = new TestDatabase())
-            {
-                db.Execute("INSERT INTO t_kartyklientakategoriezasilen (kza_nazwa, kza_idstawkivat) VALUES ('Bar', 1502);"
-                    + "INSERT INTO t_kartyklientakategoriezasilenkwoty (kzo_idkategorii, kzo_nazwa) VALUES (1, '50 zł');");
-                db.Connect();
-
-                Assert.Null(KwotaZasileniaKartyKlienta.GetDataById(1).TerminWaznosci);
+                // an amount without an expiry date has none
+                Assert.Null(kwota.TerminWaznosci);
             }
         }
     }
