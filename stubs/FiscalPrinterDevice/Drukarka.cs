@@ -49,7 +49,7 @@ namespace FiscalPrinterDevice
 
         protected void Odpowiedz(byte[] dane)
         {
-            pty.Write(dane);
+            lock (pty) pty.Write(dane);
         }
 
         protected void Zapisz(string ramka)

@@ -4,11 +4,13 @@
 // with a frame of the same id, carrying the fields the driver reads (for example "sid" gives nm
 // and vr) or "?number" for an error. The device keeps one transaction at a time and checks what
 // a device checks: the checksum, the transaction state, the VAT rate, and that the total sent at
-// the end equals the sum of the lines.
+// the end equals the sum of the lines. Set Klawisz, and the next command waits that many ms for a
+// key press (as after a paper change): "!sdev" answers at once with ds2 until the answer is sent.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Threading;
 
 namespace FiscalPrinterDevice
 {
@@ -22,6 +24,10 @@ namespace FiscalPrinterDevice
         private readonly List<byte> ramka = new List<byte>();
         private bool wRamce;
         private Transakcja transakcja;
+        private volatile bool czekaNaKlawisz;
+
+        /// <summary>Milliseconds the next command (not a "!" one) waits for a key press; 0 = none.</summary>
+        public int Klawisz { get; set; }
 
         public string Model { get; set; }
         public string Wersja { get; set; }
@@ -93,6 +99,14 @@ namespace FiscalPrinterDevice
             }
             var odp = new List<string>();
             int blad = Wykonaj(id, pola, odp);
+            if (Klawisz > 0 && !id.StartsWith("!"))
+            {
+                int ms = Klawisz;
+                Klawisz = 0;
+                czekaNaKlawisz = true;
+                new Thread(() => { Thread.Sleep(ms); czekaNaKlawisz = false; Wyslij(id, blad, odp); }) { IsBackground = true }.Start();
+                return;
+            }
             // Commands run at once ("!sdev") are answered under their plain name ("sdev").
             Wyslij(id.TrimStart('!'), blad, odp);
         }
@@ -130,7 +144,7 @@ namespace FiscalPrinterDevice
                     odp.Add("vr" + Wersja);
                     return 0;
                 case "!sdev":
-                    odp.Add("ds0");
+                    odp.Add(czekaNaKlawisz ? "ds2" : "ds0");
                     odp.Add("cpN");
                     odp.Add("qeT");
                     odp.Add("peN");

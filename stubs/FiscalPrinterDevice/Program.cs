@@ -2,7 +2,8 @@
 // process is stopped.
 //   mono FiscalPrinterDevice.exe posnet|thermal [log file] [model] [version]
 // The first line printed is the port name (/dev/pts/N) to give the driver as its port; every
-// frame the driver sends is appended to the log file, one line each.
+// frame the driver sends is appended to the log file, one line each. A line "klawisz N" on stdin
+// makes the Posnet device's next command wait N ms for a key press; each line is echoed once done.
 using System;
 
 namespace FiscalPrinterDevice
@@ -34,8 +35,14 @@ namespace FiscalPrinterDevice
             }
             Console.WriteLine(drukarka.PortName);
             Console.Out.Flush();
-            while (Console.In.ReadLine() != null)
+            string linia;
+            while ((linia = Console.In.ReadLine()) != null)
             {
+                int ms;
+                if (drukarka is PosnetDrukarka && linia.StartsWith("klawisz ") && int.TryParse(linia.Substring(8), out ms))
+                    ((PosnetDrukarka)drukarka).Klawisz = ms;
+                Console.WriteLine(linia);
+                Console.Out.Flush();
             }
             drukarka.Dispose();
             return 0;

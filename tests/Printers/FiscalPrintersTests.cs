@@ -124,6 +124,20 @@ namespace Tests.Printers
             Assert.Throws<FiscalPrinterException>(() => drukarka.RaportDobowy());
         }
 
+        [Fact]
+        public void Posnet_daily_report_answered_while_the_driver_polls_the_busy_device_succeeds()
+        {
+            using (var urzadzenie = new UrzadzenieFiskalne("posnet"))
+            {
+                var drukarka = (PosnetFiscalPrinter)Drukarka(2, urzadzenie.Port);
+                // The answer comes after the 4 s read timeout, while "!sdev" reports a key wait.
+                urzadzenie.Polecenie("klawisz 5000");
+                drukarka.RaportDobowy();
+                drukarka.ClosePort();
+                Assert.Contains(@"dailyrep\t", urzadzenie.Ramki.Select(r => r.Substring(0, r.LastIndexOf('#'))));
+            }
+        }
+
         [Theory]
         [InlineData(1, "1;0;0$lBilet normalny\\r2\\rB/25.00/50.00/0/\\r", "1;1$b40/\\r")]
         [InlineData(5, "1;0;0;1$lBilet normalny\\r2\\rB/25.00/50.00/", "$b40.00/ \\r")]

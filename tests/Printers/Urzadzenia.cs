@@ -36,6 +36,14 @@ namespace Tests.Printers
             Port = proces.StandardOutput.ReadLine();
         }
 
+        /// <summary>Hands the stand-in one line on its input and waits until it echoes it.</summary>
+        public void Polecenie(string linia)
+        {
+            proces.StandardInput.WriteLine(linia);
+            proces.StandardInput.Flush();
+            proces.StandardOutput.ReadLine();
+        }
+
         public void Dispose()
         {
             proces.StandardInput.Close();

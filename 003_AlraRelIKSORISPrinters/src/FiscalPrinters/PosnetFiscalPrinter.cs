@@ -529,7 +529,7 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
             }
         }
         //metoda odpowiedzialnia za wysyłanie komunikatów do drukarki
-        protected PosnetAnswer SendCommand(PosnetCommand cmd)
+        protected PosnetAnswer SendCommand(PosnetCommand cmd, bool wToku = false)
         {
             try
             {
@@ -539,8 +539,9 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                 }
                 // Stale bytes left from an earlier timed-out exchange are dropped first. Without
                 // this, GetAnswer could read the previous command's reply up to its ETX and pair
-                // it with this command.
-                Port.DiscardInBuffer();
+                // it with this command. The busy-state polls (wToku) keep them: the timed-out
+                // command's reply is still due.
+                if (!wToku) Port.DiscardInBuffer();
                 LogujZdarzenie("Wysłano" + cmd.ToString());
                 byte[] bufor = cmd.GetBytes();
                 Port.Write(bufor, 0, bufor.Count());
@@ -577,7 +578,9 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
             {
                 // A read timeout is taken as a possible device-busy state. The loop polls "!sdev"
                 // every 100 ms until "ds" reads "0" or is absent. Only then does it go back to
-                // waiting for the answer to the original command, which is still pending.
+                // waiting for the answer to the original command, which is still pending. A frame
+                // that comes in place of a status answer is that answer, kept in odebrana.
+                PosnetAnswer odebrana = null;
                 bool petla = true;
                 bool first = true;
                 while (petla)
@@ -586,7 +589,12 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                     cmd.Id = "!sdev";
                     // SendCommand sends "!sdev" through GetAnswer, not GetAnswerSafe, so a timeout
                     // on this poll escapes the loop instead of nesting another wait.
-                    PosnetAnswer ans = SendCommand(cmd);
+                    PosnetAnswer ans = SendCommand(cmd, true);
+                    if (ans.IdRozkazu.TrimStart('!') != "sdev")
+                    {
+                        odebrana = ans;
+                        ans = GetAnswer();
+                    }
                     if (ans.HasParam("ds") && ans.GetParam("ds").Value != "0")
                     {
                         string warning = "";
@@ -609,7 +617,12 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                         {
                             PosnetCommand cmd2 = new PosnetCommand(Encoding);
                             cmd2.Id = "!sprn";
-                            PosnetAnswer ans2 = SendCommand(cmd2);
+                            PosnetAnswer ans2 = SendCommand(cmd2, true);
+                            if (ans2.IdRozkazu.TrimStart('!') != "sprn")
+                            {
+                                odebrana = ans2;
+                                ans2 = GetAnswer();
+                            }
                             if (ans2.HasParam("pr") && ans2.GetParam("pr").Value != "0")
                             {
                                 switch (ans2.GetParam("pr").Value)
@@ -678,6 +691,10 @@ namespace AlraRel.IKSORIS.Printers.FiscalPrinters
                     fmArg2.UserMessage = "";
                     fmArg2.Status = 0;
                     this.FiscalPrinterWarningEvent.Invoke(this, fmArg2);
+                }
+                if (odebrana != null)
+                {
+                    return odebrana;
                 }
                 if (level > 5)
                 {
